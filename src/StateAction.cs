@@ -1,0 +1,40 @@
+using UnityEngine;
+using Priveza;
+
+public class StateAction
+{
+	protected bool isUpdate_ = true;
+
+    public StateAction() 
+    {
+
+    }
+
+    public virtual void OnEnter()
+    {
+
+    }
+
+    public void Update()
+    {
+        if (isUpdate_)
+        {
+            OnUpdate();
+        }
+    }
+
+	public void OnUpdate()
+	{
+		
+	}
+
+	public virtual void OnExit()
+	{
+		
+	}
+	public void StopUpdate()
+	{
+		isUpdate_ = false;
+	}
+
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+
+[RequireComponent(typeof(UIComponent))]
+public class TencentLoginController : MonoBehaviour 
+{
+	public GameObject QQLoginBtn;
+	public GameObject WXLoginBtn;
+	public UIGrid DownGrid;
+	public GameObject normalLogo;
+	UIComponent mRoot;
+	
+	public static TencentLoginController Create()
+	{
+		GameObject dlg = AssetBundleLoad.Instance.CreateGameObject("TencentLoginPanel");
+		TencentLoginController controller = dlg.GetComponent<TencentLoginController>();
+		
+		return controller;    
+	}
+	
+	void Awake()
+	{
+		mRoot = gameObject.GetComponent<UIComponent>();
+		UIManager.GetInstance().AddUnClosePanel(gameObject);
+        normalLogo.SetActive(true);
+
+        DownGrid.repositionNow = true;
+
+		UIEventListener.Get(QQLoginBtn).onClick = OnQQLogin;
+		UIEventListener.Get(WXLoginBtn).onClick = OnWXLogin;
+	}
+	
+    private void OnWXLogin(GameObject go)
+    {
+        MobileSDK.InitSDK(215);
+        MobileSDK.Login();
+    }
+    
+    private void OnQQLogin(GameObject go)
+    {
+        MobileSDK.InitSDK(214);
+        MobileSDK.Login();
+    }
+}
