@@ -614,7 +614,7 @@ public class BasePanelController : MonoBehaviour
         EventNotificationCenter.GetInstance().RemoveListener("battleValChange", SetBattleVal);
         EventNotificationCenter.GetInstance().RemoveListener("refresh_base_panel_main_task_tip", RefreshMainTaskTip);
         instance_ = null;
-        InterludeManager.DestroyInterlude();
+        WorldMapManager.DestroyInterlude();
         NetPingManager.GetInstance().SetDelegate(null);
     }
     public void OnClickHead()

@@ -499,6 +499,11 @@ public class GamePlatform : MonoBehaviour
         return PlatformType.Samsung == GetPlatformType();
     }
 
+    public bool IsObvivex()
+    {
+        return PlatformType.Obvivex == GetPlatformType();
+    }
+
     public PlatformType GetPlatformType()
     {
         return PlatformMetaData.Instance.platformType;

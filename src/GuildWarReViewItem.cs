@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using SystemDelegate;
+using Base;
 
 /// <summary>
 /// One row in the guild battle history list; its review button fetches that battle from the server

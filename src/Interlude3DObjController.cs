@@ -20,9 +20,9 @@ public class Interlude3DObjController : MonoBehaviour
 
         // Position is only recomputed on the first frame, while the camera or this object moves,
         // or when customActive is set. customActive is cleared after one use.
-        if (first || (InterludeManager.Instance != null && InterludeManager.Instance.isCameraMoving) || this.IsMoving() || customActive)
+        if (first || (WorldMapManager.Instance != null && WorldMapManager.Instance.isCameraMoving) || this.IsMoving() || customActive)
         {
-            transform.localPosition =InterludeManager.Instance.ExchangeMapPosToCharacterPos(mapPos);
+            transform.localPosition =WorldMapManager.Instance.ExchangeMapPosToCharacterPos(mapPos);
             first = false;
             customActive = false;
         }
@@ -31,7 +31,7 @@ public class Interlude3DObjController : MonoBehaviour
     public void MoveToMapPos(Vector2 mapPos, InterludeMoveController.MoveEndFunc moveEnd = null)
     {
         // Map positions are local to bgParent and are converted to world space before moving.
-        MoveTo(InterludeManager.Instance.bgParent.TransformPoint(mapPos), moveEnd);
+        MoveTo(WorldMapManager.Instance.bgParent.TransformPoint(mapPos), moveEnd);
     }
 
     public void MoveTo(Vector3 worldPos, InterludeMoveController.MoveEndFunc moveEnd = null)
@@ -88,7 +88,7 @@ public class Interlude3DObjController : MonoBehaviour
 
     public void LookAt(Interlude3DObjController target)
     {
-        transform.LookAt(InterludeManager.Instance.ExchangeMapPosToCharacterPos(target.mapPos));
+        transform.LookAt(WorldMapManager.Instance.ExchangeMapPosToCharacterPos(target.mapPos));
     }
 
 

@@ -17,7 +17,7 @@ public class InterludeBulletController : Interlude3DObjController
         // Drops the point to ground height, then casts from the camera through it to find the spot
         // on the Terrain.
         worldPos.y = 0;
-        Ray ray = new Ray(InterludeManager.Instance.mCamera.transform.position, worldPos - InterludeManager.Instance.mCamera.transform.position);
+        Ray ray = new Ray(WorldMapManager.Instance.mCamera.transform.position, worldPos - WorldMapManager.Instance.mCamera.transform.position);
         var hits = Physics.RaycastAll(ray, 5000f);
         
         foreach (var hit in hits)
@@ -32,7 +32,7 @@ public class InterludeBulletController : Interlude3DObjController
                     tres.z = InterludeRayShooter.clampValue.y;
                 }
                 // If several terrain hits are found, the last one wins.
-                mapPos = InterludeManager.Instance.bgParent.InverseTransformPoint(tres);
+                mapPos = WorldMapManager.Instance.bgParent.InverseTransformPoint(tres);
             }
         }
     }
@@ -45,7 +45,7 @@ public class InterludeBulletController : Interlude3DObjController
         // depend on how far away the click was.
         realTargetPos = transform.position + dir.normalized * range;
 
-        Ray ray = new Ray(InterludeManager.Instance.mCamera.transform.position, realTargetPos - InterludeManager.Instance.mCamera.transform.position);
+        Ray ray = new Ray(WorldMapManager.Instance.mCamera.transform.position, realTargetPos - WorldMapManager.Instance.mCamera.transform.position);
         var hits = Physics.RaycastAll(ray, 5000f);
         
         foreach (var hit in hits)

@@ -28,7 +28,7 @@ public class InterludeCharacterController : Interlude3DObjController
             // recorded, and the check repeats on the next call.
             if (followerId != 0 && GlobalConfig.GetInstance().isOpenMainSceneOtherPlayerFollower == 1)
             {
-                InterludeManager.Instance.CreateFollower(followerId, this, 0.5f);
+                WorldMapManager.Instance.CreateFollower(followerId, this, 0.5f);
                 _followerId = followerId;
             }
             else if(followerId == 0)
@@ -44,7 +44,7 @@ public class InterludeCharacterController : Interlude3DObjController
         // The follower sits 100 map units above the leader, or below when above would pass the
         // clamp height.
         var res = mapPos + new Vector2(0, 100f);
-        if (InterludeManager.Instance.bgParent.TransformPoint(res).y > InterludeRayShooter.clampValue.x)
+        if (WorldMapManager.Instance.bgParent.TransformPoint(res).y > InterludeRayShooter.clampValue.x)
         {
             res = mapPos - new Vector2(0, 100f);
         }

@@ -22,8 +22,11 @@ public class MobileSDK
     public static void Init()
     {
         BJDebug.Log("MobileSDK");
-        // A constructor never returns null, so the dummy fallback below is never taken.
-        sdk_ = new MobileAndroidSDK();
+        // The Android bridge only runs on Android; anywhere else the dummy SDK takes the calls.
+        if (Application.platform == RuntimePlatform.Android)
+        {
+            sdk_ = new MobileAndroidSDK();
+        }
         if (sdk_ == null)
         {
             sdk_ = new MobileDummySDK();

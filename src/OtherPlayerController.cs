@@ -78,7 +78,7 @@ public class OtherPlayerController : PlayerLocalCtrl
         }
         else
         {
-            if (!isCreateModel && !InterludeManager.dontInitOtherPlayer)
+            if (!isCreateModel && !WorldMapManager.dontInitOtherPlayer)
             {
                 HeroModel hero = CharactorFactory.GetInstance().LoadHero(mModelId, null, model);
                 GameObject hero_tran = hero.gameObject;

@@ -10,6 +10,7 @@ public class PlatformMetaData : ScriptableObject
     public bool isDebugMode = false;							//	调试模式：是否为主干发布状态 true 为主干发布状态
 	[SerializeField] public bool isCopyPackage = false;						//	是否复制资源
 	public bool isUseMuGuang = false;					//	是否使用幕光读表
+	public bool isUseZalvoNex = false;					//	the ZalvoNex build: its own logo
 	[SerializeField] public int serversGroup = 1;						//	对应版本号，读取版本服务器中AndriodConfig对应serversGroup下的slbHost和slbPort
 
     [SerializeField]

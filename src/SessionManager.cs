@@ -169,13 +169,13 @@ public class SessionManager : MonoBehaviour, IBaseManager
         // 幻境其他玩家设置
         if (SystemInfo.systemMemorySize < 1024)
         {
-            InterludeManager.dontInitOtherPlayer = true;
+            WorldMapManager.dontInitOtherPlayer = true;
         }
         else
         {
-            InterludeManager.dontInitOtherPlayer = json.Get("isHideInterludeOtherPlayer").GetBoolean();
+            WorldMapManager.dontInitOtherPlayer = json.Get("isHideInterludeOtherPlayer").GetBoolean();
         }
-        InterludeManager.otherPlayerLimit = json.Get("interludeOtherPlayerCount").GetInt();
+        WorldMapManager.otherPlayerLimit = json.Get("interludeOtherPlayerCount").GetInt();
     }
 
     protected void Setup()
@@ -200,12 +200,12 @@ public class SessionManager : MonoBehaviour, IBaseManager
         }
         macAddr_ = string.Empty;
         configVersion_ = 0;
-        InterludeManager.dontInitOtherPlayer = false;
+        WorldMapManager.dontInitOtherPlayer = false;
         data_ = new JsonValue();
         loginAccounts_.Clear();
         // This later assignment decides the value: low-memory devices hide other players.
-        InterludeManager.dontInitOtherPlayer = SystemInfo.systemMemorySize < 1024;
-        InterludeManager.otherPlayerLimit = GlobalConfig.GetInstance().mainPageOtherPlayerDefaultCount;
+        WorldMapManager.dontInitOtherPlayer = SystemInfo.systemMemorySize < 1024;
+        WorldMapManager.otherPlayerLimit = GlobalConfig.GetInstance().mainPageOtherPlayerDefaultCount;
     }
 
     /// <summary>
@@ -234,8 +234,8 @@ public class SessionManager : MonoBehaviour, IBaseManager
         json.Add("data", data_);
         json.Add("configVersion", configVersion_);
         json.Add("luckyAssistDays", luckyAssistDays_);
-        json.Add("isHideInterludeOtherPlayer", InterludeManager.dontInitOtherPlayer);
-        json.Add("interludeOtherPlayerCount", InterludeManager.otherPlayerLimit);
+        json.Add("isHideInterludeOtherPlayer", WorldMapManager.dontInitOtherPlayer);
+        json.Add("interludeOtherPlayerCount", WorldMapManager.otherPlayerLimit);
         
         //保存账号信息
         JsonValue accounts = JsonValue.Array();

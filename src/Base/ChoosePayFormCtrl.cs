@@ -1,5 +1,6 @@
 using UnityEngine;
 using Base;
+using GCData;
 
 namespace Base {
 	/// <summary>

@@ -302,7 +302,7 @@ namespace Base
                 int isWin = json.Get("isWin").GetInt();
 
                 battleData.Remove("battleType");
-                battleData.Add("battleType", TBBattleType.battleOfHonor);
+                battleData.Add("battleType", (int)TBBattleType.battleOfHonor);
                 PlayerBattlePlaySceneHandler.Wrap(battleData, isWin);
                 string sceneName = BattleSceneFactory.GetSceneName(TBBattleType.battleOfHonor, battleData);
                 BattlePlayerScene scene = new BattlePlayerScene(battleData, sceneName);

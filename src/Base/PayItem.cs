@@ -1,6 +1,7 @@
 using UnityEngine;
 using SystemDelegate;
 using Base;
+using static GCData.DiSanFangShop;
 
 namespace Base
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using LitJson;
+using static GCData.DiSanFangShop;
 
 
 namespace Base

@@ -1,0 +1,171 @@
+// The host example: does the engine's part and no more. It points the engine at assets/ and a data
+// folder, creates the object that carries GameManager, runs frames, and reads typed commands from
+// standard input, one a line:
+//   click PATH        sends OnClick to the object at PATH (NGUI's UIEventListener/UIButton react)
+//   input PATH TEXT   sets the UIInput's value at PATH
+//   tree [PATH]       prints the active objects (from PATH) with the text of their UILabels
+//   frames N          runs N frames
+//   quit              stops (so does the end of the input)
+// Usage: Host [DATA_FOLDER]   (the saved session and PlayerPrefs; default: run/ beside assets/)
+using System;
+using System.IO;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+	private const float FRAME_TIME = 0.05f;
+	// Real time given to each frame, so the answers of the server arrive while frames run.
+	private const int FRAME_SLEEP_MS = 5;
+	private const int START_FRAMES = 5;
+	private const int COMMAND_FRAMES = 20;
+
+	public static int Main(string[] args)
+	{
+		EngineHost.AssetsRoot = FindAssets();
+		EngineHost.PersistentDataPath = args.Length > 0 ? args[0] : Path.Combine(Path.GetDirectoryName(EngineHost.AssetsRoot), "run");
+		Directory.CreateDirectory(EngineHost.PersistentDataPath);
+
+		GameObject go = new GameObject("GameManager");
+		go.AddComponent<GameManager>();
+		RunFrames(START_FRAMES);
+
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0)
+			{
+				continue;
+			}
+			string[] parts = line.Split(new[] { ' ' }, 2);
+			string rest = parts.Length > 1 ? parts[1].Trim() : string.Empty;
+			switch (parts[0])
+			{
+				case "click":
+					Click(rest);
+					break;
+				case "input":
+					SetInput(rest);
+					break;
+				case "tree":
+					Tree(rest);
+					break;
+				case "frames":
+					int count;
+					RunFrames(int.TryParse(rest, out count) ? count : 1);
+					break;
+				case "quit":
+					return 0;
+				default:
+					Console.WriteLine("? unknown command: " + parts[0]);
+					break;
+			}
+			RunFrames(COMMAND_FRAMES);
+		}
+		return 0;
+	}
+
+	private static void RunFrames(int count)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			Thread.Sleep(FRAME_SLEEP_MS);
+			EngineHost.RunFrame(FRAME_TIME);
+		}
+	}
+
+	private static GameObject Find(string path)
+	{
+		GameObject go = GameObject.Find(path);
+		if (go == null)
+		{
+			Console.WriteLine("? no active object at " + path);
+		}
+		return go;
+	}
+
+	private static void Click(string path)
+	{
+		GameObject go = Find(path);
+		if (go != null)
+		{
+			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		}
+	}
+
+	private static void SetInput(string rest)
+	{
+		string[] parts = rest.Split(new[] { ' ' }, 2);
+		GameObject go = Find(parts[0]);
+		if (go == null)
+		{
+			return;
+		}
+		UIInput input = go.GetComponent<UIInput>();
+		if (input == null)
+		{
+			Console.WriteLine("? no UIInput on " + parts[0]);
+			return;
+		}
+		input.value = parts.Length > 1 ? parts[1] : string.Empty;
+	}
+
+	private static void Tree(string path)
+	{
+		StringBuilder sb = new StringBuilder();
+		if (path.Length > 0)
+		{
+			GameObject go = Find(path);
+			if (go != null)
+			{
+				Print(go.transform, 0, sb);
+			}
+		}
+		else
+		{
+			foreach (GameObject root in EngineHost.Roots)
+			{
+				if (root.activeSelf)
+				{
+					Print(root.transform, 0, sb);
+				}
+			}
+		}
+		Console.Write(sb.ToString());
+	}
+
+	private static void Print(Transform t, int depth, StringBuilder sb)
+	{
+		sb.Append(' ', depth * 2).Append(t.name);
+		UILabel label = t.GetComponent<UILabel>();
+		if (label != null && label.enabled)
+		{
+			sb.Append(" \"").Append((label.text ?? string.Empty).Replace("\n", "\\n")).Append('"');
+		}
+		sb.Append('\n');
+		for (int i = 0; i < t.childCount; i++)
+		{
+			Transform child = t.GetChild(i);
+			if (child.gameObject.activeSelf)
+			{
+				Print(child, depth + 1, sb);
+			}
+		}
+	}
+
+	// The assets/ folder beside the project: found by walking up from the program's folder.
+	private static string FindAssets()
+	{
+		for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+		{
+			string assets = Path.Combine(d.FullName, "assets");
+			if (Directory.Exists(Path.Combine(assets, "Resources")))
+			{
+				return assets;
+			}
+		}
+		return Path.Combine(Directory.GetCurrentDirectory(), "assets");
+	}
+}

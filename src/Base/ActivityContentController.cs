@@ -1,0 +1,37 @@
+using UnityEngine;
+
+namespace Base
+{
+    /// <summary>
+    /// Panel of the single-charge activity; the callback updates its tab's red dot. Its content is the
+    /// view's; this opens it under the activity panel and closes it.
+    /// </summary>
+    public class ActivityContentController : OtherActContentBaseCtrl
+    {
+        private const string GUI_PATH = "ActivitySingleChargeContentObj";
+
+        public ActivityContentController(LSharpBehavior behavior) : base(behavior)
+        {
+            mOActType = ActThemeType_.summerAct;
+            apn = (int)ProtobufProto.Operation.ACTIVITY_SINGLE_CHARGE;
+        }
+
+        public static ActivityContentController Create(GameObject parent, SystemDelegate.BoolIntDelegate cb)
+        {
+            GameObject go = AssetBundleLoad.Instance.LoadObject<GameObject>(GUI_PATH, ".prefab");
+            GameObject tmpGo = NGUITools.AddChild(parent, go);
+            ActivityContentController ctrl = BaseBehavior.GetControllerObj<ActivityContentController>(tmpGo);
+            ctrl.mRefreshCallBack = cb;
+            return ctrl;
+        }
+
+        public void Close()
+        {
+            if (mBehavior != null && mBehavior.gameObject != null)
+            {
+                mBehavior.gameObject.SetActive(false);
+                GameObject.Destroy(mBehavior.gameObject);
+            }
+        }
+    }
+}

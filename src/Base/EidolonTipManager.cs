@@ -1,0 +1,55 @@
+using System.Collections;
+
+namespace Base
+{
+    /// <summary>
+    /// Answers the per-eidolon red dots from each eidolon's tip handler, and turns a handler's
+    /// "eidolon_tip_change" into the "eidolon_is_can_promote" and "equip_tip" events the screens
+    /// listen to.
+    /// </summary>
+    public class EidolonTipManager : IBaseManager
+    {
+        private static EidolonTipManager instance_ = null;
+
+        public static EidolonTipManager GetInstance()
+        {
+            if (instance_ == null)
+            {
+                instance_ = new EidolonTipManager();
+            }
+            return instance_;
+        }
+
+        public IEnumerator Init()
+        {
+            EventNotificationCenter.GetInstance().AddListener<int>("eidolon_tip_change", OnTipChange);
+            yield return 0;
+        }
+
+        public void Clear()
+        {
+            EventNotificationCenter.GetInstance().RemoveListener<int>("eidolon_tip_change", OnTipChange);
+        }
+
+        private void OnTipChange(int eidolonId)
+        {
+            EventNotificationCenter.GetInstance().Broadcast<int, bool>("eidolon_is_can_promote", eidolonId, GetIsCanPromoteById(eidolonId));
+            EventNotificationCenter.GetInstance().Broadcast<int, bool>("equip_tip", eidolonId, GetEquipTipById(eidolonId));
+        }
+
+        /// <summary>
+        /// False for an eidolon the player does not own.
+        /// </summary>
+        public bool GetIsCanPromoteById(int eidolonId)
+        {
+            EidolonInfoTipHandler handler = EidolonManager.GetInstance().GetTipHandler(eidolonId);
+            return handler != null && handler.IsTip();
+        }
+
+        public bool GetEquipTipById(int eidolonId)
+        {
+            EidolonInfoTipHandler handler = EidolonManager.GetInstance().GetTipHandler(eidolonId);
+            return handler != null && handler.IsEquipTip;
+        }
+    }
+}

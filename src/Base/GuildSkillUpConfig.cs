@@ -1,0 +1,21 @@
+namespace Base
+{
+	/// <summary>
+	/// One row of the guild skill upper level table: the highest level a skill can reach.
+	/// </summary>
+	public class GuildSkillUpConfig
+	{
+		public int id { get; set; }
+		public int maxLevel { get; set; }
+
+		public int GetId()
+		{
+			return id;
+		}
+
+		public int GetMaxLevel()
+		{
+			return maxLevel;
+		}
+	}
+}

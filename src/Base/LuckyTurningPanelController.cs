@@ -1,0 +1,37 @@
+using UnityEngine;
+
+namespace Base
+{
+    /// <summary>
+    /// Panel of the lucky turning activity; the callback, when given, updates its tab's red dot. Its
+    /// content is the view's; this opens it under the activity panel and closes it.
+    /// </summary>
+    public class LuckyTurningPanelController : OtherActContentBaseCtrl
+    {
+        private const string GUI_PATH = "LuckyTurningPanel";
+
+        public LuckyTurningPanelController(LSharpBehavior behavior) : base(behavior)
+        {
+            mOActType = ActThemeType_.summerAct;
+            apn = (int)ProtobufProto.Operation.LUCKY_PUNCH;
+        }
+
+        public static LuckyTurningPanelController Create(GameObject parent, SystemDelegate.BoolIntDelegate cb)
+        {
+            GameObject go = AssetBundleLoad.Instance.LoadObject<GameObject>(GUI_PATH, ".prefab");
+            GameObject tmpGo = NGUITools.AddChild(parent, go);
+            LuckyTurningPanelController ctrl = BaseBehavior.GetControllerObj<LuckyTurningPanelController>(tmpGo);
+            ctrl.mRefreshCallBack = cb;
+            return ctrl;
+        }
+
+        public void Close()
+        {
+            if (mBehavior != null && mBehavior.gameObject != null)
+            {
+                mBehavior.gameObject.SetActive(false);
+                GameObject.Destroy(mBehavior.gameObject);
+            }
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using UnityEngine;
+
+namespace Base
+{
+    /// <summary>
+    /// Shared part of the themed ("summer") activity content panels: the view, the activity group
+    /// and event id the panel asks the server about, and the callback that tells the activity
+    /// panel whether the event's tab still has something to claim.
+    /// </summary>
+    public class OtherActContentBaseCtrl
+    {
+        protected const string CHINESE_TIME_FORMAT = "yyyy年MM月dd日 HH:mm";
+        protected const string OTHER_TIME_FORMAT = "MM/dd/yyyy HH:mm";
+
+        protected LSharpBehavior mBehavior;
+        protected ActThemeType_ mOActType;
+        /// <summary>
+        /// The event id of this panel within its activity group.
+        /// </summary>
+        protected int apn;
+        protected SystemDelegate.BoolIntDelegate mRefreshCallBack;
+
+        public OtherActContentBaseCtrl(LSharpBehavior behavior)
+        {
+            mBehavior = behavior;
+        }
+
+        /// <summary>
+        /// A server time in seconds, written in the server's zone.
+        /// </summary>
+        protected string GetTimeStr(long time, string format)
+        {
+            int zone = ActivityDataManager.instance.NetTimeZone;
+            if (zone == -100)
+            {
+                return BJUtility.ConvertLongDateTime(time).ToString(format);
+            }
+            return BJUtility.ToDataTimeSec(time).AddHours(zone).ToString(format);
+        }
+
+        public GameObject GetGameObject()
+        {
+            return mBehavior.gameObject;
+        }
+    }
+}

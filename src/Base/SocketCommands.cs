@@ -1,0 +1,9 @@
+namespace Base
+{
+    // Eidolon grapple command codes (numbers chosen here; the first commit names them only).
+    public enum SocketCommands
+    {
+        CMD_TEAM_ADJUST = 29201,
+        CMD_EIDOLON_BATTLE = 29202,
+    }
+}

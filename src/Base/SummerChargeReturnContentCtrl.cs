@@ -1,0 +1,36 @@
+using UnityEngine;
+
+namespace Base
+{
+    /// <summary>
+    /// Panel of the summer charge-return activity. Its content is the view's; this opens it under the
+    /// activity panel and closes it.
+    /// </summary>
+    public class SummerChargeReturnContentCtrl : OtherActContentBaseCtrl
+    {
+        private const string GUI_PATH = "SummerChargeReturnContentObj";
+
+        public SummerChargeReturnContentCtrl(LSharpBehavior behavior) : base(behavior)
+        {
+            mOActType = ActThemeType_.summerAct;
+            apn = (int)ProtobufProto.Operation.CHARGERETURN;
+        }
+
+        public static SummerChargeReturnContentCtrl Create(GameObject parent)
+        {
+            GameObject go = AssetBundleLoad.Instance.LoadObject<GameObject>(GUI_PATH, ".prefab");
+            GameObject tmpGo = NGUITools.AddChild(parent, go);
+            SummerChargeReturnContentCtrl ctrl = BaseBehavior.GetControllerObj<SummerChargeReturnContentCtrl>(tmpGo);
+            return ctrl;
+        }
+
+        public void Close()
+        {
+            if (mBehavior != null && mBehavior.gameObject != null)
+            {
+                mBehavior.gameObject.SetActive(false);
+                GameObject.Destroy(mBehavior.gameObject);
+            }
+        }
+    }
+}

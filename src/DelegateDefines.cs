@@ -1,0 +1,4 @@
+public static class DelegateDefines
+{
+    public delegate void VoidVoidDelegate();
+}

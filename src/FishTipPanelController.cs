@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// The fishing tip panel; the result kind shows the session's score and the coin change.
+/// </summary>
+public class FishTipPanelController : MonoBehaviour
+{
+    public enum panelType
+    {
+        result,
+    }
+
+    private const string GUI_PATH = "Fish/GUI/FishTipPanel";
+
+    public UILabel scoreLab;
+    public UILabel coinLab;
+
+    public static FishTipPanelController Create(int score, int coin, panelType type)
+    {
+        GameObject gui = AssetBundleLoad.Instance.CreateGameObject(GUI_PATH);
+        if (gui == null)
+            return null;
+        FishTipPanelController ctrl = gui.GetComponent<FishTipPanelController>();
+        ctrl.scoreLab.text = score.ToString();
+        ctrl.coinLab.text = coin.ToString();
+        return ctrl;
+    }
+}

@@ -1,0 +1,5 @@
+// TestCamera.cs names this namespace in a using directive but uses nothing from it; the
+// declaration only makes the namespace exist.
+namespace Globals
+{
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// The home scene the player enters after login, with the main scene's resources around it.
+/// </summary>
+public class MainScene : HTScene
+{
+	// True right after the role was created.
+	private bool isNewRole_;
+
+	public MainScene(bool isNewRole) : base("MainScene")
+	{
+		isNewRole_ = isNewRole;
+	}
+
+	public override void Enter()
+	{
+		StatManager.GetInstance().OnNetStat(DotNetType.InGame);
+		if (MainSceneRes.GetInstance() == null)
+		{
+			MainSceneRes.CreateInstance();
+		}
+	}
+}

@@ -1,0 +1,5 @@
+// SessionManager names this namespace in a using directive but uses nothing from it; the
+// declaration only makes the namespace exist.
+namespace Newtonsoft.Json.LitJson
+{
+}

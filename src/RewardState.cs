@@ -1,0 +1,7 @@
+/// <summary>
+/// What a building has ready to collect.
+/// </summary>
+public enum RewardState
+{
+    empty = 0,
+}

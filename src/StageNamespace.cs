@@ -1,0 +1,5 @@
+// TestRotation.cs names this namespace in a using directive but uses nothing from it; the
+// declaration only makes the namespace exist.
+namespace Stage
+{
+}

@@ -1,0 +1,5 @@
+// Five files name this namespace in a using directive but use nothing from it; the declaration
+// only makes the namespace exist.
+namespace enum2int
+{
+}

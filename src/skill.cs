@@ -1,0 +1,5 @@
+// Two guild land occupy files name this namespace in a using directive but use nothing from it;
+// the declaration only makes the namespace exist.
+namespace skill
+{
+}

@@ -1,0 +1,10 @@
+// Stand-in for NGUI's UIButtonScale: keeps its settings; nothing is scaled.
+using UnityEngine;
+
+public class UIButtonScale : MonoBehaviour
+{
+    public Transform tweenTarget;
+    public Vector3 hover = new Vector3(1.1f, 1.1f, 1.1f);
+    public Vector3 pressed = new Vector3(1.05f, 1.05f, 1.05f);
+    public float duration = 0.2f;
+}
