@@ -1,12 +1,26 @@
 // The stand-in game server's answers: a table from command code to handler, over the player's
 // state (player.json, kept in memory). Each handler gets the request's fields and returns the
 // answer's fields; sc 0 is success. A code not in the table is answered with UNKNOWN_COMMAND.
+// Each area's commands stand in a file of their own (a part of this class), as methods marked with
+// [Command(code)].
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Newtonsoft.Json.Linq;
 
-public class CommandTable
+[AttributeUsage(AttributeTargets.Method)]
+public class CommandAttribute : Attribute
+{
+    public readonly int Code;
+
+    public CommandAttribute(int code)
+    {
+        Code = code;
+    }
+}
+
+public partial class CommandTable
 {
     // Status codes: -1 the client's generic error, 1060.. those of the account server.
     private const int OK = 0;
@@ -48,6 +62,14 @@ public class CommandTable
             { PLAYER_LOGIN, PlayerLogin },
             { PROFILE_CREATE, ProfileCreate },
         };
+        foreach (MethodInfo method in GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))
+        {
+            CommandAttribute command = method.GetCustomAttribute<CommandAttribute>();
+            if (command != null)
+            {
+                handlers_.Add(command.Code, (Func<JObject, JObject>)method.CreateDelegate(typeof(Func<JObject, JObject>), this));
+            }
+        }
     }
 
     public JObject Answer(int code, JObject fields)

@@ -8,6 +8,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
@@ -27,7 +28,17 @@ public static class Program
     {
         int port = args.Length > 0 ? int.Parse(args[0]) : DefaultPort();
         string playerPath = args.Length > 1 ? args[1] : Path.Combine(AppContext.BaseDirectory, "player.json");
-        CommandTable table = new CommandTable(JObject.Parse(File.ReadAllText(playerPath)));
+        JObject state = JObject.Parse(File.ReadAllText(playerPath));
+        // Each area's part of the player's state: data/*.json beside player.json.
+        string dataDir = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(playerPath)), "data");
+        if (Directory.Exists(dataDir))
+        {
+            foreach (string path in Directory.GetFiles(dataDir, "*.json").OrderBy(p => p))
+            {
+                state.Merge(JObject.Parse(File.ReadAllText(path)));
+            }
+        }
+        CommandTable table = new CommandTable(state);
 
         TcpListener listener = new TcpListener(IPAddress.Loopback, port);
         listener.Start();

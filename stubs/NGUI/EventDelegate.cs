@@ -1,11 +1,22 @@
-// Stand-in for NGUI's EventDelegate: a callback kept in the lists of buttons and tweens.
+// Stand-in for NGUI's EventDelegate: a callback kept in the lists of buttons and tweens. One set in
+// a view names its target component and the method to call on it.
 using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
 
 public class EventDelegate
 {
     public delegate void Callback();
 
+    public MonoBehaviour target;
+    public string methodName;
+
+    [System.NonSerialized]
     Callback mCallback;
+
+    public EventDelegate()
+    {
+    }
 
     public EventDelegate(Callback call)
     {
@@ -14,6 +25,11 @@ public class EventDelegate
 
     public bool Execute()
     {
+        if (mCallback == null && target != null && !string.IsNullOrEmpty(methodName))
+        {
+            MethodInfo method = target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
+            if (method != null) mCallback = (Callback)method.CreateDelegate(typeof(Callback), target);
+        }
         if (mCallback == null) return false;
         mCallback();
         return true;
