@@ -30,6 +30,14 @@ public class BattlePlayerScene : HTScene
 		return isSeries_;
 	}
 
+	/// <summary>
+	/// Entering the battle hands its data to the battle context that the playback reads.
+	/// </summary>
+	public override void Enter()
+	{
+		TBBattleContext.GetInstance().Init(battleData_);
+	}
+
 	public void SetBackUIState(SceneBackUIState state)
 	{
 		backUIState_ = state;

@@ -1,5 +1,5 @@
 // Activity command codes (numbers chosen here; the first commit names them only).
 public enum CommandGame
 {
-    ConsumptionSummer2015 = 23030,
+    ConsumptionSummer2015 = 23031,
 }

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Newtonsoft.Json.Linq;
 
 /// <summary>
 /// Eidolon and artifact module: the eidolon and artifact config tables, the eidolons and artifacts
@@ -75,22 +74,13 @@ public class EidolonManager : IBaseManager
     }
 
     /// <summary>
-    /// The rows of a config table deserialized into its row class; none when the table is
-    /// missing.
+    /// The rows of a config table deserialized into its row class (through DorberioDataManager,
+    /// which reads KnapsackItem cells); none when the table is missing.
     /// </summary>
     private static List<T> LoadRows<T>(string path)
     {
-        string text = ConfigFileManager.GetInstance().GetConfigText(path);
-        if (string.IsNullOrEmpty(text))
-        {
-            return new List<T>();
-        }
-        JToken rows = JObject.Parse(text)["root"];
-        if (rows == null)
-        {
-            return new List<T>();
-        }
-        return rows.ToObject<List<T>>();
+        List<T> rows = DorberioDataManager.GetInstance().LoadConfig<RootEntity<List<T>>>(path).root;
+        return rows == null ? new List<T>() : rows;
     }
 
     private static string PairKey(int a, int b)

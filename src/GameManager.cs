@@ -10,6 +10,7 @@ public class GameManager : MonoBehaviour
 {
 	private const float SPLASH_TIME = 2f;
 	private const string UI_ROOT = "UIRoot";
+	private const string LSHARP_MANAGERS = "LSharpManagers";
 
 	private static GameManager instance_;
 
@@ -34,7 +35,14 @@ public class GameManager : MonoBehaviour
 		gameObject.AddComponent<GamePlatform>();
 		gameObject.AddComponent<MobileSDKPlatformMsgHandler>();
 		gameObject.AddComponent<GameModuleManager>();
+		// Managers that are components of the game object (in the engine, of its prefab).
+		gameObject.AddComponent<HeroManager>();
+		gameObject.AddComponent<FriendManager>();
+		gameObject.AddComponent<GiftManager>();
 		StatManager.GetInstance().OnNetStat(DotNetType.StartUp);
+		// The managers written as LSharp controllers live on their own objects; GameModuleManager
+		// loads them with the others.
+		DontDestroyOnLoad(AssetBundleLoad.Instance.CreateGameObject(LSHARP_MANAGERS));
 		// The UI root carries UIManager, its cameras and the anchor the panels hang under.
 		AssetBundleLoad.Instance.CreateGameObject(UI_ROOT);
 	}

@@ -33,7 +33,8 @@ public class GlobalConfig : IBaseManager
     public float newPlayerShopDiscount;
     public long newEidolonEventFreeTimeCd;
     public int interludeOtherPlayerMaxCount;
-    public int mainPageOtherPlayerDefaultCount;
+    // Read from the table: the session's first setup reads it before Init.
+    public int mainPageOtherPlayerDefaultCount { get { return GetGameIntByKey("mainPageOtherPlayerDefaultCount", 0); } }
     public float[] mainSceneOtherPlayerRandomMoveSpaceTime = new float[2];
     public int isOpenMainSceneOtherPlayerFollower;
     public bool isShowNetPing;
@@ -51,16 +52,7 @@ public class GlobalConfig : IBaseManager
 
     public IEnumerator Init()
     {
-        mValueMap.Clear();
-        JsonValue config = BJUtility.LoadJsonConfig(GLOBAL_CONFIG_PATH);
-        if (config != null)
-        {
-            JsonValue rows = config.Get("root");
-            for (int i = 0; i < rows.GetLength(); i++)
-            {
-                mValueMap[rows.Get(i).Get("key").GetString()] = rows.Get(i).Get("value").GetString();
-            }
-        }
+        LoadTable();
         battleCombatAttackCoef = GetGameFloatByKey("battleCombatAttackCoef", 0f);
         battleCombatHpCoef = GetGameFloatByKey("battleCombatHpCoef", 0f);
         battleCombatArmorCoef = GetGameFloatByKey("battleCombatArmorCoef", 0f);
@@ -73,7 +65,6 @@ public class GlobalConfig : IBaseManager
         newPlayerShopDiscount = GetGameFloatByKey("newPlayerShopDiscount", 1f);
         newEidolonEventFreeTimeCd = GetGameIntByKey("newEidolonEventFreeTimeCd", 0);
         interludeOtherPlayerMaxCount = GetGameIntByKey("interludeOtherPlayerMaxCount", 0);
-        mainPageOtherPlayerDefaultCount = GetGameIntByKey("mainPageOtherPlayerDefaultCount", 0);
         int[] moveSpaceTime = GetGameIntArrayByKey("mainSceneOtherPlayerRandomMoveSpaceTime");
         mainSceneOtherPlayerRandomMoveSpaceTime = new float[2];
         for (int i = 0; i < moveSpaceTime.Length && i < 2; i++)
@@ -87,6 +78,21 @@ public class GlobalConfig : IBaseManager
         yield return 0;
     }
 
+    // Managers inited before this one read the table too, so a read before Init loads it.
+    private void LoadTable()
+    {
+        mValueMap.Clear();
+        JsonValue config = BJUtility.LoadJsonConfig(GLOBAL_CONFIG_PATH);
+        if (config != null)
+        {
+            JsonValue rows = config.Get("root");
+            for (int i = 0; i < rows.GetLength(); i++)
+            {
+                mValueMap[rows.Get(i).Get("key").GetString()] = rows.Get(i).Get("value").GetString();
+            }
+        }
+    }
+
     public void Clear()
     {
     }
@@ -97,6 +103,10 @@ public class GlobalConfig : IBaseManager
     public string GetGameValueByKey(string key)
     {
         string value;
+        if (mValueMap.Count == 0)
+        {
+            LoadTable();
+        }
         mValueMap.TryGetValue(key, out value);
         return value;
     }

@@ -42,8 +42,16 @@ public class InterludeMoveController : MonoBehaviour
         if (!isMoving)
             return;
 
-        transform.position = Vector3.MoveTowards(transform.position, target_, moveSpeed * Time.deltaTime);
-        if (Vector3.Distance(transform.position, target_) > 0.001f)
+        // A map object is placed from its map position (local to the map's bgParent), so that is
+        // what moves; anything else moves its transform.
+        Interlude3DObjController mapObj = GetComponent<Interlude3DObjController>();
+        Transform bg = mapObj != null && WorldMapManager.Instance != null ? WorldMapManager.Instance.bgParent : null;
+        Vector3 pos = Vector3.MoveTowards(bg != null ? bg.TransformPoint(mapObj.mapPos) : transform.position, target_, moveSpeed * Time.deltaTime);
+        if (bg != null)
+            mapObj.mapPos = bg.InverseTransformPoint(pos);
+        else
+            transform.position = pos;
+        if (Vector3.Distance(pos, target_) > 0.001f)
             return;
 
         isMoving = false;

@@ -4,16 +4,16 @@
 public class PlayerBattlePlaySceneHandler
 {
     /// <summary>
-    /// Writes the decided result (1 won, 0 lost) into the battle's "extendData", under isWin and
+    /// Writes the decided result (1 won, 0 lost) into the battle's "battleInfo", under isWin and
     /// result, and returns that data.
     /// </summary>
     public static JsonValue Wrap(JsonValue battleParam, int result)
     {
-        JsonValue extendData = battleParam.Get("extendData");
+        JsonValue extendData = battleParam.Get("battleInfo");
         if (JsonUtility.IsNull(extendData))
         {
             extendData = JsonValue.Object();
-            battleParam.Add("extendData", extendData);
+            battleParam.Add("battleInfo", extendData);
         }
         extendData.Add("isWin", result);
         extendData.Add("result", result);

@@ -23,7 +23,13 @@ public class RefEnv
 
 	public object CallStatic(string typeName, string methodName, Type[] argTypes, object[] args)
 	{
-		Type type = typeof(RefEnv).Assembly.GetType(typeName, true);
+		// A script class not in the game is not loaded: the call does nothing.
+		Type type = typeof(RefEnv).Assembly.GetType(typeName, false);
+		if (type == null)
+		{
+			BJDebug.LogError("RefEnv: no script class " + typeName);
+			return null;
+		}
 		MethodInfo method = type.GetMethod(methodName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static, null, argTypes, null);
 		return method.Invoke(null, args);
 	}

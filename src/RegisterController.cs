@@ -103,6 +103,12 @@ public class RegisterController : MonoBehaviour
         SessionManager.GetInstance().SetLoginName(accountInput.value);
         SessionManager.GetInstance().SetUserAccount(jsonData);
         SessionManager.GetInstance().Save();
+        if (isBind_)
+        {
+            // The login screen now shows the bound account instead of the visitor.
+            LoginManager.GetInstance().RefreshPlayerName();
+            LoginManager.GetInstance().ShowLoginInfo(true);
+        }
         if (actRegisterSuccess != null)
         {
             actRegisterSuccess();

@@ -26,6 +26,8 @@ public class SocketManager : MonoBehaviour
     private ConcurrentQueue<KeyValuePair<SocketConnection, string>> received_ = new ConcurrentQueue<KeyValuePair<SocketConnection, string>>();
     private int seq_;
     private LoadingMaskLayerController waitLayer_;
+    // When each waiting request was sent (ms tick), for its round trip time: the ping.
+    private Dictionary<int, int> sentAt_ = new Dictionary<int, int>();
 
     public static SocketManager GetInstance()
     {
@@ -75,6 +77,7 @@ public class SocketManager : MonoBehaviour
             handler = new SimpleCallableHandler(command);
         }
         ExecutionManager.GetInstance().AddTask(seq, handler);
+        sentAt_[seq] = System.Environment.TickCount;
 
         JsonValue request = new JsonValue();
         request.Add("code", (int)code);
@@ -153,10 +156,22 @@ public class SocketManager : MonoBehaviour
         EventNotificationCenter.GetInstance().Broadcast<int, JsonValue>(NetEvent.RESPONSE_EVENT, response.GetCode(), answer);
 
         SimpleCallableHandler handler = ExecutionManager.GetInstance().RemoveTask(response.GetSeq());
+        int sentAt;
+        if (sentAt_.TryGetValue(response.GetSeq(), out sentAt))
+        {
+            sentAt_.Remove(response.GetSeq());
+            if (connection != null && handler != null)
+            {
+                handler.GetCommand().spanTime = System.Environment.TickCount - sentAt;
+                NetPingManager.GetInstance().AddPing(handler.GetCommand().spanTime);
+            }
+        }
         if (handler != null)
         {
             handler.Call(response);
         }
+        // After the callbacks: what shows the player's counts (CurrencyShowController) reads them again.
+        EventNotificationCenter.GetInstance().Broadcast<int>(SceneEvent.GUIDE_NETWORK_EVENT, response.GetCode());
     }
 
     private void OnConnectionLost(SocketConnection connection)

@@ -40,7 +40,7 @@ public class SocketNetCommand : NetCommand
         : this(code, successCallback, failCallback)
     {
         behaviour_ = behaviour;
-        hasBehaviour_ = true;
+        hasBehaviour_ = !ReferenceEquals(behaviour, null);
     }
 
     public void SetHost(string host)

@@ -18,7 +18,7 @@ public class TBBattleContext
     }
 
     /// <summary>
-    /// Reads "battleType", "isRevert", "speedRate", "lastResult" and "extendData"; missing keys
+    /// Reads "battleType", "isRevert", "speedRate", "lastResult" and "battleInfo" (the extend data); missing keys
     /// keep their defaults.
     /// </summary>
     public void Init(JsonValue battleData)
@@ -27,7 +27,7 @@ public class TBBattleContext
         isRevert_ = battleData.Get("isRevert").GetBoolean();
         speedRate_ = battleData.HasKey("speedRate") ? battleData.Get("speedRate").GetFloat() : 1f;
         lastResult_ = battleData.Get("lastResult").GetInt();
-        extendData_ = battleData.Get("extendData");
+        extendData_ = battleData.Get("battleInfo");
     }
 
     public TBBattleType GetBattleType()

@@ -19,8 +19,10 @@ public class TestLoadScene : HTScene
 		loginPanel_ = AssetBundleLoad.Instance.CreateGameObject(LOGIN_PANEL);
 	}
 
+	// Leaving the scene also closes the panels opened on it (role creation, notices...).
 	public override void Exit()
 	{
+		UIManager.GetInstance().CloseAllUI(false, true);
 		Object.Destroy(loginPanel_);
 	}
 }

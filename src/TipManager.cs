@@ -21,6 +21,8 @@ public class TipManager : MonoBehaviour
 
     private System.Collections.Generic.Queue<TipWrap> mCurObjQueue
         = new System.Collections.Generic.Queue<TipWrap>();
+    // Wraps started through their callback (OnWrapCall) wait here, apart from TipImpl's coroutine tips.
+    private System.Collections.Generic.Queue<TipWrap> mWrapQueue = new System.Collections.Generic.Queue<TipWrap>();
 
     public void Awake()
     {
@@ -54,24 +56,26 @@ public class TipManager : MonoBehaviour
     {
         tipObj.SetActive(false);
 
-        mCurObjQueue.Enqueue(new TipWrap(tipObj, startDel));
+        mWrapQueue.Enqueue(new TipWrap(tipObj, startDel));
         ReadTipWrap();
     }
 
     public void ReadTipWrap()
     {
-        if (mCurObjQueue.Count == 0)
+        // A wrap still showing starts the next one itself when it calls back.
+        if (mWrapQueue.Count == 0 || curWarp != null)
         {
             return;
         }
 
         if (curWarp == null)
         {
-            curWarp = mCurObjQueue.Dequeue();
+            curWarp = mWrapQueue.Dequeue();
         }
 
         if (curWarp != null)
         {
+            curWarp.go.SetActive(true);
             curWarp.onExecute(NextTipWrap);
         }
     }
@@ -109,5 +113,6 @@ public class TipManager : MonoBehaviour
 	public void StopTip(HTScene scene)
     {
         mCurObjQueue.Clear();
+        mWrapQueue.Clear();
     }
 }

@@ -93,6 +93,7 @@ namespace Base
                 NetTimeZone = userJson.Get("netTimeZone").GetInt();
             }
             IsHideSpecAct = userJson.Get("hideSpecAct").GetBoolean();
+            BPActEndT = userJson.Get("bpActEndTime").GetLong();
             mLogDefOpPanelID = userJson.Get("defaultOpenPanel").GetInt();
             // The activity panel's "don't show today" box writes today's day of the month as key.
             JsonValue showDefault = BJUtility.ReadJsonFromFile(SHOW_DEFAULT_PANEL_FILE);

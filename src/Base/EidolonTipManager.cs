@@ -1,9 +1,11 @@
 using System.Collections;
+using System.Collections.Generic;
 
 namespace Base
 {
     /// <summary>
-    /// Answers the per-eidolon red dots from each eidolon's tip handler, and turns a handler's
+    /// Answers the per-eidolon red dots from each eidolon's tip handler, has every handler check its
+    /// tips again when the eidolons change ("eidolon_info_refresh"), and turns a handler's
     /// "eidolon_tip_change" into the "eidolon_is_can_promote" and "equip_tip" events the screens
     /// listen to.
     /// </summary>
@@ -23,12 +25,22 @@ namespace Base
         public IEnumerator Init()
         {
             EventNotificationCenter.GetInstance().AddListener<int>("eidolon_tip_change", OnTipChange);
+            EventNotificationCenter.GetInstance().AddListener(SceneEvent.EIDOLON_INFO_REFRESH, CheckAllTips);
             yield return 0;
         }
 
         public void Clear()
         {
             EventNotificationCenter.GetInstance().RemoveListener<int>("eidolon_tip_change", OnTipChange);
+            EventNotificationCenter.GetInstance().RemoveListener(SceneEvent.EIDOLON_INFO_REFRESH, CheckAllTips);
+        }
+
+        private void CheckAllTips()
+        {
+            foreach (int eidolonId in new List<int>(EidolonManager.GetInstance().GetEidolonInfoMap().Keys))
+            {
+                EidolonManager.GetInstance().GetTipHandler(eidolonId).CheckTips();
+            }
         }
 
         private void OnTipChange(int eidolonId)

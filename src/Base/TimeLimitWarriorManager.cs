@@ -331,7 +331,7 @@ namespace Base
         /// </summary>
         public void SyncTime(int code, JsonValue json)
         {
-            if(json.Get("neeBeginTime") != null && json.Get("neeEndTime") != null)
+            if(json.HasKey("neeBeginTime") && json.HasKey("neeEndTime"))
             {
                 startTime = json.Get("neeBeginTime").GetLong();
                 endTime = json.Get("neeEndTime").GetLong();

@@ -35,7 +35,8 @@ public static class Program
         {
             foreach (string path in Directory.GetFiles(dataDir, "*.json").OrderBy(p => p))
             {
-                state.Merge(JObject.Parse(File.ReadAllText(path)));
+                // Arrays merge item by item, so an area can add fields to the first role's profile.
+                state.Merge(JObject.Parse(File.ReadAllText(path)), new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Merge });
             }
         }
         CommandTable table = new CommandTable(state);

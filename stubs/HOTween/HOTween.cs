@@ -42,6 +42,8 @@ namespace Holoville.HOTween
                 var go = new GameObject("HOTween");
                 DontDestroyOnLoad(go);
                 instance = go.AddComponent<HOTween>();
+                // a new world: the tweens of the one before are gone with it
+                running.Clear();
             }
             if (!running.Contains(tween)) running.Add(tween);
         }

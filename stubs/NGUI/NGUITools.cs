@@ -3,15 +3,15 @@ using UnityEngine;
 
 public static class NGUITools
 {
-    // A copy of the prefab under the parent, named as the prefab, at the parent's origin and layer.
+    // A copy of the prefab under the parent (already its parent when the copy's Awake runs), named as
+    // the prefab, at the parent's origin and layer.
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
-        GameObject go = (GameObject)Object.Instantiate(prefab);
+        GameObject go = parent != null ? Object.Instantiate(prefab, parent.transform) : (GameObject)Object.Instantiate(prefab);
         go.name = prefab.name;
         if (parent != null)
         {
             Transform t = go.transform;
-            t.parent = parent.transform;
             t.localPosition = Vector3.zero;
             t.localRotation = Quaternion.identity;
             t.localScale = Vector3.one;

@@ -11,5 +11,7 @@ public class UICamera : MonoBehaviour
     }
 
     public static Camera currentCamera;
+    // The object under the touch; a drag is released onto it.
+    public static GameObject hoveredObject;
     public static VectorDelegate onDrag;
 }

@@ -2,7 +2,7 @@
 using UnityEngine;
 
 // The drag messages (OnDragStart, OnDrag, OnDragEnd) call the overridable steps; the release
-// surface is the object under the touch, which this stand-in does not know, so it is null.
+// surface is the object under the touch (UICamera.hoveredObject).
 public class UIDragDropItem : MonoBehaviour
 {
     protected Transform mTrans;
@@ -26,7 +26,7 @@ public class UIDragDropItem : MonoBehaviour
 
     protected void OnDragEnd()
     {
-        OnDragDropRelease(null);
+        OnDragDropRelease(UICamera.hoveredObject);
         OnDragDropEnd();
     }
 

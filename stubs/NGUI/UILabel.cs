@@ -3,7 +3,7 @@ using UnityEngine;
 
 // Keeps its text, colour, size and effects. A free label sizes itself from its text and a clamped
 // label cuts its processedText to its width, counting wide (CJK) characters as fontSize and others
-// as half of it.
+// as half of it; with supportEncoding its colour codes ([rrggbb], [-]) take no room.
 public class UILabel : UIWidget
 {
     public enum Effect { None, Outline }
@@ -64,7 +64,8 @@ public class UILabel : UIWidget
     void Resize()
     {
         if (mOverflow != Overflow.ResizeFreely) return;
-        string[] lines = mText.Split('\n');
+        string shown = supportEncoding ? System.Text.RegularExpressions.Regex.Replace(mText, @"\[([0-9a-fA-F]{6}|[0-9a-fA-F]{8}|-)\]", "") : mText;
+        string[] lines = shown.Split('\n');
         int widest = 0;
         foreach (string line in lines)
         {

@@ -9,6 +9,7 @@ public class NetTests
     {
         World.Fresh();
         Server.Connect();
+        new GameObject("GameManager").AddComponent<GameManager>();
         JsonValue success = null;
         JsonValue fail = null;
         SocketNetCommand login = new SocketNetCommand((short)NetCmdType.FOUR_LOGIN_REQ, answer => success = answer, answer => fail = answer);

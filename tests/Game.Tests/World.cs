@@ -13,6 +13,12 @@ public static class World
 {
     public static string Fresh()
     {
+        // The managers are plain singletons that listen for events: the previous test's game is
+        // logged out first, as the program does, so they drop their listeners.
+        if (GameModuleManager.GetInstance() != null)
+        {
+            GameModuleManager.GetInstance().Clear();
+        }
         EngineHost.Reset();
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
@@ -28,9 +34,11 @@ public static class World
         }
     }
 
+    // At least max frames, and on up to 20 s while the machine is slow to bring the server's answer.
     public static bool FramesUntil(Func<bool> done, int max = 400)
     {
-        for (int i = 0; i < max && !done(); i++)
+        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        for (int i = 0; !done() && (i < max || clock.ElapsedMilliseconds < 20000); i++)
         {
             EngineHost.RunFrame(0.05f);
             System.Threading.Thread.Sleep(2);

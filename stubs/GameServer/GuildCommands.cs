@@ -1,0 +1,215 @@
+// The stand-in game server's guild commands (client: Base.GuildManager, Base.GuildNetCommand and the
+// guild panels), answered from the "guilds" of the player's state; "gid" is the player's gpId.
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+public partial class CommandTable
+{
+    // Guild status codes, as Base.GuildNetCommand and GuildManager read them.
+    private const int NOT_IN_GUILD = 3010;
+    private const int GUILD_HAS_OTHER_MEMBERS = 3012;
+
+    private JArray Guilds()
+    {
+        return (JArray)state_["guilds"];
+    }
+
+    private JObject GuildOf(JObject fields)
+    {
+        string gid = (string)fields["gid"];
+        return Guilds().Children<JObject>().FirstOrDefault(g => g["members"].Any(m => (string)m["gpId"] == gid));
+    }
+
+    // The guild's details and members; no "societyDetailInfo" when the player is in no guild.
+    [Command(23304)]
+    private JObject GuildInfo(JObject fields)
+    {
+        JObject guild = GuildOf(fields);
+        if (guild == null)
+        {
+            return new JObject();
+        }
+        JObject detail = (JObject)guild.DeepClone();
+        detail.Remove("members");
+        detail.Remove("applicants");
+        detail.Remove("logs");
+        detail.Remove("tasks");
+        detail.Remove("tasksReceived");
+        detail["memberCount"] = guild["members"].Count();
+        return new JObject { { "societyDetailInfo", detail }, { "members", guild["members"] } };
+    }
+
+    [Command(23314)]
+    private JObject GuildApplicants(JObject fields)
+    {
+        JObject guild = GuildOf(fields);
+        return guild == null ? Status(NOT_IN_GUILD) : new JObject { { "members", guild["applicants"] } };
+    }
+
+    [Command(22605)]
+    private JObject GuildTasks(JObject fields)
+    {
+        JObject guild = GuildOf(fields);
+        if (guild == null)
+        {
+            return Status(NOT_IN_GUILD);
+        }
+        return new JObject { { "societyDailyTaskInfo", guild["tasks"] }, { "societyReceivedInfo", guild["tasksReceived"] } };
+    }
+
+    // Leaving: the president may leave only as the last member, which ends the guild.
+    [Command(23309)]
+    private JObject GuildQuit(JObject fields)
+    {
+        JObject guild = GuildOf(fields);
+        if (guild == null)
+        {
+            return Status(NOT_IN_GUILD);
+        }
+        JArray members = (JArray)guild["members"];
+        if ((string)guild["lordGpId"] == (string)fields["gid"] && members.Count > 1)
+        {
+            return Status(GUILD_HAS_OTHER_MEMBERS);
+        }
+        members.Children<JObject>().First(m => (string)m["gpId"] == (string)fields["gid"]).Remove();
+        if (members.Count == 0)
+        {
+            guild.Remove();
+        }
+        return new JObject();
+    }
+    private const int DONATE_NO_COUNT = 3063;
+    private const int BOX_NOT_REACHED = 3064;
+
+    // A donation: the cost taken from the knapsack, the gains to the guild's wealth and activity,
+    // and a devote entry in the guild's log.
+    [Command(23322)]
+    private JObject GuildDonate(JObject fields)
+    {
+        JObject guild = GuildOf(fields);
+        JObject profile = Profile(fields);
+        JObject devote = (JObject)state_["guildDevotes"].FirstOrDefault(d => (int)d["id"] == (int)fields["devoteId"]);
+        if (guild == null || devote == null)
+        {
+            return Status(guild == null ? NOT_IN_GUILD : BAD_FIELDS);
+        }
+        int costType = (int)devote["cost"]["type"];
+        int costNum = (int)devote["cost"]["num"];
+        if ((int)profile["societyDevoteAvailableCount"] <= 0)
+        {
+            return Status(DONATE_NO_COUNT);
+        }
+        if (ItemNum(profile, costType) < costNum)
+        {
+            return Status(KNAPSACK_SHORT);
+        }
+        AddItem(profile, costType, -costNum);
+        profile["societyDevoteAvailableCount"] = (int)profile["societyDevoteAvailableCount"] - 1;
+        guild["societyWealth"] = (int)guild["societyWealth"] + (int)devote["societyWealth"];
+        guild["treasureScore"] = (int)guild["treasureScore"] + (int)devote["treasureScore"];
+        ((JArray)guild["logs"]).Add(new JObject { { "type", 7 }, { "createAt", Now() }, { "name", profile["name"] }, { "devoteId", devote["id"] }, { "args", new JArray() } });
+        return new JObject { { "costInfo", Items(costType, costNum) }, { "treasureScore", guild["treasureScore"] } };
+    }
+
+    // The guild's log entries newer than lastLogTime, at most "count" of the newest.
+    [Command(23313)]
+    private JObject GuildLog(JObject fields)
+    {
+        JObject guild = GuildOf(fields);
+        if (guild == null)
+        {
+            return Status(NOT_IN_GUILD);
+        }
+        JToken[] logs = guild["logs"].Where(l => (long)l["createAt"] > (long)fields["lastLogTime"]).ToArray();
+        return new JObject { { "logs", new JArray(logs.Skip(System.Math.Max(0, logs.Length - (int)fields["count"]))) } };
+    }
+
+    // An activity box: once the guild's activity reaches its score, each member claims it once.
+    [Command(23348)]
+    private JObject GuildActiveBox(JObject fields)
+    {
+        JObject guild = GuildOf(fields);
+        JObject profile = Profile(fields);
+        JObject box = (JObject)state_["guildTreasures"].FirstOrDefault(b => (int)b["id"] == (int)fields["id"]);
+        JArray fetched = (JArray)profile["societyTreasureFetchInfo"];
+        if (guild == null || box == null || fetched.Any(id => (int)id == (int)box["id"]))
+        {
+            return Status(guild == null ? NOT_IN_GUILD : BAD_FIELDS);
+        }
+        if ((int)guild["treasureScore"] < (int)box["score"])
+        {
+            return Status(BOX_NOT_REACHED);
+        }
+        fetched.Add(box["id"]);
+        AddItem(profile, (int)box["reward"]["type"], (int)box["reward"]["num"]);
+        return new JObject { { "rewardInfo", new JArray(box["reward"].DeepClone()) } };
+    }
+    private const int TASK_NOT_DONE = 3065;
+    private const int WORSHIP_NO_COUNT = 3066;
+
+    // A daily task's reward, once its progress reached the target and not claimed yet today.
+    [Command(22606)]
+    private JObject GuildTaskReward(JObject fields)
+    {
+        JObject guild = GuildOf(fields);
+        if (guild == null)
+        {
+            return Status(NOT_IN_GUILD);
+        }
+        int taskId = (int)fields["taskId"];
+        JToken task = guild["tasks"].FirstOrDefault(t => (int)t["taskId"] == taskId);
+        JToken config = state_["guildTaskConfigs"].FirstOrDefault(c => (int)c["taskId"] == taskId);
+        JArray received = (JArray)guild["tasksReceived"];
+        if (task == null || config == null || (int)task["dtv"] < (int)config["target"] || received.Any(id => (int)id == taskId))
+        {
+            return Status(TASK_NOT_DONE);
+        }
+        received.Add(taskId);
+        AddItem(Profile(fields), (int)config["reward"]["type"], (int)config["reward"]["num"]);
+        return new JObject { { "rewardInfo", new JArray(config["reward"].DeepClone()) } };
+    }
+
+    // The day's worship and cheer: the count left and the members already worshipped or cheered.
+    [Command(23324)]
+    private JObject GuildWorshipInfo(JObject fields)
+    {
+        JObject worship = (JObject)Profile(fields)["societyWorship"];
+        return new JObject { { "availableCount", worship["availableCount"] }, { "worshippedGpIds", worship["worshipped"] }, { "encouragedGpIds", worship["encouraged"] } };
+    }
+
+    [Command(23325)]
+    private JObject GuildWorship(JObject fields)
+    {
+        return WorshipOrCheer(fields, "worshipped", "worshipReward");
+    }
+
+    [Command(23326)]
+    private JObject GuildCheer(JObject fields)
+    {
+        return WorshipOrCheer(fields, "encouraged", "cheerReward");
+    }
+
+    // A fellow member is worshipped (higher level) or cheered (not higher) once a day, while the
+    // day's count lasts.
+    private JObject WorshipOrCheer(JObject fields, string list, string rewardName)
+    {
+        JObject guild = GuildOf(fields);
+        JObject profile = Profile(fields);
+        JObject worship = (JObject)profile["societyWorship"];
+        string target = (string)fields["targetGpId"];
+        if (guild == null || !guild["members"].Any(m => (string)m["gpId"] == target) || target == (string)fields["gid"]
+            || worship["worshipped"].Concat(worship["encouraged"]).Any(id => (string)id == target))
+        {
+            return Status(guild == null ? NOT_IN_GUILD : BAD_FIELDS);
+        }
+        if ((int)worship["availableCount"] <= 0)
+        {
+            return Status(WORSHIP_NO_COUNT);
+        }
+        worship["availableCount"] = (int)worship["availableCount"] - 1;
+        ((JArray)worship[list]).Add(target);
+        JToken reward = state_[rewardName];
+        AddItem(profile, (int)reward["type"], (int)reward["num"]);
+        return new JObject { { "rewardInfo", new JArray(reward.DeepClone()) } };
+    }
+}

@@ -1,0 +1,92 @@
+// The stand-in game server's shop commands (client: Base.VipController, Base.GoodItemController,
+// Base.BjShopMoreController, Base.VipDetailController, Base.OffersGiftPanelController): the goods on
+// sale ("goods", or "storeGoods" of a third-party store, in data/shop.json), the orders taken, the
+// VIP level gift bags ("vipGifts") and the offers gifts ("promotion"). An order is only taken: the
+// billing stand-in never pays, so no order is ever fulfilled.
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+public partial class CommandTable
+{
+    [Command(301)]
+    private JObject ShopGoods(JObject fields)
+    {
+        JToken store = state_["storeGoods"][(string)fields["storeId"] ?? ""];
+        return new JObject { { "goods", store ?? state_["goods"] } };
+    }
+
+    // "orderNo" for the good; the platform's payment takes it from there.
+    [Command(302)]
+    private JObject ShopOrder(JObject fields)
+    {
+        JToken good = state_["goods"].FirstOrDefault(g => (int)g["id"] == ((int?)fields["goodId"] ?? 0));
+        string buyer = (string)fields["loginId"] ?? (string)fields["gpId"];
+        if (good == null || string.IsNullOrEmpty(buyer))
+        {
+            return Status(BAD_FIELDS);
+        }
+        JArray orders = (JArray)state_["orders"];
+        string orderNo = "order_" + (orders.Count + 1);
+        orders.Add(new JObject { { "orderNo", orderNo }, { "goodId", good["id"] }, { "loginId", buyer }, { "paid", false } });
+        return new JObject { { "orderNo", orderNo } };
+    }
+
+    // Buys the gift bag of a VIP level reached and not bought yet.
+    [Command(21807)]
+    private JObject BuyVipGift(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        int level = (int?)fields["buyVipLevel"] ?? -1;
+        JToken gift = state_["vipGifts"].FirstOrDefault(g => (int)g["level"] == level);
+        if (profile == null || gift == null || level > (int)profile["vipLevel"] || profile["buyGiftList"].Any(l => (int)l == level))
+        {
+            return Status(BAD_FIELDS);
+        }
+        return Pay(profile, gift, () => ((JArray)profile["buyGiftList"]).Add(level));
+    }
+
+    // Takes the "costInfo" of a deal and gives its "rewardInfo", when the role has the cost.
+    private JObject Pay(JObject profile, JToken deal, System.Action done)
+    {
+        if (deal["costInfo"].Any(c => ItemNum(profile, (int)c["type"]) < (int)c["num"]))
+        {
+            return Status(KNAPSACK_SHORT);
+        }
+        foreach (JToken c in deal["costInfo"])
+        {
+            AddItem(profile, (int)c["type"], -(int)c["num"]);
+        }
+        foreach (JToken r in deal["rewardInfo"])
+        {
+            AddItem(profile, (int)r["type"], (int)r["num"]);
+        }
+        done();
+        return new JObject { { "rewardInfo", deal["rewardInfo"] }, { "costInfo", deal["costInfo"] } };
+    }
+
+    [Command(22510)]
+    private JObject OffersGiftInfo(JObject fields)
+    {
+        return new JObject { { "promotionInfo", state_["promotion"] } };
+    }
+
+    // Buys an offers gift paid in diamonds (promotionType 0) by its good type, within its limit.
+    [Command(22511)]
+    private JObject BuyOffersGift(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        JToken item = state_["promotion"]["items"].FirstOrDefault(i => (int)i["promotionType"] == 0 && (int)i["goodType"] == ((int?)fields["goodType"] ?? -1));
+        if (profile == null || item == null)
+        {
+            return Status(BAD_FIELDS);
+        }
+        if ((int)item["limitCount"] > 0 && (int)item["boughtCount"] >= (int)item["limitCount"])
+        {
+            return Status(OFFERS_GIFT_SOLD_OUT);
+        }
+        JObject deal = new JObject { { "rewardInfo", item["rewardInfo"] }, { "costInfo", Items(DIAMOND_TYPE, (int)item["promotionMoney"]) } };
+        return Pay(profile, deal, () => item["boughtCount"] = (int)item["boughtCount"] + 1);
+    }
+
+    private const int OFFERS_GIFT_SOLD_OUT = 1401;
+}

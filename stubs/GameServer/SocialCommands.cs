@@ -1,0 +1,188 @@
+// The stand-in server's friend, chat and mail commands, over "social" of the player's state
+// (data/social.json): the friends, the black list, the chat level limits and the mails.
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+public partial class CommandTable
+{
+    private const int NOT_FRIEND = 2002;
+    private const int NO_MAIL = 2201;
+
+    private JObject Social()
+    {
+        return (JObject)state_["social"];
+    }
+
+    private static JToken FindByGpId(JArray list, int gpId)
+    {
+        return list.FirstOrDefault(p => (int)p["gpId"] == gpId);
+    }
+
+    // FriendManager.SendGetFriendRequest (GameProtocol.Protocol.PLAYER_FRIEND_OBTAIN_REQUEST)
+    [Command(22001)]
+    private JObject FriendList(JObject fields)
+    {
+        return new JObject { { "friends", Social()["friends"] }, { "requestFriends", Social()["requestFriends"] }, { "recePpNum", 0 } };
+    }
+
+    // FriendChatFriendObjRightController.DeleteFriend
+    [Command(22006)]
+    private JObject DeleteFriend(JObject fields)
+    {
+        JToken friend = FindByGpId((JArray)Social()["friends"], (int?)fields["id"] ?? 0);
+        if (friend == null)
+        {
+            return Status(NOT_FRIEND);
+        }
+        friend.Remove();
+        return new JObject();
+    }
+
+    // FriendManager.SendGetFriendBackListRequest, FriendChatOptionObjController (PLAYER_BLACKLIST_OBTAIN_REQUEST)
+    [Command(22014)]
+    private JObject BlackList(JObject fields)
+    {
+        return new JObject { { "blacklistInfo", Social()["blacklist"] } };
+    }
+
+    // FriendManager.SendAddBlackList (PLAYER_ADD_BLACKLIST): a friend put on the black list stops being one.
+    [Command(22015)]
+    private JObject AddBlackList(JObject fields)
+    {
+        int target = (int?)fields["targetGpId"] ?? 0;
+        JArray black = (JArray)Social()["blacklist"];
+        if (FindByGpId(black, target) == null)
+        {
+            JToken friend = FindByGpId((JArray)Social()["friends"], target);
+            black.Add(friend != null ? friend.DeepClone() : new JObject { { "gpId", target } });
+            if (friend != null)
+            {
+                friend.Remove();
+            }
+        }
+        return new JObject();
+    }
+
+    // FriendChatBlackItemController.OnRemove (PLAYER_REMOVE_BLACKLIST)
+    [Command(22016)]
+    private JObject RemoveBlackList(JObject fields)
+    {
+        JToken entry = FindByGpId((JArray)Social()["blacklist"], (int?)fields["targetGpId"] ?? 0);
+        if (entry != null)
+        {
+            entry.Remove();
+        }
+        return new JObject();
+    }
+
+    // FriendChatOptionObjController.UpDataToServer: the levels needed to message or befriend the player.
+    [Command(22017)]
+    private JObject ChatLimits(JObject fields)
+    {
+        Social()["msgLimitLevel"] = fields["msgLevel"];
+        Social()["requestLimitLevel"] = fields["level"];
+        return new JObject();
+    }
+
+    // FriendChatFriendObjRightController.OnMessageSend: a private message is taken by the server.
+    [Command(23201)]
+    private JObject PrivateChat(JObject fields)
+    {
+        JObject chat = fields["chat"] as JObject;
+        if (chat == null || string.IsNullOrEmpty((string)chat["content"]))
+        {
+            return Status(BAD_FIELDS);
+        }
+        return new JObject { { "id", System.Guid.NewGuid().ToString("N") } };
+    }
+
+    // MailManager.SendGetMailDataRequest: the mails as they stand.
+    [Command(22101)]
+    private JObject MailList(JObject fields)
+    {
+        return new JObject { { "msgs", Social()["mails"] } };
+    }
+
+    // MailManager.SendReadMailRequest
+    [Command(22103)]
+    private JObject ReadMail(JObject fields)
+    {
+        JToken mail = ((JArray)Social()["mails"]).FirstOrDefault(m => (string)m["msgId"] == (string)fields["msgId"]);
+        if (mail == null)
+        {
+            return Status(NO_MAIL);
+        }
+        mail["isRead"] = true;
+        return new JObject();
+    }
+
+    private const int ICON_LOCKED = 2301;
+    private const int NO_ZONE = 2302;
+
+    // Base.ModifyHeadIconController.LoadIcon: the icons the player has unlocked.
+    [Command(20004)]
+    private JObject UnlockedIcons(JObject fields)
+    {
+        return new JObject { { "unlockIcons", Social()["unlockIcons"] } };
+    }
+
+    // Base.HeadIconItemController.confirmBtn: an icon bought with the price of "iconPrices".
+    [Command(20005)]
+    private JObject UnlockIcon(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        JToken price = Social()["iconPrices"][(string)fields["icon"]];
+        if (profile == null || price == null)
+        {
+            return Status(ICON_LOCKED);
+        }
+        if (ItemNum(profile, (int)price["type"]) < (int)price["num"])
+        {
+            return Status(KNAPSACK_SHORT);
+        }
+        AddItem(profile, (int)price["type"], -(int)price["num"]);
+        ((JArray)Social()["unlockIcons"]).Add((int)fields["icon"]);
+        return new JObject { { "costInfo", Items((int)price["type"], (int)price["num"]) } };
+    }
+
+    // Base.ModifyHeadIconController.ModifyHeadAndExit: only an unlocked icon can be worn.
+    [Command(20006)]
+    private JObject WearIcon(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        int icon = (int?)fields["icon"] ?? 0;
+        if (profile == null || !Social()["unlockIcons"].Any(i => (int)i == icon))
+        {
+            return Status(ICON_LOCKED);
+        }
+        profile["icon"] = icon;
+        return new JObject();
+    }
+
+    // Base.MainZonePanelCtr.Refresh, Base.ZonePlayerItemCtr: a player's card, popularity and zone log
+    // (the first mbPageSize entries of "zones"); the player's own card comes from the profile.
+    [Command(28106)]
+    private JObject ZoneInfo(JObject fields)
+    {
+        string target = (string)fields["targetGpId"];
+        JObject zone = Social()["zones"][target] as JObject;
+        if (zone == null)
+        {
+            return Status(NO_ZONE);
+        }
+        JObject card = (JObject)zone["targetInfo"].DeepClone();
+        JObject profile = Roles().Children<JObject>().Select(r => (JObject)r["gameProfile"]).FirstOrDefault(g => (string)g["gpId"] == target);
+        if (profile != null)
+        {
+            card["name"] = profile["name"];
+            card["icon"] = profile["icon"];
+        }
+        int size = (int?)fields["mbPageSize"] ?? 0;
+        return new JObject
+        {
+            { "targetInfo", card },
+            { "popularity", zone["popularity"] },
+            { "showPlayers", new JArray(zone["showPlayers"].Skip((int?)fields["mbIndex"] ?? 0).Take(size)) },
+        };
+    }
+}

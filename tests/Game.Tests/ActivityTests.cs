@@ -1,0 +1,186 @@
+using Base;
+using UnityEngine;
+using Xunit;
+
+public class ActivityTests
+{
+    // The program started, its managers loaded and fed the player's profile as the login does.
+    private static void Start(string profile)
+    {
+        World.Fresh();
+        Server.Connect();
+        new GameObject("GameManager").AddComponent<GameManager>();
+        int progress = 0;
+        GameModuleManager.GetInstance().StartCoroutine(GameModuleManager.GetInstance().LoadConfigs(value => progress = value));
+        Assert.True(World.FramesUntil(() => progress == 100));
+        EventNotificationCenter.GetInstance().Broadcast<JsonValue>("fetch_player_info", JsonUtility.ToObject(profile));
+    }
+
+    private static string Text(Transform root, string path)
+    {
+        return root.Find(path).GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void FestivalExchangeTradesFirecrackersUntilItsLimit()
+    {
+        Start("{\"knapsack\": [{\"type\": 3061, \"num\": 5}]}");
+        FestivalExchangePanelController.Creat();
+        Transform panel = AssetBundleLoad.Instance.GetSpecialObj("FestivalExchangePanel").transform;
+        Transform first = panel.Find("ExchangeGrid").GetChild(0);
+        Assert.Equal(2, panel.Find("ExchangeGrid").childCount);
+        Assert.Equal("5", Text(panel, "firecrackerRemainLab"));
+        Assert.Equal("Left: 2", Text(first, "exchang_remain_time_lab"));
+        Assert.Equal("Firecracker", Text(first, "exchangeItemPos/ItemExchangePre(Clone)/knapsack_item_name_label"));
+        Assert.False(panel.Find("ExchangeGrid").GetChild(1).Find("ExchangeBtnAble").gameObject.activeSelf);
+
+        for (int left = 1; left >= 0; left--)
+        {
+            UIEventListener.Get(first.Find("ExchangeBtnAble").gameObject).onClick(null);
+            World.FramesUntil(() => Text(first, "exchang_remain_time_lab") == "Left: " + left);
+            Assert.Equal("Left: " + left, Text(first, "exchang_remain_time_lab"));
+        }
+        Assert.Equal("1", Text(panel, "firecrackerRemainLab"));
+        Assert.True(first.Find("ExchangeBtnUnable").gameObject.activeSelf);
+        Assert.Equal(2, KnapsackManager.GetInstance().GetPack().GetItemNum(1001));
+
+        // Opened again before the uses so far are known, the server refuses the used-up exchange.
+        ActivityDataManager.instance.Clear();
+        EventNotificationCenter.GetInstance().Broadcast<JsonValue>("fetch_player_info", JsonUtility.ToObject("{\"knapsack\": [{\"type\": 3061, \"num\": 5}]}"));
+        Object.Destroy(panel.gameObject);
+        FestivalExchangePanelController.Creat();
+        first = AssetBundleLoad.Instance.GetSpecialObj("FestivalExchangePanel").transform.Find("ExchangeGrid").GetChild(0);
+        Assert.Equal("Left: 2", Text(first, "exchang_remain_time_lab"));
+        UIEventListener.Get(first.Find("ExchangeBtnAble").gameObject).onClick(null);
+        Assert.True(World.FramesUntil(() => Text(first, "exchang_remain_time_lab") == "Left: 0"));
+        Assert.Equal("5", Text(first.parent.parent, "firecrackerRemainLab"));
+    }
+
+    [Fact]
+    public void TimedEventsShowTheirTargetsAndTheExtraInfoItsPurchases()
+    {
+        Start("{}");
+        EventNotificationCenter.GetInstance().Broadcast("request_activity_update");
+        Assert.True(World.FramesUntil(() => ActivityDataManager.instance.AllTimeActDataList.Count == 2));
+        ActivityEventData topUp = ActivityDataManager.instance.GetDataByEventId(1);
+        Assert.Equal("Top-up Days", topUp.eventName);
+        Assert.Equal(ActivityStateType.begin, topUp.GetActivityState());
+        Assert.Equal(ActRecStateType.cantReceive_received, topUp.ItemLst[0].recState);
+        Assert.Equal(ActRecStateType.canReceive, topUp.ItemLst[1].recState);
+        Assert.Equal(ActRecStateType.cantReceive_noReach, topUp.ItemLst[2].recState);
+        Assert.Equal(2, topUp.GetMinCanReceiveData().targetIndex);
+        Assert.Equal(2, topUp.GetReachTargetNum());
+        // No name in the player's language: the config's title; rewards only after the event's end.
+        ActivityEventData lucky = ActivityDataManager.instance.GetDataByEventId(2);
+        Assert.Equal("Lucky Days", lucky.eventName);
+        Assert.Equal(ActRecStateType.cantReceive_waitTime, lucky.ItemLst[0].recState);
+        Assert.Equal(new System.Collections.Generic.List<int> { 1, 2 }, ActivityDataManager.instance.GetOpenActIdList());
+
+        ActivityExtraInfo extra = new ActivityExtraInfo(JsonUtility.ToObject("{\"totalLoginCount\": 4, \"newPlayerRewardRecvStat\": [1, 2]}"));
+        Assert.Equal(4, extra.TotalLoginCount);
+        Assert.Equal(2, extra.LoginRewaradRecState.Count);
+        Assert.Empty(extra.GrowthFundRewaradRecState);
+        Assert.True(World.FramesUntil(() => extra.EveryBodyBuyCount == 37));
+        Assert.Equal(new System.Collections.Generic.List<int> { 1, 2 }, extra.EveryBodyBuyRecState);
+    }
+
+    // A view with a label record, as the icons' prefabs carry.
+    private static LSharpBehavior Icon(string className, params string[] labels)
+    {
+        GameObject go = new GameObject("Icon");
+        foreach (string label in labels)
+        {
+            new GameObject(label).AddComponent<UILabel>().transform.parent = go.transform;
+        }
+        LSharpBehavior behavior = go.AddComponent<LSharpBehavior>();
+        behavior.RecordUI(go.transform, true);
+        return BaseBehavior.Create(go, className);
+    }
+
+    [Fact]
+    public void BPIconCountsDownToTheActivityEnd()
+    {
+        Start("{\"bpActEndTime\": " + (System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 3725) + "}");
+        UILabel time = Icon("Base.BPActIconCtr", "countDownLab").transform.Find("countDownLab").GetComponent<UILabel>();
+        Assert.True(World.FramesUntil(() => time.text.StartsWith("01:02:")));
+
+        ActivityDataManager.instance.BPActEndT = 0;
+        Assert.True(World.FramesUntil(() => time.text == "00:00:00"));
+        Assert.Equal("00:00:00", Icon("Base.BPActIconCtr", "countDownLab").transform.Find("countDownLab").GetComponent<UILabel>().text);
+    }
+
+    [Fact]
+    public void TimeLimitWarriorTurnsFreeWhileItsEventIsOpen()
+    {
+        Start("{\"newEidolonEventLastFreeTime\": 0, \"newEidolonEventRewardRecored\": [300, 300, 600]}");
+        bool free = false;
+        EventNotificationCenter.GetInstance().AddListener<int, bool>("notif_ui", (id, on) => free |= id == 10070 && on);
+        TimeLimitWarriorManager warrior = TimeLimitWarriorManager.GetInstance();
+        Assert.Equal(new System.Collections.Generic.List<int> { 300, 600 }, warrior.receivedBoxScore);
+        Assert.False(warrior.IsActiveOpen());
+        EventNotificationCenter.GetInstance().Broadcast("request_activity_update");
+        Assert.True(World.FramesUntil(() => free));
+        Assert.True(warrior.IsActiveOpen());
+
+        // Event 1's tables: score rewards by range, boxes by score, the extras summed.
+        warrior.neeId = 1;
+        Assert.Equal(1, warrior.GetRewardData()[0].startValue);
+        Assert.Equal(2, warrior.GetBoxData()[300].stoneItemNum);
+        Assert.Equal(15, warrior.GetAdditionReward().GetItems()[0].GetNum());
+        warrior.neeId = 2;
+        Assert.Empty(warrior.GetRewardData());
+    }
+
+    [Fact]
+    public void PrizeLeverPullsOnceADragAlongItAndSwingsBack()
+    {
+        World.Fresh();
+        GameObject lever = new GameObject("Lever");
+        ArmController arm = lever.AddComponent<ArmController>();
+        arm.dir = new Vector2(0, 1);
+        arm.threshold = 10;
+        int pulls = 0;
+        arm.SetDelegate(go => pulls++);
+
+        lever.SendMessage("OnPress", true);
+        lever.SendMessage("OnDrag", new Vector2(30, 5));
+        Assert.Equal(0, pulls);
+        lever.SendMessage("OnDrag", new Vector2(0, 20));
+        lever.SendMessage("OnDrag", new Vector2(0, 20));
+        Assert.Equal(1, pulls);
+        World.Frames(45);
+        Assert.Equal(290f, lever.transform.localRotation.eulerAngles.x, 1);
+
+        // Pressed again while the wheel still turns: nothing until it reports its end and a second passes.
+        World.Frames(50);
+        lever.SendMessage("OnPress", true);
+        lever.SendMessage("OnDrag", new Vector2(0, 20));
+        Assert.Equal(1, pulls);
+        arm.SetIsWheelPlaying();
+        World.Frames(21);
+        lever.SendMessage("OnDrag", new Vector2(0, 20));
+        Assert.Equal(2, pulls);
+    }
+
+    [Fact]
+    public void ConsumptionRankShowsTheRewardsAndOpensTheRanking()
+    {
+        Start("{}");
+        Transform act = ConsumptionRankActCtr.Create(new GameObject("Content")).transform;
+        Assert.True(World.FramesUntil(() => Text(act, "myRankValue") == "4"));
+        Transform second = act.Find("List/Grid").GetChild(1);
+        Assert.Equal("Bram", Text(second, "nameLab"));
+        Assert.True(second.Find("secondIcon").gameObject.activeSelf);
+        Assert.Equal("9000", Text(second.Find("itemParent").GetChild(1), "num"));
+        Assert.True(World.FramesUntil(() => Text(act, "mTimerLabel").Contains("d ")));
+
+        UIEventListener.Get(act.Find("Button").gameObject).onClick(null);
+        Transform ranking = AssetBundleLoad.Instance.GetSpecialObj("ConsumptionRankPanel").transform;
+        Assert.Equal("4", Text(ranking, "myRankValue"));
+        Transform fourth = ranking.Find("List/Grid").GetChild(2);
+        Assert.Equal("player", Text(fourth, "nameLab"));
+        Assert.Equal("1200", Text(fourth, "costLab"));
+        Assert.True(fourth.Find("rankLab").gameObject.activeSelf);
+        Assert.Equal("4", Text(fourth, "rankLab"));
+    }
+}

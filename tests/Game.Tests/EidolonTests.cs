@@ -1,0 +1,224 @@
+using Base;
+using UnityEngine;
+using Xunit;
+
+public class EidolonTests
+{
+    private const string OWNED = "[{\"eidolonId\": 10001, \"level\": 5, \"exp\": 420, \"star\": 7, \"runesLevel\": 3,"
+        + " \"battleCombat\": 900, \"runes\": [305], \"skills\": [{\"skillId\": 1001, \"level\": 2}],"
+        + " \"battlePropGift\": {\"attack\": 3}, \"fates\": {\"1\": 2}, \"battleProp\": {\"attack\": 120}}]";
+
+    // The program started and the player logged in as the user does, the player's eidolons then
+    // handed to the manager as fetch_player_info hands them (the stand-in server's role has none).
+    private static void Start(string eidolons)
+    {
+        Player.LogIn();
+        EidolonManager.GetInstance().NetLoadInfo(JsonUtility.ToObject("{\"eidolonInfo\": " + eidolons + "}"));
+    }
+
+    [Fact]
+    public void OwnedEidolonReadsItsLevelsStarsTalentsAndFatesFromTheTables()
+    {
+        Start(OWNED);
+        EidolonInfo info = EidolonManager.GetInstance().GetEidolonInfoMapByEidolonID(10001);
+        Assert.Equal(5, info.GetLevel());
+        Assert.Equal(2, info.GetStep());
+        Assert.Equal(305, info.GetRuneInfoByRuneId(305).GetId());
+        Assert.Equal(2, info.GetSkills().Count);
+        Assert.Equal(2, info.GetFateLvInfoByFateId("1").level);
+        EidolonGiftInfo attack = info.GetGiftInfoByGiftType((int)BattlePropEnum.attack);
+        Assert.Equal(3, attack.GetCurTalentLv());
+        Assert.Equal(45, attack.GetCurLvStrengthen());
+        Assert.Equal(35, EidolonManager.GetInstance().GetEidolonAdvanceStarConfig(info.GetNextKeyFormat()).GetLevelLimit());
+        Assert.Equal(400, EidolonManager.GetInstance().GetNeedEidolonExp(10001, true));
+        Assert.Equal(550, EidolonManager.GetInstance().GetNeedEidolonExp(10001, false));
+        Assert.Single(EidolonManager.GetInstance().GetEidolonFateListByEidolonIdForDoubleDir(10001));
+        Assert.Equal("Flame Drake", EidolonManager.GetInstance().GetEidolonConfig(10001).GetName());
+    }
+
+    private static string Text(Transform root, string path)
+    {
+        return root.Find(path).GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void HandbookListsEidolonsOwnedOrNotAndFiltersByNature()
+    {
+        Start(OWNED);
+        EidolonHandBookController.Create(0);
+        World.Frames(2);
+        Transform panel = GameObject.Find("EidolonHandBookPanel").transform;
+        Transform grid = panel.Find("eidolon_book_item_grid");
+        Assert.Equal(6, panel.Find("eidolon_book_nature_grid").childCount);
+        Assert.Equal("5", Text(grid, "10001/eidolon_list_item_lv_parent"));
+        Assert.Equal("900", Text(grid, "10001/eidolon_list_item_swood_label"));
+        Assert.Contains("Flame Drake", Text(grid, "10001/eidolon_list_item_name_parent"));
+        Assert.Equal("0", Text(grid, "10002/eidolon_list_item_lv_parent"));
+        Assert.False(grid.Find("10001/eidolon_list_item_summon").gameObject.activeSelf);
+        Assert.True(grid.Find("10002/eidolon_list_item_summon").gameObject.activeSelf);
+
+        Transform water = panel.Find("eidolon_book_nature_grid").GetChild((int)NatureType.nature_water);
+        UIEventListener.Get(water.gameObject).onClick(water.gameObject);
+        World.Frames(2);
+        Assert.Null(grid.Find("10001"));
+        Assert.NotNull(grid.Find("10002"));
+    }
+
+    [Fact]
+    public void TipsLightTheHandbookDotWhileARuneCanBeRaised()
+    {
+        Start(OWNED);
+        EidolonHandBookController.Create(0);
+        World.Frames(2);
+        GameObject dot = GameObject.Find("EidolonHandBookPanel").transform.Find("eidolon_book_item_grid/10001/eidolon_list_item_promote_btn_tip").gameObject;
+        Assert.False(dot.activeSelf);
+
+        // Rune 305 can go to 306: level 5, 100 coins and 2 of item 3001 are there.
+        EventNotificationCenter.GetInstance().Broadcast(SceneEvent.EIDOLON_INFO_REFRESH);
+        EidolonInfoTipHandler tips = EidolonManager.GetInstance().GetTipHandler(10001);
+        Assert.True(tips.IsRuneItemUp(305));
+        Assert.False(tips.IsAdvance());
+        Assert.False(tips.IsExpUp());
+        Assert.True(dot.activeSelf);
+        Assert.False(EidolonTipManager.GetInstance().GetIsCanPromoteById(10002));
+
+        KnapsackManager.GetInstance().GetPack().SetItemNum(3001, 1);
+        EventNotificationCenter.GetInstance().Broadcast(SceneEvent.EIDOLON_INFO_REFRESH);
+        Assert.False(tips.IsTip());
+        Assert.False(dot.activeSelf);
+    }
+
+    private const string ANCHOR = "UIRoot/Camera2D/Anchor/";
+
+    // The weak tip shows the text; then it is waited out, so the next tip is the only one.
+    private static void AssertTip(string text)
+    {
+        Assert.True(World.FramesUntil(() => GameObject.Find("WeakTipPanel") != null));
+        Assert.Equal(text, Player.Text("WeakTipPanel/weaktip_text_label"));
+        Assert.True(World.FramesUntil(() => GameObject.Find("WeakTipPanel") == null));
+    }
+
+    [Fact]
+    public void RebirthRefundsTheGrowthChargesDiamondsAndResetsTheEidolon()
+    {
+        Player.LogIn();
+        Assert.Equal(7, EidolonManager.GetInstance().GetEidolonInfoMapByEidolonID(10001).GetStar());
+        EidolonRebirthController rebirth = EidolonRebirthController.Create(10001, null);
+        // 420 exp as one 300 and one 100 item, the star, rune and talent costs: 6 kinds, 5 a row.
+        Assert.True(World.FramesUntil(() => rebirth.Rune_material_scroll_view.transform.Find("grid").childCount == 2));
+        Assert.Equal(6, rebirth.items.Count);
+        Assert.Equal(10, rebirth.items.Find(i => i.GetItemType() == 7001).GetOffset());
+        Assert.Equal(6, rebirth.items.Find(i => i.GetItemType() == 3021).GetOffset());
+        Assert.Equal("10", rebirth.mCostValLab.text);
+        Assert.Equal("5", rebirth.icons[0].levelLab.text);
+
+        KnapsackPack pack = KnapsackManager.GetInstance().GetPack();
+        int diamonds = pack.GetItemNum(1002), stones = pack.GetItemNum(7001), coins = pack.GetItemNum(1001);
+        rebirth.mRebirthBtn.SendMessage("OnClick");
+        GameObject.Find(ANCHOR + "CostDialog/info_confirm_btn").SendMessage("OnClick");
+        Assert.True(World.FramesUntil(() => EidolonManager.GetInstance().GetEidolonInfoMapByEidolonID(10001).GetLevel() == 1));
+        Assert.Equal(diamonds - 10, pack.GetItemNum(1002));
+        Assert.Equal(stones + 10, pack.GetItemNum(7001));
+        Assert.Equal(coins + 40, pack.GetItemNum(1001));
+        Assert.True(World.FramesUntil(() => GameObject.Find("EidolonRebirthSuccessPanel/Label") != null));
+        Assert.Equal("Rebirth done!", Player.Text("EidolonRebirthSuccessPanel/Label"));
+        Assert.Empty(rebirth.selectEidolons);
+        Object.Destroy(rebirth.gameObject);
+    }
+
+    [Fact]
+    public void RebirthIsRefusedWithoutAChoiceOrEnoughEidolonsAndTellsAServerRefusal()
+    {
+        Start(OWNED);
+        EidolonRebirthController rebirth = EidolonRebirthController.Create(10001, null);
+        rebirth.mEidolonRecycleTab.SendMessage("OnClick");
+        Assert.Empty(rebirth.selectEidolons);
+        rebirth.mRebirthBtn.SendMessage("OnClick");
+        AssertTip("Choose an eidolon first.");
+
+        // Recycling needs more than 3 eidolons.
+        rebirth.Init(10001);
+        rebirth.ConfirmRebirth(null);
+        AssertTip("Keep more than 3 eidolons to recycle.");
+
+        // The server does not know 10002: its refusal reaches the fail path.
+        rebirth.mEidolonTab.SendMessage("OnClick");
+        EidolonManager.GetInstance().NetLoadInfo(JsonUtility.ToObject("{\"eidolonInfo\": " + OWNED.Replace("10001", "10002") + "}"));
+        rebirth.Init(10002);
+        rebirth.ConfirmRebirth(null);
+        AssertTip("Rebirth failed.");
+        Object.Destroy(rebirth.gameObject);
+    }
+
+    [Fact]
+    public void TheOpponentLineupShowsItsUnitsInOrderAndItsPower()
+    {
+        Player.LogIn();
+        FEBUIController.Create(JsonUtility.ToObject("{\"targetTeam\": [10001, 0, 10002], \"targetInfo\": {\"battleCombat\": 1500},"
+            + " \"enemyInfo\": [{\"charactorId\": 10002, \"star\": 2, \"level\": 12, \"nature\": 4, \"equipmentIds\": [101]},"
+            + " {\"charactorId\": 10001, \"star\": 7, \"level\": 30, \"nature\": 3, \"equipmentIds\": null}]}"));
+        Transform panel = GameObject.Find("FEBattleUIPanel").transform;
+        Assert.True(World.FramesUntil(() => panel.Find("embattle_val_label").GetComponent<UILabel>().text == "1500"));
+        Assert.Equal("Lineup", panel.Find("stand_title_label").GetComponent<UILabel>().text);
+        // Each icon is named by its sort key: level and star short of the caps (60, 15), nature, id.
+        Transform icons = panel.Find("scrollview/container");
+        Transform drake = icons.Find("03008310001");
+        Assert.True(drake.localPosition.x < icons.Find("04813410002").localPosition.x);
+        Assert.Equal("30", drake.Find("embattle_level_label").GetComponent<UILabel>().text);
+        Assert.False(drake.Find("embattle_up_mark").gameObject.activeSelf);
+        panel.Find("stand_close").SendMessage("OnClick");
+        World.Frames(2);
+        Assert.Null(GameObject.Find("FEBattleUIPanel"));
+
+        // Without the opponent's units or power, no icons and the power of the units in the slots
+        // (the hero's 120 and eidolon 10001's 900).
+        FEBUIController.Create(JsonUtility.ToObject("{\"targetTeam\": [1, 10001], \"targetInfo\": {\"battleCombat\": 0}}"));
+        panel = GameObject.Find("FEBattleUIPanel").transform;
+        Assert.True(World.FramesUntil(() => panel.Find("embattle_val_label").GetComponent<UILabel>().text == "1020"));
+        Assert.Equal(0, panel.Find("scrollview/container").childCount);
+    }
+
+    [Fact]
+    public void TheDragonTrainTipShowsTheGainRisesAndGoes()
+    {
+        Player.LogIn();
+        GameObject tip = WeakDragonTrainTipController.Create(25, "Well trained");
+        Assert.Equal("+25", tip.transform.Find("weaktip_num_label").GetComponent<UILabel>().text);
+        Assert.Equal("Training", tip.transform.Find("weaktip_ds_label").GetComponent<UILabel>().text);
+        Assert.True(tip.transform.Find("weaktip_text_label").gameObject.activeSelf);
+        Assert.True(World.FramesUntil(() => tip == null));
+
+        // A crit of x1 is no news: only the gain shows.
+        tip = WeakDragonTrainTipController.Create(3, string.Format(LanguageManager.GetInstance().GetText("buy_coin_crit_label"), 1));
+        Assert.False(tip.transform.Find("weaktip_text_label").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void AHomeEidolonWalksToANodeOfItsLandAndStandsThere()
+    {
+        Player.LogIn();
+        UnitViewManager units = new GameObject("Home").AddComponent<UnitViewManager>();
+        LandController land = new GameObject("Land").AddComponent<LandController>();
+        land.landType = "1";
+        GameObject node = new GameObject("0");
+        node.transform.position = new Vector3(4, 0, 2);
+        land.nodes.Add(node);
+        units.lands.Add(land);
+        // The model's animator has run and stand triggers.
+        GameObject model = new GameObject("eidolon");
+        Animator animator = model.AddComponent<Animator>();
+        animator.SetTrigger("run");
+        animator.SetTrigger("stand");
+        model.AddComponent<EidolonAIController>().Init(new EidolonPos("1"), land);
+
+        // Every 3 s it rolls an action: walking (70) or standing (30).
+        Assert.True(World.FramesUntil(() => model.GetComponent<UnityEngine.AI.NavMeshAgent>() != null
+            && model.GetComponent<UnityEngine.AI.NavMeshAgent>().destination == node.transform.position, 2000));
+        Assert.True(animator.GetBool("run"));
+        Assert.False(animator.GetBool("stand"));
+        // Navigation is not rebuilt: the agent is put where it was sent.
+        model.transform.position = node.transform.position;
+        Assert.True(World.FramesUntil(() => animator.GetBool("stand")));
+        Assert.False(animator.GetBool("run"));
+    }
+}

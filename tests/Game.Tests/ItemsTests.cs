@@ -1,0 +1,195 @@
+using System.Collections.Generic;
+using System.Linq;
+using Base;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The program started and logged in as the user does (account "player" on the stand-in server),
+/// up to the role's profile reaching the managers.
+/// </summary>
+public static class Player
+{
+    private const string LOGIN = "UIRoot/Camera2D/Anchor/UserLoginPanel/";
+
+    public static void LogIn()
+    {
+        World.Fresh();
+        Server.Connect();
+        new GameObject("GameManager").AddComponent<GameManager>();
+        Assert.True(World.FramesUntil(() => GameObject.Find(LOGIN + "LoginBtn") != null));
+        GameObject.Find(LOGIN + "AccountInput").GetComponent<UIInput>().value = "player";
+        GameObject.Find(LOGIN + "PswInput").GetComponent<UIInput>().value = "123456";
+        Click(LOGIN + "LoginBtn");
+        Assert.True(World.FramesUntil(() => GameObject.Find("UIRoot/Camera2D/Anchor/LoginPanel/Account/StartBtn") != null));
+        Click("UIRoot/Camera2D/Anchor/LoginPanel/Account/StartBtn");
+        Assert.True(World.FramesUntil(() => PlayerInfo.GetInstance().GetGpId() == "10001_1"));
+    }
+
+    public static void Click(string path)
+    {
+        GameObject.Find(path).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        World.Frames(1);
+    }
+
+    public static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    public static bool Shown(string path)
+    {
+        return GameObject.Find(path) != null;
+    }
+}
+
+public class ItemsTests
+{
+    private const string ANCHOR = "UIRoot/Camera2D/Anchor/";
+
+    [Fact]
+    public void CurrenciesShowTheCountsAndBuyingCoinsUpdatesThem()
+    {
+        Player.LogIn();
+        GameObject top = new GameObject("Top");
+        CurrencyShowController.Create(top, true, new List<int> { 1001, 1002 });
+        int coin = KnapsackManager.GetInstance().GetCoin();
+        int diamond = KnapsackManager.GetInstance().GetDiamond();
+        Assert.Equal(coin.ToString("N0"), Player.Text("Top/CurrencyShow/Grid/Item/Val"));
+
+        Player.Click("Top/CurrencyShow/Grid/Item/Add");
+        Assert.Equal("Buy Gold", Player.Text(ANCHOR + "BuyMoneyPanel/Title"));
+        int cost = int.Parse(Player.Text(ANCHOR + "BuyMoneyPanel/Cost/Num"));
+        int gets = int.Parse(Player.Text(ANCHOR + "BuyMoneyPanel/Get/Num"));
+        string left = Player.Text(ANCHOR + "BuyMoneyPanel/Remain/Times");
+
+        Player.Click(ANCHOR + "BuyMoneyPanel/ConfirmBtn");
+        Assert.True(World.FramesUntil(() => KnapsackManager.GetInstance().GetCoin() == coin + gets));
+        Assert.Equal(diamond - cost, KnapsackManager.GetInstance().GetDiamond());
+        Assert.Equal((coin + gets).ToString("N0"), Player.Text("Top/CurrencyShow/Grid/Item/Val"));
+        Assert.NotEqual(left, Player.Text(ANCHOR + "BuyMoneyPanel/Remain/Times"));
+    }
+
+    [Fact]
+    public void BuyingWithNoTimesLeftShowsTheTipAndWithTooFewDiamondsOpensVip()
+    {
+        Player.LogIn();
+        int diamond = KnapsackManager.GetInstance().GetDiamond();
+        BuyMoneyPanelController.Create(new CoinPpInfo { CurBuyTimes = 10, RemainTimes = 0, NextBuyNum = 1000, NextCostNum = 10 }, 1001);
+        Player.Click(ANCHOR + "BuyMoneyPanel/ConfirmBtn");
+        Assert.False(Player.Shown(ANCHOR + "BuyMoneyPanel"));
+        Assert.Equal("Buy Gold", Player.Text(ANCHOR + "BuyMoneyNoTimesTipPanel/Title"));
+        Assert.Equal("You have bought 10 times today. No purchases left.", Player.Text(ANCHOR + "BuyMoneyNoTimesTipPanel/Content"));
+
+        BuyMoneyPanelController.Create(new CoinPpInfo { RemainTimes = 5, NextBuyNum = 60, NextCostNum = diamond + 1 }, 1004);
+        Player.Click(ANCHOR + "BuyMoneyPanel/ConfirmBtn");
+        Assert.False(Player.Shown(ANCHOR + "BuyMoneyPanel"));
+        Assert.True(Player.Shown(ANCHOR + "VipPanel"));
+        World.Frames(20);
+        Assert.Equal(diamond, KnapsackManager.GetInstance().GetDiamond());
+    }
+
+    [Fact]
+    public void SellPanelShowsThePriceAndSellsOnlyOnSure()
+    {
+        Player.LogIn();
+        int sold = 0;
+        SellPanelController.Create(1234567, () => sold++);
+        Assert.Equal("1,234,567", Player.Text(ANCHOR + "PreUISellPanel/Price"));
+        Player.Click(ANCHOR + "PreUISellPanel/CancelBtn");
+        Assert.False(Player.Shown(ANCHOR + "PreUISellPanel"));
+        SellPanelController.Create(5, () => sold++);
+        Player.Click(ANCHOR + "PreUISellPanel/SureBtn");
+        Assert.Equal(1, sold);
+        Assert.False(Player.Shown(ANCHOR + "PreUISellPanel"));
+
+        // A cost shows its coin and diamond rows only; other items are not costs shown here.
+        GameObject top = new GameObject("Top");
+        CostItemController.Create(top, RewardInfo.CreateCostInfo(JsonValue.Parse("[{\"type\":1002,\"num\":30},{\"type\":1004,\"num\":5}]")));
+        Assert.Equal("30", Player.Text("Top/CostItem/Diamond/Val"));
+        Assert.False(Player.Shown("Top/CostItem/Coin"));
+    }
+
+    [Fact]
+    public void GiftsAreHeldUntilTakenAndTasksReportHowTheyEnded()
+    {
+        Player.LogIn();
+        List<bool> marks = new List<bool>();
+        EventNotificationCenter.GetInstance().AddListener<bool>("refresh_gift_Event", has => marks.Add(has));
+        GiftManager.GetInstance().SetGifts(JsonValue.Parse("[{\"giftId\":\"g1\",\"title\":\"New Year\",\"begin\":0,\"end\":86400,\"rewardInfo\":[{\"type\":1002,\"num\":50}]}]"));
+        GiftInfo gift = GiftManager.GetInstance().GetTopBagGift();
+        Assert.Equal(50, gift.GetReward().GetItems()[0].GetNum());
+        GiftManager.GetInstance().Remove(gift);
+        Assert.Equal(new List<bool> { true, false }, marks);
+        Assert.Null(GiftManager.GetInstance().GetTopBagGift());
+
+        OfflineRewardConfig offline = new OfflineRewardConfig(JsonValue.Parse("{\"id\":1,\"type\":2,\"offlineTime\":3600,\"costCoin\":100,\"costMoney\":5,\"rewardInfo\":[{\"type\":1001,\"num\":500}]}"));
+        Assert.Equal(1001, offline.GetOfflineRewardInfo().GetItems()[0].GetItemType());
+
+        bool? doneManual = null;
+        bool? stoppedManual = null;
+        new Task(Steps(2)).Finished += manual => doneManual = manual;
+        Task stopped = new Task(Steps(100));
+        stopped.Finished += manual => stoppedManual = manual;
+        World.Frames(1);
+        stopped.Stop();
+        Assert.True(World.FramesUntil(() => doneManual != null && stoppedManual != null));
+        Assert.False(doneManual.Value);
+        Assert.True(stoppedManual.Value);
+    }
+
+    [Fact]
+    public void OffersGiftShowsThePromotionsAndSellsTheDiamondPackUpToItsLimit()
+    {
+        Player.LogIn();
+        const string OFFERS = ANCHOR + "offsersGiftPanel/";
+        int diamond = KnapsackManager.GetInstance().GetDiamond();
+        int coin = KnapsackManager.GetInstance().GetCoin();
+        OffersGiftPanelController.Create();
+        Assert.True(World.FramesUntil(() => GameObject.Find(OFFERS + "Tabs").transform.childCount == 2));
+        Transform[] tabs = GameObject.Find(OFFERS + "Tabs").transform.Cast<Transform>().ToArray();
+        Assert.Equal("Power pack", tabs[0].Find("Title").GetComponent<UILabel>().text);
+        Assert.True(tabs[0].Find("Selected").gameObject.activeSelf);
+        Assert.Equal("Bought 0/2", Player.Text(OFFERS + "BuyLimit"));
+        Assert.Equal("50% off", Player.Text(OFFERS + "LastValue"));
+        Assert.Equal("Now 30", Player.Text(OFFERS + "NowValue"));
+
+        Player.Click(OFFERS + "BuyBtn");
+        Assert.True(World.FramesUntil(() => Player.Text(OFFERS + "BuyLimit") == "Bought 1/2"));
+        Assert.Equal(coin + 3000, KnapsackManager.GetInstance().GetCoin());
+        Player.Click(OFFERS + "BuyBtn");
+        Assert.True(World.FramesUntil(() => Player.Text(OFFERS + "BuyLimit") == "Bought 2/2"));
+        Player.Click(OFFERS + "BuyBtn");
+        World.Frames(20);
+        Assert.Equal(diamond - 60, KnapsackManager.GetInstance().GetDiamond());
+
+        // The pack paid with money shows the price of its good; it has no limit.
+        tabs[1].SendMessage("OnClick");
+        Assert.True(tabs[1].Find("Selected").gameObject.activeSelf);
+        Assert.False(Player.Shown(OFFERS + "BuyLimit"));
+        Assert.Contains("2.99", Player.Text(OFFERS + "NowValue"));
+    }
+
+    [Fact]
+    public void RoleIconsOfTheCreateScreenShowTheHeroClicked()
+    {
+        LoginScreen.Start("10001", "player", 2);
+        LoginScreen.Click(ANCHOR + "LoginPanel/Account/StartBtn");
+        const string CREATE = ANCHOR + "ProfileCreatePanel/";
+        Assert.True(World.FramesUntil(() => Player.Shown(CREATE + "RoleGrid")));
+        Transform[] roles = GameObject.Find(CREATE + "RoleGrid").transform.Cast<Transform>().ToArray();
+        Assert.Equal(2, roles.Length);
+        Assert.Equal("create_icon_2", roles[1].Find("SelectIcon").GetComponent<UISprite>().spriteName);
+        Assert.Equal("A swordsman who fights up close.", Player.Text(CREATE + "Introduce/Desc"));
+        roles[1].SendMessage("OnClick");
+        Assert.Equal("A mage who strikes from afar.", Player.Text(CREATE + "Introduce/Desc"));
+    }
+
+    private static System.Collections.IEnumerator Steps(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            yield return null;
+        }
+    }
+}

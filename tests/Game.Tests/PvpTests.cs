@@ -1,0 +1,223 @@
+using System.Collections.Generic;
+using Base;
+using UnityEngine;
+using Xunit;
+
+public class PvpTests
+{
+    [Fact]
+    public void ArenaLogsSortNewestFirstAndTheBetRowShowsCostsThenRewards()
+    {
+        World.Fresh();
+        new GameObject("GameManager").AddComponent<GameManager>();
+        JsonValue logs = JsonUtility.ToObject("[{\"id\": \"a\", \"battleName\": \"Ann\", \"targetRank\": 3, \"isWin\": 1, \"createdAt\": 100, \"battleCombat\": 900},"
+            + " {\"id\": \"b\", \"battleName\": \"Bo\", \"targetRank\": 5, \"isWin\": 0, \"createdAt\": 300, \"battleCombat\": 700}]");
+        List<ArenaLogsInfo> list = new List<ArenaLogsInfo>();
+        for (int i = 0; i < logs.GetLength(); i++)
+        {
+            list.Add(new ArenaLogsInfo(logs.Get(i)));
+        }
+        list.Sort();
+        Assert.Equal("b", list[0].id);
+        ArenaLogsInfo again = new ArenaLogsInfo(list[1].ToJson());
+        Assert.Equal(900, again.attackPower);
+        Assert.Equal(3, again.targetRank);
+
+        GameObject parent = new GameObject("Rewards");
+        JsonValue bet = JsonUtility.ToObject("{\"type\": 2, \"costInfo\": \"[{\\\"type\\\": 1001, \\\"num\\\": 100}]\","
+            + " \"rewardInfo\": \"[{\\\"type\\\": 3001, \\\"num\\\": 2}, {\\\"type\\\": 1002, \\\"num\\\": 50}]\"}");
+        BattleOfHonorRewardItem.Create(Resources.Load<GameObject>("Pvp/BattleOfHonorRewardItem"), parent, bet, true);
+        Transform row = parent.transform.GetChild(0);
+        Assert.Equal("Semi-final", row.Find("WorldPvpType").GetComponent<UILabel>().text);
+        Assert.Equal("100", row.Find("RewardGrid/Award0/Num").GetComponent<UILabel>().text);
+        Assert.Equal("3001", row.Find("RewardGrid/Award1/Icon").GetComponent<UISprite>().spriteName);
+        Assert.Equal("50", row.Find("RewardGrid/Award2/Num").GetComponent<UILabel>().text);
+
+        // Outside a bet the row is the reward list; unused slots stay hidden.
+        BattleOfHonorRewardItem.Create(Resources.Load<GameObject>("Pvp/BattleOfHonorRewardItem"), parent,
+            JsonUtility.ToObject("[{\"type\": 1001, \"num\": 10}]"), false);
+        Transform plain = parent.transform.GetChild(1);
+        Assert.True(plain.Find("RewardGrid/Award0").gameObject.activeSelf);
+        Assert.False(plain.Find("RewardGrid/Award1").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void GrappleReadyShowsBothSidesAndADraggedTeamOrderIsKeptByTheServer()
+    {
+        HeroWorld.LogIn();
+        GrappleInfo info = EidolonGrappleManager.GetInstance().GetGrappleInfo();
+        GrappleLogsInfo log = new GrappleLogsInfo(info.GetFightingLogs().Get(0));
+        Assert.Equal("Aria", log.GetTN());
+        Assert.Equal(401, log.GetTB().Get(0).GetInt());
+
+        GrappleFightReadyController.Create(JsonUtility.ToObject("{\"name\": \"Rex\", \"level\": 30, \"icon\": 5, \"societyName\": \"Wolves\","
+            + " \"battleCombat\": 2100, \"enemyKey\": \"k1\", \"fightingInfo\": {\"score\": -4, \"attackTeams\": [[22, 21], [0, 23]],"
+            + " \"memberInfoJo\": {\"21\": {\"icon\": 70090, \"star\": 2}, \"22\": {\"icon\": 70050, \"star\": 1}, \"23\": {\"icon\": 1001}}}}"));
+        GrapplePlayerInfoController.Create();
+        World.Frames(2);
+        const string P = "GrappleFightReady/";
+        Assert.Equal("Rex", Player.Text(P + "enemyName_lab"));
+        Assert.Equal("0", Player.Text(P + "score_val_lab"));
+        Assert.Equal("Enemy eidolons", Player.Text(P + "enemySprits_lab1"));
+        // Creatures below icon 70000 are left out, the rest sorted by icon.
+        Transform enemies = GameObject.Find(P + "enemySprite_parent").transform;
+        Assert.Equal(3, enemies.childCount);
+        Assert.Equal("70050", enemies.GetChild(1).Find("icon_sprite").GetComponent<UISprite>().spriteName);
+        Assert.Equal("xx|xx|", enemies.GetChild(2).Find("star_lab").GetComponent<UILabel>().text);
+        Assert.Equal("1700", Player.Text(P + "myPower_val_lab"));
+        Assert.Equal("402", GameObject.Find(P + "team_grid/2/myBuff_icon").GetComponent<UISprite>().spriteName);
+        Assert.True(Player.Shown("GrapplePlayerInfoPanel"));
+
+        // Dropping team 1 on slot 3 swaps them; the server keeps the new order.
+        EventNotificationCenter.GetInstance().Broadcast<int, int>("grapple_team_drag_event", 1, 3);
+        Assert.True(World.FramesUntil(() => EidolonGrappleManager.GetInstance().GetGrappleInfo().GetAttackTeam().Get(0).Get(0).GetInt() == 14));
+        Transform first = GameObject.Find(P + "team_grid/1").transform;
+        Assert.Equal("1", first.Find("team_val_lab").GetComponent<UILabel>().text);
+        Assert.Equal("70014", first.Find("teamSprite_parent").GetChild(1).Find("icon_sprite").GetComponent<UISprite>().spriteName);
+    }
+
+    [Fact]
+    public void AnHonourBetIsPaidOnceAndShownAndRecordsAndRanksShowTheFighters()
+    {
+        HeroWorld.LogIn();
+        BetInfo bet = new BetInfo();
+        bet.Load(JsonUtility.ToObject("{\"worldPvpType\": \"8Into4\", \"groupNum\": 2,"
+            + " \"attack\": {\"gpId\": \"10002_1\", \"name\": \"Aria\", \"areaId\": 12, \"icon\": 7, \"battleCombat\": 900},"
+            + " \"defend\": {\"gpId\": \"10003_1\", \"name\": \"Bo\", \"areaId\": 3, \"icon\": 8, \"battleCombat\": 800}}"));
+        GameObject list = new GameObject("Bets");
+        BattleOfHonorItem.Create(Resources.Load<GameObject>("Pvp/BattleOfHonorItem"), list, bet, 0, null, false, 100);
+        Transform row = list.transform.GetChild(0);
+        Assert.Equal("Group 2", row.Find("GroupNumLab").GetComponent<UILabel>().text);
+        Assert.Equal("S12", row.Find("AttackServer").GetComponent<UILabel>().text);
+        Assert.Equal("Bet", row.Find("DefendBetBtn/DefendBetBtnLab").GetComponent<UILabel>().text);
+
+        int coin = KnapsackManager.GetInstance().GetCoin();
+        row.Find("AttackBetBtn").gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        Assert.True(World.FramesUntil(() => bet.GetHasBet()));
+        Assert.Equal(coin - 100, KnapsackManager.GetInstance().GetCoin());
+        Assert.Equal("Bet placed", row.Find("AttackHasBet/AttackHasBetLab").GetComponent<UILabel>().text);
+        Assert.False(row.Find("DefendBetBtn").gameObject.activeSelf);
+
+        // A bet costing more coins than the player has is refused before it is sent.
+        BetInfo dear = new BetInfo();
+        dear.Load(JsonUtility.ToObject("{\"worldPvpType\": \"8Into4\", \"attack\": {}, \"defend\": {}}"));
+        BattleOfHonorItem.Create(Resources.Load<GameObject>("Pvp/BattleOfHonorItem"), list, dear, 1, null, false, coin * 10);
+        list.transform.GetChild(1).Find("DefendBetBtn").gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        Assert.True(World.FramesUntil(() => GameObject.Find("WeakTipPanel") != null));
+        Assert.Equal("Not enough coins", Player.Text("WeakTipPanel/weaktip_text_label"));
+        World.Frames(20);
+        Assert.False(dear.GetHasBet());
+
+        // A record of a lost fight from the last session; a rank row with the fighter's model.
+        BattleOfHonorRecordItem.Create(Resources.Load<GameObject>("Pvp/BattleOfHonorRecordItem"), list, JsonUtility.ToObject(
+            "{\"worldGvgType\": \"8Into4\", \"isWin\": 0, \"log\": 5, \"enemy\": {\"name\": \"Bo\", \"icon\": 8, \"battleCombat\": 800, \"areaId\": 3}}"), true);
+        Transform record = list.transform.GetChild(2);
+        Assert.Equal("Last quarter-final", record.Find("PreBattleTypeLab").GetComponent<UILabel>().text);
+        Assert.False(record.Find("BattleTypeLab").gameObject.activeSelf);
+        Assert.True(record.Find("Lose").gameObject.activeSelf);
+        Assert.Equal("Power 800", record.Find("BattleCombat").GetComponent<UILabel>().text);
+
+        GameObject rankRow = Object.Instantiate(Resources.Load<GameObject>("Pvp/BattleOfHonorRankItem"));
+        BaseBehavior.GetControllerObj<BattleOfHonorRankItem>(rankRow).Init(JsonUtility.ToObject(
+            "{\"areaId\": 12, \"name\": \"Aria\", \"battleCombat\": 900, \"heroId\": 1, \"equipmentIds\": [101]}"));
+        Assert.Equal("S12", rankRow.transform.Find("Server").GetComponent<UILabel>().text);
+        Assert.Equal(1, rankRow.transform.Find("ModelPoint").childCount);
+    }
+
+    [Fact]
+    public void TheTrialsButtonOnTheMainScreenOpensTheTrialCards()
+    {
+        HeroWorld.LogIn();
+        const string BUTTON = "DragonMainScene/Container/BasePanel/BottomContainer/10036";
+        Assert.True(World.FramesUntil(() => Player.Shown(BUTTON)));
+        Player.Click(BUTTON);
+        // The six cards come one a frame after the hidden template.
+        Assert.True(World.FramesUntil(() => Player.Shown("TrialsPanel/Scroll View/Grid/eidolon_trials_item_obj")));
+        Assert.Equal(7, GameObject.Find("TrialsPanel/Scroll View/Grid").transform.childCount);
+        Assert.Equal("Trials", Player.Text("TrialsPanel/trials_title_label"));
+        Assert.Equal("Medals", Player.Text("TrialsPanel/Scroll View/Grid/medal_item_obj/name_label"));
+        Assert.Equal("Rewards: medals", Player.Text("TrialsPanel/Scroll View/Grid/medal_item_obj/desc_label2"));
+        Assert.False(Player.Shown("TrialsPanel/Scroll View/Grid/medal_item_obj/unlock_label"));
+    }
+
+    [Fact]
+    public void TheRobMapShowsTheEscortsAndAFinishedEscortIsClaimed()
+    {
+        HeroWorld.LogIn();
+        RobController.Create();
+        const string P = "RobPanel/";
+        Assert.True(World.FramesUntil(() => Player.Shown(P + "rob_down_go_get_reward_btn")));
+        // Progress 600 of 600 s puts the player's escort in the last slot, 150 s in slot 8.
+        Transform other = GameObject.Find(P + "map/rob_map_player8").transform.GetChild(0);
+        Assert.Equal("Lv20", other.Find("level_lab").GetComponent<UILabel>().text);
+        Assert.False(other.Find("self_mark").gameObject.activeSelf);
+        Assert.True(GameObject.Find(P + "map/rob_map_player30").transform.GetChild(0).Find("self_mark").gameObject.activeSelf);
+        Assert.Equal("Escorts left: 2/3", Player.Text(P + "rob_down_go_num_label"));
+        Assert.Equal("Claim", Player.Text(P + "rob_down_go_get_reward_label"));
+
+        int coin = KnapsackManager.GetInstance().GetCoin();
+        Player.Click(P + "rob_down_go_get_reward_btn");
+        Assert.True(World.FramesUntil(() => Player.Shown(P + "rob_down_go_btn")));
+        Assert.Equal(coin + 500, KnapsackManager.GetInstance().GetCoin());
+        Assert.Equal(0, GameObject.Find(P + "map/rob_map_player30").transform.childCount);
+        Assert.False(Player.Shown(P + "rob_down_go_get_reward_btn"));
+    }
+
+    // The medal fight as its Wrap packs it: the won playback ends on the win panel with the
+    // rewards and the medal piece.
+    [Fact]
+    public void AWonMedalBattleShowsItsRewardsAndPiece()
+    {
+        World.Fresh();
+        new GameObject("GameManager").AddComponent<GameManager>();
+        JsonValue battle = JsonValue.Object();
+        MedalBattleSceneHandler.Wrap(battle, 1, JsonUtility.ToObject("[{\"type\": 1001, \"num\": 80}, {\"type\": 3001, \"num\": 2}]"),
+            JsonUtility.ToObject("{\"type\": 5001, \"num\": 1}"));
+        TBBattleContext.GetInstance().Init(battle);
+        new MedalBattleSceneHandler(new GameObject("Battle").AddComponent<LSharpBehavior>());
+        BattleHandleManager.GetInstance().OnBattleFinish();
+        Transform grid = GameObject.Find("MedalBattleWinPanel/reward_grid").transform;
+        Assert.Equal(3, grid.childCount);
+        Assert.Equal("2", grid.GetChild(2).Find("Num").GetComponent<UILabel>().text);
+        Assert.Equal("5001", GameObject.Find("MedalBattleWinPanel/piece_obj/piece_icon").GetComponent<UISprite>().spriteName);
+    }
+
+    // A dispatch panel over the main screen: the slots the player's VIP level opens take an
+    // eidolon, the others show the level that opens them; leaving brings the main screen back.
+    [Fact]
+    public void ADispatchPanelShowsTheSlotsTheVipLevelOpensAndLeavingShowsTheMainScreen()
+    {
+        HeroWorld.LogIn();
+        Assert.True(World.FramesUntil(() => Player.Shown("DragonMainScene/Container/BasePanel")));
+        UIPanel main = GameObject.Find("DragonMainScene/Container/BasePanel").GetComponent<UIPanel>();
+        DispatchBasePanelController panel = AssetBundleLoad.Instance.CreateGameObject("DispatchBasePanel").GetControllerObj<DispatchBasePanelController>();
+        Assert.Equal(0f, main.alpha);
+        panel.CreateEidolonList(JsonUtility.ToObject("[{\"eidolonId\": 70011}, {\"eidolonId\": 70012}, {}, {}]"), "dispatchVipOpen", "");
+        Transform slots = GameObject.Find("DispatchBasePanel/botton_table").transform;
+        Assert.Equal(4, slots.childCount);
+        Assert.True(slots.GetChild(0).Find("icon_obj").gameObject.activeSelf);
+        Assert.True(slots.GetChild(1).Find("lock_obj").gameObject.activeSelf);
+        Assert.False(slots.GetChild(1).Find("icon_obj").gameObject.activeSelf);
+        Assert.Equal("Opens at VIP 2", slots.GetChild(1).Find("vip_lab").GetComponent<UILabel>().text);
+
+        Player.Click("DispatchBasePanel/exit_panel_btn");
+        World.Frames(5);
+        Assert.Equal(1f, main.alpha);
+        Assert.False(Player.Shown("DispatchBasePanel"));
+    }
+
+    // Boss PvE rows: the open week days as numbers and as day names; a boss level's fields.
+    [Fact]
+    public void BossConfigsReadTheirOpenDaysAndLevels()
+    {
+        World.Fresh();
+        new GameObject("GameManager").AddComponent<GameManager>();
+        BossPVEConfig boss = new BossPVEConfig(JsonUtility.ToObject("{\"index\": 2, \"openWeekDay\": \"1,3,7\"}"));
+        Assert.Equal(new[] { 1, 3, 7 }, boss.GetDays());
+        Assert.Equal("Mon,Wed,Sun", boss.GetOpenWeekDay());
+        BossLevelConfig level = new BossLevelConfig(JsonUtility.ToObject("{\"bossId\": 2, \"bossLevel\": 5, \"monsterId\": 901, \"bossHpCount\": 3,"
+            + " \"battleReward\": [{\"type\": 1001, \"num\": 20}]}"));
+        Assert.Equal(901, level.GetMonsterId());
+        Assert.Equal(20, level.GetBattle_reward().Get(0).Get("num").GetInt());
+    }
+}

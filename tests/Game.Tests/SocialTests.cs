@@ -1,0 +1,211 @@
+using System;
+using System.Collections;
+using Base;
+using UnityEngine;
+using Xunit;
+
+public class SocialTests
+{
+    // The program started and the player logged in as the user does.
+    private static MailManager Start()
+    {
+        Player.LogIn();
+        return MailManager.GetInstance();
+    }
+
+    [Fact]
+    public void MailsArriveAtLoginAndAreReadCollectedAndDeleted()
+    {
+        MailManager mail = Start();
+        Assert.True(World.FramesUntil(() => mail.GetAllMailData().Count == 2));
+        MailInfo gift = mail.GetSystemMailData()[0];
+        Assert.Equal("Welcome", gift.title);
+        Assert.True(gift.hasAttachment);
+        Assert.Equal("Hi there!", mail.GetPersonalMailData()[0].contentDes);
+        Assert.Equal(2, mail.GetNoReadMailCount());
+
+        mail.SendReadMailRequest(mail.GetPersonalMailData()[0]);
+        Assert.True(World.FramesUntil(() => mail.GetPersonalMailData()[0].isRead));
+        mail.SetRecvMail(gift);
+        mail.UpdateMailSort();
+        Assert.True(gift.isRecv);
+        Assert.Equal(0, mail.GetNoReadMailCount());
+
+        mail.DeleteMailByIndexAndType("m1", MailInfo.MailType.SystemMail, true);
+        Assert.Empty(mail.GetSystemMailData());
+        Assert.Single(mail.GetPersonalMailData());
+    }
+
+    private static Transform Find(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        return go == null ? null : go.transform;
+    }
+
+    private static string Text(string path)
+    {
+        return Find(path).GetComponent<UILabel>().text;
+    }
+
+    private static void Click(string path)
+    {
+        GameObject go = Find(path).gameObject;
+        UIEventListener.Get(go).onClick(go);
+    }
+
+    private static void LoadFriends()
+    {
+        FriendManager.GetInstance().SendGetFriendBackListRequest();
+        FriendManager.GetInstance().SendGetFriendRequest();
+        Assert.True(World.FramesUntil(() => FriendManager.GetInstance().GetFriendCount() == 2 && FriendManager.GetInstance().IsInBlackList(10009)));
+    }
+
+    [Fact]
+    public void ChatSettingsShowTheBlackListAndSetTheLevelLimits()
+    {
+        Start();
+        LoadFriends();
+        FriendChatPanelController.Create();
+        Click("FriendChatPanel/option_tab_btn");
+        const string OPTION = "FriendChatPanel/content_pos/friendChatPanel_option/";
+        Assert.True(World.FramesUntil(() => Find(OPTION + "scrolPanel/itemGrid").childCount == 1));
+        Assert.False(Find("FriendChatPanel/content_pos").Find("friendChatPanel_friend").gameObject.activeSelf);
+        Assert.Equal("Black list", Text(OPTION + "rightLabel"));
+        Transform spammer = Find(OPTION + "scrolPanel/itemGrid").GetChild(0);
+        Assert.Equal("Spammer", spammer.Find("black_item_name_label").GetComponent<UILabel>().text);
+
+        Click(OPTION + "up_plus5_btn");
+        Click(OPTION + "plus_btn");
+        Assert.Equal("5", Text(OPTION + "up_select_num_label"));
+        Assert.True(World.FramesUntil(() => FriendChatDataManager.GetInstance().msgLimitLevel == 5 && FriendChatDataManager.GetInstance().requestLimitLevel == 1));
+
+        UIEventListener.Get(spammer.Find("black_item_remove_btn").gameObject).onClick(null);
+        Assert.True(World.FramesUntil(() => !spammer.gameObject.activeSelf));
+        Assert.False(FriendManager.GetInstance().IsInBlackList(10009));
+
+        FriendManager.GetInstance().SendAddBlackList(10003);
+        Assert.True(World.FramesUntil(() => FriendManager.GetInstance().IsInBlackList(10003)));
+        Assert.Null(FriendManager.GetInstance().GetFriendByUid(10003));
+    }
+
+    [Fact]
+    public void PrivateChatShowsTheContactAndSendsAMessage()
+    {
+        Start();
+        LoadFriends();
+        bool isNew;
+        FriendChatDataManager.GetInstance().SendOrReceiveMessage("10002", JsonUtility.ToObject("{\"isSend\": false, \"time\": 1700000000, \"txt\": \"Hi!\"}"),
+            new Data.FriendData(JsonUtility.ToObject("{\"gpId\": \"10002\", \"name\": \"Aria\", \"icon\": 3, \"level\": 12}")), out isNew);
+        FriendChatPanelController.Create();
+        const string PAGE = "FriendChatPanel/content_pos/friendChatPanel_friend/";
+        World.Frames(1);
+        Assert.Equal("Aria", Text(PAGE + "left_part/contact_grid/10002/name_label"));
+        Assert.True(Find(PAGE + "right_part/noContacts").gameObject.activeSelf);
+
+        Click(PAGE + "left_part/contact_grid/10002");
+        Assert.Equal("Aria", Text(PAGE + "right_part/hasContacts/rightTopName"));
+        Assert.Equal("Visit zone", Text(PAGE + "right_part/hasContacts/secondBtn/secondBtnLabel"));
+        Assert.Equal("Hi!", Find(PAGE + "right_part/hasContacts/draggablePanel/leftPos").GetChild(0).Find("dialog_text_label").GetComponent<UILabel>().text);
+
+        Find(PAGE + "right_part/inputArea").GetComponent<UIInput>().value = "Hello Aria";
+        Click(PAGE + "right_part/sendBtn");
+        Assert.True(World.FramesUntil(() => Find(PAGE + "right_part/hasContacts/draggablePanel/rightPos").childCount == 1));
+        Transform sent = Find(PAGE + "right_part/hasContacts/draggablePanel/rightPos").GetChild(0);
+        Assert.Equal("Hello Aria", sent.Find("dialog_text_label").GetComponent<UILabel>().text);
+        Assert.Equal("Player", sent.Find("dialog_name_label").GetComponent<UILabel>().text);
+        Assert.Equal(string.Empty, Find(PAGE + "right_part/inputArea").GetComponent<UIInput>().value);
+        Assert.Equal(2, FriendChatDataManager.GetInstance().GetDialog("10002").Count);
+    }
+
+    private const string ANCHOR = "UIRoot/Camera2D/Anchor/";
+
+    [Fact]
+    public void TheHeadPanelBuysAndWearsAnIconAndOpensTheZoneLog()
+    {
+        Player.LogIn();
+        Assert.True(World.FramesUntil(() => Player.Shown("DragonMainScene/Container/BasePanel/Upper/Head")));
+        Player.Click("DragonMainScene/Container/BasePanel/Upper/Head");
+        Assert.Equal("10001_1", Player.Text(ANCHOR + "HeadPanel/head_account_id_label"));
+        Assert.Equal("Lv. 1", Player.Text(ANCHOR + "HeadPanel/head_player_level_label"));
+
+        Player.Click(ANCHOR + "HeadPanel/head_modify_head_btn");
+        const string SPECIAL = ANCHOR + "ModifyHeadPanel/head_wide_table/head_specil_grid/b";
+        Assert.True(World.FramesUntil(() => Player.Shown(SPECIAL)));
+        Assert.Equal(2, Find(ANCHOR + "ModifyHeadPanel/head_wide_table/head_basic_grid").childCount);
+        Assert.Equal("200", Player.Text(SPECIAL + "/head_cost_num_label"));
+        int coins = KnapsackManager.GetInstance().GetCoin();
+        Player.Click(SPECIAL);
+        Player.Click(ANCHOR + "ConfirmDlg(Clone)/ConfirmBtn");
+        Assert.True(World.FramesUntil(() => !Player.Shown(SPECIAL + "/head_cost_icon_sprite")));
+        Assert.Equal(coins - 200, KnapsackManager.GetInstance().GetCoin());
+
+        Player.Click(SPECIAL);
+        Player.Click(ANCHOR + "ModifyHeadPanel/modify_head_btn");
+        Assert.True(World.FramesUntil(() => PlayerInfo.GetInstance().GetIcon() == 5 && !Player.Shown(ANCHOR + "ModifyHeadPanel")));
+        World.Frames(1);
+        Assert.Equal("5", Find(ANCHOR + "HeadPanel/head_icon_parent/Sprite").GetComponent<UISprite>().spriteName);
+
+        // The zone log: a flower gift (its type left 0 by the server) and a visit.
+        Player.Click(ANCHOR + "HeadPanel/MainzoneBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown(ANCHOR + "MainZonePanel/log_grid/zone_player_item")));
+        Assert.False(Player.Shown(ANCHOR + "HeadPanel"));
+        Assert.Equal("35", Player.Text(ANCHOR + "MainZonePanel/popularity_label"));
+        Transform log = Find(ANCHOR + "MainZonePanel/log_grid");
+        Assert.Equal(2, log.childCount);
+        Assert.Equal("Flowers +50", log.GetChild(0).Find("addValueLab").GetComponent<UILabel>().text);
+        Assert.Equal("visited your zone", log.GetChild(1).Find("ItemActionLab").GetComponent<UILabel>().text);
+
+        // Going to a visitor's zone shows theirs.
+        UIEventListener.Get(log.GetChild(0).Find("ItemToZoneBtn").gameObject).onClick(null);
+        Assert.True(World.FramesUntil(() => Player.Text(ANCHOR + "MainZonePanel/owner_name_label") == "Aria"));
+        Assert.Equal(0, Find(ANCHOR + "MainZonePanel/log_grid").childCount);
+    }
+
+    [Fact]
+    public void HeadTipsShowTheTitleLineChosenAndTheHonourByName()
+    {
+        Player.LogIn();
+        PlayerHeadTip tip = PlayerHeadTip.Create(new GameObject("Someone"));
+        tip.AddListener();
+        tip.Refresh(1, "Mira", "Dawn", 1, 3, 1, false, 0, "Borin");
+        Assert.Equal("Dawn (Vice president)", tip.societyLab.text);
+        Assert.Equal("3", tip.viplab.text);
+        World.Frames(1);
+        Assert.Equal("Dragon Slayer", tip.honorSite.transform.GetChild(0).Find("Name").GetComponent<UILabel>().text);
+
+        EventNotificationCenter.GetInstance().Broadcast<int>("set_title_type", 1);
+        Assert.Equal("Husband of Borin", tip.societyLab.text);
+        EventNotificationCenter.GetInstance().Broadcast<int>("set_title_type", 2);
+        Assert.Equal(string.Empty, tip.societyLab.text);
+
+        // An honour without a config keeps the one shown; a title object of an unknown honour goes.
+        tip.RefreshHonor(99);
+        Assert.Equal(1, tip.honorSite.transform.childCount);
+        RefreshHonorName stray = new GameObject("stray").AddComponent<RefreshHonorName>();
+        stray.nameLab = stray.gameObject.AddComponent<UILabel>();
+        stray.id = 99;
+        World.Frames(2);
+        Assert.True(stray == null);
+    }
+
+    [Fact]
+    public void TheChatRootComesWithTheMainScreenAndGoesAtLogout()
+    {
+        Player.LogIn();
+        Assert.True(World.FramesUntil(() => ChatMain.GetInstance() != null));
+        Assert.Equal("ChatRoot", ChatMain.GetParent().name);
+
+        FriendManager.GetInstance().SendGetFriendRequest();
+        Assert.True(World.FramesUntil(() => FriendManager.GetInstance().GetFriendByUid(10002) != null));
+        ChatInfo message = new ChatInfo();
+        message.Init(JsonUtility.ToObject("{\"id\": \"c1\", \"fromGpId\": \"10002\", \"fromName\": \"Aria\", \"toGpId\": \"10001_1\","
+            + " \"content\": \"Hi!\", \"type\": 2, \"fromLevel\": 12, \"fromIcon\": 3, \"time\": 1700000000}"));
+        Assert.Equal("Aria", message.GetChatter().GetName());
+        Assert.False(message.GetIsTranslated());
+        Assert.True(message.ToFriendInfo().isFriend);
+
+        EventNotificationCenter.GetInstance().Broadcast("logout");
+        World.Frames(1);
+        Assert.True(GameObject.Find("ChatRoot") == null);
+    }
+}
