@@ -49,6 +49,11 @@ public class SocketManager : MonoBehaviour
     {
         foreach (SocketConnection connection in connections_.Values)
         {
+            // Its commands in flight get no answer now: they no longer hold the wait layer open.
+            foreach (int seq in new List<int>(connection.GetPending().Keys))
+            {
+                ExecutionManager.GetInstance().RemoveTask(seq);
+            }
             connection.Close();
         }
         connections_.Clear();

@@ -212,4 +212,71 @@ public partial class CommandTable
         AddItem(profile, (int)reward["type"], (int)reward["num"]);
         return new JObject { { "rewardInfo", new JArray(reward.DeepClone()) } };
     }
+
+    // The guild's lock-demon (seal) event: the members who joined, in joining order.
+    private const int LOCK_DEMON_FULL = 3067;
+
+    [Command(23360)]
+    private JObject LockDemonInfo(JObject fields)
+    {
+        JObject guild = GuildOf(fields);
+        return guild == null ? Status(NOT_IN_GUILD) : new JObject { { "memberInfo", guild["lockDemon"] } };
+    }
+
+    [Command(23361)]
+    private JObject LockDemonJoin(JObject fields)
+    {
+        JObject guild = GuildOf(fields);
+        if (guild == null)
+        {
+            return Status(NOT_IN_GUILD);
+        }
+        JArray joined = (JArray)guild["lockDemon"];
+        if (joined.Count >= 3)
+        {
+            return Status(LOCK_DEMON_FULL);
+        }
+        if (!joined.Any(m => (string)m["gpId"] == (string)fields["gid"]))
+        {
+            joined.Add(new JObject { { "gpId", fields["gid"] } });
+        }
+        return new JObject { { "memberInfo", joined } };
+    }
+
+    // Calling the members only needs the player to be in a guild (the chat message is not modelled).
+    [Command(23362)]
+    private JObject LockDemonCallMembers(JObject fields)
+    {
+        return GuildOf(fields) == null ? Status(NOT_IN_GUILD) : new JObject();
+    }
+
+    // The guild-battle badge ranking: the guilds in the battle, most badges first.
+    [Command(23371)]
+    private JObject GuildBadgeRank(JObject fields)
+    {
+        var guilds = Guilds().Children<JObject>().Where(g => g["battle"] != null)
+            .OrderByDescending(g => (int?)g["badgeNum"] ?? 0).ToList();
+        return new JObject { { "ranks", new JArray(guilds.Select((g, i) => new JObject {
+            { "rank", i + 1 }, { "logoId", g["logoId"] }, { "name", g["name"] }, { "badgeNum", (int?)g["badgeNum"] ?? 0 } })) } };
+    }
+
+    // A new logo for the player's guild.
+    [Command(23315)]
+    private JObject GuildChangeLogo(JObject fields)
+    {
+        JObject guild = GuildOf(fields);
+        if (guild == null)
+        {
+            return Status(NOT_IN_GUILD);
+        }
+        guild["logoId"] = fields["logo"];
+        return new JObject();
+    }
+
+    // The lands of the chapters and who holds them, and whether occupying is open now.
+    [Command(23380)]
+    private JObject GuildLandOccupyInfo(JObject fields)
+    {
+        return (JObject)state_["landOccupy"].DeepClone();
+    }
 }

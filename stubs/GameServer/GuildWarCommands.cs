@@ -8,6 +8,8 @@ public partial class CommandTable
     // Guild battle status codes, as GuildBattleBuffItemCtr reads them.
     private const int BUFF_MAX_LEVEL = 9803;
     private const int BUFF_NOT_ENOUGH = 9804;
+    private const int BOX_NOT_REACHED_ACT = 9801;
+    private const int BOX_RECEIVED = 9802;
 
     private JObject GuildOfPlayer(JObject fields)
     {
@@ -36,6 +38,30 @@ public partial class CommandTable
         return new JObject { { "areaIds", new JArray() }, { "rank", b["rank"] }, { "lastWeekRankInfo", new JArray() },
             { "activeScore", b["activeScore"] }, { "usableScore", b["usableScore"] }, { "recvActiveRewards", b["recvActiveRewards"] },
             { "battleCommandInfo", b["commands"] }, { "ranks", ranks } };
+    }
+
+    // An activity box: claimed once, when the guild's activity reaches its target.
+    [Command(30203)]
+    private JObject GuildBattleActBox(JObject fields)
+    {
+        JObject b = (JObject)GuildOfPlayer(fields)["battle"];
+        int target = (int)fields["targetVal"];
+        JArray reward = (JArray)state_["guildBattleBoxRewards"][target.ToString()];
+        if (reward == null || (int)b["activeScore"] < target)
+        {
+            return Status(BOX_NOT_REACHED_ACT);
+        }
+        JArray received = (JArray)b["recvActiveRewards"];
+        if (received.Any(v => (int)v == target))
+        {
+            return Status(BOX_RECEIVED);
+        }
+        received.Add(target);
+        foreach (JToken item in reward)
+        {
+            AddItem(Profile(fields), (int)item["type"], (int)item["num"]);
+        }
+        return new JObject { { "rewardInfo", reward.DeepClone() } };
     }
 
     // Raising a command (buff) a level costs the guild's usable activity.
@@ -95,7 +121,46 @@ public partial class CommandTable
     private JObject GuildBattleTeams(JObject fields)
     {
         JObject b = (JObject)GuildOfPlayer(fields)["battle"];
-        return new JObject { { "playerHpInfo", new JArray() }, { "reliveCount", b["reliveCount"] }, { "defendForts", b["defendForts"] } };
+        return new JObject { { "playerHpInfo", b["playerHps"] ?? new JArray() }, { "reliveCount", b["reliveCount"] }, { "defendForts", b["defendForts"] } };
+    }
+
+    // A fort of the player's battle space with its defending teams; a fort nobody holds has none.
+    [Command(30209)]
+    private JObject GuildBattleFort(JObject fields)
+    {
+        JToken fort = Space(fields)["forts"].FirstOrDefault(f => (int)f["x"] == (int)fields["x"] && (int)f["y"] == (int)fields["y"]);
+        return new JObject { { "fortInfo", fort ?? new JObject { { "fi", 0 }, { "ls", "" }, { "ot", 0 }, { "ds", new JObject() } } } };
+    }
+
+    // The guild's stronghold log (taken and lost) and the player's battle log.
+    [Command(30215)]
+    private JObject GuildBattleOccupyLogs(JObject fields)
+    {
+        return new JObject { { "occupyLogs", GuildOfPlayer(fields)["battle"]["occupyLogs"] ?? new JArray() } };
+    }
+
+    [Command(30214)]
+    private JObject GuildBattleLogs(JObject fields)
+    {
+        return new JObject { { "battleLogs", GuildOfPlayer(fields)["battle"]["battleLogs"] ?? new JArray() } };
+    }
+
+    // Reviving fallen eidolons restores their hp and uses one revive each.
+    [Command(30208)]
+    private JObject GuildBattleRevive(JObject fields)
+    {
+        JObject b = (JObject)GuildOfPlayer(fields)["battle"];
+        var hps = fields["eidolonIds"].Select(id => b["playerHps"].FirstOrDefault(h => (int)h["charactorId"] == (int)id)).ToList();
+        if (hps.Count == 0 || hps.Any(h => h == null || (int)h["hp"] > 0))
+        {
+            return Status(BAD_FIELDS);
+        }
+        foreach (JToken h in hps)
+        {
+            h["hp"] = h["maxHp"];
+        }
+        b["reliveCount"] = (int)b["reliveCount"] + hps.Count;
+        return new JObject();
     }
 
     // Kill ranking of the players of the guilds in the player's battle space.

@@ -138,4 +138,24 @@ public partial class CommandTable
         Role()["titleType"] = fields["type"];
         return new JObject();
     }
+    // BuyFashionPanelCtr: "isBuyCouple" picks the deal (0 single, 1 couple); the outfits bought join
+    // the role's "fashionInfo".
+    [Command(28121)]
+    private JObject BuyMarryFashion(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        JToken deal = Marriage()["fashionDeals"][(int)fields["isBuyCouple"]];
+        JObject answer = Pay(profile, deal, () =>
+        {
+            foreach (JToken id in deal["fashions"])
+            {
+                ((JArray)profile["fashionInfo"]).Add(new JObject { { "id", id }, { "type", 1 }, { "level", 1 } });
+            }
+        });
+        if (answer["sc"] == null)
+        {
+            answer["fashions"] = deal["fashions"];
+        }
+        return answer;
+    }
 }

@@ -90,3 +90,62 @@ public partial class CommandTable
 
     private const int OFFERS_GIFT_SOLD_OUT = 1401;
 }
+
+// The lucky number event (Base.LuckyNumPanelController, CommandType.CMD_ACTIVITY_NUMB[_INFO]) over
+// "luckyNum" of the state: a draw costs scores and gives a new five-digit number, a restore sets
+// the current number back to the role's largest; roles rank by their current number.
+public partial class CommandTable
+{
+    private static readonly System.Random luckyDraw_ = new System.Random();
+
+    [Command(23021)]
+    private JObject LuckyNumInfo(JObject fields)
+    {
+        JObject lucky = (JObject)state_["luckyNum"];
+        JObject mine = (JObject)lucky["players"][(string)fields["gid"] ?? ""];
+        if ((int?)fields["eventId"] != (int)lucky["eventId"] || mine == null)
+        {
+            return Status(BAD_FIELDS);
+        }
+        JObject name = Profile(fields);
+        var ranks = lucky["ranks"].Select(r => new { name = (string)r["name"], num = (int)r["number"], me = false }).ToList();
+        if ((string)mine["curNumber"] != "")
+        {
+            ranks.Add(new { name = name == null ? "" : (string)name["name"], num = (int)mine["curNumber"], me = true });
+        }
+        ranks = ranks.OrderByDescending(r => r.num).ToList();
+        JObject eventJo = new JObject();
+        foreach (string key in new[] { "beginTime", "endTime", "jobTimeHour", "jobTimeMin", "perCostScores", "setMaxCostScores", "luckyNumber", "targets", "luckyTargets" })
+        {
+            eventJo[key] = lucky[key];
+        }
+        eventJo["scores"] = mine["scores"];
+        eventJo["curNumber"] = mine["curNumber"];
+        eventJo["maxNumber"] = mine["maxNumber"];
+        eventJo["rank"] = ranks.FindIndex(r => r.me) < 0 ? -1 : ranks.FindIndex(r => r.me) + 1;
+        eventJo["ranks"] = new JArray(ranks.Select(r => new JObject { { "name", r.name }, { "score", r.num.ToString() } }));
+        return new JObject { { "eventJo", eventJo } };
+    }
+
+    [Command(23020)]
+    private JObject LuckyNumDraw(JObject fields)
+    {
+        JObject lucky = (JObject)state_["luckyNum"];
+        JObject mine = (JObject)lucky["players"][(string)fields["gid"] ?? ""];
+        bool restore = (int?)fields["isSetMaxNumber"] == 1;
+        int cost = (int)lucky[restore ? "setMaxCostScores" : "perCostScores"];
+        if ((int?)fields["eventId"] != (int)lucky["eventId"] || mine == null || (restore && (string)mine["curNumber"] == ""))
+        {
+            return Status(BAD_FIELDS);
+        }
+        if ((int)mine["scores"] < cost)
+        {
+            return Status(KNAPSACK_SHORT);
+        }
+        mine["scores"] = (int)mine["scores"] - cost;
+        int number = restore ? (int)mine["maxNumber"] : luckyDraw_.Next(100000);
+        mine["curNumber"] = number.ToString();
+        mine["maxNumber"] = System.Math.Max((int)mine["maxNumber"], number);
+        return LuckyNumInfo(fields);
+    }
+}

@@ -1,3 +1,4 @@
+using System.Linq;
 using Base;
 using UnityEngine;
 using Xunit;
@@ -182,5 +183,119 @@ public class ActivityTests
         Assert.Equal("1200", Text(fourth, "costLab"));
         Assert.True(fourth.Find("rankLab").gameObject.activeSelf);
         Assert.Equal("4", Text(fourth, "rankLab"));
+    }
+
+    // The newcomer data as the program holds it before the panels open (they read it, then refresh).
+    private static void StartNP()
+    {
+        Start("{}");
+        SessionManager.GetInstance().SetCreateTime(GameManager.GetInstance().GetCurrentTime());
+        ActivityDataManager.instance.UpdateNPData();
+        Assert.True(World.FramesUntil(() => ActivityDataManager.instance.GetActNPData().GetEndTime() > 0));
+    }
+
+    [Fact]
+    public void NPActivityShowsTheDayTasksClaimsTheDoneOneAndItsShop()
+    {
+        StartNP();
+        ActivityNPController.Create(true);
+        Transform panel = AssetBundleLoad.Instance.GetSpecialObj("ActivityNPPanel").transform;
+        Transform dayTabs = panel.Find("tabs_Grid");
+        Assert.Equal(2, dayTabs.childCount);
+        Assert.True(dayTabs.GetChild(0).Find("tabNotif").gameObject.activeSelf);
+        Assert.True(dayTabs.GetChild(1).Find("tabLock").gameObject.activeSelf);
+        Assert.True(World.FramesUntil(() => Text(panel, "netTimeObj/netTimeValue").Length == 8));
+
+        Transform content = panel.Find("contentObj").GetChild(0);
+        Transform tabs = content.Find("bottomTabGrid");
+        Assert.Equal(new[] { "Growth", "Welfare", "Shop" }, new[] { 0, 1, 2 }.Select(i => Text(tabs.GetChild(i), "tabLabel")));
+        Transform done = content.Find("Scroll/activitContentGrid").GetChild(0);
+        Transform undone = content.Find("Scroll/activitContentGrid").GetChild(1);
+        Assert.Equal("Reach level", Text(done, "activityContentItemTitleLabel1"));
+        Assert.Equal("3/10", Text(undone, "activityContentItemCurLabel"));
+        Assert.True(undone.Find("activityContentItemBtnUnAble").gameObject.activeSelf);
+
+        int gold = KnapsackManager.GetInstance().GetItemNum(1001);
+        UIEventListener.Get(done.Find("activityContentItemBtnAble").gameObject).onClick(null);
+        Assert.True(World.FramesUntil(() => done.Find("activityContentItemBtnDone").gameObject.activeSelf));
+        Assert.Equal(gold + 50, KnapsackManager.GetInstance().GetItemNum(1001));
+        Assert.False(tabs.GetChild(0).Find("tabNotif").gameObject.activeSelf);
+        Assert.False(dayTabs.GetChild(0).Find("tabNotif").gameObject.activeSelf);
+
+        // A locked day only tips; the shop tab lists the day's goods.
+        UIEventListener.Get(dayTabs.GetChild(1).gameObject).onClick(null);
+        Assert.Same(content, panel.Find("contentObj").GetChild(0));
+        UIEventListener.Get(tabs.GetChild(2).gameObject).onClick(null);
+        Transform good = content.Find("Scroll/ShopGrid").GetChild(0);
+        Assert.Equal("100", Text(good, "costValue"));
+        Assert.Equal("Left: 2", Text(good, "tipLab"));
+    }
+
+    [Fact]
+    public void SevenDayRewardsClaimEveryReachedMarkOnce()
+    {
+        StartNP();
+        Transform panel = SevenDayAllRewardPanelController.Create(new GameObject("Content"), null).GetGameObject().transform;
+        Transform marks = panel.Find("active_box_parent");
+        Assert.Equal("33%", Text(marks.GetChild(0), "box_socre"));
+        Assert.Equal("100%", Text(marks.GetChild(1), "box_socre"));
+        Assert.True(marks.GetChild(0).Find("eidolon_expert_effect").gameObject.activeSelf);
+        Assert.True(panel.Find("receive_btn").gameObject.activeSelf);
+
+        int diamonds = KnapsackManager.GetInstance().GetItemNum(1002);
+        GameObject receive = panel.Find("receive_btn").gameObject;
+        UIEventListener.Get(receive).onClick(null);
+        Assert.True(World.FramesUntil(() => panel.Find("no_receive_btn").gameObject.activeSelf));
+        Assert.Equal(diamonds + 30, KnapsackManager.GetInstance().GetItemNum(1002));
+        Assert.False(marks.GetChild(0).Find("eidolon_expert_effect").gameObject.activeSelf);
+
+        // Claimed again: the server has nothing left and the panel says so.
+        UIEventListener.Get(receive).onClick(null);
+        Assert.True(World.FramesUntil(() => GameObject.Find("WeakTipPanel") != null));
+        Assert.Equal("Nothing to claim yet", Player.Text("WeakTipPanel/weaktip_text_label"));
+        Assert.Equal(diamonds + 30, KnapsackManager.GetInstance().GetItemNum(1002));
+    }
+
+    [Fact]
+    public void SummerGrowBagPaysItsDaysOnceBoughtAndTheSupperBagStaysUnpaid()
+    {
+        HeroWorld.LogIn();
+        bool? dot = null;
+        Transform bag = SummerGrowBagContentCtrl.Create(new GameObject("Content"), (on, id) => dot = on).GetGameObject().transform;
+        Assert.True(World.FramesUntil(() => bag.gameObject.activeSelf));
+        Assert.Equal("98", Text(bag, "activityContentCostValue"));
+        Transform day1 = bag.Find("activityContentScrollview/activityContentGrid").GetChild(0);
+        Assert.Equal("Day 1", Text(day1, "itemAbleLabel"));
+        Assert.False(day1.Find("sqllibao_effect_01").gameObject.activeSelf);
+
+        UIEventListener.Get(bag.Find("activityContentBuyBtnAble").gameObject).onClick(null);
+        Assert.True(World.FramesUntil(() => bag.Find("activityContentBuyBtnBuyed").gameObject.activeSelf));
+        Assert.True(day1.Find("sqllibao_effect_01").gameObject.activeSelf);
+        int diamonds = KnapsackManager.GetInstance().GetItemNum(1002);
+        UIEventListener.Get(day1.gameObject).onClick(null);
+        Assert.True(World.FramesUntil(() => day1.Find("itemUnAbleSprite").gameObject.activeSelf));
+        Assert.Equal(diamonds + 40, KnapsackManager.GetInstance().GetItemNum(1002));
+        Assert.False(dot.Value);
+
+        // The souls box wants VIP 5: its buy button is off and a click only tips.
+        Transform box = SummerSoulsBoxContentCtrl.Create(new GameObject("Content")).GetGameObject().transform;
+        Assert.True(World.FramesUntil(() => box.gameObject.activeSelf));
+        Assert.Equal("VIP 5 can buy", Text(box, "souls_box_buy_des"));
+        Assert.Equal(2, box.Find("activityContentGrid").childCount);
+        Assert.True(box.Find("activityContentBuyBtnUnable").gameObject.activeSelf);
+
+        // The supper bag's good is ordered through the shop (302) and never paid.
+        SummerSupperBagContentCtrl supperBag = SummerSupperBagContentCtrl.Create(new GameObject("Content"));
+        bool ordered = false;
+        supperBag.CloseActDel = go => ordered = true;
+        Transform supper = supperBag.GetGameObject().transform;
+        Assert.True(World.FramesUntil(() => supper.Find("activityContentGrid").childCount == 1));
+        Transform good = supper.Find("activityContentGrid").GetChild(0);
+        Assert.Equal("2.99", Text(good, "itemPriceLabel"));
+        int gold = KnapsackManager.GetInstance().GetItemNum(1001);
+        UIEventListener.Get(good.Find("itemBuyBtn").gameObject).onClick(null);
+        Assert.True(World.FramesUntil(() => ordered));
+        World.Frames(20);
+        Assert.Equal(gold, KnapsackManager.GetInstance().GetItemNum(1001));
     }
 }

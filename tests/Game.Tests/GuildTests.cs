@@ -153,4 +153,186 @@ public class GuildTests
         ally = rows.Cast<Transform>().First(r => r.gameObject.activeSelf && r.Find("Name").GetComponent<UILabel>().text == "Ally");
         Assert.False(ally.Find("Btn").gameObject.activeSelf);
     }
+
+    private static bool Tipped(string text)
+    {
+        return World.FramesUntil(() => EngineHost.Roots.Any(go => go.name == "WeakTipPanel"
+            && go.transform.Find("weaktip_text_label").GetComponent<UILabel>().text == text));
+    }
+
+    // The seal (lock demon) panel: joining puts the player's model in the first slot and a second
+    // join only tips; calling the members runs once per chatSpaceTime (the operator limit); the rule
+    // window's confirm closes it.
+    [Fact]
+    public void LockDemonJoinsOnceLimitsCallingMembersAndShowsItsRules()
+    {
+        LogIn();
+        OpenGuild();
+        GuildLockDemonController.Create();
+        Assert.Equal("Join the seal", Text("GuildLockDemonPanel/JoinBtn/Label"));
+        Player.Click("GuildLockDemonPanel/JoinBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildLockDemonPanel/Pos1/10001_1")));
+        Player.Click("GuildLockDemonPanel/JoinBtn");
+        Assert.True(Tipped("You have already joined the seal"));
+
+        Player.Click("GuildLockDemonPanel/CallBtn");
+        Assert.True(Tipped("The members have been called"));
+        Player.Click("GuildLockDemonPanel/CallBtn");
+        Assert.True(Tipped("Too often, please wait"));
+
+        Player.Click("GuildLockDemonPanel/RuleBtn");
+        Assert.Equal("OK", Text("GuildLocDemonRulePanel/ConfirmBtn/Label"));
+        Assert.False(Player.Shown("GuildLocDemonRulePanel/CloseBtn"));
+        Player.Click("GuildLocDemonRulePanel/ConfirmBtn");
+        Assert.True(World.FramesUntil(() => !Player.Shown("GuildLocDemonRulePanel")));
+        Player.Click("GuildLockDemonPanel/CloseBtn");
+        Assert.True(World.FramesUntil(() => !Player.Shown("GuildLockDemonPanel")));
+    }
+
+    // The GvG header strip: attackers fill the left grid (named from the far end), defenders the
+    // right, each slot showing its team's hero; a death broadcast marks the slot before the index and
+    // moves the name plate to it. A reverted view swaps the sides.
+    [Fact]
+    public void GvgHeaderShowsBothSidesAndMarksTheFallen()
+    {
+        LogIn();
+        TBBattleContext.GetInstance().Init(JsonValue.Parse("{\"isRevert\": false}"));
+        string team = "{\"members\": [{\"isHero\": 0, \"level\": 5, \"connectId\": \"9\", \"name\": \"Pet\"}, {\"isHero\": 1, \"level\": 30, \"connectId\": \"7\", \"name\": \"{0}\"}]}";
+        JsonValue json = JsonValue.Parse("{\"attacks\": [" + team.Replace("{0}", "A1") + ", " + team.Replace("{0}", "A2")
+            + "], \"defends\": [" + team.Replace("{0}", "D1") + "]}");
+        GameObject battle = new GameObject("Battle");
+        GvgBattleUIObjectCreator header = GvgBattleUIObjectCreator.Create(battle, AssetBundleLoad.Instance.LoadObject<GameObject>("GvgBattleUI", ".prefab"), json);
+        Transform ui = battle.transform.GetChild(0);
+        Transform a1 = ui.Find("Left/gvg_battle_left_item_object_2");
+        Assert.Equal("A1", a1.Find("Name").GetComponent<UILabel>().text);
+        Assert.Equal("30", a1.Find("Level").GetComponent<UILabel>().text);
+        Assert.Equal("A2", ui.Find("Left/gvg_battle_left_item_object_1/Name").GetComponent<UILabel>().text);
+        Assert.Equal("D1", ui.Find("Right/gvg_battle_left_item_object_1/Name").GetComponent<UILabel>().text);
+        Assert.Equal("Attack", ui.Find("VsLeft").GetComponent<UILabel>().text);
+
+        EventNotificationCenter.GetInstance().Broadcast<int, int, bool>("battle_gvg_ui_is_die_show", 1, 1, false);
+        Assert.Equal("Fallen", a1.Find("Die").GetComponent<UILabel>().text);
+        Assert.False(a1.Find("Head").gameObject.activeSelf);
+        Assert.True(a1.Find("HeadDie").gameObject.activeSelf);
+        Assert.False(a1.Find("NameBg").gameObject.activeSelf);
+        Assert.True(ui.Find("Left/gvg_battle_left_item_object_1/NameBg").gameObject.activeSelf);
+        Assert.False(ui.Find("Right/gvg_battle_left_item_object_1/Die").gameObject.activeSelf);
+
+        TBBattleContext.GetInstance().Init(JsonValue.Parse("{\"isRevert\": true}"));
+        header.Init(json);
+        World.Frames(1);
+        Assert.Equal("D1", ui.Find("Left/gvg_battle_left_item_object_1/Name").GetComponent<UILabel>().text);
+        Assert.Equal(2, ui.Find("Right").childCount);
+        Assert.Equal("Defence", ui.Find("VsLeft").GetComponent<UILabel>().text);
+    }
+
+    // The badge ranking lists the battle's guilds, most badges first, in the stand's endless list.
+    [Fact]
+    public void BadgeRankListsTheGuildsMostBadgesFirst()
+    {
+        LogIn();
+        GuildBadgeRankController.Create();
+        Assert.Equal("Badge ranking", Text("GuildBadgeRankPanel/Title"));
+        Assert.True(World.FramesUntil(() => GameObject.Find("GuildBadgeRankPanel/List/Grid").transform.childCount == 2));
+        Transform first = GameObject.Find("GuildBadgeRankPanel/List/Grid").transform.GetChild(0);
+        Assert.Equal(new[] { "1", "Dawn", "12", "3" }, new[] { first.Find("Rank").GetComponent<UILabel>().text,
+            first.Find("Name").GetComponent<UILabel>().text, first.Find("Badges").GetComponent<UILabel>().text, first.Find("Icon").GetComponent<UISprite>().spriteName });
+        Assert.Equal("Dusk", GameObject.Find("GuildBadgeRankPanel/List/Grid").transform.GetChild(1).Find("Name").GetComponent<UILabel>().text);
+        Player.Click("GuildBadgeRankPanel/CloseBtn");
+        Assert.True(World.FramesUntil(() => !Player.Shown("GuildBadgeRankPanel")));
+    }
+
+    // The badge picker in the guild info panel: one item per logo of the atlas, the current one
+    // ticked; a picked logo is sent on confirm, and only then shown and stored.
+    [Fact]
+    public void ChangingTheGuildIconSendsThePickedLogoOnConfirm()
+    {
+        LogIn();
+        OpenGuild();
+        int logo = GuildManager.GetInstance().GetGuildInfo().GetGuildLogoId();
+        GameObject info = AssetBundleLoad.Instance.CreateGameObject("GuildInfoInfoPanel");
+        GuildChangeIconController.Create(logo, BaseBehavior.GetControllerObj<GuildInfoInfoController>(info));
+        Transform grid = GameObject.Find("GuildInfoInfoPanel/GuildChangeIconPanel/Grid").transform;
+        Assert.Equal(5, grid.childCount);
+        Assert.True(grid.GetChild(logo - 1).GetComponent<UIToggle>().value);
+        int picked = logo % 5 + 1;
+        grid.GetChild(picked - 1).gameObject.SendMessage("OnClick");
+        Assert.Equal(logo, GuildManager.GetInstance().GetGuildInfo().GetGuildLogoId());
+
+        Player.Click("GuildInfoInfoPanel/GuildChangeIconPanel/ConfirmBtn");
+        Assert.True(World.FramesUntil(() => !Player.Shown("GuildInfoInfoPanel/GuildChangeIconPanel")));
+        Assert.Equal(picked.ToString(), GameObject.Find("GuildInfoInfoPanel/Logo").GetComponent<UISprite>().spriteName);
+        Assert.Equal(picked, GuildManager.GetInstance().GetGuildInfo().GetGuildLogoId());
+        bool refreshed = false;
+        GuildManager.GetInstance().RefreshGuildInfo(() => refreshed = true);
+        Assert.True(World.FramesUntil(() => refreshed));
+        Assert.Equal(picked, GuildManager.GetInstance().GetGuildInfo().GetGuildLogoId());
+    }
+
+    // Quick occupy lists each configured chapter's land: a free one offers occupying, a held one
+    // shows its guild and captain; outside the day's window the open hours are shown. Go opens the
+    // land's team panel.
+    [Fact]
+    public void QuickOccupyListsTheLandsAndWhoHoldsThem()
+    {
+        LogIn();
+        OpenGuild();
+        GuildLandQuickOccupyPanelController.Create();
+        Assert.True(World.FramesUntil(() => GameObject.Find("GuildLandQuickOccupyPanel/Points/Grid").transform.childCount == 2));
+        Transform grid = GameObject.Find("GuildLandQuickOccupyPanel/Points/Grid").transform;
+        Transform free = grid.Cast<Transform>().First(r => r.Find("Chapter").GetComponent<UILabel>().text == "Green Vale");
+        Transform held = grid.Cast<Transform>().First(r => r.Find("Chapter").GetComponent<UILabel>().text == "Ash Peak");
+        Assert.Equal("Occupy now", free.Find("State").GetComponent<UILabel>().text);
+        Assert.True(free.Find("NoFlag").gameObject.activeSelf);
+        Assert.Equal(new[] { "Dusk", "Rival", "Fully occupied" }, new[] { "GuildName", "Captain", "State" }.Select(n => held.Find(n).GetComponent<UILabel>().text));
+        Assert.Equal("5", held.Find("Flag").GetComponent<UISprite>().spriteName);
+        Assert.Equal("Open daily", Text("GuildLandQuickOccupyPanel/Time"));
+        Assert.Equal("20:00 — 22:00", Text("GuildLandQuickOccupyPanel/TimeVal"));
+        Assert.False(Player.Shown("GuildLandQuickOccupyPanel/Points/Item"));
+        held.Find("GoBtn").gameObject.SendMessage("OnClick");
+        Assert.Equal("Ash Peak", Text("GuildLandOccupyTeamPanel/Title"));
+    }
+
+    // The badge panel builds its badges on the next frame; picking one unticks the one before.
+    [Fact]
+    public void ChangeBadgePanelTicksOneBadgeAtATime()
+    {
+        LogIn();
+        GuildChangeBadgeInfoController.Create();
+        Assert.Equal("Change the badge", Text("GuildChangeBadgePanel/Title"));
+        Assert.True(World.FramesUntil(() => GameObject.Find("GuildChangeBadgePanel/Grid").transform.childCount == 100));
+        Transform grid = GameObject.Find("GuildChangeBadgePanel/Grid").transform;
+        Assert.Equal("810110", grid.GetChild(0).Find("guild_item_logo_icon").GetComponent<UISprite>().spriteName);
+        grid.GetChild(3).gameObject.SendMessage("OnClick");
+        grid.GetChild(7).gameObject.SendMessage("OnClick");
+        Assert.Equal(new[] { 7 }, Enumerable.Range(0, 100).Where(i => grid.GetChild(i).GetComponent<UIToggle>().value));
+        Player.Click("GuildChangeBadgePanel/ConfirmBtn");
+        Assert.True(World.FramesUntil(() => !Player.Shown("GuildChangeBadgePanel")));
+    }
+
+    // The stand's kind tabs: with one-only, a click moves the tick (the old tab unticks, the new
+    // one's action runs) and a click on the ticked tab does nothing; otherwise a click toggles.
+    [Fact]
+    public void StandKindTabsTickOneAtATimeOrToggle()
+    {
+        LogIn();
+        GameObject tabs = new GameObject("Tabs");
+        GameObject pre = AssetBundleLoad.Instance.LoadObject<GameObject>("GuildStandKindItem", ".prefab");
+        System.Collections.Generic.List<string> shown = new System.Collections.Generic.List<string>();
+        GuildStandKindShowMgr one = new GuildStandKindShowMgr();
+        GuildStandItemKindShowController rules = one.Add(tabs, pre, "guild_title_rule", key => shown.Add(key), true);
+        GuildStandItemKindShowController call = one.Add(tabs, pre, "guild_title_call_member", key => shown.Add(key));
+        Player.Click("Tabs/guild_title_call_member");
+        Player.Click("Tabs/guild_title_call_member");
+        Assert.Equal(new[] { "guild_title_rule", "guild_title_call_member" }, shown);
+        Assert.True(call.isCheck);
+        Assert.False(rules.isCheck);
+        Assert.False(Player.Shown("Tabs/guild_title_rule/Selected"));
+        Assert.Contains("Call members", Text("Tabs/guild_title_call_member/Label"));
+
+        GuildStandKindShowMgr many = new GuildStandKindShowMgr(false);
+        GuildStandItemKindShowController join = many.Add(new GameObject("Many"), pre, "guild_title_join_lock", null, true);
+        Player.Click("Many/guild_title_join_lock");
+        Assert.False(join.isCheck);
+    }
 }

@@ -86,9 +86,9 @@ public class GuildWarTests
         Player.Click("GuildBattleMainPanel/EnterBtn");
         Assert.True(World.FramesUntil(() => Player.Shown("GuildWarPanel") && Player.Text("GuildWarPanel/RestReviveValue") != ""));
         Assert.Equal("Dawn", Row("GuildWarPanel/GuildInfos", 0).Find("GuildName").GetComponent<UILabel>().text);
-        Assert.Equal("1", Row("GuildWarPanel/GuildInfos", 0).Find("StrongHoldNum").GetComponent<UILabel>().text);
+        Assert.Equal("2", Row("GuildWarPanel/GuildInfos", 0).Find("StrongHoldNum").GetComponent<UILabel>().text);
         Assert.Equal("Dusk", Row("GuildWarPanel/GuildInfos", 1).Find("GuildName").GetComponent<UILabel>().text);
-        int revives = GuildManager.GetInstance().ReliveAllCount - 1;
+        int revives = GuildManager.GetInstance().ReliveAllCount - GuildManager.GetInstance().ReliveCount;
         Assert.Equal(revives.ToString(), Player.Text("GuildWarPanel/RestReviveValue"));
 
         Player.Click("GuildWarPanel/KillRankBtn");
@@ -99,5 +99,94 @@ public class GuildWarTests
         Player.Click("GuildWarPanel/MyTeamBtn");
         Assert.True(World.FramesUntil(() => GameObject.Find("GuildWarMyTeamPanel/Grid").transform.childCount == 1));
         Assert.Equal("Stronghold", Row("GuildWarMyTeamPanel/Grid", 0).Find("StrongHold").GetComponent<UILabel>().text);
+    }
+
+    // The activity boxes in the buff panel: the one the guild's activity reached and not yet claimed
+    // is claimable; claiming it gives its reward and opens it.
+    [Fact]
+    public void ClaimingAReachedActivityBoxGivesItsRewardAndOpensIt()
+    {
+        GuildTests.LogIn();
+        GuildTests.OpenGuild();
+        GuildBattleMainPanelCtr.Create(null);
+        Assert.True(World.FramesUntil(() => Player.Text("GuildBattleMainPanel/guildActVal") == "350"));
+        Player.Click("GuildBattleMainPanel/BuffBtn");
+        Transform boxes = GameObject.Find("GuildBattleBuffPanel/Slider/Boxes").transform;
+        UISprite claimed = boxes.GetChild(1).Find("Box").GetComponent<UISprite>();
+        UISprite reached = boxes.GetChild(2).Find("Box").GetComponent<UISprite>();
+        Assert.Equal("box_open", claimed.spriteName);
+        Assert.True(reached.GetComponent<Animation>().enabled);
+        int before = KnapsackManager.GetInstance().GetItemNum(1002);
+        reached.gameObject.SendMessage("OnClick");
+        Assert.True(World.FramesUntil(() => reached.spriteName == "box_open"));
+        Assert.False(reached.GetComponent<BoxCollider>().enabled);
+        Assert.Equal(before + 20, KnapsackManager.GetInstance().GetItemNum(1002));
+    }
+
+    private static void EnterWar()
+    {
+        GuildTests.LogIn();
+        GuildTests.OpenGuild();
+        GuildBattleMainPanelCtr.Create(null);
+        Player.Click("GuildBattleMainPanel/EnterBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildWarPanel") && Player.Text("GuildWarPanel/RestReviveValue") != ""));
+    }
+
+    // The revive panel lists the player's fallen eidolons; reviving the one selected takes it off
+    // the list and uses one revive.
+    [Fact]
+    public void RevivingAFallenEidolonUsesOneRevive()
+    {
+        EnterWar();
+        Player.Click("GuildWarPanel/ReviveBtn");
+        Assert.True(World.FramesUntil(() => GameObject.Find("GuildWarRevivePanel/Grid").transform.childCount == 2));
+        Assert.Equal("101", Row("GuildWarRevivePanel/Grid", 1).Find("Icon/Sprite").GetComponent<UISprite>().spriteName);
+        int rest = int.Parse(Player.Text("GuildWarRevivePanel/Rest"));
+        Row("GuildWarRevivePanel/Grid", 1).Find("Bg").SendMessage("OnClick");
+        Player.Click("GuildWarRevivePanel/ReviveBtn");
+        Assert.True(World.FramesUntil(() => GameObject.Find("GuildWarRevivePanel/Grid").transform.childCount == 1));
+        Assert.Equal((rest - 1).ToString(), Player.Text("GuildWarRevivePanel/Rest"));
+        Assert.False(GuildManager.GetInstance().GuildWarPlayerHpRemain.ContainsKey(101));
+    }
+
+    // Tapping the guild's own stronghold on the map opens its station: the player's defending team
+    // in the first slot (withdrawable), free slots to station in, and the production with buff 4.
+    [Fact]
+    public void OwnStrongholdShowsItsStationedTeams()
+    {
+        EnterWar();
+        GameObject.Find("GuildWarPanel/SmallBattleGround/Grid").transform.GetChild(0).GetChild(1).SendMessage("OnClick");
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildWarStationPanel") && Player.Text("GuildWarStationPanel/Tip") != ""));
+        Assert.Equal("Stronghold", Player.Text("GuildWarStationPanel/Title"));
+        Transform mine = Row("GuildWarStationPanel/Grid", 1);
+        Assert.Equal("Player", mine.Find("Player").GetComponent<UILabel>().text);
+        Assert.Equal("Dawn", mine.Find("Guild").GetComponent<UILabel>().text);
+        Assert.Equal("Withdraw", mine.Find("Btn/Label").GetComponent<UILabel>().text);
+        Assert.Equal("30", mine.Find("Pos1").GetChild(0).Find("Lv").GetComponent<UILabel>().text);
+        Assert.Equal("Station", Row("GuildWarStationPanel/Grid", 2).Find("Btn/Label").GetComponent<UILabel>().text);
+        Assert.Equal("Produces 15", Player.Text("GuildWarStationPanel/Tip"));
+    }
+
+    // The war records: the stronghold log names the fort and, for a lost one, the guild that took
+    // it; the battle tab lists the player's fights against the guild's rivals.
+    [Fact]
+    public void WarRecordsShowTheStrongholdAndBattleLogs()
+    {
+        EnterWar();
+        Player.Click("GuildWarPanel/RecordBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildWarBattleRecordPanel") && GameObject.Find("GuildWarBattleRecordPanel/View/Records").transform.childCount == 2));
+        Transform taken = Row("GuildWarBattleRecordPanel/View/Records", 0);
+        Assert.True(taken.Find("Win").gameObject.activeSelf);
+        Assert.Equal("Stronghold", taken.Find("StrongHold").GetComponent<UILabel>().text);
+        Transform lost = Row("GuildWarBattleRecordPanel/View/Records", 1);
+        Assert.True(lost.Find("Lose").gameObject.activeSelf);
+        Assert.Equal("Dusk", lost.Find("Name").GetComponent<UILabel>().text);
+
+        Player.Click("GuildWarBattleRecordPanel/BattleTab");
+        Assert.True(World.FramesUntil(() => GameObject.Find("GuildWarBattleRecordPanel/View/Reviews").transform.childCount == 1));
+        Transform fight = Row("GuildWarBattleRecordPanel/View/Reviews", 0);
+        Assert.Equal("Rival", fight.Find("Player").GetComponent<UILabel>().text);
+        Assert.Equal("【Guild】 Dusk", fight.Find("Guild").GetComponent<UILabel>().text);
+        Assert.Equal("icon_lose_record", fight.Find("Result").GetComponent<UISprite>().spriteName);
     }
 }

@@ -1,3 +1,4 @@
+using Base;
 using UnityEngine;
 using Xunit;
 
@@ -34,5 +35,114 @@ public class HeroTests
         Assert.Equal(60, heroes.GetEquipmentStepByKey(101, 2).propVal);
         Assert.Null(heroes.GetFusionConfig(101, 1));
         Assert.Equal(50, heroes.GetFusionConfig(101, 2).GetFunsionCostInfo().GetCostItems()[0].GetNum());
+    }
+}
+
+public class HeroSkillTests
+{
+    private const string PANEL = "UIRoot/Camera2D/Anchor/PreUISkillDetailPanel/";
+
+    private static BattleSkill Skill(int id, int star, int level)
+    {
+        BattleSkill skill = new BattleSkill();
+        skill.Init(id, star, level);
+        return skill;
+    }
+
+    // Clicking a learned skill's icon opens its detail panel: the level grows the {n} values of the
+    // detail text (rate values per thousand), the unlock star and the buff come from the config.
+    [Fact]
+    public void SkillIconOpensTheDetailPanelWithGrownValues()
+    {
+        HeroWorld.LogIn();
+        GameObject site = new GameObject("Site");
+        SkillItemController.Create(site, Skill(100101, 2, 3));
+        World.Frames(1);
+        Assert.Equal("3", Player.Text("Site/PreUISkillItemObj/lv_label"));
+        Player.Click("Site/PreUISkillItemObj");
+        Assert.Equal("Flame Strike", Player.Text(PANEL + "SkillDetail_PassivityTitle_Site/SkillDetail_Title_Obj/SkillDetail_Name_Label"));
+        Assert.Equal("Deals 130 damage with 7% crit.", Player.Text(PANEL + "SkillDetail_Passivity_Site/SkillDetail_Passivity_Label"));
+        Assert.Equal("(Star 2)", Player.Text(PANEL + "SkillDetail_PassivityTitle_Site/SkillDetail_Title_Obj/SkillDetail_OpenStar_Label"));
+        Assert.Equal("Active", Player.Text(PANEL + "SkillDetail_skill_type_value_label"));
+        Assert.Equal("Burning", Player.Text(PANEL + "SkillDetail_BuffDesc_label"));
+        Assert.Equal("501", GameObject.Find(PANEL + "SkillDetail_BuffIcon_Sprite").GetComponent<UISprite>().spriteName);
+        Player.Click(PANEL + "SkillDetail_Close_Obj");
+        Assert.True(World.FramesUntil(() => !Player.Shown(PANEL.TrimEnd('/'))));
+    }
+
+    // A skill that can't grow shows its plain text, no buff, no unlock star and the passive type
+    // (ids ending in 9); an unlearned skill hides its level, and a skill item without click opens nothing.
+    [Fact]
+    public void FixedSkillShowsPlainTextAndNoBuff()
+    {
+        HeroWorld.LogIn();
+        GameObject site = new GameObject("Site");
+        SkillItemController item = SkillItemController.Create(site, Skill(100109, 1, 0), false, false);
+        Assert.False(item.lvLabel.gameObject.activeSelf);
+        Player.Click("Site/PreUISkillItemObj");
+        Assert.False(Player.Shown(PANEL.TrimEnd('/')));
+
+        SkillDetailPanelController.Create(Skill(100109, 1, 0), false);
+        Assert.Equal("Takes less damage.", Player.Text(PANEL + "SkillDetail_Passivity_Site/SkillDetail_Passivity_Label"));
+        Assert.Equal("Cannot grow", Player.Text(PANEL + "SkillDetail_skill_level_value_label"));
+        Assert.Equal("Passive", Player.Text(PANEL + "SkillDetail_skill_type_value_label"));
+        Assert.False(Player.Shown(PANEL + "SkillDetail_BuffDesc_label"));
+        Assert.False(Player.Shown(PANEL + "SkillDetail_PassivityTitle_Site/SkillDetail_Title_Obj/SkillDetail_OpenStar_Label"));
+    }
+
+    // The per-star rows: stars up to the start star are hidden, the others show their text, and the
+    // skill's own star is marked.
+    [Fact]
+    public void SkillStarRowsHideStarsBelowTheStartAndMarkTheCurrent()
+    {
+        HeroWorld.LogIn();
+        GameObject list = new GameObject("List");
+        GameObject pre = (GameObject)Resources.Load("UI/PreUISkillDetailItem");
+        BattleSkill skill = Skill(100101, 2, 3);
+        SkillDetailItemController[] rows = new SkillDetailItemController[3];
+        for (int i = 0; i < 3; i++)
+        {
+            rows[i] = SkillDetailItemController.Create(pre, list, skill, i, false);
+        }
+        Assert.False(rows[0].startDescLab.gameObject.activeInHierarchy);
+        Assert.Equal("Burns for two turns.", rows[1].startDescLab.text);
+        Assert.True(rows[1].selSignObj.activeSelf);
+        Assert.Equal("Burns for three turns.", rows[2].startDescLab.text);
+        Assert.False(rows[2].selSignObj.activeSelf);
+    }
+}
+
+public class HeroEStoneTests
+{
+    private const string SHOP = "Shop/ShopEStonePanel/";
+
+    private static string Row(int i, string label)
+    {
+        return GameObject.Find(SHOP + "store_item_scrollView/store_item_grid").transform.GetChild(i + 1).Find(label).GetComponent<UILabel>().text;
+    }
+
+    // The soul-stone shop shows the server's stock; the free refresh, then the one paid refresh of
+    // the role draw new stock, and a refresh past the allowance is refused with a tip.
+    [Fact]
+    public void EStoneShopShowsTheStockAndRefreshesWithinTheAllowance()
+    {
+        HeroWorld.LogIn();
+        EStoneController.Create(new GameObject("Shop"));
+        Assert.True(World.FramesUntil(() => Player.Text(SHOP + "BuyCountValue") != ""));
+        Assert.Equal("1", Player.Text(SHOP + "BuyCountValue"));
+        Assert.Equal("A refresh costs 20 diamonds", Player.Text(SHOP + "RefreshCountTipLabel"));
+        string first = Row(0, "store_currency_val_label");
+        int diamond = KnapsackManager.GetInstance().GetDiamond();
+        World.Frames(70);
+        Player.Click(SHOP + "RefreshBtn");
+        Assert.True(World.FramesUntil(() => Row(0, "store_currency_val_label") != first));
+        Assert.Equal(diamond, KnapsackManager.GetInstance().GetDiamond());
+        World.Frames(70);
+        Player.Click(SHOP + "RefreshBtn");
+        Assert.True(World.FramesUntil(() => Player.Text(SHOP + "BuyCountValue") == "0"));
+        Assert.Equal(diamond - 20, KnapsackManager.GetInstance().GetDiamond());
+        World.Frames(70);
+        Player.Click(SHOP + "RefreshBtn");
+        Assert.Equal("No refreshes left today", Player.Text("WeakTipPanel/weaktip_text_label"));
     }
 }

@@ -98,4 +98,78 @@ public class MarriageTests
         Assert.Equal("88", Text(panel, "RedPacketEffect/red_packet_num_label"));
         Assert.Equal(0, MarriageManager.GetInstance().MoneyPacket);
     }
+    [Fact]
+    public void BuyFashionFromTheMarriedPanelPaysDiamondsAndTheProfileHoldsFashions()
+    {
+        Player.LogIn();
+        Assert.True(World.FramesUntil(() => MarriageManager.GetInstance().isMarried));
+        // The profile's costumes reach FashionManager with the login.
+        Assert.Equal(2, FashionManager.GetInstance().GetFashionInfo(830101).GetLevel());
+        NavigationManager.Instance.OpenPage(NavigationDataManager.instance.GetNavPathConfig(10125).path);
+        GameObject married = AssetBundleLoad.Instance.GetSpecialObj("MarriedPanel");
+        UIEventListener.Get(married.transform.Find("mBuyFashionBtn").gameObject).onClick(null);
+        GameObject panel = AssetBundleLoad.Instance.GetSpecialObj("BuyFashionPanel");
+        Assert.Equal("2", Text(panel, "costValue1"));
+        Assert.Equal("4", Text(panel, "costValue2"));
+
+        int diamonds = KnapsackManager.GetInstance().GetItemNum(1002);
+        UIEventListener.Get(panel.transform.Find("button1").gameObject).onClick(null);
+        GameObject dialog = AssetBundleLoad.Instance.GetSpecialObj("CostDialog");
+        UIEventListener.Get(dialog.transform.Find("info_confirm_btn").gameObject).onClick(null);
+        Assert.True(World.FramesUntil(() => KnapsackManager.GetInstance().GetItemNum(1002) == diamonds - 2));
+        GameObject tip = AssetBundleLoad.Instance.GetSpecialObj("RewardTipPanel");
+        Assert.Equal("Wedding dress", Text(tip, "reward_list/reward_item/knapsack_item_name_label"));
+    }
+    [Fact]
+    public void RecyclingAFashionRefundsItsLevelCostsButNotDiamonds()
+    {
+        Player.LogIn();
+        Assert.True(World.FramesUntil(() => FashionManager.GetInstance().GetFashionInfo(830101) != null));
+        // Level 2 of quality 2 cost 5 of item 3201 and 10 diamonds: the items come back, with the costume.
+        System.Collections.Generic.List<KnapsackItem> reward = new FashionRecycleRewardInfo().GetFashionRecycleReward(830101);
+        Assert.Equal(new[] { "3201:5", "830101:1" }, reward.ConvertAll(r => r.GetItemType() + ":" + r.GetOffset()).ToArray());
+    }
+    [Fact]
+    public void FashionPanelShowsTheOwnedOutfitsByTypeAndSwitchesTabs()
+    {
+        Player.LogIn();
+        Assert.True(World.FramesUntil(() => FashionManager.GetInstance().GetFashionInfo(830101) != null));
+        GameObject panel = AssetBundleLoad.Instance.CreateGameObject("FashionMainPanel");
+        Assert.Equal("Outfits owned: " + FashionManager.GetInstance().GetFashionInfoMap().Count, Text(panel, "mFashionDetailTitleLab"));
+        Transform tabs = panel.transform.Find("mTabs");
+        Assert.Equal("Clothes", Text(tabs.gameObject, "fashion_type_item_1/mTypeName"));
+        // Clothes are owned but none worn: the tab and the panel remind.
+        Assert.True(tabs.Find("fashion_type_item_1/TipIcon").gameObject.activeSelf);
+        Assert.True(panel.transform.Find("tipIcon").gameObject.activeSelf);
+        Transform grid = panel.transform.Find("mDetailObj/fashion_grid");
+        Assert.Equal("Lv.2", Text(grid.GetChild(0).gameObject, "level"));
+
+        UIEventListener.Get(tabs.Find("fashion_type_item_2").gameObject).onClick(null);
+        Assert.True(tabs.Find("fashion_type_item_2/mCheckSign").gameObject.activeSelf);
+        Assert.False(panel.transform.Find("tipIcon").gameObject.activeSelf);
+        Assert.True(panel.transform.Find("mDetailObj/fashion_empty_label").gameObject.activeSelf);
+    }
+    [Fact]
+    public void MarriedEffectShowsBothNamesThenRemovesItself()
+    {
+        Player.LogIn();
+        GameObject effect = MarriedEffectCtr.Create("Player", "Aria").gameObject;
+        Assert.Equal("Aria", Text(effect, "name2"));
+        Assert.True(World.FramesUntil(() => effect.transform.Find("name1").localScale == Vector3.one));
+        Assert.Equal("Player", Text(effect, "name1"));
+        // Grown in 0.3 s, shown 2.5 s, faded in 0.3 s, gone 2 s later.
+        World.Frames(40);
+        Assert.True(effect != null);
+        Assert.True(World.FramesUntil(() => effect == null, 100));
+    }
+    [Fact]
+    public void FashionPropGainIsNextLessCurrentAndZeroWhenNotANumber()
+    {
+        FashionProp prop = new FashionProp();
+        prop.SetPropVal("100");
+        prop.SetPropNextVal("120");
+        Assert.Equal(20, prop.GetLvUpDiffVal());
+        prop.SetPropNextVal("12%");
+        Assert.Equal(0, prop.GetLvUpDiffVal());
+    }
 }

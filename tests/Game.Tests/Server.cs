@@ -5,13 +5,28 @@ using System.Net;
 using System.Net.Sockets;
 
 /// <summary>
-/// The stand-in game server (stubs/GameServer), started once for the test run on a free port of
-/// 127.0.0.1; Connect points the client's settings at it.
+/// The stand-in game server (stubs/GameServer) on a free port of 127.0.0.1: each test gets one fresh
+/// from player.json (World.Fresh stops the last), and Connect points the client's settings at it.
 /// </summary>
 public static class Server
 {
     private static Process process_;
     private static int port_;
+
+    static Server()
+    {
+        AppDomain.CurrentDomain.ProcessExit += (sender, args) => Stop();
+    }
+
+    public static void Stop()
+    {
+        if (process_ != null && !process_.HasExited)
+        {
+            process_.Kill();
+            process_.WaitForExit();
+        }
+        process_ = null;
+    }
 
     public static void Connect()
     {
@@ -28,7 +43,6 @@ public static class Server
             info.UseShellExecute = false;
             process_ = Process.Start(info);
             process_.StandardOutput.ReadLine();
-            AppDomain.CurrentDomain.ProcessExit += (sender, args) => { if (!process_.HasExited) process_.Kill(); };
         }
         PlatformMetaData.Instance.slbHost = "127.0.0.1";
         PlatformMetaData.Instance.slbPort = port_;

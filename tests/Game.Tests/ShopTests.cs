@@ -138,4 +138,49 @@ public class ShopTests
         Assert.Equal(1, SessionManager.GetInstance().payType);
         Assert.False(Player.Shown(A + "ChooseAliOrWxPay"));
     }
+
+    private const string LUCKY = "UIRoot/Camera2D/Anchor/LuckyNumPanel/";
+
+    private static int LuckyScore()
+    {
+        Assert.True(World.FramesUntil(() => Player.Text(LUCKY + "my_score_val") != ""));
+        return int.Parse(Player.Text(LUCKY + "my_score_val"));
+    }
+
+    [Fact]
+    public void LuckyNumberPanelShowsTheRanksAndRewardsAndADrawCostsScoresWhileTheyLast()
+    {
+        Player.LogIn();
+        AssetBundleLoad.Instance.CreateGameObject("LuckyNumPanel");
+        int score = LuckyScore();
+        Transform[] ranks = Shown(LUCKY + "RightGrid");
+        Assert.Equal("Ann", ranks[0].Find("Name").GetComponent<UILabel>().text);
+        Assert.Equal("1st.", ranks[0].Find("Rank").GetComponent<UILabel>().text);
+        Assert.Equal("2-10", Shown(LUCKY + "reward_grid")[1].Find("reward_rank_lab").GetComponent<UILabel>().text);
+        Assert.Equal("10 scores", Player.Text(LUCKY + "drawNumCostLab"));
+
+        Player.Click(LUCKY + "DrawNumBtn");
+        Assert.True(World.FramesUntil(() => Player.Text(LUCKY + "my_score_val") == (score - 10).ToString()));
+        string number = Player.Text(LUCKY + "my_Lucky_num_val");
+        Assert.Equal(number, Player.Text(LUCKY + "my_large_num_val"));
+        Assert.Contains(Shown(LUCKY + "RightGrid"), t => t.Find("Name").GetComponent<UILabel>().text == "Player" && t.Find("Number").GetComponent<UILabel>().text == number);
+        Assert.Equal(number.PadLeft(5, '0'), string.Concat(Enumerable.Range(0, 5).Select(i => Player.Text(LUCKY + "LuckNum" + i + "/num_val_lab"))));
+
+        Player.Click(LUCKY + "ShowLuckyNumBtn");
+        Assert.Equal("7", Player.Text(LUCKY + "LuckNumRewardPanel/num_val_lab14"));
+        Assert.Equal("20", Player.Text(LUCKY + "LuckNumRewardPanel/RewardPos0/LuckyNumRewardItem/Grid/baseContentItem1/knapsack_item_num_label"));
+
+        // The first draw is the largest yet: restoring it is refused, and so is a draw without scores.
+        Player.Click(LUCKY + "RestoreLargeBtn");
+        Assert.True(Tipped("The current number is already your largest."));
+        score -= 10;
+        for (; score >= 10; score -= 10)
+        {
+            Player.Click(LUCKY + "DrawNumBtn");
+            Assert.True(World.FramesUntil(() => Player.Text(LUCKY + "my_score_val") == (score - 10).ToString()));
+        }
+        Player.Click(LUCKY + "DrawNumBtn");
+        Assert.True(Tipped("Not enough scores."));
+        Assert.Equal(score.ToString(), Player.Text(LUCKY + "my_score_val"));
+    }
 }

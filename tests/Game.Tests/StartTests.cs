@@ -117,7 +117,6 @@ public class StartTests
         SocketNetCommand command = new SocketNetCommand((short)NetCmdType.SEVEN_GET_SERVER_LIST, answer => success = answer);
         command.UnAddGID();
         SocketManager.GetInstance().Send(command);
-        World.Frames(1);
         Assert.NotNull(GameObject.Find("LoadingMaskLayer(Clone)"));
         Assert.True(World.FramesUntil(() => success != null));
         World.Frames(1);

@@ -20,6 +20,7 @@ public static class World
             GameModuleManager.GetInstance().Clear();
         }
         EngineHost.Reset();
+        Server.Stop();
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         EngineHost.PersistentDataPath = dir;
