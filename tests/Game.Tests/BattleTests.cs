@@ -242,4 +242,40 @@ public class BattleTests
         Assert.True(burning.activeSelf);
         Assert.True(gone == null);
     }
+
+    [Fact]
+    public void TheSceneDirectorPlaysEachRoundsEntranceClipAndTrailsStartOnTheFrameLoop()
+    {
+        TBDPlayerModel field = OpenBattle("{\"battleType\": 1, \"battleInfo\": {\"animIndex\": 1}}");
+        GameObject director = new GameObject("Director");
+        director.SetActive(false);
+        Animation clips = director.AddComponent<Animation>();
+        foreach (string name in new[] { "c0", "c1", "c2" })
+            clips.AddClip(new AnimationClip { length = 0.5f }, name);
+        director.AddComponent<TBNormalSceneAnimationCtrl>();
+        director.SetActive(true);
+        World.Frames(1);
+
+        // Round 0 plays the clip at the battle's "animIndex"; the round start waits for it to end.
+        bool started = false;
+        field.AddStartBattleDel(i => { started = true; return End(); });
+        field.StartCoroutine(field.StartBattle(0));
+        Assert.True(clips.IsPlaying("c1"));
+        Assert.False(started);
+        Assert.True(World.FramesUntil(() => started));
+        // An entrance event plays the clip it names.
+        EventNotificationCenter.GetInstance().Broadcast<string>("ENTRANCE_ANI_EVENT", "c2");
+        Assert.True(clips.IsPlaying("c2"));
+
+        // The trail starts running to its time and the spinner resets its rotation each enable.
+        GameObject sword = new GameObject("sword");
+        sword.AddComponent<WeaponTrail>();
+        sword.AddComponent<WeaponTrailCtrl>().timeToTweenTo = 0.3f;
+        sword.transform.localEulerAngles = new Vector3(0, 0, 45);
+        sword.AddComponent<HotweenRotate>();
+        World.Frames(3);
+        Assert.Equal(0.3f, sword.GetComponent<WeaponTrail>().time);
+        Assert.True(sword.GetComponent<WeaponTrailCtrl>().startTime > 0);
+        Assert.Equal(0, System.Math.IEEERemainder(sword.transform.localEulerAngles.z, 360), 2);
+    }
 }

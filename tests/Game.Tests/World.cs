@@ -19,6 +19,9 @@ public static class World
         {
             GameModuleManager.GetInstance().Clear();
         }
+        // The socket layer is closed as the engine closes it, so the commands it still waits on hold
+        // no wait layer open in the next test.
+        UnityEngine.Object.DestroyImmediate(SocketManager.GetInstance().gameObject);
         EngineHost.Reset();
         Server.Stop();
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
