@@ -7,21 +7,16 @@ namespace Base
     /// of artifactExpTypeInfo. Clicking an item feeds one of it to the artifact, up to the level limit
     /// of its current step.
     /// </summary>
-    public class ArtifactLevelCtr
+    public class ArtifactLevelCtr : ArtifactItemFeedCtr
     {
         private const string TAB_PREFAB_NAME = "artifact_level_tab_obj";
         // Level, star and step requests come before the assist request (30104), in tab order.
         private const short LEVEL_UP_CMD = 30101;
 
-        private LSharpBehavior mBehavior;
         private UILabel mLevelLab;
         private UILabel mExpLab;
         private UILabel mLimitLab;
-        private GameObject mItemGrid;
-        private GameObject mItemPre;
-        private string mUid = string.Empty;
         private bool mIsLimit;
-        private SystemDelegate.VoidDelegate mCallBack;
 
         public ArtifactLevelCtr(LSharpBehavior behavior)
         {
@@ -44,7 +39,7 @@ namespace Base
             return ctr;
         }
 
-        public void Init(string uid)
+        public override void Init(string uid)
         {
             mUid = uid;
             BJUtility.PurgeChildren(mItemGrid, false, false);
@@ -64,54 +59,17 @@ namespace Base
             mLimitLab.gameObject.SetActive(mIsLimit);
             mLimitLab.text = LanguageManager.GetInstance().GetText("artifact_level_limit_tip");
 
-            JsonValue config = JsonUtility.ToObjectFromJS(GlobalConfig.GetInstance().GetGameValueByKey("artifactExpTypeInfo"));
-            for (int i = 0; i < config.GetLength(); i++)
-            {
-                int type = config.Get(i).Get("type").GetInt();
-                GameObject go = NGUITools.AddChild(mItemGrid, mItemPre);
-                go.SetActive(true);
-                // The item type is kept in the name for the click handler.
-                go.name = type.ToString();
-                BaseBehavior.GetControllerObj<KnapsackItemController>(go).Refresh(KnapsackManager.GetInstance().GetPack().GetItem(type), true);
-                UIEventListener.Get(go).onClick = OnUseItem;
-            }
-            mItemGrid.GetComponent<UIGrid>().Reposition();
+            ShowItems("artifactExpTypeInfo");
         }
 
-        private void OnUseItem(GameObject go)
+        protected override short FeedCommand()
         {
-            int type = int.Parse(go.name);
-            if (mIsLimit)
-            {
-                WeakTipController.Create(LanguageManager.GetInstance().GetText("artifact_level_limit_tip"), true);
-                return;
-            }
-            if (KnapsackManager.GetInstance().GetPack().GetItemNum(type) <= 0)
-            {
-                WeakTipController.Create(GlobalConfig.GetKnapsackNotEnoughTip(type, true), true);
-                return;
-            }
-            SocketNetCommand cmd = new SocketNetCommand(LEVEL_UP_CMD, OnLevelUpSuccess);
-            cmd.AddField("gpId", PlayerInfo.GetInstance().GetGpId());
-            cmd.AddField("id", mUid);
-            cmd.AddField("itemId", type);
-            cmd.AddField("num", 1);
-            SocketManager.GetInstance().Send(cmd);
+            return LEVEL_UP_CMD;
         }
 
-        private void OnLevelUpSuccess(JsonValue json)
+        protected override string RefusalTip()
         {
-            // The spent items come back as currency changes, the grown artifact as "artifact".
-            RewardManager.GetInstance().ProcessCurrency(json, false, false);
-            if (json.HasKey("artifact"))
-            {
-                EidolonManager.GetInstance().AddOrUpdataArtifactInfo(json.Get("artifact"));
-            }
-            Init(mUid);
-            if (mCallBack != null)
-            {
-                mCallBack();
-            }
+            return mIsLimit ? LanguageManager.GetInstance().GetText("artifact_level_limit_tip") : null;
         }
     }
 }

@@ -7,21 +7,16 @@ namespace Base
     /// next step's need, and the step exp items of artifactStepExpTypeInfo. Clicking an item feeds
     /// one of it to the artifact, until the last step.
     /// </summary>
-    public class ArtifactStepCtr
+    public class ArtifactStepCtr : ArtifactItemFeedCtr
     {
         private const string TAB_PREFAB_NAME = "artifact_step_tab_obj";
         private const short STEP_UP_CMD = 30103;
 
-        private LSharpBehavior mBehavior;
         private UILabel mStepLab;
         private UILabel mExpLab;
         private UILabel mLevelLimitLab;
         private GameObject mMaxObj;
-        private GameObject mItemGrid;
-        private GameObject mItemPre;
-        private string mUid = string.Empty;
         private bool mIsMax;
-        private SystemDelegate.VoidDelegate mCallBack;
 
         public ArtifactStepCtr(LSharpBehavior behavior)
         {
@@ -45,7 +40,7 @@ namespace Base
             return ctr;
         }
 
-        public void Init(string uid)
+        public override void Init(string uid)
         {
             mUid = uid;
             BJUtility.PurgeChildren(mItemGrid, false, false);
@@ -66,53 +61,17 @@ namespace Base
             mExpLab.text = mIsMax ? info.stepExp.ToString() : info.stepExp + "/" + next.needExp;
             mLevelLimitLab.text = mIsMax ? string.Empty : "Lv." + next.levelLimit;
 
-            JsonValue config = JsonUtility.ToObjectFromJS(GlobalConfig.GetInstance().GetGameValueByKey("artifactStepExpTypeInfo"));
-            for (int i = 0; i < config.GetLength(); i++)
-            {
-                int type = config.Get(i).Get("type").GetInt();
-                GameObject go = NGUITools.AddChild(mItemGrid, mItemPre);
-                go.SetActive(true);
-                // The item type is kept in the name for the click handler.
-                go.name = type.ToString();
-                BaseBehavior.GetControllerObj<KnapsackItemController>(go).Refresh(KnapsackManager.GetInstance().GetPack().GetItem(type), true);
-                UIEventListener.Get(go).onClick = OnUseItem;
-            }
-            mItemGrid.GetComponent<UIGrid>().Reposition();
+            ShowItems("artifactStepExpTypeInfo");
         }
 
-        private void OnUseItem(GameObject go)
+        protected override short FeedCommand()
         {
-            int type = int.Parse(go.name);
-            if (mIsMax)
-            {
-                WeakTipController.Create(LanguageManager.GetInstance().GetText("artifact_step_max_tip"), true);
-                return;
-            }
-            if (KnapsackManager.GetInstance().GetPack().GetItemNum(type) <= 0)
-            {
-                WeakTipController.Create(GlobalConfig.GetKnapsackNotEnoughTip(type, true), true);
-                return;
-            }
-            SocketNetCommand cmd = new SocketNetCommand(STEP_UP_CMD, OnStepUpSuccess);
-            cmd.AddField("gpId", PlayerInfo.GetInstance().GetGpId());
-            cmd.AddField("id", mUid);
-            cmd.AddField("itemId", type);
-            cmd.AddField("num", 1);
-            SocketManager.GetInstance().Send(cmd);
+            return STEP_UP_CMD;
         }
 
-        private void OnStepUpSuccess(JsonValue json)
+        protected override string RefusalTip()
         {
-            RewardManager.GetInstance().ProcessCurrency(json, false, false);
-            if (json.HasKey("artifact"))
-            {
-                EidolonManager.GetInstance().AddOrUpdataArtifactInfo(json.Get("artifact"));
-            }
-            Init(mUid);
-            if (mCallBack != null)
-            {
-                mCallBack();
-            }
+            return mIsMax ? LanguageManager.GetInstance().GetText("artifact_step_max_tip") : null;
         }
     }
 }
