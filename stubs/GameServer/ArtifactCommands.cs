@@ -29,22 +29,7 @@ public partial class CommandTable
     [Command(ARTIFACT_LEVEL_UP)]
     private JObject ArtifactLevelUp(JObject fields)
     {
-        JObject profile = Profile(fields);
-        JObject artifact = Artifact(profile, (string)fields["id"]);
-        JToken exp = state_["artifactRules"]["expItems"][(string)fields["itemId"]];
-        int num = (int?)fields["num"] ?? 0;
-        if (artifact == null || exp == null || num <= 0)
-        {
-            return Status(NO_ARTIFACT);
-        }
-        int type = (int)fields["itemId"];
-        if (ItemNum(profile, type) < num)
-        {
-            return Status(ARTIFACT_ITEMS_SHORT);
-        }
-        AddItem(profile, type, -num);
-        artifact["exp"] = (int)artifact["exp"] + (int)exp * num;
-        return new JObject { { "costInfo", Items(type, num) }, { "artifact", artifact.DeepClone() } };
+        return FeedArtifact(fields, "expItems", "exp");
     }
 
     // The next star costs what "starCosts" lists under its number; without an entry the artifact
@@ -75,12 +60,19 @@ public partial class CommandTable
         return new JObject { { "costInfo", costs.DeepClone() }, { "artifact", artifact.DeepClone() } };
     }
 
+    // Feeds num step exp items to the artifact, as ArtifactLevelUp does for exp.
     [Command(ARTIFACT_STEP_UP)]
     private JObject ArtifactStepUp(JObject fields)
     {
+        return FeedArtifact(fields, "stepExpItems", "stepExp");
+    }
+
+    // The items named by the rule list itemsRule go, the exp each gives adds to the artifact's expKey.
+    private JObject FeedArtifact(JObject fields, string itemsRule, string expKey)
+    {
         JObject profile = Profile(fields);
         JObject artifact = Artifact(profile, (string)fields["id"]);
-        JToken exp = state_["artifactRules"]["stepExpItems"][(string)fields["itemId"]];
+        JToken exp = state_["artifactRules"][itemsRule][(string)fields["itemId"]];
         int num = (int?)fields["num"] ?? 0;
         if (artifact == null || exp == null || num <= 0)
         {
@@ -92,7 +84,7 @@ public partial class CommandTable
             return Status(ARTIFACT_ITEMS_SHORT);
         }
         AddItem(profile, type, -num);
-        artifact["stepExp"] = (int)artifact["stepExp"] + (int)exp * num;
+        artifact[expKey] = (int)artifact[expKey] + (int)exp * num;
         return new JObject { { "costInfo", Items(type, num) }, { "artifact", artifact.DeepClone() } };
     }
 
