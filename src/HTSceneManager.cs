@@ -107,5 +107,7 @@ public class HTSceneManager
 			}
 		}
 		storedPanels_.Clear();
+		// The restored scene is current again: its listeners (MainSceneRes) show its objects.
+		EventNotificationCenter.GetInstance().Broadcast(SceneEvent.START_NEW_SCENE2);
 	}
 }

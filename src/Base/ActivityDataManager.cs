@@ -38,6 +38,10 @@ namespace Base
         /// Themed events with something to claim, as holidayType * 1000 + eventId.
         /// </summary>
         private List<int> mOtherActNotifList = new List<int>();
+        /// <summary>
+        /// Ids (Operation) of the themed activities open now, from the activity list's "openActIds".
+        /// </summary>
+        private List<int> mOpenActIdList = new List<int>();
 
         private const string ACTIVITY_CONFIG_PATH = "GameConfigActivity";
         private const string FESTIVAL_EXCHANGE_CONFIG_PATH = "GameConfigFestivalExchange";
@@ -81,6 +85,7 @@ namespace Base
             IsHideSpecAct = false;
             mLogDefOpPanelID = 0;
             mOtherActNotifList.Clear();
+            mOpenActIdList.Clear();
         }
 
         /// <summary>
@@ -162,6 +167,12 @@ namespace Base
                     item.recState = data.GetReceiveState(item.targetIndex);
                 }
                 AllTimeActDataList.Add(data);
+            }
+            mOpenActIdList.Clear();
+            JsonValue openIds = json.Get("openActIds");
+            for (int i = 0; i < openIds.GetLength(); i++)
+            {
+                mOpenActIdList.Add(openIds.Get(i).GetInt());
             }
             EventNotificationCenter.GetInstance().Broadcast("refresh_activity");
         }
@@ -343,21 +354,9 @@ namespace Base
             }
         }
 
-        /// <summary>
-        /// Event ids of the events that have begun and not yet closed their rewards.
-        /// </summary>
         public List<int> GetOpenActIdList()
         {
-            List<int> ids = new List<int>();
-            foreach (ActivityEventData data in AllTimeActDataList)
-            {
-                ActivityStateType state = data.GetActivityState();
-                if (state == ActivityStateType.begin || state == ActivityStateType.endEvent)
-                {
-                    ids.Add(data.eventId);
-                }
-            }
-            return ids;
+            return mOpenActIdList;
         }
 
         public List<ActivityEventData> GetDataListByRecType(int recType)

@@ -31,8 +31,8 @@ namespace Base
 			go.name = info.GetId().ToString();
 			DailyMallStoreItemController c = go.GetComponent<DailyMallStoreItemController>();
 			c.mNameIconMaps = StoreManager.GetInstance().GetMallItemNameIconMaps();
-			c.InitData(info, key);
 			go.SetActive(true);
+			c.InitData(info, key);
 			return c;
 		}
 

@@ -57,15 +57,17 @@ public partial class CommandTable
     }
 }
 
-// The timed events (as ActivityEventData reads them, over "events" of the state) with the period of
-// the time-limit warrior event, and the all-players purchase count.
+// The timed events (as ActivityEventData reads them, over "events" of the state) with the open
+// themed activities, the period of the time-limit warrior event, and the all-players purchase count.
 public partial class CommandTable
 {
-    // ActivityDataManager.RequestActivityList (CommandType.CMD_ACTIVITY_LIST)
+    // ActivityDataManager.RequestActivityList (CommandType.CMD_ACTIVITY_LIST); the themed (summer)
+    // activities held in the state are the open ones.
     [Command(23024)]
     private JObject ActivityList(JObject fields)
     {
-        return new JObject { { "events", state_["events"] }, { "neeBeginTime", state_["warrior"]["begin"] }, { "neeEndTime", state_["warrior"]["end"] } };
+        JArray open = new JArray(((JObject)state_["summer"]).Properties().Select(p => int.Parse(p.Name)));
+        return new JObject { { "events", state_["events"] }, { "openActIds", open }, { "neeBeginTime", state_["warrior"]["begin"] }, { "neeEndTime", state_["warrior"]["end"] } };
     }
 
     // ActivityExtraInfo: how many bought the all-players pack, and the tiers taken.
@@ -113,8 +115,13 @@ public partial class CommandTable
         {
             schedule.Add(new JObject { { "achieveTaskId", int.Parse(value.Name) }, { "currentValue", value.Value } });
         }
+        JArray shopInfo = new JArray();
+        foreach (JProperty bought in ((JObject)state_["npShop"]["bought"]).Properties())
+        {
+            shopInfo.Add(new JObject { { "id", int.Parse(bought.Name) }, { "count", bought.Value } });
+        }
         return new JObject { { "scheduleInfo", schedule }, { "recieveInfo", np["received"] }, { "numRewardRecieveInfo", np["rewardsReceived"] },
-            { "endTime", np["endTime"] }, { "halfMonthEndTime", np["halfMonthEndTime"] }, { "shopInfo", new JArray() } };
+            { "endTime", np["endTime"] }, { "halfMonthEndTime", np["halfMonthEndTime"] }, { "shopInfo", shopInfo } };
     }
 
     // ActivityNPTaskContentController.OnClickReceiveBtn: task "id" once its value reaches the target.

@@ -116,12 +116,112 @@ public partial class CommandTable
             new JObject { { "societyId", id }, { "score", Guilds().Children<JObject>().First(g => (string)g["id"] == (string)id)["battle"]["score"] } })) } };
     }
 
-    // The player's defending teams and revives used.
+    // The player's defending teams (the forts of the space where the player has a team, with the
+    // unit ids of each) and revives used.
     [Command(30212)]
     private JObject GuildBattleTeams(JObject fields)
     {
         JObject b = (JObject)GuildOfPlayer(fields)["battle"];
-        return new JObject { { "playerHpInfo", b["playerHps"] ?? new JArray() }, { "reliveCount", b["reliveCount"] }, { "defendForts", b["defendForts"] } };
+        string gpId = (string)Profile(fields)["gpId"];
+        JArray forts = new JArray(Space(fields)["forts"].Where(f => f["ds"].Children<JProperty>().Any(d => (string)d.Value["gpId"] == gpId))
+            .Select(f => new JObject { { "x", f["x"] }, { "y", f["y"] }, { "fi", f["fi"] }, { "ot", f["ot"] }, { "ls", f["ls"] },
+                { "ds", new JObject(f["ds"].Children<JProperty>().Select(d => new JProperty(d.Name,
+                    new JObject { { "gpId", d.Value["gpId"] }, { "t", new JArray(d.Value["t"].Select(u => u["id"])) } }))) } }));
+        return new JObject { { "playerHpInfo", b["playerHps"] ?? new JArray() }, { "reliveCount", b["reliveCount"] }, { "defendForts", forts } };
+    }
+
+    // Status codes chosen here for the guild battle team commands (GuildWarEmbattleCtr.FailAtk reloads
+    // the player's teams on 9813 and 9814, the fort on the others).
+    private const int TEAM_UNIT_FALLEN = 9813;
+    private const int TEAM_UNIT_BUSY = 9814;
+    private const int FORT_SLOT_TAKEN = 9815;
+    private const int FORT_NOT_OURS = 9816;
+    private const int NOT_OWN_TEAM = 9817;
+    private const int NO_SUCH_BATTLE = 9818;
+
+    private static JObject FortAt(JObject space, int x, int y)
+    {
+        return space["forts"].Children<JObject>().FirstOrDefault(f => (int)f["x"] == x && (int)f["y"] == y);
+    }
+
+    // Stationing a team in a fort of the player's space (the guild's own, or an empty one it then
+    // holds): the slot must be free and the units the player's, alive and in no other team.
+    [Command(30206)]
+    private JObject GuildBattleStation(JObject fields)
+    {
+        JObject guild = GuildOfPlayer(fields);
+        JObject profile = Profile(fields);
+        JObject space = Space(fields);
+        int x = (int)fields["x"], y = (int)fields["y"];
+        string index = (string)fields["index"];
+        JObject fort = FortAt(space, x, y);
+        if (fort != null && (string)fort["ls"] != (string)guild["id"])
+        {
+            return Status(FORT_NOT_OURS);
+        }
+        if (fort != null && fort["ds"][index] != null)
+        {
+            return Status(FORT_SLOT_TAKEN);
+        }
+        JObject hero = (JObject)profile["hero"];
+        JArray units = new JArray();
+        foreach (int id in fields["team"].Select(t => (int)t).Where(t => t != 0))
+        {
+            JToken e = (int)hero["heroId"] == id ? hero : profile["eidolonInfo"].FirstOrDefault(u => (int)u["eidolonId"] == id);
+            JToken hp = guild["battle"]["playerHps"].FirstOrDefault(h => (int)h["charactorId"] == id);
+            if (e == null)
+            {
+                return Status(BAD_FIELDS);
+            }
+            if (hp != null && (int)hp["hp"] <= 0)
+            {
+                return Status(TEAM_UNIT_FALLEN);
+            }
+            if (space["forts"].Any(f => f["ds"].Children<JProperty>().Any(d => d.Value["t"].Any(u => (int)u["id"] == id))))
+            {
+                return Status(TEAM_UNIT_BUSY);
+            }
+            units.Add(new JObject { { "id", id }, { "l", e["level"] }, { "rl", 0 }, { "s", e["star"] },
+                { "hp", hp == null ? 1f : (float)hp["hp"] / (float)hp["maxHp"] } });
+        }
+        if (units.Count == 0)
+        {
+            return Status(BAD_FIELDS);
+        }
+        if (fort == null)
+        {
+            fort = new JObject { { "x", x }, { "y", y }, { "fi", space["fortIds"][y][x] }, { "ls", guild["id"] }, { "ot", Now() }, { "ds", new JObject() } };
+            ((JArray)space["forts"]).Add(fort);
+            space["map"][y][x] = (space["societys"].Select(g => (string)g).ToList().IndexOf((string)guild["id"]) + 1) * 10;
+        }
+        fort["ds"][index] = new JObject { { "d", "t" + x + y + index }, { "gpId", profile["gpId"] }, { "name", profile["name"] }, { "t", units } };
+        return new JObject { { "fortInfo", fort.DeepClone() } };
+    }
+
+    // Withdrawing the player's own team from a slot of a fort.
+    [Command(30207)]
+    private JObject GuildBattleWithdraw(JObject fields)
+    {
+        JObject fort = FortAt(Space(fields), (int)fields["x"], (int)fields["y"]);
+        JToken team = fort == null ? null : fort["ds"][(string)fields["index"]];
+        if (team == null || (string)team["gpId"] != (string)Profile(fields)["gpId"])
+        {
+            return Status(NOT_OWN_TEAM);
+        }
+        ((JObject)fort["ds"]).Remove((string)fields["index"]);
+        return new JObject();
+    }
+
+    // The stored fight of one of the player's battle log entries, for its replay.
+    [Command(30216)]
+    private JObject GuildBattleReview(JObject fields)
+    {
+        JToken log = GuildOfPlayer(fields)["battle"]["battleLogs"].FirstOrDefault(l => (long)l["id"] == (long)fields["id"]);
+        if (log == null || log["battleParam"] == null)
+        {
+            return Status(NO_SUCH_BATTLE);
+        }
+        return new JObject { { "battleParam", log["battleParam"].DeepClone() } };
     }
 
     // A fort of the player's battle space with its defending teams; a fort nobody holds has none.

@@ -149,3 +149,106 @@ public partial class CommandTable
         return LuckyNumInfo(fields);
     }
 }
+
+// The gift stores (client: Base.DailyGBStoreItemController, Base.DailyMallStoreItemController,
+// Base.HSstoreItemController, Base.StoreItemController): the VIP daily bags ("dailyGiftBags" of the
+// role's "dailyGiftStoreIndex", one a day each, up to the role's VIP level), the mall gifts
+// ("mallGifts": each further one of a day at the next price, up to the count of the role's VIP
+// level, 0 = no limit) and a store row bought by shop type and index: the daily-limited rows of
+// "hsStores", else the soul-stone stock (once each).
+public partial class CommandTable
+{
+    private const int STORE_SOLD_OUT = 1402;
+
+    [Command(21812)]
+    private JObject BuyDailyGiftBag(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        int level = (int?)fields["buyVipLevel"] ?? -1;
+        JToken bag = state_["dailyGiftBags"].FirstOrDefault(b => (int)b["vipLevel"] == level && (int)b["index"] == ((int?)fields["index"] ?? -1));
+        if (profile == null || bag == null || level > (int)profile["vipLevel"] || (int)bag["index"] != (int)profile["dailyGiftStoreIndex"])
+        {
+            return Status(BAD_FIELDS);
+        }
+        if (profile["hasBuyDayGiftBagLevel"].Any(l => (int)l == level))
+        {
+            return Status(STORE_SOLD_OUT);
+        }
+        return Pay(profile, bag, () => ((JArray)profile["hasBuyDayGiftBagLevel"]).Add(level));
+    }
+
+    [Command(22504)]
+    private JObject BuyMallGift(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        int num = (int?)fields["buyNum"] ?? 0;
+        JToken gift = state_["mallGifts"].FirstOrDefault(g => (int)g["index"] == ((int?)fields["id"] ?? -1));
+        if (profile == null || gift == null || num < 1)
+        {
+            return Status(BAD_FIELDS);
+        }
+        JArray counts = (JArray)profile["mallBuyCountList"];
+        JToken count = counts.FirstOrDefault(c => (int)c["index"] == (int)gift["index"]);
+        int bought = count == null ? 0 : (int)count["count"];
+        int[] limits = gift["vipCount"].Select(c => (int)c).ToArray();
+        int vip = (int)profile["vipLevel"];
+        int limit = vip < limits.Length ? limits[vip] : limits.DefaultIfEmpty(0).Max();
+        if (limit > 0 && bought + num > limit)
+        {
+            return Status(STORE_SOLD_OUT);
+        }
+        int[] prices = gift["currency"].Select(c => (int)c).ToArray();
+        int cost = Enumerable.Range(bought, num).Sum(i => prices[System.Math.Min(i, prices.Length - 1)]);
+        JObject deal = new JObject { { "costInfo", Items((int)gift["currencyType"], cost) },
+            { "rewardInfo", new JArray(gift["rewardInfo"].Select(r => new JObject { { "type", r["type"] }, { "num", (int)r["num"] * num } })) } };
+        return Pay(profile, deal, () =>
+        {
+            if (count == null)
+            {
+                counts.Add(new JObject { { "index", gift["index"] }, { "count", num } });
+            }
+            else
+            {
+                count["count"] = bought + num;
+            }
+        });
+    }
+
+    [Command(22503)]
+    private JObject BuyStoreRow(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        int index;
+        JToken rows = state_["hsStores"][(string)fields["shopType"] ?? ""];
+        if (profile == null || !int.TryParse((string)fields["itemIndex"], out index))
+        {
+            return Status(BAD_FIELDS);
+        }
+        if (rows == null)
+        {
+            rows = state_["eStoneShop"]["stock"];
+        }
+        JToken row = rows.FirstOrDefault(r => (int)r["itemIndex"] == index);
+        if (row == null)
+        {
+            return Status(BAD_FIELDS);
+        }
+        bool limited = row["dailyBuyCount"] != null;
+        if (limited ? (int)row["hasBuyCount"] >= (int)row["dailyBuyCount"] : (int)row["isBuy"] != 0)
+        {
+            return Status(STORE_SOLD_OUT);
+        }
+        JObject deal = new JObject { { "costInfo", Items((int)row["currencyType"], (int)row["currency"]) }, { "rewardInfo", Items((int)row["type"], (int)row["num"]) } };
+        return Pay(profile, deal, () =>
+        {
+            if (limited)
+            {
+                row["hasBuyCount"] = (int)row["hasBuyCount"] + 1;
+            }
+            else
+            {
+                row["isBuy"] = 1;
+            }
+        });
+    }
+}

@@ -20,6 +20,7 @@ namespace UnityEngine
         Dictionary<string, object> props_ = new Dictionary<string, object>();
 
         public Material(Shader shader) { this.shader = shader; name = ""; }
+        Material() : this((Shader)null) { } // a material asset loaded as a placeholder
         public Material(Material source)
         {
             shader = source.shader;

@@ -75,7 +75,7 @@ public class ActivityTests
         ActivityEventData lucky = ActivityDataManager.instance.GetDataByEventId(2);
         Assert.Equal("Lucky Days", lucky.eventName);
         Assert.Equal(ActRecStateType.cantReceive_waitTime, lucky.ItemLst[0].recState);
-        Assert.Equal(new System.Collections.Generic.List<int> { 1, 2 }, ActivityDataManager.instance.GetOpenActIdList());
+        Assert.Equal(new System.Collections.Generic.List<int> { 4, 5, 6 }, ActivityDataManager.instance.GetOpenActIdList());
 
         ActivityExtraInfo extra = new ActivityExtraInfo(JsonUtility.ToObject("{\"totalLoginCount\": 4, \"newPlayerRewardRecvStat\": [1, 2]}"));
         Assert.Equal(4, extra.TotalLoginCount);
@@ -297,5 +297,70 @@ public class ActivityTests
         Assert.True(World.FramesUntil(() => ordered));
         World.Frames(20);
         Assert.Equal(gold, KnapsackManager.GetInstance().GetItemNum(1001));
+    }
+
+    // The main screen's events button (nav 10058), clicked as a user does.
+    private static Transform OpenSummerAct()
+    {
+        GameObject button = OpButton.Create(10058, new GameObject("LeftTable")).GetObj();
+        UIEventListener.Get(button).onClick(button);
+        Assert.True(World.FramesUntil(() => GameObject.Find("SummerActPanel/activityBase_left/Sprite_jiantou") != null));
+        return GameObject.Find("SummerActPanel").transform;
+    }
+
+    [Fact]
+    public void SummerActTabsSwitchBetweenTheEventsAndTheSummerContents()
+    {
+        HeroWorld.LogIn();
+        bool? dot = null;
+        EventNotificationCenter.GetInstance().AddListener<int, bool>("notif_ui", (id, on) => dot = id == 10058 ? on : dot);
+        Transform panel = OpenSummerAct();
+        Transform tabs = panel.Find("activityBase_left/activityBase_leftScrollview/activityBase_leftGrid");
+        Transform content = panel.Find("activityBase_right/activity_parent/activityBase_ContentPos");
+        Assert.Equal(new[] { "Top-up Days", "Lucky Days", "Grow Bag", "Souls Box" }, new[] { 0, 1, 2, 3 }.Select(i => Text(tabs.GetChild(i), "tabNameLabel")));
+        Assert.False(dot.Value);
+        // The first tab is chosen: the event's targets, the reached one claimable.
+        Assert.True(tabs.GetChild(0).Find("tabSelect").gameObject.activeSelf);
+        Assert.Equal("Top-up Days", Text(panel, "activityBase_right/activity_Title_Label"));
+        Assert.True(content.Find("ActivityProgressTypeContentObj/activityContentGrid").GetChild(1).Find("receiveBtn").gameObject.activeSelf);
+
+        UIEventListener.Get(tabs.GetChild(2).gameObject).onClick(tabs.GetChild(2).gameObject);
+        Assert.True(World.FramesUntil(() => content.childCount == 1 && content.GetChild(0).name == "SummerGrowBagContentObj"));
+        Assert.Equal("Grow Bag", Text(panel, "activityBase_right/activity_Title_Label"));
+        Assert.False(tabs.GetChild(0).Find("tabSelect").gameObject.activeSelf);
+        UIEventListener.Get(tabs.GetChild(3).gameObject).onClick(tabs.GetChild(3).gameObject);
+        Assert.True(World.FramesUntil(() => content.childCount == 1 && content.GetChild(0).name == "SummerSoulsBoxContentObj"));
+        Assert.Equal("VIP 5 can buy", Text(content.GetChild(0), "souls_box_buy_des"));
+        // The chosen tab again keeps its content; the close button slides the panel away.
+        Transform box = content.GetChild(0);
+        UIEventListener.Get(tabs.GetChild(3).gameObject).onClick(tabs.GetChild(3).gameObject);
+        World.Frames(2);
+        Assert.Same(box, content.GetChild(0));
+        UIEventListener.Get(panel.Find("activityBase_right/activityBaseCloseBtn").gameObject).onClick(null);
+        Assert.True(World.FramesUntil(() => GameObject.Find("SummerActPanel") == null));
+    }
+
+    [Fact]
+    public void SummerActOffersToSkipTodayOnlyWhenOpenedAtLoginAndStaysShutWhenHidden()
+    {
+        // The test role's login opened this panel by default (data/activity.json).
+        HeroWorld.LogIn();
+        Transform panel = OpenSummerAct();
+        GameObject box = panel.Find("activityBase_right/hideOtherBox").gameObject;
+        Assert.True(box.transform.Find("hideDefaultOpenLabel").gameObject.activeSelf);
+        UIEventListener.Get(box).onClick(box);
+        Assert.True(box.transform.Find("hideOtherTip").gameObject.activeSelf);
+        Assert.True(ActivityDataManager.instance.isCloseDefault);
+        UIEventListener.Get(box).onClick(box);
+        Assert.False(box.transform.Find("hideOtherTip").gameObject.activeSelf);
+        Assert.False(ActivityDataManager.instance.isCloseDefault);
+        Object.Destroy(panel.gameObject);
+        World.Frames(1);
+
+        ActivityDataManager.instance.IsHideSpecAct = true;
+        GameObject button = OpButton.Create(10058, new GameObject("LeftTable")).GetObj();
+        UIEventListener.Get(button).onClick(button);
+        World.Frames(10);
+        Assert.Null(GameObject.Find("SummerActPanel"));
     }
 }

@@ -335,4 +335,101 @@ public class GuildTests
         Player.Click("Many/guild_title_join_lock");
         Assert.False(join.isCheck);
     }
+
+    // The guild head icon group is built from its view under the object that holds it.
+    [Fact]
+    public void GuildHeadIconIsBuiltUnderItsHolder()
+    {
+        LogIn();
+        GameObject holder = new GameObject("Holder");
+        GuildHeadIconController icon = GuildHeadIconController.Create(holder, 3);
+        Transform built = holder.transform.GetChild(0);
+        Assert.Equal("GuildHeadIcon", built.name);
+        Assert.Same(icon, BaseBehavior.GetControllerObj<GuildHeadIconController>(built.gameObject));
+    }
+
+    // The stand's parts on one stand window: the item header shows the item and how many the bag
+    // holds (a star line only for equipment, one icon however often it is refreshed), the cost part
+    // its currency and amount, and the scroll part lays out its list.
+    [Fact]
+    public void StandPartsShowTheItemItsCostAndTheList()
+    {
+        LogIn();
+        LSharpBehavior stand = AssetBundleLoad.Instance.CreateGameObject("GuildStandItemPanel").GetComponent<LSharpBehavior>();
+        GuildStandItemHeadInfoController head = new GuildStandItemHeadInfoController(stand, 1001);
+        Transform icon = GameObject.Find("GuildStandItemPanel/Head/Icon").transform;
+        Assert.Equal(new[] { "Gold", "Owned", "In your bag", KnapsackManager.GetInstance().GetItemNum(1001).ToString("N0") },
+            new[] { "Name", "NumTitle", "Own", "Num" }.Select(n => Text("GuildStandItemPanel/Head/" + n)));
+        Assert.False(Player.Shown("GuildStandItemPanel/Head/Star"));
+        Assert.Equal("1001", icon.GetComponentInChildren<KnapsackIconView>().icon_.spriteName);
+        Assert.Equal(120, icon.GetComponentInChildren<KnapsackIconView>().icon_.width);
+        head.Refresh(800001);
+        World.Frames(1);
+        Assert.True(Player.Shown("GuildStandItemPanel/Head/Star"));
+        Assert.False(Player.Shown("GuildStandItemPanel/Head/Step"));
+        Assert.Equal(1, icon.childCount);
+
+        new GuildStandCostController(stand, 1002, 12345);
+        Assert.Equal(new[] { "Cost", "12,345" }, new[] { "Title", "Num" }.Select(n => Text("GuildStandItemPanel/Cost/" + n)));
+        Assert.Equal("1002", GameObject.Find("GuildStandItemPanel/Cost/Icon").GetComponent<UISprite>().spriteName);
+
+        GuildStandScrollViewController list = new GuildStandScrollViewController(stand);
+        KnapsackManager.GetInstance().CreateIconBgView(1001, list.grid.gameObject);
+        KnapsackManager.GetInstance().CreateIconBgView(1002, list.grid.gameObject);
+        list.Reposition();
+        Assert.Equal(-130f, list.grid.transform.GetChild(1).localPosition.y);
+        Assert.Same(GameObject.Find("GuildStandItemPanel/List").GetComponent<UIScrollView>(), list.scrollView);
+    }
+
+    // The land's team panel holds its member slots: a filled one shows the member and can be
+    // dragged, an empty one waits; a drag reports the slot's index (its name) and the slot it ends on.
+    [Fact]
+    public void LandOccupyTeamSlotsShowTheMembersAndReportDrags()
+    {
+        LogIn();
+        GuildLandOccupyTeamController.Create(1);
+        GameObject one = GameObject.Find("GuildLandOccupyTeamPanel/Teams/1");
+        GameObject two = GameObject.Find("GuildLandOccupyTeamPanel/Teams/2");
+        GuildLandOccupyTeamItemController filled = BaseBehavior.GetControllerObj<GuildLandOccupyTeamItemController>(one);
+        GuildLandOccupyTeamItemController empty = BaseBehavior.GetControllerObj<GuildLandOccupyTeamItemController>(two);
+        filled.SetInfo(JsonValue.Parse("{\"icon\": 2, \"level\": 25, \"name\": \"Ally\", \"battleCombat\": 5400}"));
+        empty.SetInfo();
+        Assert.Equal(new[] { "Ally", "25", "5400", "Power" }, new[] { "Name", "Level", "Power", "PowerTitle" }.Select(n => Text("GuildLandOccupyTeamPanel/Teams/1/Normal/" + n)));
+        Assert.Equal("2", one.GetComponentInChildren<KnapsackIconView>().icon_.spriteName);
+        Assert.True(filled.IsCanDrag);
+        Assert.False(Player.Shown("GuildLandOccupyTeamPanel/Teams/1/Wait"));
+        Assert.False(empty.IsCanDrag);
+        Assert.False(Player.Shown("GuildLandOccupyTeamPanel/Teams/2/Normal"));
+        Assert.Equal("Waiting to join", Text("GuildLandOccupyTeamPanel/Teams/2/Wait/Label"));
+
+        int[] drag = null;
+        EventNotificationCenter.Callback<int, int> onDrag = (from, to) => drag = new[] { from, to };
+        EventNotificationCenter.GetInstance().AddListener<int, int>("drag_guild_land_occupy_end", onDrag);
+        one.SendMessage("OnDragStart");
+        UICamera.hoveredObject = two;
+        one.SendMessage("OnDragEnd");
+        UICamera.hoveredObject = null;
+        EventNotificationCenter.GetInstance().RemoveListener<int, int>("drag_guild_land_occupy_end", onDrag);
+        Assert.Equal(new[] { 1, 2 }, drag);
+        filled.ResetItemIndex(3);
+        Assert.Equal("3", one.name);
+    }
+
+    // A chapter's occupation fights from the server are kept for the player: a newer batch goes
+    // before the older fights, and the chapter read back gives both sides' guilds and members.
+    [Fact]
+    public void LandOccupyLogsAreKeptNewestFirstPerChapter()
+    {
+        LogIn();
+        string fight = "{\"id\": ID, \"isWin\": WIN, \"chapterId\": 2, \"lordSociety\": {\"id\": \"g2\", \"name\": \"Dusk\", \"logo\": 5},"
+            + " \"occupySociety\": {\"id\": \"g1\", \"name\": \"Dawn\", \"logo\": 3}, \"occupyMembers\": [{\"name\": \"Player\", \"level\": 1}], \"lordMembers\": []}";
+        new LandOccupyInfo(JsonValue.Parse("{\"tc\": 100, \"occupyLogs\": [" + fight.Replace("ID", "1").Replace("WIN", "0") + "]}"), 2, true);
+        new LandOccupyInfo(JsonValue.Parse("{\"tc\": 200, \"occupyLogs\": [" + fight.Replace("ID", "2").Replace("WIN", "1") + "]}"), 2, true);
+        LandOccupyInfo kept = GuildManager.GetInstance().GetOccupyLogs(2);
+        Assert.Equal(200, kept.mLastTime);
+        Assert.Equal(new long[] { 2, 1 }, kept.logs.Select(l => l.id));
+        Assert.Equal(new[] { 1, 0 }, kept.logs.Select(l => l.isWin));
+        Assert.Equal(new[] { "Dusk", "Dawn", "Player" }, new[] { kept.logs[0].lordSociety.name, kept.logs[0].occupySociety.name, kept.logs[0].occupyMembers[0].name });
+        Assert.Null(GuildManager.GetInstance().GetOccupyLogs(3));
+    }
 }

@@ -99,6 +99,7 @@ public class GuildWarTests
         Player.Click("GuildWarPanel/MyTeamBtn");
         Assert.True(World.FramesUntil(() => GameObject.Find("GuildWarMyTeamPanel/Grid").transform.childCount == 1));
         Assert.Equal("Stronghold", Row("GuildWarMyTeamPanel/Grid", 0).Find("StrongHold").GetComponent<UILabel>().text);
+        Player.Click("GuildWarMyTeamPanel/CloseBtn");
     }
 
     // The activity boxes in the buff panel: the one the guild's activity reached and not yet claimed
@@ -155,8 +156,7 @@ public class GuildWarTests
     public void OwnStrongholdShowsItsStationedTeams()
     {
         EnterWar();
-        GameObject.Find("GuildWarPanel/SmallBattleGround/Grid").transform.GetChild(0).GetChild(1).SendMessage("OnClick");
-        Assert.True(World.FramesUntil(() => Player.Shown("GuildWarStationPanel") && Player.Text("GuildWarStationPanel/Tip") != ""));
+        OpenOwnStation();
         Assert.Equal("Stronghold", Player.Text("GuildWarStationPanel/Title"));
         Transform mine = Row("GuildWarStationPanel/Grid", 1);
         Assert.Equal("Player", mine.Find("Player").GetComponent<UILabel>().text);
@@ -165,6 +165,118 @@ public class GuildWarTests
         Assert.Equal("30", mine.Find("Pos1").GetChild(0).Find("Lv").GetComponent<UILabel>().text);
         Assert.Equal("Station", Row("GuildWarStationPanel/Grid", 2).Find("Btn/Label").GetComponent<UILabel>().text);
         Assert.Equal("Produces 15", Player.Text("GuildWarStationPanel/Tip"));
+    }
+
+    private static Transform OpenOwnStation()
+    {
+        GameObject.Find("GuildWarPanel/SmallBattleGround/Grid").transform.GetChild(0).GetChild(1).SendMessage("OnClick");
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildWarStationPanel") && Player.Text("GuildWarStationPanel/Tip") != ""));
+        return GameObject.Find("GuildWarStationPanel/Grid").transform;
+    }
+
+    // The lineup a free slot of the station opens, ready when its auto lineup button takes clicks.
+    private static Transform OpenLineup(Transform slot)
+    {
+        slot.Find("Btn").SendMessage("OnClick");
+        Assert.True(World.FramesUntil(() => Player.Shown("EmbattleGuildWarUIPanel/key_embattle")
+            && GameObject.Find("EmbattleGuildWarUIPanel/key_embattle").GetComponent<Collider>().enabled));
+        return GameObject.Find("EmbattleGuildWarUIPanel").transform;
+    }
+
+    private static Transform Icon(Transform lineup, string unitId)
+    {
+        foreach (Transform icon in lineup.Find("scrollview/container"))
+        {
+            if (icon.name.EndsWith(unitId))
+            {
+                return icon;
+            }
+        }
+        return null;
+    }
+
+    // A free slot of the guild's stronghold opens the lineup; the eidolon chosen there is
+    // stationed in that slot, and the station and the player's teams show it.
+    [Fact]
+    public void StationingAnEidolonFromTheLineupPutsItInTheSlot()
+    {
+        EnterWar();
+        Transform lineup = OpenLineup(OpenOwnStation().GetChild(2));
+        Assert.Equal("Station", lineup.Find("fight_btn/shadowisland_fighttitle_label").GetComponent<UILabel>().text);
+        Icon(lineup, "10001").SendMessage("OnClick");
+        Assert.Equal("900", lineup.Find("embattle_val_label").GetComponent<UILabel>().text);
+        Assert.Equal('0', Icon(lineup, "10001").name[0]);
+        lineup.Find("fight_btn").SendMessage("OnClick");
+        Transform slot = Row("GuildWarStationPanel/Grid", 2);
+        Assert.True(World.FramesUntil(() => slot.Find("Player").GetComponent<UILabel>().text == "Player"));
+        Assert.Equal("5", slot.Find("Pos1").GetChild(0).Find("Lv").GetComponent<UILabel>().text);
+        Assert.Equal("Withdraw", slot.Find("Btn/Label").GetComponent<UILabel>().text);
+        Assert.True(World.FramesUntil(() => !Player.Shown("EmbattleGuildWarUIPanel")));
+        Assert.True(World.FramesUntil(() => GuildManager.GetInstance().GetBattleFort()[0].Defends.ContainsKey(2)));
+        Assert.Equal(10001, GuildManager.GetInstance().GetBattleFort()[0].Defends[2][0]);
+    }
+
+    // An empty lineup sends nothing; a unit already defending a stronghold is shown as such, and
+    // when chosen anyway the server refuses it: the tip says why and the slot stays free.
+    [Fact]
+    public void AUnitDefendingElsewhereIsRefused()
+    {
+        EnterWar();
+        Transform station = OpenOwnStation();
+        Transform lineup = OpenLineup(station.GetChild(2));
+        lineup.Find("fight_btn").SendMessage("OnClick");
+        World.Frames(5);
+        Assert.True(Player.Shown("EmbattleGuildWarUIPanel"));
+        Icon(lineup, "10001").SendMessage("OnClick");
+        lineup.Find("fight_btn").SendMessage("OnClick");
+        Assert.True(World.FramesUntil(() => GuildManager.GetInstance().GetBattleFort()[0].Defends.ContainsKey(2)));
+
+        lineup = OpenLineup(station.GetChild(3));
+        Assert.Equal('2', Icon(lineup, "10001").name[0]);
+        Icon(lineup, "10001").SendMessage("OnClick");
+        lineup.Find("fight_btn").SendMessage("OnClick");
+        Assert.True(World.FramesUntil(() => Player.Shown("WeakTipPanel") && Player.Text("WeakTipPanel/weaktip_text_label") == "That unit already defends a stronghold"));
+        Assert.True(World.FramesUntil(() => !Player.Shown("EmbattleGuildWarUIPanel")));
+        Assert.Equal("Station", station.GetChild(3).Find("Btn/Label").GetComponent<UILabel>().text);
+        Assert.Equal("", station.GetChild(3).Find("Player").GetComponent<UILabel>().text);
+    }
+
+    // Withdrawing the player's team from the station frees its slot and lowers the production; the
+    // player's teams list has no team left.
+    [Fact]
+    public void WithdrawingTheTeamFreesTheSlot()
+    {
+        EnterWar();
+        Transform mine = OpenOwnStation().GetChild(1);
+        mine.Find("Btn").SendMessage("OnClick");
+        Assert.True(World.FramesUntil(() => mine.Find("Btn/Label").GetComponent<UILabel>().text == "Station"));
+        Assert.Equal("", mine.Find("Player").GetComponent<UILabel>().text);
+        Assert.Equal("Produces 10", Player.Text("GuildWarStationPanel/Tip"));
+        Player.Click("GuildWarStationPanel/CloseBtn");
+
+        Player.Click("GuildWarPanel/MyTeamBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildWarMyTeamPanel/NoContent")));
+        Assert.Equal(0, GameObject.Find("GuildWarMyTeamPanel/Grid").transform.childCount);
+        Player.Click("GuildWarMyTeamPanel/CloseBtn");
+    }
+
+    // The review button of a battle log row replays the fight the server kept for it, with the
+    // row's own result.
+    [Fact]
+    public void ReviewingABattleReplaysTheKeptFight()
+    {
+        EnterWar();
+        Player.Click("GuildWarPanel/RecordBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildWarBattleRecordPanel")));
+        Player.Click("GuildWarBattleRecordPanel/BattleTab");
+        Assert.True(World.FramesUntil(() => GameObject.Find("GuildWarBattleRecordPanel/View/Reviews").transform.childCount == 1));
+        Player.Click("GuildWarBattleRecordPanel/View/Reviews/" + Row("GuildWarBattleRecordPanel/View/Reviews", 0).name + "/ReviewBtn");
+        Assert.True(World.FramesUntil(() => HTSceneManager.GetInstance().GetCurrentScene() is BattlePlayerScene));
+        Assert.Equal(TBBattleType.battleOfHonor, TBBattleContext.GetInstance().GetBattleType());
+        Assert.Equal(2f, TBBattleContext.GetInstance().GetSpeedRate());
+        JsonValue info = TBBattleContext.GetInstance().GetBattleExtendData();
+        Assert.Equal(3, info.Get("round").GetInt());
+        Assert.Equal(0, info.Get("isWin").GetInt());
     }
 
     // The war records: the stronghold log names the fort and, for a lost one, the guild that took

@@ -14,7 +14,7 @@ public class ShopTests
 
     private static bool Tipped(string text)
     {
-        return World.FramesUntil(() => EngineHost.Roots.Any(go => go.name == "WeakTipPanel" && Player.Text("WeakTipPanel/weaktip_text_label") == text));
+        return World.FramesUntil(() => EngineHost.Roots.Any(go => go.name == "WeakTipPanel" && go.transform.Find("weaktip_text_label").GetComponent<UILabel>().text == text));
     }
 
     private static Transform[] Goods()
@@ -182,5 +182,156 @@ public class ShopTests
         Player.Click(LUCKY + "DrawNumBtn");
         Assert.True(Tipped("Not enough scores."));
         Assert.Equal(score.ToString(), Player.Text(LUCKY + "my_score_val"));
+    }
+
+    private static void Press(Transform button)
+    {
+        UIEventListener.Get(button.gameObject).onClick(button.gameObject);
+        World.Frames(1);
+    }
+
+    private static string Label(Transform row, string path)
+    {
+        return row.Find(path).GetComponent<UILabel>().text;
+    }
+
+    private static Base.StoreGiftBagContentController VipDailyStore()
+    {
+        var bags = new System.Collections.Generic.Dictionary<int, Base.GiftStoreItemInfo>();
+        foreach (string level in new[] { "0", "1" })
+        {
+            var row = JsonUtility.ToObject("{\"vipLevel\": " + level + ", \"index\": 1, \"rewardInfo\": [{\"type\": 1001, \"num\": 800}], \"costInfo\": [{\"type\": 1002, \"num\": 5}], \"vipGiftNormalCostInfo\": [{\"type\": 1002, \"num\": 10}]}");
+            var info = new Base.DailyGiftStoreItemInfo(new Base.DailyGiftConfig(row));
+            bags[info.GetId()] = info;
+        }
+        return Base.StoreGiftBagContentController.CreateVIP(new GameObject("VipStore"), new Base.GiftBasicStore(bags, "Renews at 0:00"), Base.GStoreType.mei_ri);
+    }
+
+    [Fact]
+    public void VipDailyStoreGivesTheBagOfTheLevelReachedOnceADayAndLocksTheOthers()
+    {
+        Player.LogIn();
+        int coin = KnapsackManager.GetInstance().GetCoin();
+        Base.StoreGiftBagContentController store = VipDailyStore();
+        Transform[] rows = Shown("VipStore/vip_daily_content_panel/Sv/Grid");
+        Assert.Equal("Current VIP: 0", store.vipLab.text);
+        Assert.Equal("Renews at 0:00", store.mRefreshLabel.text);
+        Assert.Equal("VIP0", Label(rows[0], "Vip"));
+        Assert.Equal("Claim", Label(rows[0], "BuyBtn/Label"));
+        Assert.Equal("800", Label(rows[0], "Grid/Cell/knapsack_item_num_label"));
+        Assert.False(rows[1].Find("BuyBtn").gameObject.activeSelf);
+        Assert.Equal("Locked", Label(rows[1], "BoughtBtn/Label"));
+
+        Press(rows[1].Find("BuyBtn"));
+        Assert.True(Tipped("Your VIP level is not high enough."));
+        Press(rows[0].Find("BuyBtn"));
+        Assert.True(World.FramesUntil(() => rows[0].Find("BoughtBtn").gameObject.activeSelf));
+        Assert.Equal("Claimed", Label(rows[0], "BoughtBtn/Label"));
+        Assert.Equal(coin + 800, KnapsackManager.GetInstance().GetCoin());
+
+        // The store built again knows the bag of the day is claimed.
+        Object.Destroy(store.transform.parent.gameObject);
+        World.Frames(1);
+        VipDailyStore();
+        rows = Shown("VipStore/vip_daily_content_panel/Sv/Grid");
+        Assert.False(rows[0].Find("BuyBtn").gameObject.activeSelf);
+        Assert.Equal("Claimed", Label(rows[0], "BoughtBtn/Label"));
+    }
+
+    [Fact]
+    public void SpecialGiftBagShowsItsLevelAndTheCutPriceAgainstTheNormalOne()
+    {
+        Player.LogIn();
+        Transform row = VipDailyStore().storeItemParent.transform.GetChild(0);
+        row.GetComponent<Base.DailyGBStoreItemController>().Refresh(new Base.SpeGiftStoreItemInfo(Base.VipManager.GetInstance().GetVipConfigByLv(1)));
+        Assert.Equal("VIP1", Label(row, "Vip"));
+        Assert.Equal("VIP gift bag", Label(row, "Name"));
+        Assert.Equal("ayd_bx2", row.Find("BagIcon").GetComponent<UISprite>().spriteName);
+        Assert.Contains("50", Label(row, "Cost/Val"));
+        Assert.Equal("100", Label(row, "DelVal/Val"));
+        Assert.True(row.Find("DelVal").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void DailyMallSellsUpToTheVipCountAtRisingPricesAndRefusesWhatThePlayerCannotPay()
+    {
+        const string MALL = "Mall/store_giftBag_content_panel/Sv/Grid/";
+        const string DIALOG = "UIRoot/Camera2D/Anchor/CostItemsDialog/";
+        Player.LogIn();
+        int diamond = KnapsackManager.GetInstance().GetDiamond();
+        int coin = KnapsackManager.GetInstance().GetCoin();
+        var configs = Base.StoreManager.GetInstance().GetCurDailyMallGfitBagConfigs(Base.KeyConfig.TYPE_MALL_DAY_GIFT);
+        var gifts = new System.Collections.Generic.Dictionary<int, Base.GiftStoreItemInfo>
+        {
+            { 90001, new Base.DailyMallGiftStoreItemInfo(configs[1]) },
+            { 3001, new Base.DailyMallGiftStoreItemInfo(configs[2]) },
+        };
+        Base.StoreGiftBagContentController.Create(new GameObject("Mall"), new Base.GiftBasicStore(gifts, ""), Base.GStoreType.mall);
+        Assert.Equal("Gold chest", Player.Text(MALL + "1/Name1"));
+        Assert.Equal("icon_zi_zonghebao", GameObject.Find(MALL + "1/Box").GetComponent<UISprite>().spriteName);
+        Assert.Equal("10", Player.Text(MALL + "1/Cost/Val"));
+        Assert.Equal("2 left today", Player.Text(MALL + "1/Tip"));
+        Assert.False(Player.Shown(MALL + "2/Tip"));
+        Player.Click(MALL + "1/Icon");
+        Assert.Equal("Gold chest", Player.Text("UIRoot/Camera2D/Anchor/ShowItemsPanel/titleLabel"));
+        Assert.Equal("500", Player.Text("UIRoot/Camera2D/Anchor/ShowItemsPanel/Grid/ComKnapsackItem/knapsack_item_num_label"));
+
+        // Two are bought at 10 and 20; a third is past the count of VIP0.
+        Player.Click(MALL + "1/BuyBtn");
+        Player.Click(DIALOG + "count_add_btn");
+        Player.Click(DIALOG + "count_add_btn");
+        Assert.Equal("2", Player.Text(DIALOG + "count_label"));
+        Assert.Equal("30", Player.Text(DIALOG + "cost_val_label"));
+        Player.Click(DIALOG + "info_confirm_btn");
+        Assert.True(World.FramesUntil(() => Player.Text(MALL + "1/Tip") == "None left today"));
+        Assert.True(Player.Shown(MALL + "1/BoughtBtn"));
+        Assert.Equal(diamond - 30, KnapsackManager.GetInstance().GetDiamond());
+        Assert.Equal(coin + 1000, KnapsackManager.GetInstance().GetCoin());
+        Press(GameObject.Find("Mall/store_giftBag_content_panel/Sv/Grid").transform.Find("1/BuyBtn"));
+        Assert.True(Tipped("None left today"));
+
+        Player.Click(MALL + "2/BuyBtn");
+        Assert.True(Tipped("Not enough diamonds"));
+        Assert.Null(GameObject.Find(DIALOG));
+        Assert.Equal(diamond - 30, KnapsackManager.GetInstance().GetDiamond());
+    }
+
+    [Fact]
+    public void StoreRowsSellWithinTheDailyLimitAndTheSoulStoneRowOnce()
+    {
+        Player.LogIn();
+        int coin = KnapsackManager.GetInstance().GetCoin();
+        GameObject pre = AssetBundleLoad.Instance.LoadObject<GameObject>("HSstoreItem", ".prefab");
+        GameObject shelf = new GameObject("HS");
+        Base.HSstoreItemController.Create(pre, shelf, new Base.HSstoreItemInfo(3, JsonUtility.ToObject("{\"itemIndex\": 0, \"type\": 3001, \"num\": 2, \"currency\": 30, \"currencyType\": 1001, \"dailyBuyCount\": 2}")));
+        Transform row = shelf.transform.GetChild(0);
+        Assert.Equal("2/2", Label(row, "item_can_buy_label"));
+        Assert.Equal("2", Label(row, "store_item_num_label"));
+        Assert.Contains("30", Label(row, "store_currency_val_label"));
+        for (int left = 1; left >= 0; left--)
+        {
+            Press(row.Find("store_buy_btn"));
+            Assert.True(World.FramesUntil(() => Label(row, "item_can_buy_label") == left + "/2"));
+        }
+        Assert.Equal(coin - 60, KnapsackManager.GetInstance().GetCoin());
+        Assert.False(row.Find("store_buy_btn").gameObject.activeSelf);
+        Assert.True(row.Find("hsstore_item_buy_over_label").gameObject.activeSelf);
+        Press(row.Find("store_buy_btn"));
+        Assert.True(Tipped("Sold out today"));
+
+        Base.HSstoreItemController.Create(pre, shelf, new Base.HSstoreItemInfo(3, JsonUtility.ToObject("{\"itemIndex\": 1, \"type\": 3002, \"num\": 1, \"currency\": 5000, \"currencyType\": 1001, \"dailyBuyCount\": 1}")));
+        Press(shelf.transform.GetChild(1).Find("store_buy_btn"));
+        Assert.True(Tipped("Not enough gold"));
+        Assert.Equal("1/1", Label(shelf.transform.GetChild(1), "item_can_buy_label"));
+
+        // The soul-stone shop buys its rows with the same command.
+        const string GRID = "Shop/ShopEStonePanel/store_item_scrollView/store_item_grid";
+        int diamond = KnapsackManager.GetInstance().GetDiamond();
+        Base.EStoneController.Create(new GameObject("Shop"));
+        Assert.True(World.FramesUntil(() => GameObject.Find(GRID).transform.childCount > 1));
+        Transform stone = GameObject.Find(GRID).transform.GetChild(1);
+        Press(stone.Find("store_buy_btn"));
+        Assert.True(World.FramesUntil(() => stone.Find("store_item_sold_label").gameObject.activeSelf));
+        Assert.Equal(diamond - 50, KnapsackManager.GetInstance().GetDiamond());
     }
 }
