@@ -299,6 +299,8 @@ public class BasePanelController : MonoBehaviour
         heroManager_ = HeroManager.GetInstance();
         battleLab.text = LanguageManager.GetInstance().GetText("Main_Battle_val_PR");
         InitBaseBtns();
+        bottomPanel_ = UnitUIModel.Create(string.Empty).gameObject;
+        curBottomPanel_ = bottomPanel_;
         SetBattleVal();
         SetPlayerLevel();
         SetExpLabel();

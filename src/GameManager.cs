@@ -39,6 +39,8 @@ public class GameManager : MonoBehaviour
 		gameObject.AddComponent<HeroManager>();
 		gameObject.AddComponent<FriendManager>();
 		gameObject.AddComponent<GiftManager>();
+		// The unit manager hears the profile's buildings at login.
+		UnitManager.GetInstance();
 		StatManager.GetInstance().OnNetStat(DotNetType.StartUp);
 		// The managers written as LSharp controllers live on their own objects; GameModuleManager
 		// loads them with the others.

@@ -47,8 +47,8 @@ public class UnitUIModel : LSharpBehavior
 
     public void PlayBottomAnim()
     {
-        // Runs the script-side method named PlayBottomAnimation with true.
-        CallMethod("PlayBottomAnimation", true);
+        // Runs the script-side method named PlayBottomAnimation.
+        CallMethod("PlayBottomAnimation");
     }
 
     public string GetUnitId()

@@ -14,7 +14,7 @@ public class UnitViewManager : MonoBehaviour
     private static UnitViewManager instance_;
     private Dictionary<string, UnitController> unitMap_ = new Dictionary<string, UnitController>();
     private UnitController curUnit_;
-    private UnitViewAction curAction_;
+    private UnitViewAction curAction_ = new UnitNormalAction();
 
     public static UnitViewManager GetInstance()
     {
@@ -26,6 +26,31 @@ public class UnitViewManager : MonoBehaviour
         instance_ = this;
         // The move panel's buttons end a move or placement.
         EventNotificationCenter.GetInstance().AddListener(SceneEvent.SYNC_BUILD_NOTIFY_EVENT, OnEndMove);
+    }
+
+    /// <summary>
+    /// The player's buildings stand on the nodes of their lands; a click on one goes to the current
+    /// view action.
+    /// </summary>
+    void Start()
+    {
+        foreach (UnitInfo info in UnitManager.GetInstance().GetUnitInfos().Values)
+        {
+            LandController land = GetLandControllerByLandType(info.GetLandType());
+            GameObject node = land != null ? land.GetNode(info.GetNodeId()) : null;
+            if (node != null)
+            {
+                UnitController unit = UnitController.Create(info.GetId(), node);
+                unit.transform.SetParent(transform, true);
+                SetUnitToMap(info.GetId(), unit);
+                UIEventListener.Get(unit.gameObject).onClick = OnClickUnit;
+            }
+        }
+    }
+
+    private void OnClickUnit(GameObject go)
+    {
+        curAction_.OnSelect(go.GetComponent<UnitController>());
     }
 
     void OnDestroy()

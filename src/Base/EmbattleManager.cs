@@ -37,12 +37,14 @@ namespace Base
         public IEnumerator Init()
         {
             EventNotificationCenter.GetInstance().AddListener<JsonValue>("fetch_player_info", OnLoadNetInfo);
+            EventNotificationCenter.GetInstance().AddListener<int, JsonValue>(NetEvent.RESPONSE_EVENT, OnResponse);
             yield return 0;
         }
 
         public void Clear()
         {
             EventNotificationCenter.GetInstance().RemoveListener<JsonValue>("fetch_player_info", OnLoadNetInfo);
+            EventNotificationCenter.GetInstance().RemoveListener<int, JsonValue>(NetEvent.RESPONSE_EVENT, OnResponse);
             lineupArtifact = string.Empty;
             mEmbattlePoints = null;
             mEmbattleInfo = new AttackTeamInfo();
@@ -53,6 +55,16 @@ namespace Base
             lineupArtifact = JsonUtility.GetString(userJson, "lineupArtifact", string.Empty);
             mEmbattleInfo = new AttackTeamInfo();
             mEmbattleInfo.Init(userJson, true);
+        }
+
+        // An answer carrying the player's attack teams (as the profile does, e.g. a companion swap)
+        // updates the lineup before its callback runs, as HeroManager takes "hero" from any answer.
+        private void OnResponse(int code, JsonValue json)
+        {
+            if (json.Get("sc").GetInt() == 0 && json.HasKey("attackTeams"))
+            {
+                mEmbattleInfo.Init(json, true);
+            }
         }
 
         public AttackTeamInfo GetEmbattleInfo()

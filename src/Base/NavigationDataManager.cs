@@ -38,12 +38,33 @@ namespace Base
                     mNavPathMap[data.id] = data;
                 }
             }
+            // A building with one function enters it by nav id; units and panels ask whether a
+            // function is open yet.
+            EventNotificationCenter.GetInstance().AddListener<int>("NavigationDataEvent", OnNavigate);
+            EventNotificationCenter.GetInstance().AddListener<int, bool, SystemDelegate.BoolDelegate>("NavigationDataStoryEnoughEvent", OnIsOpen);
             yield return 0;
         }
 
         public void Clear()
         {
             mNavPathMap.Clear();
+            EventNotificationCenter.GetInstance().RemoveListener<int>("NavigationDataEvent", OnNavigate);
+            EventNotificationCenter.GetInstance().RemoveListener<int, bool, SystemDelegate.BoolDelegate>("NavigationDataStoryEnoughEvent", OnIsOpen);
+        }
+
+        private void OnNavigate(int id)
+        {
+            NavigationStepData data = GetNavPathConfig(id);
+            if (data != null && GuideCondition.IsFulfil(data.conditionConfig, true))
+            {
+                StartNav(data);
+            }
+        }
+
+        private void OnIsOpen(int id, bool isTip, SystemDelegate.BoolDelegate answer)
+        {
+            NavigationStepData data = GetNavPathConfig(id);
+            answer(GuideCondition.IsFulfil(data != null ? data.conditionConfig : null, isTip));
         }
 
         /// <summary>

@@ -138,10 +138,44 @@ public partial class CommandTable
     private const int FORT_NOT_OURS = 9816;
     private const int NOT_OWN_TEAM = 9817;
     private const int NO_SUCH_BATTLE = 9818;
+    private const int FORT_NOT_NEAR = 9819;
+    private const int NO_ENEMY_TEAM = 9820;
 
     private static JObject FortAt(JObject space, int x, int y)
     {
         return space["forts"].Children<JObject>().FirstOrDefault(f => (int)f["x"] == x && (int)f["y"] == y);
+    }
+
+    // The units of the team sent: the player's own, alive and in none of the player's defending
+    // teams; null with the status otherwise. "c" keeps each unit's power for fights.
+    private JArray TeamUnits(JObject fields, JObject guild, JObject profile, JObject space, out int sc)
+    {
+        JObject hero = (JObject)profile["hero"];
+        JArray units = new JArray();
+        sc = BAD_FIELDS;
+        foreach (int id in fields["team"].Select(t => (int)t).Where(t => t != 0))
+        {
+            JToken e = (int)hero["heroId"] == id ? hero : profile["eidolonInfo"].FirstOrDefault(u => (int)u["eidolonId"] == id);
+            JToken hp = guild["battle"]["playerHps"].FirstOrDefault(h => (int)h["charactorId"] == id);
+            if (e == null)
+            {
+                return null;
+            }
+            if (hp != null && (int)hp["hp"] <= 0)
+            {
+                sc = TEAM_UNIT_FALLEN;
+                return null;
+            }
+            if (space["forts"].Any(f => f["ds"].Children<JProperty>().Any(d => (string)d.Value["gpId"] == (string)profile["gpId"]
+                && d.Value["t"].Any(u => (int)u["id"] == id))))
+            {
+                sc = TEAM_UNIT_BUSY;
+                return null;
+            }
+            units.Add(new JObject { { "id", id }, { "l", e["level"] }, { "rl", 0 }, { "s", e["star"] }, { "c", e["battleCombat"] },
+                { "hp", hp == null ? 1f : (float)hp["hp"] / (float)hp["maxHp"] } });
+        }
+        return units.Count == 0 ? null : units;
     }
 
     // Stationing a team in a fort of the player's space (the guild's own, or an empty one it then
@@ -163,30 +197,11 @@ public partial class CommandTable
         {
             return Status(FORT_SLOT_TAKEN);
         }
-        JObject hero = (JObject)profile["hero"];
-        JArray units = new JArray();
-        foreach (int id in fields["team"].Select(t => (int)t).Where(t => t != 0))
+        int sc;
+        JArray units = TeamUnits(fields, guild, profile, space, out sc);
+        if (units == null)
         {
-            JToken e = (int)hero["heroId"] == id ? hero : profile["eidolonInfo"].FirstOrDefault(u => (int)u["eidolonId"] == id);
-            JToken hp = guild["battle"]["playerHps"].FirstOrDefault(h => (int)h["charactorId"] == id);
-            if (e == null)
-            {
-                return Status(BAD_FIELDS);
-            }
-            if (hp != null && (int)hp["hp"] <= 0)
-            {
-                return Status(TEAM_UNIT_FALLEN);
-            }
-            if (space["forts"].Any(f => f["ds"].Children<JProperty>().Any(d => d.Value["t"].Any(u => (int)u["id"] == id))))
-            {
-                return Status(TEAM_UNIT_BUSY);
-            }
-            units.Add(new JObject { { "id", id }, { "l", e["level"] }, { "rl", 0 }, { "s", e["star"] },
-                { "hp", hp == null ? 1f : (float)hp["hp"] / (float)hp["maxHp"] } });
-        }
-        if (units.Count == 0)
-        {
-            return Status(BAD_FIELDS);
+            return Status(sc);
         }
         if (fort == null)
         {
@@ -210,6 +225,81 @@ public partial class CommandTable
         }
         ((JObject)fort["ds"]).Remove((string)fields["index"]);
         return new JObject();
+    }
+
+    // Attacking the team in a slot of another guild's fort next to one the guild holds (on the
+    // space's map). The stand-in's rule for the fight: the side with the greater power wins (a
+    // team's power is the sum of its units' power times the share of hp they have left; a tie goes
+    // to the defender). The beaten defending team leaves the fort, which the attacking guild takes
+    // when no team is left; a beaten attacking team falls (hp 0). An empty slot is taken unfought.
+    [Command(30205)]
+    private JObject GuildBattleAttack(JObject fields)
+    {
+        JObject guild = GuildOfPlayer(fields);
+        JObject profile = Profile(fields);
+        JObject space = Space(fields);
+        int x = (int)fields["x"], y = (int)fields["y"];
+        string index = (string)fields["index"];
+        int oc = space["societys"].Select(g => (string)g).ToList().IndexOf((string)guild["id"]) + 1;
+        JObject fort = FortAt(space, x, y);
+        if (fort == null || (string)fort["ls"] == (string)guild["id"] || (fort["ds"][index] == null && fort["ds"].HasValues))
+        {
+            return Status(NO_ENEMY_TEAM);
+        }
+        JArray map = (JArray)space["map"];
+        int[][] near = { new[] { x, y - 1 }, new[] { x, y + 1 }, new[] { x - 1, y }, new[] { x + 1, y } };
+        if (!near.Any(c => c[1] >= 0 && c[1] < map.Count && c[0] >= 0 && c[0] < map[c[1]].Count() && (int)map[c[1]][c[0]] / 10 == oc))
+        {
+            return Status(FORT_NOT_NEAR);
+        }
+        int sc;
+        JArray units = TeamUnits(fields, guild, profile, space, out sc);
+        if (units == null)
+        {
+            return Status(sc);
+        }
+        JToken defender = fort["ds"][index];
+        JObject answer = new JObject();
+        bool win = true;
+        if (defender != null)
+        {
+            win = Power(units) > Power((JArray)defender["t"]);
+            answer["battleParam"] = new JObject { { "lastResult", win ? 1 : 0 } };
+        }
+        answer["isWin"] = win ? 1 : 0;
+        if (win)
+        {
+            ((JObject)fort["ds"]).Remove(index);
+            if (!fort["ds"].HasValues)
+            {
+                fort["ls"] = guild["id"];
+                fort["ot"] = Now();
+                map[y][x] = oc * 10;
+            }
+        }
+        else
+        {
+            JArray hps = (JArray)guild["battle"]["playerHps"];
+            foreach (JToken u in units)
+            {
+                JToken hp = hps.FirstOrDefault(h => (int)h["charactorId"] == (int)u["id"]);
+                if (hp == null)
+                {
+                    hps.Add(new JObject { { "charactorId", u["id"] }, { "hp", 0 }, { "maxHp", 1 } });
+                }
+                else
+                {
+                    hp["hp"] = 0;
+                }
+            }
+        }
+        answer["fortInfo"] = fort.DeepClone();
+        return answer;
+    }
+
+    private static float Power(JArray team)
+    {
+        return team.Sum(u => ((float?)u["c"] ?? 0f) * (float)u["hp"]);
     }
 
     // The stored fight of one of the player's battle log entries, for its replay.

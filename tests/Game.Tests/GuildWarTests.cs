@@ -169,7 +169,12 @@ public class GuildWarTests
 
     private static Transform OpenOwnStation()
     {
-        GameObject.Find("GuildWarPanel/SmallBattleGround/Grid").transform.GetChild(0).GetChild(1).SendMessage("OnClick");
+        return OpenStation(1, 0);
+    }
+
+    private static Transform OpenStation(int x, int y)
+    {
+        GameObject.Find("GuildWarPanel/SmallBattleGround/Grid").transform.GetChild(y).GetChild(x).SendMessage("OnClick");
         Assert.True(World.FramesUntil(() => Player.Shown("GuildWarStationPanel") && Player.Text("GuildWarStationPanel/Tip") != ""));
         return GameObject.Find("GuildWarStationPanel/Grid").transform;
     }
@@ -300,5 +305,46 @@ public class GuildWarTests
         Assert.Equal("Rival", fight.Find("Player").GetComponent<UILabel>().text);
         Assert.Equal("【Guild】 Dusk", fight.Find("Guild").GetComponent<UILabel>().text);
         Assert.Equal("icon_lose_record", fight.Find("Result").GetComponent<UISprite>().spriteName);
+    }
+
+    // Attacking the only team of the rival's stronghold next to the guild's with a stronger team:
+    // the fight is played back as won, and the stronghold, now empty, is the guild's.
+    [Fact]
+    public void AttackingAWeakerEnemyTeamWinsItsStronghold()
+    {
+        EnterWar();
+        Transform enemy = OpenStation(0, 1).GetChild(1);
+        Assert.Equal("Rival", enemy.Find("Player").GetComponent<UILabel>().text);
+        Transform lineup = OpenLineup(enemy);
+        Assert.Equal("Attack", lineup.Find("fight_btn/shadowisland_fighttitle_label").GetComponent<UILabel>().text);
+        Icon(lineup, "10001").SendMessage("OnClick");
+        lineup.Find("fight_btn").SendMessage("OnClick");
+        Assert.True(World.FramesUntil(() => HTSceneManager.GetInstance().GetCurrentScene() is BattlePlayerScene));
+        Assert.Equal(1, TBBattleContext.GetInstance().GetBattleExtendData().Get("isWin").GetInt());
+        Assert.Equal("", enemy.Find("Player").GetComponent<UILabel>().text);
+        Assert.Equal("Station", enemy.Find("Btn/Label").GetComponent<UILabel>().text);
+        Assert.True(World.FramesUntil(() => !Player.Shown("EmbattleGuildWarUIPanel")));
+    }
+
+    // An attack with a unit that already defends the guild's stronghold is refused: the tip says
+    // why and the rival's team stays.
+    [Fact]
+    public void AnAttackWithADefendingUnitIsRefused()
+    {
+        EnterWar();
+        Transform lineup = OpenLineup(OpenOwnStation().GetChild(2));
+        Icon(lineup, "10001").SendMessage("OnClick");
+        lineup.Find("fight_btn").SendMessage("OnClick");
+        Assert.True(World.FramesUntil(() => GuildManager.GetInstance().GetBattleFort()[0].Defends.ContainsKey(2)));
+        Player.Click("GuildWarStationPanel/CloseBtn");
+        Assert.True(World.FramesUntil(() => !Player.Shown("GuildWarStationPanel")));
+
+        Transform enemy = OpenStation(0, 1).GetChild(1);
+        lineup = OpenLineup(enemy);
+        Icon(lineup, "10001").SendMessage("OnClick");
+        lineup.Find("fight_btn").SendMessage("OnClick");
+        Assert.True(World.FramesUntil(() => Player.Shown("WeakTipPanel") && Player.Text("WeakTipPanel/weaktip_text_label") == "That unit already defends a stronghold"));
+        Assert.True(World.FramesUntil(() => !Player.Shown("EmbattleGuildWarUIPanel")));
+        Assert.Equal("Rival", enemy.Find("Player").GetComponent<UILabel>().text);
     }
 }

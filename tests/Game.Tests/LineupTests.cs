@@ -80,4 +80,22 @@ public class LineupTests
         Assert.True(Player.Shown(GRID + "10001/eidolon_list_item_use_sprite"));
         Assert.True(Player.Shown(GRID + "10002/eidolon_list_item_usebutton"));
     }
+
+    // Replacing the companion through the catalogue, confirmed, puts the new companion in the
+    // lineup in its place, shown with its level.
+    [Fact]
+    public void ReplacingTheCompanionShowsTheNewOneInTheLineup()
+    {
+        LineupPanelController panel = Open();
+        Player.Click(PANEL + "EidolonGrid/10001");
+        Player.Click(PANEL + "EidolonObj/ReplaceBtn");
+        Player.Click("EidolonHandBookPanel/eidolon_book_item_grid/10003/eidolon_list_item_usebutton");
+        Player.Click("NewConfirmDlg/ConfirmBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown(PANEL + "EidolonGrid/10003")));
+        Assert.False(Player.Shown(PANEL + "EidolonGrid/10001"));
+        Assert.False(Player.Shown("EidolonHandBookPanel"));
+        Assert.Equal(10003, panel.eidolonId_);
+        Assert.True(GameObject.Find(PANEL + "EidolonGrid/10003").GetComponent<UIToggle>().value);
+        Assert.Equal("LV.8", Player.Text(PANEL + "LevelLab"));
+    }
 }

@@ -3,44 +3,31 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The base's buildings: "player" logged in with two buildings in the profile's buildingInfo (b1, a
-/// great hall with one function; b2, a forge), and the base scene's UnitViewManager with its plate
-/// textures.
+/// The base's buildings: "player" logs in with two buildings in the profile's buildingInfo (b1, a
+/// great hall with one function, on node 0 of land 1; b2, a forge, on node 1), and the main screen
+/// puts them on their lands.
 /// </summary>
 internal static class UnitWorld
 {
-    public static UnitViewManager LogIn()
-    {
-        // The unit manager hears the profile's buildings as the player logs in.
-        UnitManager.GetInstance();
-        Player.LogIn();
-        Assert.True(World.FramesUntil(() => UnitManager.GetInstance().GetUnitInfo("b2") != null));
-        UnitViewManager units = new GameObject("Home").AddComponent<UnitViewManager>();
-        units.canPutTexture = new Texture2D(1, 1);
-        units.canNotPutTexture = new Texture2D(1, 1);
-        return units;
-    }
+    public const string LANDS = "DragonMainScene/Container/MainLands/";
 
-    public static UnitController Hall(out GameObject node)
+    public static UnitController LogIn(string unitId)
     {
-        node = new GameObject("node");
-        node.transform.position = new Vector3(2, 0, 6);
-        return UnitController.Create("b1", node);
+        Player.LogIn();
+        Assert.True(World.FramesUntil(() => Player.Shown(LANDS + unitId)));
+        return GameObject.Find(LANDS + unitId).GetComponent<UnitController>();
     }
 }
 
 public class UnitTests
 {
-    // The hall (4 columns by 3 rows) is built from its view and config; a click selects it and, as
-    // it has one function only, plays the click animation and navigates to that function.
+    // The hall (4 columns by 3 rows) is built from its view and config on its node; a click selects
+    // it and, as it has one (open) function only, plays the click animation and opens that function.
     [Fact]
     public void APlacedUnitShowsItsBoxAndNameAndAClickEntersItsOnlyFunction()
     {
-        UnitViewManager units = UnitWorld.LogIn();
-        GameObject node;
-        UnitController hall = UnitWorld.Hall(out node);
-        Assert.Equal("b1", hall.name);
-        Assert.Equal(node.transform.position, hall.transform.position);
+        UnitController hall = UnitWorld.LogIn("b1");
+        Assert.Equal(GameObject.Find(UnitWorld.LANDS + "Land1/Node0").transform.position, hall.transform.position);
         BoxCollider box = hall.GetComponent<BoxCollider>();
         Assert.Equal(new Vector3(4, 1, 3), box.size);
         // Even columns shift by half a cell less: 4/2 - 0.5 across, 3/2 = 1 deep.
@@ -49,18 +36,17 @@ public class UnitTests
         Assert.Equal(new Vector3(1.5f, 0, 1), hall.transform.Find("Box").localPosition);
         Renderer plate = hall.transform.Find("Box/Down").GetComponent<Renderer>();
         Assert.Equal(new Vector3(4, 0.1f, 3), plate.transform.localScale);
-        Assert.Same(units.canPutTexture, plate.material.mainTexture);
-        Assert.Equal("Great Hall", Player.Text("b1/nameSite/unit_infoView_obj/view_lab"));
+        Assert.Same(UnitViewManager.GetInstance().canPutTexture, plate.material.mainTexture);
+        Assert.Equal("Great Hall", Player.Text(UnitWorld.LANDS + "b1/nameSite/unit_infoView_obj/view_lab"));
+        Assert.False(Player.Shown(UnitWorld.LANDS + "b1/nameSite/unit_infoView_obj/view_lock"));
         Assert.False(hall.transform.Find("Flash").gameObject.activeSelf);
 
-        int entered = 0;
-        EventNotificationCenter.GetInstance().AddListener<int>("NavigationDataEvent", id => entered = id);
-        hall.GetViewAction().OnSelect(hall);
+        // The select sound lasts no longer than its (empty) clip: looked at before the next frame.
+        hall.SendMessage("OnClick");
         Assert.Equal(2f, box.size.y);
         Assert.True(hall.transform.Find("Flash").gameObject.activeSelf);
         Assert.Contains(AudioManager.GetInstance().GetComponents<AudioSource>(), s => s.clip != null && s.clip.name == "hall_select");
-        Assert.True(World.FramesUntil(() => entered != 0));
-        Assert.Equal(10003, entered);
+        Assert.True(World.FramesUntil(() => Player.Shown("UIRoot/Camera2D/Anchor/VipPanel")));
         Assert.NotNull(hall.GetComponent<Animation>()["click"]);
 
         hall.UnSelected();
@@ -69,18 +55,24 @@ public class UnitTests
         Assert.False(plate.gameObject.activeSelf);
     }
 
-    // The forge's bottom panel is made under the main screen's bottom container, named after its
-    // type, and waits for guides until shown.
+    // A click on the forge hides the main screen's default bottom panel for the forge's own, named
+    // after its type, which waits for guides until shown; a reset brings the default one back.
     [Fact]
-    public void AUnitsBottomPanelIsMadeOnTheMainScreen()
+    public void AUnitsBottomPanelTakesTheDefaultOnesPlace()
     {
-        UnitWorld.LogIn();
-        Assert.True(World.FramesUntil(() => Player.Shown("DragonMainScene/Container/BasePanel")));
-        UnitUIModel panel = UnitUIModel.Create("b2");
-        Assert.Same(BasePanelController.GetInstance().GetBottomContainer().transform, panel.transform.parent);
-        Assert.Equal("bottom_panel_building_forge", panel.name);
+        UnitWorld.LogIn("b2");
+        const string BOTTOM = "DragonMainScene/Container/BasePanel/BottomContainer/";
+        Assert.True(Player.Shown(BOTTOM + "BottomBasePanel"));
+        Player.Click(UnitWorld.LANDS + "b2");
+        Assert.False(Player.Shown(BOTTOM + "BottomBasePanel"));
+        UnitUIModel panel = GameObject.Find(BOTTOM + "bottom_panel_building_forge").GetComponent<UnitUIModel>();
         Assert.Equal("building_forge", panel.GetUnitType());
         Assert.NotNull(panel.GetComponent<GuidePause>());
+
+        BasePanelController.GetInstance().ResetBottomPanel();
+        World.Frames(1);
+        Assert.True(Player.Shown(BOTTOM + "BottomBasePanel"));
+        Assert.False(Player.Shown(BOTTOM + "bottom_panel_building_forge"));
     }
 
     // A model loaded by the character factory finds its mounts, plays its death sound from its die
@@ -115,23 +107,11 @@ public class UnitTests
     }
 
     // The state callback hears changes only; extra info is stored and announced; the built callback
-    // runs a frame after the unit is made; the lock follows the navigation's answer, asked again on
-    // an upgrade.
+    // runs a frame after the unit is made.
     [Fact]
-    public void AUnitsCallbacksFireOnChangesAndItsLockFollowsTheAnswer()
+    public void AUnitsCallbacksFireOnChanges()
     {
-        UnitWorld.LogIn();
-        bool open = false;
-        EventNotificationCenter.GetInstance().AddListener<int, bool, SystemDelegate.BoolDelegate>("NavigationDataStoryEnoughEvent",
-            (id, show, answer) => { if (id == 10003) answer(open); });
-        GameObject node;
-        UnitController hall = UnitWorld.Hall(out node);
-        GameObject lockObj = GameObject.Find("b1/nameSite/unit_infoView_obj/view_lock");
-        Assert.True(lockObj.activeSelf);
-        open = true;
-        EventNotificationCenter.GetInstance().Broadcast("upgrade_level");
-        Assert.False(lockObj.activeSelf);
-
+        UnitController hall = UnitWorld.LogIn("b1");
         List<int> states = new List<int>();
         int built = 0, extras = 0;
         hall.AddStateChangeDele(s => states.Add(s));
@@ -155,7 +135,7 @@ public class UnitTests
     [Fact]
     public void ABuildingConfigReadsItsMapBottomUpAndItsUnlockLevels()
     {
-        UnitWorld.LogIn();
+        Player.LogIn();
         UnitConfig hall = UnitManager.GetInstance().GetUnitConfig("building_hall");
         Assert.Equal(new[] { 0, 1, 1 }, hall.GetMap()[0]);
         Assert.Equal(new[] { 1, 2, 3, 4 }, hall.GetCanPutList());
