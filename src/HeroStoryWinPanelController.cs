@@ -11,7 +11,7 @@ namespace BattleUI
     {
         private const string PANEL_NAME = "HeroStoryWinPanel";
 
-        private LSharpBehavior mBehavior;
+        protected LSharpBehavior mBehavior;
         private UIGrid mRewardGrid;
         private GameObject mRewardItem;
         private Action mConfirmDele;

@@ -18,11 +18,7 @@ namespace Base
 
         public static ActivityContentController Create(GameObject parent, SystemDelegate.BoolIntDelegate cb)
         {
-            GameObject go = AssetBundleLoad.Instance.LoadObject<GameObject>(GUI_PATH, ".prefab");
-            GameObject tmpGo = NGUITools.AddChild(parent, go);
-            ActivityContentController ctrl = BaseBehavior.GetControllerObj<ActivityContentController>(tmpGo);
-            ctrl.mRefreshCallBack = cb;
-            return ctrl;
+            return Open<ActivityContentController>(GUI_PATH, parent, cb);
         }
 
         public void Close()

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Holoville.HOTween;
 
 namespace Base
 {
@@ -7,23 +6,16 @@ namespace Base
 	/// The battle value after a change and the difference ("+120" green, "-40" red), shown on the
 	/// top layer for showTime and then faded out.
 	/// </summary>
-	public class BattleValTipController
+	public class BattleValTipController : FadeTipController
 	{
 		private const string BATTLE_VAL_TIP_NAME = "BattleValTipPanel";
-		protected LSharpBehavior mBehavior;
 		private UILabel mValLabel;
 		private UILabel mChangeLabel;
-		private UIPanel mPanel;
-		private float mShowTime = 1.5f;
-		private float mFadeTime = 0.3f;
 
-		public BattleValTipController(LSharpBehavior behavior)
+		public BattleValTipController(LSharpBehavior behavior) : base(behavior)
 		{
-			mBehavior = behavior;
 			mValLabel = mBehavior.GetLabel("battle_val_label");
 			mChangeLabel = mBehavior.GetLabel("battle_val_change_label");
-			mShowTime = mBehavior.GetFloat("showTime");
-			mFadeTime = mBehavior.GetFloat("fadeTime");
 		}
 
 		public static GameObject Create(int oldVal, int newVal)
@@ -36,21 +28,11 @@ namespace Base
 
 		public void Init(int oldVal, int newVal)
 		{
-			UIManager.GetInstance().CreateTopLayer(mBehavior.transform);
 			int change = newVal - oldVal;
 			mValLabel.text = newVal.ToString();
 			mChangeLabel.text = (change >= 0 ? "+" : string.Empty) + change;
 			mChangeLabel.color = change >= 0 ? Color.green : Color.red;
-			mPanel = mBehavior.gameObject.GetComponent<UIPanel>();
-			Sequence fade = new Sequence(new SequenceParms().OnComplete(End));
-			fade.Append(HOTween.To(mPanel, mShowTime, new TweenParms()));
-			fade.Append(HOTween.To(mPanel, mFadeTime, new TweenParms().Prop("alpha", 0f)));
-			fade.Play();
-		}
-
-		private void End()
-		{
-			Object.Destroy(mBehavior.gameObject);
+			ShowOnTop(true);
 		}
 	}
 }

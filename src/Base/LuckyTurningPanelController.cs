@@ -18,11 +18,7 @@ namespace Base
 
         public static LuckyTurningPanelController Create(GameObject parent, SystemDelegate.BoolIntDelegate cb)
         {
-            GameObject go = AssetBundleLoad.Instance.LoadObject<GameObject>(GUI_PATH, ".prefab");
-            GameObject tmpGo = NGUITools.AddChild(parent, go);
-            LuckyTurningPanelController ctrl = BaseBehavior.GetControllerObj<LuckyTurningPanelController>(tmpGo);
-            ctrl.mRefreshCallBack = cb;
-            return ctrl;
+            return Open<LuckyTurningPanelController>(GUI_PATH, parent, cb);
         }
 
         public void Close()

@@ -19,10 +19,7 @@ namespace Base
 
         public static MetialExchangePanelController Create(GameObject parent, bool isExchange, SystemDelegate.BoolIntDelegate cb)
         {
-            GameObject go = AssetBundleLoad.Instance.LoadObject<GameObject>(GUI_PATH, ".prefab");
-            GameObject tmpGo = NGUITools.AddChild(parent, go);
-            MetialExchangePanelController ctrl = BaseBehavior.GetControllerObj<MetialExchangePanelController>(tmpGo);
-            ctrl.mRefreshCallBack = cb;
+            MetialExchangePanelController ctrl = Open<MetialExchangePanelController>(GUI_PATH, parent, cb);
             if (isExchange)
             {
                 ctrl.apn = (int)ProtobufProto.Operation.MATERIAL_EXCHANGE;

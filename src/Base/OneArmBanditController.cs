@@ -18,11 +18,7 @@ namespace Base
 
         public static OneArmBanditController Create(GameObject parent, SystemDelegate.BoolIntDelegate cb)
         {
-            GameObject go = AssetBundleLoad.Instance.LoadObject<GameObject>(GUI_PATH, ".prefab");
-            GameObject tmpGo = NGUITools.AddChild(parent, go);
-            OneArmBanditController ctrl = BaseBehavior.GetControllerObj<OneArmBanditController>(tmpGo);
-            ctrl.mRefreshCallBack = cb;
-            return ctrl;
+            return Open<OneArmBanditController>(GUI_PATH, parent, cb);
         }
 
         public void Close()

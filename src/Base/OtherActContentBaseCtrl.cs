@@ -38,6 +38,17 @@ namespace Base
             return BJUtility.ToDataTimeSec(time).AddHours(zone).ToString(format);
         }
 
+        /// <summary>
+        /// Opens a content view under the activity panel's content parent and returns its controller.
+        /// </summary>
+        protected static T Open<T>(string path, GameObject parent, SystemDelegate.BoolIntDelegate cb) where T : OtherActContentBaseCtrl
+        {
+            GameObject go = AssetBundleLoad.Instance.LoadObject<GameObject>(path, ".prefab");
+            T ctrl = BaseBehavior.GetControllerObj<T>(NGUITools.AddChild(parent, go));
+            ctrl.mRefreshCallBack = cb;
+            return ctrl;
+        }
+
         public GameObject GetGameObject()
         {
             return mBehavior.gameObject;

@@ -18,10 +18,7 @@ namespace Base
 
         public static SummerChargeReturnContentCtrl Create(GameObject parent)
         {
-            GameObject go = AssetBundleLoad.Instance.LoadObject<GameObject>(GUI_PATH, ".prefab");
-            GameObject tmpGo = NGUITools.AddChild(parent, go);
-            SummerChargeReturnContentCtrl ctrl = BaseBehavior.GetControllerObj<SummerChargeReturnContentCtrl>(tmpGo);
-            return ctrl;
+            return Open<SummerChargeReturnContentCtrl>(GUI_PATH, parent, null);
         }
 
         public void Close()

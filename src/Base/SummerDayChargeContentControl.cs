@@ -18,11 +18,7 @@ namespace Base
 
         public static SummerDayChargeContentControl Create(GameObject parent, SystemDelegate.BoolIntDelegate cb)
         {
-            GameObject go = AssetBundleLoad.Instance.LoadObject<GameObject>(GUI_PATH, ".prefab");
-            GameObject tmpGo = NGUITools.AddChild(parent, go);
-            SummerDayChargeContentControl ctrl = BaseBehavior.GetControllerObj<SummerDayChargeContentControl>(tmpGo);
-            ctrl.mRefreshCallBack = cb;
-            return ctrl;
+            return Open<SummerDayChargeContentControl>(GUI_PATH, parent, cb);
         }
 
         public void Close()

@@ -18,11 +18,7 @@ namespace Base
 
         public static TurningDiscPanelController Create(GameObject parent, SystemDelegate.BoolIntDelegate cb)
         {
-            GameObject go = AssetBundleLoad.Instance.LoadObject<GameObject>(GUI_PATH, ".prefab");
-            GameObject tmpGo = NGUITools.AddChild(parent, go);
-            TurningDiscPanelController ctrl = BaseBehavior.GetControllerObj<TurningDiscPanelController>(tmpGo);
-            ctrl.mRefreshCallBack = cb;
-            return ctrl;
+            return Open<TurningDiscPanelController>(GUI_PATH, parent, cb);
         }
 
         public void Close()
