@@ -47,6 +47,11 @@ public class AgentProxy
         return new Vector2i(posIndex_ % ROW_SIZE, posIndex_ / ROW_SIZE);
     }
 
+    public int GetHp()
+    {
+        return hp_;
+    }
+
     public void AddHp(int offset)
     {
         hp_ += offset;

@@ -59,4 +59,21 @@ public class BaseBattleSceneHandler
             HTSceneManager.GetInstance().LoadScene(scene.GetLastScene());
         }
     }
+
+    /// <summary>
+    /// Stops the battle and leaves it: back to the screens kept under it, or to the scene it was
+    /// entered from.
+    /// </summary>
+    public static void LeaveBattle()
+    {
+        TBViewBattleData.GetInstance().StopBattle();
+        if (HTSceneManager.GetInstance().GetCurrentScene().GetSceneBackUIState() == SceneBackUIState.storeContent)
+        {
+            HTSceneManager.GetInstance().RecoveryUIContext();
+        }
+        else
+        {
+            BackPreScene();
+        }
+    }
 }

@@ -61,10 +61,11 @@ public class BattleHandleManager
     }
 
     /// <summary>
-    /// The player quit the battle from the pause menu.
+    /// The player quit the battle from the pause menu: the battle stops playing.
     /// </summary>
     public void OnPauseQuit()
     {
+        TBViewBattleData.GetInstance().StopBattle();
         if (pauseQuitDele_ != null)
         {
             pauseQuitDele_();

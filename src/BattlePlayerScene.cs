@@ -5,7 +5,10 @@ using UnityEngine;
 /// </summary>
 public class BattlePlayerScene : HTScene
 {
+	private const string FIELD_VIEW = "Battle/BattleField";
+
 	private JsonValue battleData_;
+	private GameObject field_;
 	private HTScene lastScene_;
 	private bool isSeries_;
 
@@ -31,11 +34,25 @@ public class BattlePlayerScene : HTScene
 	}
 
 	/// <summary>
-	/// Entering the battle hands its data to the battle context that the playback reads.
+	/// Entering the battle hands its data to the battle context, builds the battle field and plays
+	/// the battle on it. A battle that does not keep the screens under it closes them; the way back
+	/// reopens the ReductionManager's path.
 	/// </summary>
 	public override void Enter()
 	{
 		TBBattleContext.GetInstance().Init(battleData_);
+		if (backUIState_ != SceneBackUIState.storeContent)
+		{
+			UIManager.GetInstance().CloseAllUI(false, true);
+		}
+		field_ = AssetBundleLoad.Instance.CreateGameObject(FIELD_VIEW);
+		field_.AddComponent<TBDBattlePlayer>().Init(battleData_);
+	}
+
+	public override void Exit()
+	{
+		Object.Destroy(field_);
+		TBViewBattleData.DestroyInstance();
 	}
 
 	public void SetBackUIState(SceneBackUIState state)

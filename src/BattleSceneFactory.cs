@@ -14,4 +14,21 @@ public class BattleSceneFactory
         battleParam.Add("battleType", (int)battleType);
         return JsonUtility.GetString(battleParam, "sceneName", DEFAULT_BATTLE_SCENE);
     }
+
+    /// <summary>
+    /// The class of the scene handler that ends a battle of this type (an LSharp controller); null
+    /// for a type that has none.
+    /// </summary>
+    public static string GetSceneHandler(TBBattleType battleType)
+    {
+        switch (battleType)
+        {
+            case TBBattleType.guideBattle:
+            case TBBattleType.friendsPlayBattle:
+            case TBBattleType.battleOfHonor:
+                return "PlayerBattlePlaySceneHandler";
+            default:
+                return null;
+        }
+    }
 }

@@ -20,5 +20,9 @@ public class MainScene : HTScene
 		{
 			MainSceneRes.CreateInstance();
 		}
+		// Back from a battle: the screens it was entered from open again.
+		JsonValue naviPath = ReductionManager.GetInstance().GetReductNaviPath();
+		ReductionManager.GetInstance().SetReductNaviPath(null);
+		NavigationManager.Instance.OpenPage(naviPath);
 	}
 }

@@ -1,8 +1,17 @@
 /// <summary>
-/// Battles between players that are only played back: the server has decided them already.
+/// Battles between players that are only played back: the server has decided them already. At
+/// the end the decided result shows the win or lose panel, whose confirm leaves the battle.
 /// </summary>
 public class PlayerBattlePlaySceneHandler
 {
+    public PlayerBattlePlaySceneHandler(LSharpBehavior behavior)
+    {
+        BattleHandleManager.GetInstance().AddFinishDele(OnBattleFinish);
+        BattleHandleManager.GetInstance().AddPauseQuitDele(BaseBattleSceneHandler.LeaveBattle);
+        BattleHandleManager.GetInstance().AddWinDele(HandlerWin);
+        BattleHandleManager.GetInstance().AddFailDele(HandlerLoss);
+    }
+
     /// <summary>
     /// Writes the decided result (1 won, 0 lost) into the battle's "battleInfo", under isWin and
     /// result, and returns that data.
@@ -18,5 +27,20 @@ public class PlayerBattlePlaySceneHandler
         extendData.Add("isWin", result);
         extendData.Add("result", result);
         return extendData;
+    }
+
+    private void OnBattleFinish()
+    {
+        BattleHandleManager.GetInstance().SendFinishCommad("result");
+    }
+
+    private void HandlerWin(JsonValue json)
+    {
+        BattleUI.HeroStoryWinPanelController.Create().AddConfirmDele(BaseBattleSceneHandler.LeaveBattle);
+    }
+
+    private void HandlerLoss(JsonValue json)
+    {
+        BattleUI.DungeonBattleLoseEndController.Create().AddConfirmDele(BaseBattleSceneHandler.LeaveBattle);
     }
 }

@@ -24,4 +24,9 @@ public class ReductionManager
     {
         mReductNaviPath = naviPath;
     }
+
+    public JsonValue GetReductNaviPath()
+    {
+        return mReductNaviPath;
+    }
 }

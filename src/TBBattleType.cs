@@ -1,11 +1,13 @@
 /// <summary>
-/// The kinds of battle a battle scene is entered for.
+/// The kinds of battle a battle scene is entered for. The guide battle's data carries 100
+/// (LoginManager.LoadGuideBattle) and a guild war review 26, the battle of honour's type, which
+/// both replays are played as.
 /// </summary>
 public enum TBBattleType
 {
-    guideBattle,
-    grappleBattle,
-    friendsPlayBattle,
-    battleOfHonor,
-    gvgBattle,
+    guideBattle = 100,
+    grappleBattle = 1,
+    friendsPlayBattle = 2,
+    battleOfHonor = 26,
+    gvgBattle = 4,
 }

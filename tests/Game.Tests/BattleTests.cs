@@ -10,12 +10,13 @@ public class BattleTests
         return JsonUtility.ToObjectFromJS(text);
     }
 
-    // The program started, a battle entered with its data, and its field built from the battle view.
+    // The program started, a battle's data in the battle context, and its field built from the battle
+    // view, with no battle playing on it.
     private static TBDPlayerModel OpenBattle(string battleData)
     {
         World.Fresh();
         new GameObject("GameManager").AddComponent<GameManager>();
-        HTSceneManager.GetInstance().LoadScene(new BattlePlayerScene(Json(battleData), "BattleScene"));
+        TBBattleContext.GetInstance().Init(Json(battleData));
         return AssetBundleLoad.Instance.CreateGameObject("Battle/BattleField").GetComponent<TBDPlayerModel>();
     }
 
@@ -36,6 +37,32 @@ public class BattleTests
     {
         ended_ = true;
         yield break;
+    }
+
+    // The guide battle as the program enters it over the main screen: the field and the fighters of
+    // each round, each skill event played to its hit, the fallen, the scene handler's win panel, and
+    // its confirm back to the main screen.
+    [Fact]
+    public void AGuideBattlePlaysItsRoundsToTheWinPanelAndGoesBackToTheMainScreen()
+    {
+        Player.LogIn();
+        const string MAIN = "DragonMainScene/Container/BasePanel";
+        Assert.True(World.FramesUntil(() => Player.Shown(MAIN)));
+        LoginManager.GetInstance().LoadGuideBattle();
+        Assert.False(Player.Shown(MAIN));
+        Assert.True(World.FramesUntil(() => TBDPlayerModel.GetInstance().GetViewAgent(12) != null));
+        TBDPlayerModel field = TBDPlayerModel.GetInstance();
+        Assert.Equal(460, field.GetViewAgent(1).GetAgentInfo().GetHp());
+        Assert.True(field.GetViewAgent(11).GetAgentInfo().IsDead());
+        Assert.True(field.GetViewAgent(11).GetAnimAgent().GetAnimator().GetBool("die"));
+
+        Assert.True(World.FramesUntil(() => Player.Shown("HeroStoryWinPanel")));
+        Assert.Equal(710, field.GetViewAgent(2).GetAgentInfo().GetHp());
+        Assert.True(field.GetViewAgent(12).GetAgentInfo().IsDead());
+        Player.Click("HeroStoryWinPanel/confirm_btn");
+        Assert.True(World.FramesUntil(() => Player.Shown(MAIN)));
+        Assert.True(field == null);
+        Assert.IsType<MainScene>(HTSceneManager.GetInstance().GetCurrentScene());
     }
 
     [Fact]

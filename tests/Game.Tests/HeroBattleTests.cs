@@ -4,8 +4,8 @@ using Xunit;
 
 // The hero story and hero star trial battles: nothing in the first commit opens them (their panels
 // are scripts it lacks), so each is entered as the game enters a battle over the main screen
-// (a storeContent BattlePlayerScene with the battle data its Wrap packed, and the battle field), and
-// its handler is made as the battle scene makes it; the playback's end goes to the stand-in server.
+// (a storeContent BattlePlayerScene with the battle data its Wrap packed), and its handler is made
+// as the battle scene makes it; the playback's end goes to the stand-in server.
 public class HeroBattleTests
 {
     private const string MAIN = "DragonMainScene/Container/BasePanel";
@@ -16,7 +16,6 @@ public class HeroBattleTests
         BattlePlayerScene scene = new BattlePlayerScene(battle, "BattleScene");
         scene.SetBackUIState(SceneBackUIState.storeContent);
         HTSceneManager.GetInstance().LoadScene(scene);
-        AssetBundleLoad.Instance.CreateGameObject("Battle/BattleField");
         Assert.False(Player.Shown(MAIN));
     }
 
@@ -32,7 +31,6 @@ public class HeroBattleTests
         HeroDungeonBattleSceneHandler.Wrap(battle, storyIndex, menuId);
         Enter(battle, lastResult);
         new HeroDungeonBattleSceneHandler(new GameObject("Battle").AddComponent<LSharpBehavior>());
-        BattleHandleManager.GetInstance().OnBattleFinish();
     }
 
     private static void PlayTrial(bool isAdvanceStar, int lastResult)
@@ -41,7 +39,6 @@ public class HeroBattleTests
         HeroImproveBattleSceneHandler.Wrap(battle, isAdvanceStar, 0, 1, 2);
         Enter(battle, lastResult);
         new HeroImproveBattleSceneHandler(new GameObject("Battle").AddComponent<LSharpBehavior>());
-        BattleHandleManager.GetInstance().OnBattleFinish();
     }
 
     // A won story: the server's rewards show on the win panel and reach the bag; confirming goes
