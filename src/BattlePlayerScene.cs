@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class BattlePlayerScene : HTScene
 {
-	private const string FIELD_VIEW = "Battle/BattleField";
+	private const string FIELD_VIEW = "BattleField";
 
 	private JsonValue battleData_;
 	private GameObject field_;

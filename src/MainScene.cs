@@ -20,6 +20,12 @@ public class MainScene : HTScene
 		{
 			MainSceneRes.CreateInstance();
 		}
+		// A new role's first entry tells the story, whose end plays the guide battle (which marks
+		// itself played).
+		if (isNewRole_ && PlayerPrefs.GetString(SessionManager.GetInstance().GetLoginId() + "PlayedStartBattle") != "played")
+		{
+			AssetBundleLoad.Instance.CreateGameObject(GuideStoryBlackControl.GUI_PATH);
+		}
 		// Back from a battle: the screens it was entered from open again.
 		JsonValue naviPath = ReductionManager.GetInstance().GetReductNaviPath();
 		ReductionManager.GetInstance().SetReductNaviPath(null);

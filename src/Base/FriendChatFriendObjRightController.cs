@@ -386,6 +386,7 @@ UIEventListener.Get(thirdBtn).onClick = OnThirdFunc;
 UIEventListener.Get(imageBtn).onClick = OnOpenPhiz;
 // The close area toggles the emoticon panel just like the emoticon button does.
 UIEventListener.Get(mBehavior.GetCtrl("CloseImgZone")).onClick = OnOpenPhiz;
+UIEventListener.Get(mBehavior.GetCtrl("fightBtn")).onClick = delegate(GameObject go) { ToFightWithFriend(); };
 }
 /// <summary>
 /// For a friend this visits their zone. For a non-friend it opens the add-friend request.
@@ -544,6 +545,7 @@ private void InitStaticPart()
 sendBtnLabel.text = LanguageManager.GetInstance().GetText("dialog_button_send_msg");
 viewDetailLabel.text = LanguageManager.GetInstance().GetText("guild_view");
 noContactsTip.text = LanguageManager.GetInstance().GetText("please_choose_a_contact");
+mBehavior.GetLabel("fightBtnLabel").text = LanguageManager.GetInstance().GetText("friend_battle_btn");
 }
 private void ToFightWithFriend()
 {

@@ -5,6 +5,8 @@ using Xunit;
 
 public class BattleTests
 {
+    private const string MAIN = "DragonMainScene/Container/BasePanel";
+
     private static JsonValue Json(string text)
     {
         return JsonUtility.ToObjectFromJS(text);
@@ -17,7 +19,7 @@ public class BattleTests
         World.Fresh();
         new GameObject("GameManager").AddComponent<GameManager>();
         TBBattleContext.GetInstance().Init(Json(battleData));
-        return AssetBundleLoad.Instance.CreateGameObject("Battle/BattleField").GetComponent<TBDPlayerModel>();
+        return AssetBundleLoad.Instance.CreateGameObject("BattleField").GetComponent<TBDPlayerModel>();
     }
 
     private static TBDViewAgent AddFighter(TBDPlayerModel field, string agent)
@@ -39,16 +41,20 @@ public class BattleTests
         yield break;
     }
 
-    // The guide battle as the program enters it over the main screen: the field and the fighters of
-    // each round, each skill event played to its hit, the fallen, the scene handler's win panel, and
-    // its confirm back to the main screen.
+    // A new role's first entry tells the story; its skip plays the guide battle (the data's rounds:
+    // fighters, each skill event to its hit, the fallen) to the scene handler's win panel, whose
+    // confirm goes back to the main screen, where the story does not start again.
     [Fact]
-    public void AGuideBattlePlaysItsRoundsToTheWinPanelAndGoesBackToTheMainScreen()
+    public void ANewRolesFirstEntryTellsTheStoryThenPlaysTheGuideBattleAndComesBack()
     {
-        Player.LogIn();
-        const string MAIN = "DragonMainScene/Container/BasePanel";
-        Assert.True(World.FramesUntil(() => Player.Shown(MAIN)));
-        LoginManager.GetInstance().LoadGuideBattle();
+        LoginScreen.Start();
+        LoginTests.Register("abcdef");
+        LoginScreen.Click(LoginScreen.PANELS + "LoginPanel/Account/StartBtn");
+        LoginScreen.Input(LoginScreen.PANELS + "ProfileCreatePanel/NameInput", "Hero");
+        LoginScreen.Click(LoginScreen.PANELS + "ProfileCreatePanel/CreateBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown("GuideStoryBlackPanel/skipBtn")));
+        Assert.True(World.FramesUntil(() => Player.Text("GuideStoryBlackPanel/content_Label") == "Long ago, dragons and people shared the land in peace."));
+        Player.Click("GuideStoryBlackPanel/skipBtn");
         Assert.False(Player.Shown(MAIN));
         Assert.True(World.FramesUntil(() => TBDPlayerModel.GetInstance().GetViewAgent(12) != null));
         TBDPlayerModel field = TBDPlayerModel.GetInstance();
@@ -62,7 +68,36 @@ public class BattleTests
         Player.Click("HeroStoryWinPanel/confirm_btn");
         Assert.True(World.FramesUntil(() => Player.Shown(MAIN)));
         Assert.True(field == null);
-        Assert.IsType<MainScene>(HTSceneManager.GetInstance().GetCurrentScene());
+        World.Frames(5);
+        Assert.False(Player.Shown("GuideStoryBlackPanel"));
+    }
+
+    // A friend's fight button in the chat pane: the server fights the player's team against the
+    // friend's, the battle plays to the win panel, and its confirm goes back to the main screen with
+    // the chat panel open again.
+    [Fact]
+    public void AFriendBattlePlaysTheServersFightAndReopensTheChat()
+    {
+        Player.LogIn();
+        Assert.True(World.FramesUntil(() => Player.Shown(MAIN)));
+        bool isNew;
+        Base.FriendChatDataManager.GetInstance().SendOrReceiveMessage("10002", JsonUtility.ToObject("{\"isSend\": false, \"time\": 1700000000, \"txt\": \"Hi!\"}"),
+            new Data.FriendData(JsonUtility.ToObject("{\"gpId\": \"10002\", \"name\": \"Aria\", \"icon\": 3, \"level\": 12}")), out isNew);
+        Base.FriendChatPanelController.Create();
+        const string PAGE = "FriendChatPanel/content_pos/friendChatPanel_friend/";
+        World.Frames(1);
+        Player.Click(PAGE + "left_part/contact_grid/10002");
+        Assert.Equal("Fight", Player.Text(PAGE + "right_part/hasContacts/fightBtn/fightBtnLabel"));
+        Player.Click(PAGE + "right_part/hasContacts/fightBtn");
+        Assert.True(World.FramesUntil(() => TBDPlayerModel.GetInstance() != null && TBDPlayerModel.GetInstance().GetViewAgent(11) != null));
+        Assert.False(Player.Shown("FriendChatPanel"));
+        TBDPlayerModel field = TBDPlayerModel.GetInstance();
+        Assert.Equal(TBBattleType.friendsPlayBattle, TBBattleContext.GetInstance().GetBattleType());
+        Assert.True(World.FramesUntil(() => Player.Shown("HeroStoryWinPanel")));
+        Assert.True(field.GetViewAgent(11).GetAgentInfo().IsDead());
+        Assert.Equal(20, field.GetViewAgent(1).GetAgentInfo().GetHp());
+        Player.Click("HeroStoryWinPanel/confirm_btn");
+        Assert.True(World.FramesUntil(() => Player.Shown(MAIN) && Player.Shown("FriendChatPanel")));
     }
 
     [Fact]
