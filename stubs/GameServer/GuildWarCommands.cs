@@ -228,10 +228,10 @@ public partial class CommandTable
     }
 
     // Attacking the team in a slot of another guild's fort next to one the guild holds (on the
-    // space's map). The stand-in's rule for the fight: the side with the greater power wins (a
-    // team's power is the sum of its units' power times the share of hp they have left; a tie goes
-    // to the defender). The beaten defending team leaves the fort, which the attacking guild takes
-    // when no team is left; a beaten attacking team falls (hp 0). An empty slot is taken unfought.
+    // space's map). The fight is the stand-in's battle (BattleCommands.cs) between the units as
+    // fighters (WarFighters), kept in the guild's battle logs for its review. The beaten defending
+    // team leaves the fort, which the attacking guild takes when no team is left; a beaten
+    // attacking team falls (hp 0). An empty slot is taken unfought.
     [Command(30205)]
     private JObject GuildBattleAttack(JObject fields)
     {
@@ -263,8 +263,12 @@ public partial class CommandTable
         bool win = true;
         if (defender != null)
         {
-            win = Power(units) > Power((JArray)defender["t"]);
-            answer["battleParam"] = new JObject { { "lastResult", win ? 1 : 0 } };
+            JObject battle = Fight(WarFighters(units), WarFighters((JArray)defender["t"]));
+            win = (int)battle["lastResult"] == 1;
+            answer["battleParam"] = battle;
+            JArray logs = (JArray)guild["battle"]["battleLogs"];
+            logs.Add(new JObject { { "id", logs.Select(l => (long)l["id"]).DefaultIfEmpty(0).Max() + 1 }, { "a", 1 }, { "w", win ? 1 : 0 },
+                { "el", defender["t"].Max(u => (int)u["l"]) }, { "esid", fort["ls"] }, { "en", defender["name"] }, { "battleParam", battle.DeepClone() } });
         }
         answer["isWin"] = win ? 1 : 0;
         if (win)
@@ -297,9 +301,12 @@ public partial class CommandTable
         return answer;
     }
 
-    private static float Power(JArray team)
+    // A war team's units as fighters: a unit's power ("c") times its share of hp left is its hp,
+    // a tenth of its power its attack.
+    private static JArray WarFighters(JArray units)
     {
-        return team.Sum(u => ((float?)u["c"] ?? 0f) * (float)u["hp"]);
+        return new JArray(units.Select((u, i) => new JObject { { "charactorId", u["id"] }, { "pos", i },
+            { "hp", System.Math.Max(1, (int)(((float?)u["c"] ?? 0f) * (float)u["hp"])) }, { "attack", (int)(((float?)u["c"] ?? 0f) / 10) } }));
     }
 
     // The stored fight of one of the player's battle log entries, for its replay.

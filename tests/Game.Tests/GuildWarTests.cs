@@ -282,6 +282,12 @@ public class GuildWarTests
         JsonValue info = TBBattleContext.GetInstance().GetBattleExtendData();
         Assert.Equal(3, info.Get("round").GetInt());
         Assert.Equal(0, info.Get("isWin").GetInt());
+        Assert.False(Player.Shown("GuildWarBattleRecordPanel"));
+        // The kept fight plays to its lose end, whose confirm shows the records again.
+        Assert.True(World.FramesUntil(() => Player.Shown("DungeonBattleLoseEndPanel")));
+        Assert.True(TBDPlayerModel.GetInstance().GetViewAgent(1).GetAgentInfo().IsDead());
+        Player.Click("DungeonBattleLoseEndPanel/confirm_btn");
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildWarBattleRecordPanel")));
     }
 
     // The war records: the stronghold log names the fort and, for a lost one, the guild that took
@@ -324,6 +330,11 @@ public class GuildWarTests
         Assert.Equal("", enemy.Find("Player").GetComponent<UILabel>().text);
         Assert.Equal("Station", enemy.Find("Btn/Label").GetComponent<UILabel>().text);
         Assert.True(World.FramesUntil(() => !Player.Shown("EmbattleGuildWarUIPanel")));
+        // The fight plays to its win end, whose confirm shows the war's panels again.
+        Assert.True(World.FramesUntil(() => Player.Shown("HeroStoryWinPanel")));
+        Assert.True(TBDPlayerModel.GetInstance().GetViewAgent(11).GetAgentInfo().IsDead());
+        Player.Click("HeroStoryWinPanel/confirm_btn");
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildWarStationPanel")));
     }
 
     // An attack with a unit that already defends the guild's stronghold is refused: the tip says
