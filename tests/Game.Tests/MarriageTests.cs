@@ -35,6 +35,7 @@ public class MarriageTests
         Assert.Equal("0", Text(panel, "RingNowLevel"));
         Assert.Equal("3/2", Text(panel, "Cost_Info_Item/knapsack_item_num_lab"));
         Assert.Equal("10", panel.transform.Find("PropGrid").GetChild(0).Find("prop_value_label").GetComponent<UILabel>().text);
+        Assert.Equal("HP:", panel.transform.Find("PropGrid").GetChild(1).Find("prop_name_label").GetComponent<UILabel>().text);
 
         UIEventListener.Get(panel.transform.Find("LeveUpBtn").gameObject).onClick(null);
         Assert.True(World.FramesUntil(() => Text(panel, "RingNowLevel") == "1"));
