@@ -110,12 +110,13 @@ public class TBDBattlePlayer : MonoBehaviour
         foreach (TBSkillEvent target in targets)
         {
             TBDViewAgent agent = model_.GetViewAgent(target.GetTarget());
-            Debug.Log("Battle round " + (round_ + 1) + ": " + cast.GetId() + " hits " + agent.GetId() + " for " + target.GetHpOffset()
-                + ", hp " + agent.GetAgentInfo().GetHp());
+            string hit = "Battle round " + (round_ + 1) + ": " + cast.GetId() + " hits " + agent.GetId() + " for " + target.GetHpOffset()
+                + ", hp " + agent.GetAgentInfo().GetHp();
             if (agent.GetAgentInfo().IsDead() && deads_.Add(agent.GetId()))
             {
-                Die(agent);
+                hit += Die(agent);
             }
+            Debug.Log(hit);
         }
     }
 
@@ -127,12 +128,14 @@ public class TBDBattlePlayer : MonoBehaviour
         model_.DoReceive(skillEvent);
     }
 
-    private void Die(TBDViewAgent agent)
+    /// <summary>
+    /// The fallen fighter dies and fades; says whether it dropped loot in this round.
+    /// </summary>
+    private string Die(TBDViewAgent agent)
     {
         agent.SetBarShow(false);
         agent.GetAnimAgent().Triggle(TBBattleAnimTrigger.die.ToString());
         agent.GetModel().DeadFade();
-        BattleDrop drop = drops_.GetBattleDrop(charactorIds_[agent.GetId()]);
-        Debug.Log("Battle round " + (round_ + 1) + ": " + agent.GetId() + " falls" + (drop != null ? " and drops its loot" : ""));
+        return drops_.GetBattleDrop(charactorIds_[agent.GetId()]) != null ? ", falls and drops its loot" : ", falls";
     }
 }
