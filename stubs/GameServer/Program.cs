@@ -4,7 +4,8 @@
 //   the player's state is read from player.json and then kept in memory only.
 // Protocol (see src/SocketManager.2.cs): frames of a 4-byte big-endian length and UTF-8 JSON;
 // request {"code":N,"seq":M,"fields":{...}}, answer {"code":N,"seq":M,"sc":S,"tc":T, ...}.
-// Stops on SIGTERM, SIGINT or when its standard input closes.
+// Stops on SIGTERM, SIGINT or, when its standard input is a pipe or file (the tests, CI), when that
+// input ends. A terminal or /dev/null is no input: started in the background (README), it runs on.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -48,7 +49,10 @@ public static class Program
         using (PosixSignalRegistration.Create(PosixSignal.SIGTERM, OnSignal))
         using (PosixSignalRegistration.Create(PosixSignal.SIGINT, OnSignal))
         {
-            StartThread(() => { while (Console.In.ReadLine() != null) { } stop_.Set(); });
+            if (HasInput())
+            {
+                StartThread(() => { while (Console.In.ReadLine() != null) { } stop_.Set(); });
+            }
             StartThread(() => AcceptLoop(listener, table));
             stop_.Wait();
         }
@@ -63,6 +67,11 @@ public static class Program
         }
         Console.WriteLine("[GameServer] stopped");
         return 0;
+    }
+
+    private static bool HasInput()
+    {
+        return Console.IsInputRedirected && new FileInfo("/proc/self/fd/0").LinkTarget != "/dev/null";
     }
 
     private static void OnSignal(PosixSignalContext context)
