@@ -466,6 +466,7 @@ public class BasePanelController : MonoBehaviour
     {
         if (mainTaskObj != null)
         {
+            ((Base.MainTaskTipController)mainTaskObj).Refresh();
         }
     }
 

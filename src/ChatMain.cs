@@ -10,6 +10,10 @@ public class ChatMain : MonoBehaviour
 
 	private GameObject mParent;
 
+	// The chat view under the chat root, and its channel's label.
+	public GameObject chatPanel;
+	public UILabel channelLabel;
+
 	public static ChatMain GetInstance()
 	{
 		return ChatMain.instance;
@@ -32,6 +36,23 @@ public class ChatMain : MonoBehaviour
 		// The parent is kept across scenes, so the chat UI stays alive after a scene change.
 		UnityEngine.Object.DontDestroyOnLoad(base.transform.parent);
 		EventNotificationCenter.GetInstance().AddListener("logout", new EventNotificationCenter.Callback(this.DestorySelf));
+		EventNotificationCenter.GetInstance().AddListener<ChatType>(SceneEvent.SHOW_CHAT_PANEL, ShowChatPanel);
+	}
+
+	private void OnDestroy()
+	{
+		EventNotificationCenter.GetInstance().RemoveListener<ChatType>(SceneEvent.SHOW_CHAT_PANEL, ShowChatPanel);
+	}
+
+	private void ShowChatPanel(ChatType channel)
+	{
+		channelLabel.text = LanguageManager.GetInstance().GetText("chat_channel_" + (int)channel);
+		chatPanel.SetActive(true);
+	}
+
+	public void HideChatPanel()
+	{
+		chatPanel.SetActive(false);
 	}
 
 	private void DestorySelf()

@@ -62,6 +62,8 @@ public class HTSceneManager
 		EventNotificationCenter.GetInstance().Broadcast(SceneEvent.LOGOUT);
 		GameModuleManager.GetInstance().Clear();
 		UIManager.GetInstance().CloseAllUI(true, true);
+		// The home base goes, and with its main screen the world map and the other players.
+		MainSceneRes.DestroyInstance();
 		LoadScene(new TestLoadScene());
 	}
 

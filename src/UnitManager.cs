@@ -71,6 +71,15 @@ public class UnitManager
         return config;
     }
 
+    public ICollection<UnitConfig> GetUnitConfigs()
+    {
+        if (mConfigMap == null)
+        {
+            LoadConfig();
+        }
+        return mConfigMap.Values;
+    }
+
     public UnitInfo GetUnitInfo(string unitId)
     {
         UnitInfo info;

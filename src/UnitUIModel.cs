@@ -24,6 +24,12 @@ public class UnitUIModel : LSharpBehavior
         unit.Init(unitId);
         return unit;
     }
+    // The controller reads the unit id that Init sets once the view is made, so it is built at
+    // Start (LSharpBehavior builds it on first use) and not at Awake.
+    void Awake()
+    {
+    }
+
     protected void Init(string unitId)
     {
         mUnitId = unitId;

@@ -40,10 +40,7 @@ public class UnitViewManager : MonoBehaviour
             GameObject node = land != null ? land.GetNode(info.GetNodeId()) : null;
             if (node != null)
             {
-                UnitController unit = UnitController.Create(info.GetId(), node);
-                unit.transform.SetParent(transform, true);
-                SetUnitToMap(info.GetId(), unit);
-                UIEventListener.Get(unit.gameObject).onClick = OnClickUnit;
+                SetUnitToMap(info.GetId(), UnitController.Create(info.GetId(), node));
             }
         }
     }
@@ -116,9 +113,14 @@ public class UnitViewManager : MonoBehaviour
         curAction_ = new UnitNormalAction();
     }
 
+    /// <summary>
+    /// The unit stands under the lands from now on, and a click on it goes to the current action.
+    /// </summary>
     public void SetUnitToMap(string unitId, UnitController unit)
     {
         unitMap_[unitId] = unit;
+        unit.transform.SetParent(transform, true);
+        UIEventListener.Get(unit.gameObject).onClick = OnClickUnit;
     }
 
     public void DeleteUnit(string unitId)

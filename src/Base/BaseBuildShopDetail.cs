@@ -2,7 +2,8 @@ namespace Base
 {
 	/// <summary>
 	/// What the build detail panel shows of a unit and what its button does: the unit's name,
-	/// description and cost, and the button delegate (none hides the button).
+	/// description (the texts of the config's keys) and cost, and the button delegate (none hides
+	/// the button).
 	/// </summary>
 	public class BaseBuildShopDetail
 	{
@@ -31,12 +32,12 @@ namespace Base
 
 		public virtual string GetTitle()
 		{
-			return mConfig.GetName();
+			return LanguageManager.GetInstance().GetText(mConfig.GetName());
 		}
 
 		public virtual string GetDesc()
 		{
-			return mConfig.GetDesc();
+			return LanguageManager.GetInstance().GetText(mConfig.GetDesc());
 		}
 
 		/// <summary>

@@ -7,7 +7,7 @@ namespace Base
 	{
 		public override string GetDesc()
 		{
-			return mConfig.GetFunctionDesc();
+			return LanguageManager.GetInstance().GetText(mConfig.GetFunctionDesc());
 		}
 
 		public override RewardInfo GetCost()

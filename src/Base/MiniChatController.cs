@@ -3,8 +3,8 @@ using UnityEngine;
 namespace Base
 {
     /// <summary>
-    /// The small chat bar laid on a screen: it shows its channel, and a tap opens the chat. A
-    /// locked channel hides the button that switches channels.
+    /// The small chat bar laid on a screen: it shows its channel (the world one until set), and a
+    /// tap opens the chat on that channel. A locked channel hides the button that switches channels.
     /// </summary>
     public class MiniChatController
     {
@@ -16,6 +16,7 @@ namespace Base
             mBehavior = behavior;
             UIEventListener.Get(mBehavior.GetCtrl("chat_btn")).onClick = OnOpenChat;
             UIEventListener.Get(mBehavior.GetCtrl("channel_btn")).onClick = OnSwitchChannel;
+            RefreshChannel();
         }
 
         public void SetChannel(ChatType channel, bool isLock)
@@ -42,6 +43,7 @@ namespace Base
         private void OnOpenChat(GameObject go)
         {
             ChatMain.Create();
+            EventNotificationCenter.GetInstance().Broadcast<ChatType>(SceneEvent.SHOW_CHAT_PANEL, mChannel);
         }
     }
 }
