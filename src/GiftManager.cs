@@ -197,6 +197,9 @@ public class GiftManager : MonoBehaviour,IBaseManager
 
     public void PullGift()
     {
+        SocketNetCommand cmd = new SocketNetCommand(this, (short)Protocol.PLAYER_GIFT_OBTAIN_REQUEST, PullGiftSuccess);
+        cmd.SetIsBlock(false);
+        SocketManager.GetInstance().Send(cmd);
     }
 
     private void PullGiftSuccess(JsonValue jsonData)

@@ -105,6 +105,7 @@ public class GuildWarPanelController : MonoBehaviour
 
         StartCoroutine(InitTime(json, t));
         CreateMiniChat();
+        mCurrencyShowController = Base.CurrencyShowController.Create(mCurrencyPos, true, new List<int> { ItemDefine.ITEM_TYPE_TILI, ItemDefine.ITEM_TYPE_JINBI, ItemDefine.ITEM_TYPE_ZHUANSHI });
     }
 
     /// <summary>

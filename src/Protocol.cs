@@ -1,6 +1,6 @@
 namespace GameProtocol
 {
-    // Friend command codes; 22014 is the black list request code the friend panels send.
+    // Friend and gift command codes; 22014 is the black list request code the friend panels send.
     // The others are chosen here.
     public enum Protocol
     {
@@ -10,5 +10,6 @@ namespace GameProtocol
         PLAYER_BLACKLIST_OBTAIN_REQUEST = 22014,
         PLAYER_ADD_BLACKLIST = 22015,
         PLAYER_REMOVE_BLACKLIST = 22016,
+        PLAYER_GIFT_OBTAIN_REQUEST = 22020,
     }
 }

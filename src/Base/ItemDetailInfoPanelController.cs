@@ -42,7 +42,8 @@ namespace Base
 			int type = item.GetItemType();
 			KnapsackManager.GetInstance().CreateIconBgView(type, mIconParent, true, false);
 			mNameLabel.text = KnapsackManager.GetInstance().GetItemName(type);
-			mNumLabel.text = item.GetNum().ToString();
+			// A reward icon's item (Trials) has no count: none is shown.
+			mNumLabel.text = item.GetNum() > 0 ? item.GetNum().ToString() : string.Empty;
 			mDescLabel.text = GlobalConfig.GetKnapsackDesc(type);
 		}
 

@@ -1,6 +1,7 @@
 // The stand-in game server's item commands (client: KnapsackManager, RewardManager and
-// Base.BuyMoneyPanelController): the role's "knapsack" of {type, num} and its buy counts; "gid" is
-// the player's gpId. Profile, ItemNum, AddItem and Items serve other areas too.
+// Base.BuyMoneyPanelController, GiftManager): the role's "knapsack" of {type, num}, its buy counts and
+// its gifts; "gid" is the player's gpId. Profile, ItemNum, AddItem and Items serve other areas too.
+using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -41,7 +42,8 @@ public partial class CommandTable
         return new JArray { new JObject { { "type", type }, { "num", num } } };
     }
 
-    // Buying a currency with diamonds: the "buyXInfo" counts say what the purchase gives and costs.
+    // Buying a currency with diamonds: the "buyXInfo" counts say what the purchase gives and costs;
+    // after it, the next of the day's "buySteps" (the last one repeats) gives the next cost and count.
     private JObject BuyCurrency(JObject fields, int type, string infoName)
     {
         JObject profile = Profile(fields);
@@ -64,6 +66,10 @@ public partial class CommandTable
         AddItem(profile, type, num);
         info["curBuyTimes"] = (int)info["curBuyTimes"] + 1;
         info["remainTimes"] = (int)info["remainTimes"] - 1;
+        JArray steps = (JArray)state_["buySteps"][infoName];
+        JToken next = steps[Math.Min((int)info["curBuyTimes"], steps.Count - 1)];
+        info["nextCostNum"] = next["cost"];
+        info["nextBuyNum"] = next["num"];
         return new JObject
         {
             { "rewardInfo", Items(type, num) },
@@ -94,5 +100,17 @@ public partial class CommandTable
     private JObject BuyHsc(JObject fields)
     {
         return BuyCurrency(fields, 1006, "buyHscInfo");
+    }
+
+    // The role's holiday gifts (GiftManager.PullGift).
+    [Command(22020)]
+    private JObject Gifts(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        if (profile == null)
+        {
+            return Status(BAD_FIELDS);
+        }
+        return new JObject { { "gifts", profile["gifts"] ?? new JArray() } };
     }
 }

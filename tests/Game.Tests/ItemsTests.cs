@@ -46,28 +46,41 @@ public static class Player
 public class ItemsTests
 {
     private const string ANCHOR = "UIRoot/Camera2D/Anchor/";
+    private const string MAIN = "DragonMainScene/Container/BasePanel/";
 
+    // The currency bar of the guild war panel (stamina, gold, diamonds): its add buttons buy gold
+    // and stamina with diamonds, each purchase at the server's next price.
     [Fact]
-    public void CurrenciesShowTheCountsAndBuyingCoinsUpdatesThem()
+    public void TheGuildWarCurrencyBarBuysGoldAndStaminaAtTheNextPrice()
     {
-        Player.LogIn();
-        GameObject top = new GameObject("Top");
-        CurrencyShowController.Create(top, true, new List<int> { 1001, 1002 });
-        int coin = KnapsackManager.GetInstance().GetCoin();
-        int diamond = KnapsackManager.GetInstance().GetDiamond();
-        Assert.Equal(coin.ToString("N0"), Player.Text("Top/CurrencyShow/Grid/Item/Val"));
+        GuildTests.LogIn();
+        GuildTests.OpenGuild();
+        GuildBattleMainPanelCtr.Create(null);
+        Player.Click("GuildBattleMainPanel/EnterBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildWarPanel/Currency/CurrencyShow")));
+        Transform[] bar = GameObject.Find("GuildWarPanel/Currency/CurrencyShow/Grid").transform.Cast<Transform>().Skip(1).ToArray();
+        Assert.Equal(new[] { "60/60", "1,000", "100" }, bar.Select(item => item.Find("Val").GetComponent<UILabel>().text));
 
-        Player.Click("Top/CurrencyShow/Grid/Item/Add");
+        bar[1].Find("Add").SendMessage("OnClick");
         Assert.Equal("Buy Gold", Player.Text(ANCHOR + "BuyMoneyPanel/Title"));
-        int cost = int.Parse(Player.Text(ANCHOR + "BuyMoneyPanel/Cost/Num"));
-        int gets = int.Parse(Player.Text(ANCHOR + "BuyMoneyPanel/Get/Num"));
-        string left = Player.Text(ANCHOR + "BuyMoneyPanel/Remain/Times");
-
+        Assert.Equal("10", Player.Text(ANCHOR + "BuyMoneyPanel/Cost/Num"));
+        Assert.Equal("1000", Player.Text(ANCHOR + "BuyMoneyPanel/Get/Num"));
         Player.Click(ANCHOR + "BuyMoneyPanel/ConfirmBtn");
-        Assert.True(World.FramesUntil(() => KnapsackManager.GetInstance().GetCoin() == coin + gets));
-        Assert.Equal(diamond - cost, KnapsackManager.GetInstance().GetDiamond());
-        Assert.Equal((coin + gets).ToString("N0"), Player.Text("Top/CurrencyShow/Grid/Item/Val"));
-        Assert.NotEqual(left, Player.Text(ANCHOR + "BuyMoneyPanel/Remain/Times"));
+        Assert.True(World.FramesUntil(() => bar[1].Find("Val").GetComponent<UILabel>().text == "2,000"));
+        Assert.Equal("90", bar[2].Find("Val").GetComponent<UILabel>().text);
+        Assert.Equal("20", Player.Text(ANCHOR + "BuyMoneyPanel/Cost/Num"));
+        Assert.Equal("9/10", Player.Text(ANCHOR + "BuyMoneyPanel/Remain/Times"));
+        Player.Click(ANCHOR + "BuyMoneyPanel/ConfirmBtn");
+        Assert.True(World.FramesUntil(() => bar[1].Find("Val").GetComponent<UILabel>().text == "3,200"));
+        Assert.Equal("40", Player.Text(ANCHOR + "BuyMoneyPanel/Cost/Num"));
+        Player.Click(ANCHOR + "BuyMoneyPanel/CancelBtn");
+
+        bar[0].Find("Add").SendMessage("OnClick");
+        Assert.Equal("Buy Stamina", Player.Text(ANCHOR + "BuyMoneyPanel/Title"));
+        Player.Click(ANCHOR + "BuyMoneyPanel/ConfirmBtn");
+        Assert.True(World.FramesUntil(() => bar[0].Find("Val").GetComponent<UILabel>().text == "120/60"));
+        Assert.Equal("20", bar[2].Find("Val").GetComponent<UILabel>().text);
+        Assert.Equal("100", Player.Text(ANCHOR + "BuyMoneyPanel/Cost/Num"));
     }
 
     [Fact]
@@ -110,17 +123,19 @@ public class ItemsTests
         Assert.False(Player.Shown("Top/CostItem/Coin"));
     }
 
+    // The player's gifts come from the server once the login has brought the profile.
     [Fact]
-    public void GiftsAreHeldUntilTakenAndTasksReportHowTheyEnded()
+    public void GiftsArePulledAtLoginAndHeldUntilTakenAndTasksReportHowTheyEnded()
     {
         Player.LogIn();
+        Assert.True(World.FramesUntil(() => GiftManager.GetInstance().HasBagGift()));
         List<bool> marks = new List<bool>();
         EventNotificationCenter.GetInstance().AddListener<bool>("refresh_gift_Event", has => marks.Add(has));
-        GiftManager.GetInstance().SetGifts(JsonValue.Parse("[{\"giftId\":\"g1\",\"title\":\"New Year\",\"begin\":0,\"end\":86400,\"rewardInfo\":[{\"type\":1002,\"num\":50}]}]"));
         GiftInfo gift = GiftManager.GetInstance().GetTopBagGift();
-        Assert.Equal(50, gift.GetReward().GetItems()[0].GetNum());
+        Assert.Equal("Spring Festival", gift.GetTitle());
+        Assert.Equal(new[] { 1002, 3041 }, gift.GetReward().GetItems().Select(item => item.GetItemType()));
         GiftManager.GetInstance().Remove(gift);
-        Assert.Equal(new List<bool> { true, false }, marks);
+        Assert.Equal(new List<bool> { false }, marks);
         Assert.Null(GiftManager.GetInstance().GetTopBagGift());
 
         OfflineRewardConfig offline = new OfflineRewardConfig(JsonValue.Parse("{\"id\":1,\"type\":2,\"offlineTime\":3600,\"costCoin\":100,\"costMoney\":5,\"rewardInfo\":[{\"type\":1001,\"num\":500}]}"));
@@ -183,6 +198,54 @@ public class ItemsTests
         Assert.Equal("A swordsman who fights up close.", Player.Text(CREATE + "Introduce/Desc"));
         roles[1].SendMessage("OnClick");
         Assert.Equal("A mage who strikes from afar.", Player.Text(CREATE + "Introduce/Desc"));
+    }
+
+    // A Trials card shows its reward icons (the trialsIcon row); a click on one opens the item's
+    // detail, and a click beside it closes it.
+    [Fact]
+    public void TrialsRewardIconsOpenTheItemDetail()
+    {
+        HeroWorld.LogIn();
+        const string CARD = "TrialsPanel/Scroll View/Grid/hero_story_item_obj/";
+        Assert.True(World.FramesUntil(() => Player.Shown(MAIN + "BottomContainer/10036")));
+        Player.Click(MAIN + "BottomContainer/10036");
+        Assert.True(World.FramesUntil(() => Player.Shown(CARD + "icon_grid") && GameObject.Find(CARD + "icon_grid").transform.childCount == 2));
+        Transform icon = GameObject.Find(CARD + "icon_grid").transform.GetChild(1);
+        Assert.Equal("3011", icon.Find("hero_story_icom_parent1/BaseNoNameKnapsackItem/Icon").GetComponent<UISprite>().spriteName);
+        icon.SendMessage("OnClick");
+        Assert.Equal("Small EXP Potion", Player.Text(CARD + "icon_item_detail/ItemDetailInfoPanel/Name"));
+        Assert.Equal("Gives a spirit a little experience.", Player.Text(CARD + "icon_item_detail/ItemDetailInfoPanel/Desc"));
+        Player.Click(CARD + "icon_item_detail/ItemDetailInfoPanel/CloseZone");
+        Assert.False(Player.Shown(CARD + "icon_item_detail/ItemDetailInfoPanel"));
+    }
+
+    // Flowers sent in a visited zone cost stamina potions; with none, the tip says so by name.
+    [Fact]
+    public void FlowersWithoutStaminaPotionsShowTheItemsNotEnoughTip()
+    {
+        Player.LogIn();
+        Assert.True(World.FramesUntil(() => Player.Shown(MAIN + "Upper/Head")));
+        Player.Click(MAIN + "Upper/Head");
+        Player.Click(ANCHOR + "HeadPanel/MainzoneBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown(ANCHOR + "MainZonePanel/log_grid/zone_player_item")));
+        Player.Click(ANCHOR + "MainZonePanel/log_grid/zone_player_item/ItemToZoneBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown(ANCHOR + "MainZonePanel/flower_btn")));
+        Player.Click(ANCHOR + "MainZonePanel/flower_btn");
+        Player.Click(ANCHOR + "MainZonePanel/flower_obj/flower_grid/flower_item");
+        Assert.Equal("Not enough stamina potions", Player.Text("WeakTipPanel/weaktip_text_label"));
+    }
+
+    // A reward tip colours each item's name by the quality of its price row (GameConfigItemPrice);
+    // an item without a row keeps the first quality's colour.
+    [Fact]
+    public void RewardTipsColourItemNamesByTheQualityOfTheirPriceRow()
+    {
+        Player.LogIn();
+        RewardManager.GetInstance().ProcessCurrency(JsonValue.Parse("{\"rewardInfo\":[{\"type\":3003,\"num\":1},{\"type\":1001,\"num\":5}]}"));
+        UILabel[] names = GameObject.Find("RewardTipPanel/reward_list").GetComponentsInChildren<UILabel>().Where(label => label.name == "knapsack_item_name_label").ToArray();
+        Assert.Equal(new[] { "Summon Ticket", "Gold" }, names.Select(label => label.text));
+        Assert.Equal(GlobalConfig.GetInstance().GetQualityColor(3), names[0].color);
+        Assert.NotEqual(names[0].color, names[1].color);
     }
 
     private static System.Collections.IEnumerator Steps(int count)
