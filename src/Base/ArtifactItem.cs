@@ -4,8 +4,8 @@ namespace Base
 {
     /// <summary>
     /// The icon of an artifact (its level and stars) or of an empty artifact slot. A click goes to
-    /// the callback set, or to the promote panel of the artifact shown (in the promote panel's
-    /// list: selects it there).
+    /// the callback set, or in the promote panel's list selects the artifact there; else it opens
+    /// the artifact's detail panel (an eidolon's assist icon: the assist detail of that eidolon).
     /// </summary>
     public class ArtifactItem
     {
@@ -100,9 +100,13 @@ namespace Base
                     mPromoteCtr.OnClockItem(mInfo.uid);
                 }
             }
+            else if (mInfo != null && isAssistIcon)
+            {
+                ArtifactSmallPanelCtr.CreateAssistPanel(curEidolonId, mInfo.uid);
+            }
             else if (mInfo != null)
             {
-                ArtifactPromoteCtr.Create(mInfo.uid);
+                ArtifactSmallPanelCtr.Create(mInfo.uid);
             }
         }
     }

@@ -1,7 +1,7 @@
 namespace Base
 {
     /// <summary>
-    /// One row of a stat list: the stat's name and its value.
+    /// One row of a stat list: the stat's name and its value (the lineup adds the colon to the name).
     /// </summary>
     public class BattlePropItem
     {
@@ -16,7 +16,7 @@ namespace Base
 
         public void Refresh(string propKey, string value)
         {
-            propClass.text = BattleProp.GetPropName(propKey);
+            propClass.text = LanguageManager.GetInstance().GetText("battle_prop_" + propKey);
             propValue.text = value;
         }
     }

@@ -5,8 +5,9 @@ using UnityEngine;
 namespace Base
 {
     /// <summary>
-    /// The eidolon catalogue: a tab per nature and the eidolons of the chosen nature. Opened from
-    /// the lineup with the id of the eidolon to replace (0: a free slot).
+    /// The eidolon catalogue: a tab per nature and the eidolons of the chosen nature, filled when the
+    /// view starts. Opened from the main screen, or from the lineup with the id of the eidolon to
+    /// replace (0: a free slot). A summon refills the list.
     /// </summary>
     public class EidolonHandBookController
     {
@@ -19,6 +20,7 @@ namespace Base
         private GameObject mNatureParent;
         private GameObject mPreNature;
         private int mChangeId;
+        private int mNature = (int)NatureType.nature_none;
 
         public EidolonHandBookController(LSharpBehavior behavior)
         {
@@ -31,6 +33,18 @@ namespace Base
             mPreItem.SetActive(false);
             mPreNature.SetActive(false);
             UIEventListener.Get(mBehavior.GetCtrl("eidolon_book_close_btn")).onClick = OnClose;
+            EventNotificationCenter.GetInstance().AddListener("back_refresh_eidolonhandbook_panel_list", RefreshList);
+        }
+
+        public void Start()
+        {
+            InitNatures();
+            RefreshList();
+        }
+
+        public void OnDestroy()
+        {
+            EventNotificationCenter.GetInstance().RemoveListener("back_refresh_eidolonhandbook_panel_list", RefreshList);
         }
 
         public static EidolonHandBookController Create(int changeId)
@@ -38,8 +52,6 @@ namespace Base
             GameObject go = AssetBundleLoad.Instance.CreateGameObject(GUI_PATH);
             EidolonHandBookController controller = BaseBehavior.GetControllerObj<EidolonHandBookController>(go);
             controller.mChangeId = changeId;
-            controller.InitNatures();
-            controller.SetEidolonNatureList((int)NatureType.nature_none);
             return controller;
         }
 
@@ -64,8 +76,14 @@ namespace Base
         /// </summary>
         public void SetEidolonNatureList(int nature)
         {
+            mNature = nature;
+            RefreshList();
+        }
+
+        private void RefreshList()
+        {
             mItemGrid.gameObject.PurgeChildren(true);
-            foreach (EidolonConfig config in EidolonManager.GetInstance().GetEidolonArray(0, nature))
+            foreach (EidolonConfig config in EidolonManager.GetInstance().GetEidolonArray(0, mNature))
             {
                 EidolonHandBookItemController.Create(mPreItem, mItemGrid.gameObject, config, this, (NatureType)config.GetNature(), mChangeId);
             }

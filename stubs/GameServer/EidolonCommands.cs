@@ -2,7 +2,8 @@
 // "eidolonInfo" and the rules of "eidolonRules" (data/eidolon.json). Each eidolon keeps what its
 // growth took ("spent"): rebirth gives that back with its exp as exp items (largest first, as the
 // client counts them) and puts the eidolon back to level 1 and its first star; recycling gives the
-// same back and takes the eidolon away.
+// same back and takes the eidolon away. A summon (client: Base.EidolonHandBookItemController) takes
+// the eidolon's stones ("summons" of eidolonRules) and makes the eidolon from its first record.
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -11,6 +12,7 @@ public partial class CommandTable
 {
     private const int EIDOLON_REBORN = 21117;
     private const int EIDOLON_RECYCLE = 21126;
+    private const int EIDOLON_SUMMON = 21101;
     private const int NO_EIDOLON = 1330;
 
     private JObject EidolonRecycle(JObject fields, bool reborn)
@@ -92,5 +94,24 @@ public partial class CommandTable
     private JObject EidolonSell(JObject fields)
     {
         return EidolonRecycle(fields, false);
+    }
+
+    [Command(EIDOLON_SUMMON)]
+    private JObject EidolonSummon(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        JToken summon = state_["eidolonRules"]["summons"][(string)fields["eidolonId"] ?? ""];
+        if (profile == null || summon == null || profile["eidolonInfo"].Any(e => (int)e["eidolonId"] == (int)fields["eidolonId"]))
+        {
+            return Status(BAD_FIELDS);
+        }
+        JObject eidolon = (JObject)summon["eidolon"].DeepClone();
+        JObject answer = Pay(profile, new JObject { { "costInfo", summon["costInfo"] }, { "rewardInfo", new JArray() } },
+            () => ((JArray)profile["eidolonInfo"]).Add(eidolon));
+        if (answer["sc"] == null)
+        {
+            answer["eidolon"] = eidolon;
+        }
+        return answer;
     }
 }

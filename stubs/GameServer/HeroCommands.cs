@@ -1,6 +1,7 @@
-// The stand-in game server's soul-stone shop (client: Base.EStoneController): the stock on sale
-// ("eStoneShop" of data/hero.json), refreshed free while free refreshes are left, then paid within
-// the role's "esCanBuyCount" refreshes; each refresh draws the next rows of the pool.
+// The stand-in game server's soul-stone and artifact shops (client: Base.EStoneController, by its
+// shopType): the stock on sale ("eStoneShop", "artifactShop" of data/hero.json), refreshed free while
+// free refreshes are left, then paid within the role's "esCanBuyCount" refreshes; each refresh draws
+// the next rows of the pool.
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -8,10 +9,21 @@ public partial class CommandTable
 {
     private const int E_STONE_NO_REFRESH = 4603;
 
+    // The shop of the request's shopType (1 soul stones, 2 artifacts), or null.
+    private JObject SoulShop(JObject fields)
+    {
+        string shopType = (string)fields["shopType"];
+        return (JObject)state_[shopType == "1" ? "eStoneShop" : shopType == "2" ? "artifactShop" : "-"];
+    }
+
     [Command(22507)]
     private JObject EStoneShop(JObject fields)
     {
-        JObject shop = (JObject)state_["eStoneShop"];
+        JObject shop = SoulShop(fields);
+        if (shop == null)
+        {
+            return Status(BAD_FIELDS);
+        }
         if (!shop["stock"].Any())
         {
             DrawEStones(shop);
@@ -23,8 +35,8 @@ public partial class CommandTable
     private JObject EStoneRefresh(JObject fields)
     {
         JObject profile = Profile(fields);
-        JObject shop = (JObject)state_["eStoneShop"];
-        if (profile == null)
+        JObject shop = SoulShop(fields);
+        if (profile == null || shop == null)
         {
             return Status(BAD_FIELDS);
         }

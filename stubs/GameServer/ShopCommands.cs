@@ -226,7 +226,7 @@ public partial class CommandTable
         }
         if (rows == null)
         {
-            rows = state_["eStoneShop"]["stock"];
+            rows = SoulShop(fields) == null ? new JArray() : SoulShop(fields)["stock"];
         }
         JToken row = rows.FirstOrDefault(r => (int)r["itemIndex"] == index);
         if (row == null)
