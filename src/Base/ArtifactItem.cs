@@ -4,8 +4,8 @@ namespace Base
 {
     /// <summary>
     /// The icon of an artifact (its level and stars) or of an empty artifact slot. A click goes to
-    /// the callback set, or in the promote panel's list selects the artifact there; else it opens
-    /// the artifact's detail panel (an eidolon's assist icon: the assist detail of that eidolon).
+    /// the callback set, or in the promote panel's list selects the artifact there; an eidolon's
+    /// assist icon opens the assist detail of that eidolon, any other the promote panel.
     /// </summary>
     public class ArtifactItem
     {
@@ -106,7 +106,7 @@ namespace Base
             }
             else if (mInfo != null)
             {
-                ArtifactSmallPanelCtr.Create(mInfo.uid);
+                ArtifactPromoteCtr.Create(mInfo.uid);
             }
         }
     }

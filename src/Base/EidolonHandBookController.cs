@@ -82,6 +82,10 @@ namespace Base
 
         private void RefreshList()
         {
+            if (mBehavior == null)
+            {
+                return;
+            }
             mItemGrid.gameObject.PurgeChildren(true);
             foreach (EidolonConfig config in EidolonManager.GetInstance().GetEidolonArray(0, mNature))
             {

@@ -61,6 +61,24 @@ namespace Base
             }
         }
 
+        public List<int> GetMenuIds()
+        {
+            return new List<int>(mStoryCountMap.Keys);
+        }
+
+        public int GetHeroStoryCount(int menuId)
+        {
+            int count;
+            mStoryCountMap.TryGetValue(menuId, out count);
+            return count;
+        }
+
+        public List<int> GetClearStory(int menuId)
+        {
+            List<int> stories;
+            return mClearStoryMap.TryGetValue(menuId, out stories) ? stories : new List<int>();
+        }
+
         /// <summary>
         /// Never goes below zero.
         /// </summary>

@@ -41,12 +41,11 @@ public class EidolonTests
         return root.Find(path).GetComponent<UILabel>().text;
     }
 
+    // The handbook from the main screen's button lists the eidolons, owned or not.
     [Fact]
     public void HandbookListsEidolonsOwnedOrNotAndFiltersByNature()
     {
-        Start(OWNED);
-        EidolonHandBookController.Create(0);
-        World.Frames(2);
+        HeroWorld.Open(10004);
         Transform panel = GameObject.Find("EidolonHandBookPanel").transform;
         Transform grid = panel.Find("eidolon_book_item_grid");
         Assert.Equal(6, panel.Find("eidolon_book_nature_grid").childCount);
@@ -64,12 +63,28 @@ public class EidolonTests
         Assert.NotNull(grid.Find("10002"));
     }
 
+    // A row with enough stones summons its eidolon: the server takes 20 of the 25 stones, the row
+    // shows it owned; the other rows keep their state.
+    [Fact]
+    public void HandbookRowSummonsTheEidolonForItsStones()
+    {
+        HeroWorld.Open(10004);
+        const string ROW = "EidolonHandBookPanel/eidolon_book_item_grid/10002/";
+        Assert.Equal("25/20", Player.Text(ROW + "eidolon_list_item_summon/eidolon_item_num_label"));
+        Assert.Equal("Summon", Player.Text(ROW + "eidolon_list_item_get_btn/eidolon_list_item_get_btn_lab"));
+        Player.Click(ROW + "eidolon_list_item_get_btn");
+        Assert.True(World.FramesUntil(() => EidolonManager.GetInstance().GetEidolonInfoMapByEidolonID(10002) != null));
+        Assert.Equal(5, KnapsackManager.GetInstance().GetItemNum(7002));
+        Assert.True(World.FramesUntil(() => Player.Text(ROW + "eidolon_list_item_lv_parent") == "1"));
+        Assert.Equal("500", Player.Text(ROW + "eidolon_list_item_swood_label"));
+        Assert.False(Player.Shown(ROW + "eidolon_list_item_summon"));
+        Assert.Equal("Get", Player.Text(ROW + "eidolon_list_item_get_btn/eidolon_list_item_get_btn_lab"));
+    }
+
     [Fact]
     public void TipsLightTheHandbookDotWhileARuneCanBeRaised()
     {
-        Start(OWNED);
-        EidolonHandBookController.Create(0);
-        World.Frames(2);
+        HeroWorld.Open(10004);
         GameObject dot = GameObject.Find("EidolonHandBookPanel").transform.Find("eidolon_book_item_grid/10001/eidolon_list_item_promote_btn_tip").gameObject;
         Assert.False(dot.activeSelf);
 
@@ -98,12 +113,19 @@ public class EidolonTests
         Assert.True(World.FramesUntil(() => GameObject.Find("WeakTipPanel") == null));
     }
 
+    // The lineup's companion opens its promote panel, and that its rebirth; the promote panel shows
+    // the reborn eidolon when the rebirth panel closes.
     [Fact]
     public void RebirthRefundsTheGrowthChargesDiamondsAndResetsTheEidolon()
     {
-        Player.LogIn();
+        HeroWorld.Open(10005);
+        Assert.True(World.FramesUntil(() => Player.Shown(ANCHOR + "LineupPanel/EidolonGrid/10001")));
+        Player.Click(ANCHOR + "LineupPanel/EidolonGrid/10001");
+        Player.Click(ANCHOR + "LineupPanel/EidolonObj/PromoteBtn");
+        Assert.Equal("LV.5", Player.Text(ANCHOR + "PromotePanel/promote_level_label"));
         Assert.Equal(7, EidolonManager.GetInstance().GetEidolonInfoMapByEidolonID(10001).GetStar());
-        EidolonRebirthController rebirth = EidolonRebirthController.Create(10001, null);
+        Player.Click(ANCHOR + "PromotePanel/promote_rebirth_btn");
+        EidolonRebirthController rebirth = GameObject.Find(ANCHOR + "EidolonRebirthPanel").GetComponent<EidolonRebirthController>();
         // 420 exp as one 300 and one 100 item, the star, rune and talent costs: 6 kinds, 5 a row.
         Assert.True(World.FramesUntil(() => rebirth.Rune_material_scroll_view.transform.Find("grid").childCount == 2));
         Assert.Equal(6, rebirth.items.Count);
@@ -123,7 +145,8 @@ public class EidolonTests
         Assert.True(World.FramesUntil(() => GameObject.Find("EidolonRebirthSuccessPanel/Label") != null));
         Assert.Equal("Rebirth done!", Player.Text("EidolonRebirthSuccessPanel/Label"));
         Assert.Empty(rebirth.selectEidolons);
-        Object.Destroy(rebirth.gameObject);
+        Player.Click(ANCHOR + "EidolonRebirthPanel/close_btn");
+        Assert.True(World.FramesUntil(() => Player.Text(ANCHOR + "PromotePanel/promote_level_label") == "LV.1"));
     }
 
     [Fact]

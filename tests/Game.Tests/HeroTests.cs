@@ -14,6 +14,17 @@ internal static class HeroWorld
         // The managers load their configs a few frames each before the profile reaches them.
         Assert.True(World.FramesUntil(() => HeroManager.GetInstance().GetHeroInfo() != null, 2000));
     }
+
+    // Logged in, then the main screen's bottom button of that nav id clicked, as the user opens a
+    // panel.
+    public static void Open(int navId)
+    {
+        LogIn();
+        string button = "DragonMainScene/Container/BasePanel/BottomContainer/" + navId;
+        Assert.True(World.FramesUntil(() => Player.Shown(button)));
+        Player.Click(button);
+        World.Frames(2);
+    }
 }
 
 public class HeroTests
@@ -114,7 +125,7 @@ public class HeroSkillTests
 
 public class HeroEStoneTests
 {
-    private const string SHOP = "Shop/ShopEStonePanel/";
+    private const string SHOP = "UIRoot/Camera2D/Anchor/SoulCrystalShopPanel/shop_content/ShopEStonePanel/";
 
     private static string Row(int i, string label)
     {
@@ -126,8 +137,7 @@ public class HeroEStoneTests
     [Fact]
     public void EStoneShopShowsTheStockAndRefreshesWithinTheAllowance()
     {
-        HeroWorld.LogIn();
-        EStoneController.Create(new GameObject("Shop"));
+        HeroWorld.Open(10008);
         Assert.True(World.FramesUntil(() => Player.Text(SHOP + "BuyCountValue") != ""));
         Assert.Equal("1", Player.Text(SHOP + "BuyCountValue"));
         Assert.Equal("A refresh costs 20 diamonds", Player.Text(SHOP + "RefreshCountTipLabel"));
@@ -144,5 +154,24 @@ public class HeroEStoneTests
         World.Frames(70);
         Player.Click(SHOP + "RefreshBtn");
         Assert.Equal("No refreshes left today", Player.Text("WeakTipPanel/weaktip_text_label"));
+    }
+
+    // The artifact tab shows the artifact shop's own stock (shopType 2) in place of the soul
+    // stones, and buys from it.
+    [Fact]
+    public void ArtifactTabSellsTheArtifactShopsStock()
+    {
+        const string ARTIFACT = "UIRoot/Camera2D/Anchor/SoulCrystalShopPanel/shop_content/ShopArtifactPanel/store_item_scrollView/store_item_grid";
+        HeroWorld.Open(10008);
+        Player.Click("UIRoot/Camera2D/Anchor/SoulCrystalShopPanel/shop_artifact_tab");
+        Assert.True(World.FramesUntil(() => Player.Shown(ARTIFACT) && GameObject.Find(ARTIFACT).transform.childCount > 1));
+        Assert.False(Player.Shown(SHOP.TrimEnd('/')));
+        Transform row = GameObject.Find(ARTIFACT).transform.GetChild(1);
+        Assert.Equal("Artifact crystal", row.Find("store_item_name_label").GetComponent<UILabel>().text);
+        int diamond = KnapsackManager.GetInstance().GetDiamond();
+        int crystals = KnapsackManager.GetInstance().GetItemNum(3002);
+        row.Find("store_buy_btn").gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        Assert.True(World.FramesUntil(() => KnapsackManager.GetInstance().GetItemNum(3002) == crystals + 1));
+        Assert.Equal(diamond - 40, KnapsackManager.GetInstance().GetDiamond());
     }
 }

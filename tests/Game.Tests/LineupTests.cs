@@ -8,10 +8,9 @@ public class LineupTests
 
     private static LineupPanelController Open()
     {
-        HeroWorld.LogIn();
-        LineupPanelController panel = LineupPanelController.Create();
+        HeroWorld.Open(10005);
         Assert.True(World.FramesUntil(() => Player.Shown(PANEL + "EidolonGrid/14")));
-        return panel;
+        return GameObject.Find(PANEL.TrimEnd('/')).GetComponent<LineupPanelController>();
     }
 
     // The lineup opens on the hero; tapping the companion of the attack team shows its level and
@@ -97,5 +96,87 @@ public class LineupTests
         Assert.Equal(10003, panel.eidolonId_);
         Assert.True(GameObject.Find(PANEL + "EidolonGrid/10003").GetComponent<UIToggle>().value);
         Assert.Equal("LV.8", Player.Text(PANEL + "LevelLab"));
+    }
+
+    private const string ANCHOR = "UIRoot/Camera2D/Anchor/";
+    private const string LIST = ANCHOR + "ArtifactListPanel/artifact_multiendlesslist/grid";
+
+    // An entry of the artifact list panel (rows of two), by the text of its name.
+    private static GameObject ListEntry(string name)
+    {
+        Assert.True(World.FramesUntil(() => Player.Shown(LIST)));
+        foreach (Transform row in GameObject.Find(LIST).transform)
+        {
+            foreach (Transform entry in row)
+            {
+                if (name == null || entry.Find("name_lab").GetComponent<UILabel>().text == name)
+                {
+                    return entry.gameObject;
+                }
+            }
+        }
+        return null;
+    }
+
+    // The empty artifact slot opens the artifact list; the one picked goes into the lineup
+    // (30105) and the artifact page shows it; its promote panel feeds it an exp item.
+    private static ArtifactInfo PutArtifactInTheLineup()
+    {
+        Open();
+        Player.Click(PANEL + "ArtifactItem");
+        ListEntry(null).SendMessage("OnClick");
+        Assert.True(World.FramesUntil(() => !string.IsNullOrEmpty(EmbattleManager.GetInstance().lineupArtifact) && !Player.Shown(LIST)));
+        Player.Click(PANEL + "ArtifactItem");
+        return EidolonManager.GetInstance().GetArtifactInfo(EmbattleManager.GetInstance().lineupArtifact);
+    }
+
+    [Fact]
+    public void TheArtifactListFillsTheLineupSlotAndThePromotePanelRaisesIt()
+    {
+        ArtifactInfo info = PutArtifactInTheLineup();
+        Assert.Equal(info.GetBattleCombate().ToString(), Player.Text(PANEL + "ArtifactObj/FightLab"));
+        Assert.Equal("Lv." + info.level, Player.Text(PANEL + "LevelLab"));
+        Player.Click(PANEL + "ArtifactObj/PromoteBtn");
+        int exp = info.exp;
+        Player.Click(ANCHOR + "ArtifactPromotePanel/level_obj/artifact_level_tab_obj/exp_item_grid/3001");
+        Assert.True(World.FramesUntil(() => EidolonManager.GetInstance().GetArtifactInfo(info.uid).exp == exp + 50));
+        Assert.Equal("Lv." + EidolonManager.GetInstance().GetArtifactInfo(info.uid).level, Player.Text(ANCHOR + "ArtifactPromotePanel/awake_target_level_label"));
+    }
+
+    // Another artifact made the companion's assist in the promote panel shows in the companion's
+    // assist slot, which opens its assist detail; taking it off there empties the slot.
+    [Fact]
+    public void TheCompanionsAssistArtifactOpensItsAssistDetail()
+    {
+        ArtifactInfo lineup = PutArtifactInTheLineup();
+        Player.Click(PANEL + "ArtifactObj/PromoteBtn");
+        Transform artifacts = GameObject.Find(ANCHOR + "ArtifactPromotePanel/eidolon_list_panel_obj/grid").transform;
+        artifacts.GetChild(1).gameObject.SendMessage("OnClick");
+        Player.Click(ANCHOR + "ArtifactPromotePanel/assist_btn");
+        Player.Click(ANCHOR + "ArtifactPromotePanel/assist_obj/artifact_assist_tab_obj/assist_change_btn");
+        ListEntry("Flame Drake").SendMessage("OnClick");
+        Assert.True(World.FramesUntil(() => EidolonManager.GetInstance().GetAssistArtifactUid(10001) != string.Empty));
+        string uid = EidolonManager.GetInstance().GetAssistArtifactUid(10001);
+        Assert.NotEqual(lineup.uid, uid);
+        Player.Click(ANCHOR + "ArtifactPromotePanel/close_btn");
+
+        Assert.True(World.FramesUntil(() => !Player.Shown(ANCHOR + "ArtifactPromotePanel")));
+        Player.Click(PANEL + "EidolonGrid/10001");
+        Assert.Equal("Lv." + EidolonManager.GetInstance().GetArtifactInfo(uid).level, Player.Text(PANEL + "EidolonObj/AssistPos/AssistItem/level_lab"));
+        Player.Click(PANEL + "EidolonObj/AssistPos/AssistItem");
+        Assert.Equal("Assist stats", Player.Text(ANCHOR + "ArtifactSmallPanel/ArtifactTitle"));
+        Player.Click(ANCHOR + "ArtifactSmallPanel/downBtn");
+        Assert.True(World.FramesUntil(() => EidolonManager.GetInstance().GetAssistArtifactUid(10001) == string.Empty && !Player.Shown(ANCHOR + "ArtifactSmallPanel")));
+    }
+
+    // A companion's skill in the lineup opens the skill's detail.
+    [Fact]
+    public void ACompanionsSkillOpensItsDetail()
+    {
+        Open();
+        Player.Click(PANEL + "EidolonGrid/10001");
+        Player.Click(PANEL + "EidolonObj/MainSkill/PreUISkillItemObj");
+        Assert.Equal("Fire Breath", Player.Text(ANCHOR + "PreUISkillDetailPanel/SkillDetail_PassivityTitle_Site/SkillDetail_Title_Obj/SkillDetail_Name_Label"));
+        Assert.Equal("Breathes fire on one enemy.", Player.Text(ANCHOR + "PreUISkillDetailPanel/SkillDetail_Passivity_Site/SkillDetail_Passivity_Label"));
     }
 }
