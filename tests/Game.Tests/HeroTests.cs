@@ -123,6 +123,24 @@ public class HeroSkillTests
     }
 }
 
+public class HeroLevelTests
+{
+    // The main screen shows the exp to the next level from the level rows: a hero that reached
+    // level 2 (a server answer's "hero") needs 200 more, and the top level shows no next level.
+    [Fact]
+    public void TheMainScreenShowsTheExpToTheNextLevelUpToTheTop()
+    {
+        const string UPPER = "DragonMainScene/Container/BasePanel/Upper/";
+        HeroWorld.LogIn();
+        Assert.True(World.FramesUntil(() => Player.Shown(UPPER + "Exp/ExpLabel")));
+        HeroManager.GetInstance().HeroInfoPropChange(new HeroInfo(JsonUtility.ToObject("{\"hero\": {\"heroId\": 1, \"level\": 2, \"exp\": 150, \"star\": 1}}")));
+        Assert.True(World.FramesUntil(() => Player.Text(UPPER + "Level") == "2"));
+        Assert.EndsWith("/200", Player.Text(UPPER + "Exp/ExpLabel"));
+        HeroManager.GetInstance().HeroInfoPropChange(new HeroInfo(JsonUtility.ToObject("{\"hero\": {\"heroId\": 1, \"level\": 80, \"exp\": 316000, \"star\": 1}}")));
+        Assert.True(World.FramesUntil(() => Player.Text(UPPER + "Exp/ExpLabel") == "Max level"));
+    }
+}
+
 public class HeroEStoneTests
 {
     private const string SHOP = "UIRoot/Camera2D/Anchor/SoulCrystalShopPanel/shop_content/ShopEStonePanel/";
