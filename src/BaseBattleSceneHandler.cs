@@ -76,4 +76,18 @@ public class BaseBattleSceneHandler
             BackPreScene();
         }
     }
+
+    /// <summary>
+    /// Enters a battle of that type over the screens open now, which stay kept under it until the
+    /// battle is left (LeaveBattle, RecoveryUIContext).
+    /// </summary>
+    public static void EnterOverScreens(JsonValue battleParam, TBBattleType battleType)
+    {
+        string sceneName = BattleSceneFactory.GetSceneName(battleType, battleParam);
+        BattlePlayerScene scene = new BattlePlayerScene(battleParam, sceneName);
+        scene.Init();
+        scene.SetLastScene(HTSceneManager.GetInstance().GetCurrentScene());
+        scene.SetBackUIState(SceneBackUIState.storeContent);
+        HTSceneManager.GetInstance().LoadScene(scene);
+    }
 }

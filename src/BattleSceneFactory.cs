@@ -27,6 +27,10 @@ public class BattleSceneFactory
             case TBBattleType.friendsPlayBattle:
             case TBBattleType.battleOfHonor:
                 return "PlayerBattlePlaySceneHandler";
+            case TBBattleType.heroStoryBattle:
+                return "HeroDungeonBattleSceneHandler";
+            case TBBattleType.heroImproveBattle:
+                return "HeroImproveBattleSceneHandler";
             default:
                 return null;
         }

@@ -10,4 +10,6 @@ public enum TBBattleType
     friendsPlayBattle = 2,
     battleOfHonor = 26,
     gvgBattle = 4,
+    heroStoryBattle = 21,
+    heroImproveBattle = 25,
 }

@@ -21,11 +21,24 @@ namespace Base
             mBehavior.GetLabel("trials_title_label").text = LanguageManager.GetInstance().GetText("nav_page_10047");
             UIEventListener.Get(mFightBtn).onClick = OnFight;
             UIEventListener.Get(mBehavior.GetCtrl("trials_close_btn")).onClick = OnClose;
+            EventNotificationCenter.GetInstance().AddListener(SceneEvent.START_NEW_SCENE2, Refresh);
             Refresh();
         }
 
+        public void OnDestroy()
+        {
+            EventNotificationCenter.GetInstance().RemoveListener(SceneEvent.START_NEW_SCENE2, Refresh);
+        }
+
+        /// <summary>
+        /// Also when the main scene is current again (back from a battle).
+        /// </summary>
         private void Refresh()
         {
+            if (mBehavior == null)
+            {
+                return;
+            }
             HeroInfo hero = HeroManager.GetInstance().GetHeroInfo();
             HeroAdvanceStarConfig next = HeroManager.GetInstance().GetNextStarAdvanceConfig();
             mBehavior.GetLabel("trials_star_label").text = BJUtility.CreateQualityStar(hero.GetStar(), false);
@@ -46,8 +59,19 @@ namespace Base
             StartBattle(star, star + 1);
         }
 
+        /// <summary>
+        /// The server computes the battle (25003); it is played over this panel, which shows again
+        /// when the battle is left.
+        /// </summary>
         private void StartBattle(int currentStar, int nextStar)
         {
+            SocketNetCommand command = new SocketNetCommand(25003, delegate (JsonValue json)
+            {
+                JsonValue battleParam = json.Get("battleParam");
+                HeroImproveBattleSceneHandler.Wrap(battleParam, false, 0, currentStar, nextStar);
+                BaseBattleSceneHandler.EnterOverScreens(battleParam, TBBattleType.heroImproveBattle);
+            });
+            SocketManager.GetInstance().Send(command);
         }
 
         private void OnClose(GameObject go)

@@ -24,11 +24,25 @@ namespace Base
             mPreItem.SetActive(false);
             mBehavior.GetLabel("hero_story_title_label").text = LanguageManager.GetInstance().GetText("nav_page_10002");
             UIEventListener.Get(mBehavior.GetCtrl("hero_story_close_btn")).onClick = OnClose;
+            EventNotificationCenter.GetInstance().AddListener(SceneEvent.START_NEW_SCENE2, Refresh);
             Refresh();
         }
 
+        public void OnDestroy()
+        {
+            EventNotificationCenter.GetInstance().RemoveListener(SceneEvent.START_NEW_SCENE2, Refresh);
+        }
+
+        /// <summary>
+        /// Also when the main scene is current again (back from a battle).
+        /// </summary>
         private void Refresh()
         {
+            if (mBehavior == null)
+            {
+                return;
+            }
+            mGrid.PurgeChildren(true);
             LanguageManager language = LanguageManager.GetInstance();
             foreach (int menuId in HeroStoryManager.GetInstance().GetMenuIds())
             {
@@ -75,8 +89,21 @@ namespace Base
             StartBattle(menuId, storyIndex);
         }
 
+        /// <summary>
+        /// The server computes the battle (21211); it is played over this panel, which shows again
+        /// when the battle is left.
+        /// </summary>
         private void StartBattle(int menuId, int storyIndex)
         {
+            SocketNetCommand command = new SocketNetCommand(21211, delegate (JsonValue json)
+            {
+                JsonValue battleParam = json.Get("battleParam");
+                HeroDungeonBattleSceneHandler.Wrap(battleParam, storyIndex, menuId);
+                BaseBattleSceneHandler.EnterOverScreens(battleParam, TBBattleType.heroStoryBattle);
+            });
+            command.AddField("id", menuId);
+            command.AddField("storyIndex", storyIndex);
+            SocketManager.GetInstance().Send(command);
         }
 
         private void OnClose(GameObject go)

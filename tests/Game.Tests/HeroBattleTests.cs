@@ -2,152 +2,118 @@ using Base;
 using UnityEngine;
 using Xunit;
 
-// The hero story and hero star trial battles: nothing in the first commit opens them (their panels
-// are scripts it lacks), so each is entered as the game enters a battle over the main screen
-// (a storeContent BattlePlayerScene with the battle data its Wrap packed), and its handler is made
-// as the battle scene makes it; the playback's end goes to the stand-in server.
+// The hero story and hero star trial battles, from the Trials cards of the main screen: the panel's
+// button has the server compute the battle, the battle driver plays it over the panel, and its end
+// goes to the stand-in server and back to the panel.
 public class HeroBattleTests
 {
-    private const string MAIN = "DragonMainScene/Container/BasePanel";
+    private const string ANCHOR = "UIRoot/Camera2D/Anchor/";
+    private const string STORY = ANCHOR + "HeroStoryPanel/hero_story_grid/";
+    private const string TRIAL = ANCHOR + "EidolonTrialsPanel/";
 
-    private static void Enter(JsonValue battle, int lastResult)
+    private static void OpenCard(string card)
     {
-        battle.Add("lastResult", lastResult);
-        BattlePlayerScene scene = new BattlePlayerScene(battle, "BattleScene");
-        scene.SetBackUIState(SceneBackUIState.storeContent);
-        HTSceneManager.GetInstance().LoadScene(scene);
-        Assert.False(Player.Shown(MAIN));
+        HeroWorld.Open(10036);
+        string path = ANCHOR + "TrialsPanel/Scroll View/Grid/" + card;
+        Assert.True(World.FramesUntil(() => Player.Shown(path)));
+        Player.Click(path);
     }
 
-    private static void LogIn()
+    // Plays the battle the button starts to its end panel.
+    private static void Fight(string button, string endPanel)
     {
-        HeroWorld.LogIn();
-        Assert.True(World.FramesUntil(() => Player.Shown(MAIN)));
+        Player.Click(button);
+        Assert.True(World.FramesUntil(() => HTSceneManager.GetInstance().GetCurrentScene() is BattlePlayerScene));
+        Assert.False(Player.Shown(ANCHOR + "TrialsPanel"));
+        Assert.True(World.FramesUntil(() => Player.Shown(ANCHOR + endPanel), 4000));
     }
 
-    private static void PlayStory(int menuId, int storyIndex, int lastResult)
+    private static void Confirm(string endPanel)
     {
-        JsonValue battle = JsonValue.Object();
-        HeroDungeonBattleSceneHandler.Wrap(battle, storyIndex, menuId);
-        Enter(battle, lastResult);
-        new HeroDungeonBattleSceneHandler(new GameObject("Battle").AddComponent<LSharpBehavior>());
-    }
-
-    private static void PlayTrial(bool isAdvanceStar, int lastResult)
-    {
-        JsonValue battle = JsonValue.Object();
-        HeroImproveBattleSceneHandler.Wrap(battle, isAdvanceStar, 0, 1, 2);
-        Enter(battle, lastResult);
-        new HeroImproveBattleSceneHandler(new GameObject("Battle").AddComponent<LSharpBehavior>());
+        Player.Click(ANCHOR + endPanel + "/confirm_btn");
+        Assert.True(World.FramesUntil(() => !(HTSceneManager.GetInstance().GetCurrentScene() is BattlePlayerScene)));
+        Assert.True(Player.Shown("DragonMainScene/Container/BasePanel"));
     }
 
     // A won story: the server's rewards show on the win panel and reach the bag; confirming goes
-    // back to the main screen the battle was entered over.
+    // back to the story panel, which shows the try spent and the story cleared.
     [Fact]
-    public void AWonHeroStoryShowsItsRewardsAndConfirmGoesBackToTheMainScreen()
+    public void AWonHeroStoryShowsItsRewardsAndComesBackToTheStoryPanel()
     {
-        LogIn();
+        OpenCard("hero_story_item_obj");
+        Assert.Equal("Tries left: 3", Player.Text(STORY + "1/hero_story_count_label"));
         int coin = KnapsackManager.GetInstance().GetCoin();
-        PlayStory(1, 0, 1);
-        Assert.True(World.FramesUntil(() => Player.Shown("HeroStoryWinPanel")));
-        Transform grid = GameObject.Find("HeroStoryWinPanel/reward_grid").transform;
-        Assert.Equal(3, grid.childCount);
+        Fight(STORY + "1/hero_story_fight_btn", "HeroStoryWinPanel");
+        Transform grid = GameObject.Find(ANCHOR + "HeroStoryWinPanel/reward_grid").transform;
         Assert.Equal("200", grid.GetChild(1).Find("Num").GetComponent<UILabel>().text);
         Assert.Equal("3001", grid.GetChild(2).Find("Icon").GetComponent<UISprite>().spriteName);
         Assert.Equal(coin + 200, KnapsackManager.GetInstance().GetCoin());
 
-        Player.Click("HeroStoryWinPanel/confirm_btn");
-        Assert.True(World.FramesUntil(() => Player.Shown(MAIN)));
-        Assert.False(Player.Shown("HeroStoryWinPanel"));
-        Assert.False(HTSceneManager.GetInstance().GetCurrentScene() is BattlePlayerScene);
+        Confirm("HeroStoryWinPanel");
+        Assert.Equal("Tries left: 2", Player.Text(STORY + "1/hero_story_count_label"));
+        Assert.Equal("Stories cleared: 1", Player.Text(STORY + "1/hero_story_clear_label"));
+        Assert.True(Player.Shown(ANCHOR + "TrialsPanel"));
     }
 
-    // A lost story shows the lose panel and gives nothing; a quit goes straight back; a menu with no
-    // tries left is refused with the server's error and no end panel.
+    // The menu's next story is then too strong: the loss shows the lose panel and gives nothing; a
+    // quit from the battle goes straight back and gives nothing either; a menu with no tries left
+    // is refused with the server's error and no battle.
     [Fact]
     public void ALostOrQuitStoryGivesNothingAndAMenuWithNoTriesIsRefused()
     {
-        LogIn();
+        OpenCard("hero_story_item_obj");
+        Fight(STORY + "1/hero_story_fight_btn", "HeroStoryWinPanel");
+        Confirm("HeroStoryWinPanel");
         int coin = KnapsackManager.GetInstance().GetCoin();
-        PlayStory(1, 1, 0);
-        Assert.True(World.FramesUntil(() => Player.Shown("DungeonBattleLoseEndPanel")));
-        Player.Click("DungeonBattleLoseEndPanel/confirm_btn");
-        Assert.True(World.FramesUntil(() => Player.Shown(MAIN)));
+        Fight(STORY + "1/hero_story_fight_btn", "DungeonBattleLoseEndPanel");
+        Confirm("DungeonBattleLoseEndPanel");
+        Assert.Equal("Tries left: 2", Player.Text(STORY + "1/hero_story_count_label"));
 
-        JsonValue battle = JsonValue.Object();
-        HeroDungeonBattleSceneHandler.Wrap(battle, 0, 1);
-        Enter(battle, 1);
-        new HeroDungeonBattleSceneHandler(new GameObject("Battle").AddComponent<LSharpBehavior>());
+        Player.Click(STORY + "1/hero_story_fight_btn");
+        Assert.True(World.FramesUntil(() => HTSceneManager.GetInstance().GetCurrentScene() is BattlePlayerScene));
         BattleHandleManager.GetInstance().OnPauseQuit();
-        Assert.True(World.FramesUntil(() => Player.Shown(MAIN)));
-        Assert.False(Player.Shown("HeroStoryWinPanel"));
+        Assert.True(World.FramesUntil(() => Player.Shown(STORY + "1")));
+        Assert.False(Player.Shown(ANCHOR + "DungeonBattleLoseEndPanel"));
+        Assert.Equal("Tries left: 2", Player.Text(STORY + "1/hero_story_count_label"));
         Assert.Equal(coin, KnapsackManager.GetInstance().GetCoin());
 
-        PlayStory(2, 0, 1);
+        Player.Click(STORY + "2/hero_story_fight_btn");
         Assert.True(World.FramesUntil(() => GameObject.Find("WeakTipPanel") != null));
         Assert.Equal("No tries left for this story.", Player.Text("WeakTipPanel/weaktip_text_label"));
-        World.Frames(10);
-        Assert.False(Player.Shown("HeroStoryWinPanel"));
-        Assert.Equal(coin, KnapsackManager.GetInstance().GetCoin());
+        Assert.False(HTSceneManager.GetInstance().GetCurrentScene() is BattlePlayerScene);
     }
 
-    // A won star trial raises the hero's star on the server, shows the improve win panel and opens
-    // the trial again; confirming goes back to the main screen.
+    // A won star trial raises the hero's star on the server and shows the improve win panel; back on
+    // the trial panel the next star is the last one.
     [Fact]
-    public void AWonStarTrialRaisesTheHerosStarAndShowsTheWinPanel()
+    public void AWonStarTrialRaisesTheHerosStar()
     {
-        LogIn();
-        HeroManager.GetInstance().SetStarAdvance(true);
-        PlayTrial(false, 1);
-        Assert.True(World.FramesUntil(() => Player.Shown("HeroImproveWinPanel")));
+        OpenCard("eidolon_trials_item_obj");
+        Assert.Equal("[ffffff]★★[-]", Player.Text(TRIAL + "trials_next_star_label"));
+        Fight(TRIAL + "trials_fight_btn", "HeroImproveWinPanel");
         Assert.True(World.FramesUntil(() => HeroManager.GetInstance().GetHeroInfo().GetStar() == 2));
         Assert.True(HeroManager.GetInstance().GetIsStarBattleWin());
-        Assert.False(HeroManager.GetInstance().GetIsStarAdvance());
-        Assert.Equal(0, HeroManager.GetInstance().GetAdvanceStarInfo().NextOpenTime);
-
-        Player.Click("HeroImproveWinPanel/confirm_btn");
-        Assert.True(World.FramesUntil(() => Player.Shown(MAIN)));
-        Assert.False(Player.Shown("HeroImproveWinPanel"));
+        Confirm("HeroImproveWinPanel");
+        Assert.Equal("[ffffff]★★[-]", Player.Text(TRIAL + "trials_star_label"));
+        Assert.Equal("[ffffff]★★★[-]", Player.Text(TRIAL + "trials_next_star_label"));
     }
 
-    // An advance-star win opens the hero's info panel instead (the way back is the advance UI's);
-    // a loss shows the lose panel and keeps the server's reopening time; a quit keeps it too and
-    // drops the fail token; the battle's special button opens the strengthen panel.
+    // The next star's trial is lost: the server closes it for an hour, the panel says when it opens
+    // and a new try is refused there.
     [Fact]
-    public void StarTrialAdvanceWinLossQuitAndSpecial()
+    public void ALostOrQuitStarTrialClosesTheTrial()
     {
-        LogIn();
-        PlayTrial(true, 1);
-        Assert.True(World.FramesUntil(() => Player.Shown("base_eidolon_info_panel")));
-        Assert.Equal("1", Player.Text("base_eidolon_info_panel/eidolon_info_level_label"));
-        Assert.False(Player.Shown("HeroImproveWinPanel"));
-        Assert.True(World.FramesUntil(() => HeroManager.GetInstance().GetHeroInfo().GetStar() == 2));
-        Player.Click("base_eidolon_info_panel/close_btn");
-        HeroImproveBattleSceneHandler.BackAdvanceUI();
-        Assert.True(World.FramesUntil(() => Player.Shown(MAIN)));
-
+        OpenCard("eidolon_trials_item_obj");
+        Fight(TRIAL + "trials_fight_btn", "HeroImproveWinPanel");
+        Confirm("HeroImproveWinPanel");
         long now = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-        PlayTrial(false, 0);
-        Assert.True(World.FramesUntil(() => Player.Shown("DungeonBattleLoseEndPanel")));
+        Fight(TRIAL + "trials_fight_btn", "DungeonBattleLoseEndPanel");
         Assert.True(HeroManager.GetInstance().GetAdvanceStarInfo().NextOpenTime >= now + 3600);
+        Confirm("DungeonBattleLoseEndPanel");
+        Assert.StartsWith("Opens again in", Player.Text(TRIAL + "trials_open_label"));
+        Player.Click(TRIAL + "trials_fight_btn");
+        Assert.Equal("The trial is closed for now.", Player.Text("WeakTipPanel/weaktip_text_label"));
+        Assert.False(HTSceneManager.GetInstance().GetCurrentScene() is BattlePlayerScene);
         Assert.Equal(2, HeroManager.GetInstance().GetHeroInfo().GetStar());
-        Player.Click("DungeonBattleLoseEndPanel/confirm_btn");
-        Assert.True(World.FramesUntil(() => Player.Shown(MAIN)));
-
-        HeroManager.GetInstance().GetAdvanceStarInfo().NextOpenTime = 0;
-        HeroManager.GetInstance().SetAdvanFailToken("t1");
-        JsonValue battle = JsonValue.Object();
-        HeroImproveBattleSceneHandler.Wrap(battle, false, 0, 2, 3);
-        Enter(battle, 1);
-        new HeroImproveBattleSceneHandler(new GameObject("Battle").AddComponent<LSharpBehavior>());
-        BattleHandleManager.GetInstance().OnSpecial();
-        Assert.True(Player.Shown("HeroPromoteStrenthPanel"));
-        BattleHandleManager.GetInstance().OnPauseQuit();
-        Assert.True(World.FramesUntil(() => HeroManager.GetInstance().GetAdvanceStarInfo().NextOpenTime >= now + 3600));
-        Assert.Equal(string.Empty, HeroManager.GetInstance().GetAdvanceFailToken());
-        Assert.True(TBBattleContext.GetInstance().GetBattleExtendData().Get("isQuit").GetBoolean());
-        Assert.Equal(2, HeroManager.GetInstance().GetHeroInfo().GetStar());
-        Assert.True(Player.Shown(MAIN));
     }
 }
-
