@@ -10,9 +10,11 @@ namespace Base
         //公会头像组控件预制体资源路径
         const string GUI_PATH = "GuildHeadIcon";
 
+        private UISprite mIcon;
+
         public GuildHeadIconController(LSharpBehavior behavior)
         {
-
+            mIcon = behavior.GetSprite("guild_head_icon_sprite");
         }
 
         /// <summary>
@@ -56,6 +58,7 @@ namespace Base
         /// </summary>
         public void Refresh(int iconId)
         {
+            mIcon.spriteName = iconId.ToString();
         }
     }
 

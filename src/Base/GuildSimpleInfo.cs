@@ -26,6 +26,11 @@ namespace Base
 			mHasApply = json.Get("hasApply").GetBoolean();
 		}
 
+		public string GetGuildId()
+		{
+			return mGuildId;
+		}
+
 		public string GetGuildName()
 		{
 			return mGuildName;

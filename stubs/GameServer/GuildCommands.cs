@@ -107,7 +107,7 @@ public partial class CommandTable
         profile["societyDevoteAvailableCount"] = (int)profile["societyDevoteAvailableCount"] - 1;
         guild["societyWealth"] = (int)guild["societyWealth"] + (int)devote["societyWealth"];
         guild["treasureScore"] = (int)guild["treasureScore"] + (int)devote["treasureScore"];
-        ((JArray)guild["logs"]).Add(new JObject { { "type", 7 }, { "createAt", Now() }, { "name", profile["name"] }, { "devoteId", devote["id"] }, { "args", new JArray() } });
+        ((JArray)guild["logs"]).Add(new JObject { { "type", 7 }, { "createAt", Now() }, { "name", profile["name"] }, { "devoteId", devote["id"] }, { "args", new JArray(profile["name"]) } });
         return new JObject { { "costInfo", Items(costType, costNum) }, { "treasureScore", guild["treasureScore"] } };
     }
 
@@ -215,6 +215,7 @@ public partial class CommandTable
 
     // The guild's lock-demon (seal) event: the members who joined, in joining order.
     private const int LOCK_DEMON_FULL = 3067;
+    private const int CALL_TOO_OFTEN = 3068;
 
     [Command(23360)]
     private JObject LockDemonInfo(JObject fields)
@@ -243,11 +244,32 @@ public partial class CommandTable
         return new JObject { { "memberInfo", joined } };
     }
 
-    // Calling the members only needs the player to be in a guild (the chat message is not modelled).
+    // Calling the members posts a message to the guild's chat with the link that opens the seal,
+    // at most once per chatSpaceTime (the client's limit too), while the seal is not full.
     [Command(23362)]
     private JObject LockDemonCallMembers(JObject fields)
     {
-        return GuildOf(fields) == null ? Status(NOT_IN_GUILD) : new JObject();
+        JObject guild = GuildOf(fields);
+        if (guild == null)
+        {
+            return Status(NOT_IN_GUILD);
+        }
+        JArray chats = (JArray)(guild["chats"] ?? (guild["chats"] = new JArray()));
+        JToken last = chats.LastOrDefault(c => (string)c["fromGpId"] == (string)fields["gid"]);
+        if (((JArray)guild["lockDemon"]).Count >= 3)
+        {
+            return Status(LOCK_DEMON_FULL);
+        }
+        if (last != null && Now() - (long)last["time"] < (int)state_["chatSpaceTime"])
+        {
+            return Status(CALL_TOO_OFTEN);
+        }
+        JObject profile = Profile(fields);
+        JObject chat = new JObject { { "id", System.Guid.NewGuid().ToString("N") }, { "fromGpId", fields["gid"] }, { "fromName", profile["name"] },
+            { "fromLevel", profile["hero"]["level"] }, { "fromIcon", profile["icon"] }, { "type", 2 }, { "time", Now() },
+            { "content", "[url=OpenLockDemonUI]" + state_["lockDemonCallText"] + "[/url]" } };
+        chats.Add(chat);
+        return new JObject { { "chatInfo", chat } };
     }
 
     // The guild-battle badge ranking: the guilds in the battle, most badges first.
@@ -278,5 +300,90 @@ public partial class CommandTable
     private JObject GuildLandOccupyInfo(JObject fields)
     {
         return (JObject)state_["landOccupy"].DeepClone();
+    }
+
+    // The guild list for a player in no guild, each with whether the player's application waits.
+    [Command(23301)]
+    private JObject GuildList(JObject fields)
+    {
+        return new JObject { { "societys", new JArray(Guilds().Children<JObject>().Select(g => new JObject {
+            { "id", g["id"] }, { "name", g["name"] }, { "guildLevel", g["guildLevel"] }, { "logoId", g["logoId"] },
+            { "announcement", g["announcement"] }, { "memberCount", g["members"].Count() }, { "maxMemberCount", g["maxMemberCount"] },
+            { "hasApply", g["applicants"].Any(a => (string)a["gpId"] == (string)fields["gid"]) } })) } };
+    }
+
+    private const int ALREADY_IN_GUILD = 3003;
+    private const int NO_APPLICATION = 3015;
+
+    // Applying: a guild open to all (applyLimitType 0) takes in a player of the power it asks at
+    // once while it has room, the others keep the application for the president. Joining changes
+    // the player's guild info, which the answer's notice (3015) tells the client.
+    [Command(23305)]
+    private JObject GuildApply(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        JObject guild = Guilds().Children<JObject>().FirstOrDefault(g => (string)g["id"] == (string)fields["societyId"]);
+        if (GuildOf(fields) != null)
+        {
+            return Status(ALREADY_IN_GUILD);
+        }
+        if (guild == null || guild["applicants"].Any(a => (string)a["gpId"] == (string)fields["gid"]))
+        {
+            return Status(BAD_FIELDS);
+        }
+        JObject member = new JObject { { "gpId", fields["gid"] }, { "name", profile["name"] }, { "icon", profile["icon"] }, { "level", profile["hero"]["level"] } };
+        if ((int)guild["applyLimitType"] != 0 || (int)profile["battleVal"] < (int)guild["applyLimitCombat"] || guild["members"].Count() >= (int)guild["maxMemberCount"])
+        {
+            ((JArray)guild["applicants"]).Add(member);
+            return new JObject();
+        }
+        member["duty"] = 2;
+        ((JArray)guild["members"]).Add(member);
+        profile["societyId"] = guild["id"];
+        ((JArray)guild["logs"]).Add(new JObject { { "type", 4 }, { "createAt", Now() }, { "name", profile["name"] }, { "devoteId", 0 }, { "args", new JArray(profile["name"]) } });
+        return new JObject { { "msgs", new JArray(new JObject { { "msgId", System.Guid.NewGuid().ToString("N") }, { "type", 3015 }, { "content", "" },
+            { "createTime", Now() }, { "vaildEndTime", Now() + 86400 } }) } };
+    }
+
+    [Command(23308)]
+    private JObject GuildCancelApply(JObject fields)
+    {
+        JToken applicant = Guilds().Children<JObject>().Where(g => (string)g["id"] == (string)fields["societyId"])
+            .SelectMany(g => g["applicants"]).FirstOrDefault(a => (string)a["gpId"] == (string)fields["gid"]);
+        if (applicant == null)
+        {
+            return Status(NO_APPLICATION);
+        }
+        applicant.Remove();
+        return new JObject();
+    }
+
+    // The guild's skills: the levels the player learned and the highest each skill may reach.
+    [Command(23349)]
+    private JObject GuildSkills(JObject fields)
+    {
+        JObject guild = GuildOf(fields);
+        if (guild == null)
+        {
+            return Status(NOT_IN_GUILD);
+        }
+        return new JObject { { "memberSkillInfo", Profile(fields)["societySkills"] ?? new JArray() }, { "societySkillInfo", guild["skills"] } };
+    }
+
+    // What a change of the player's guild changes: the hero and the guild's skills.
+    [Command(23352)]
+    private JObject GuildSystemInfo(JObject fields)
+    {
+        JObject answer = GuildSkills(new JObject { { "gid", fields["gpId"] } });
+        answer["hero"] = Profile(new JObject { { "gid", fields["gpId"] } })["hero"];
+        return answer;
+    }
+
+    // A city's log in the guild alliance battle (the city is its guild).
+    [Command(23370)]
+    private JObject GuildCityBattleLog(JObject fields)
+    {
+        JObject guild = Guilds().Children<JObject>().FirstOrDefault(g => (string)g["id"] == (string)fields["cityId"]);
+        return guild == null ? Status(BAD_FIELDS) : new JObject { { "logs", guild["attackLogs"] ?? new JArray() } };
     }
 }

@@ -1,5 +1,6 @@
 // The stand-in game server's guild war commands (client: GuildBattleMainPanelCtr, GuildWarPanelController
 // and their panels, Base.GuildManager), answered from each guild's "battle" and the "guildBattleSpaces".
+using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -10,6 +11,7 @@ public partial class CommandTable
     private const int BUFF_NOT_ENOUGH = 9804;
     private const int BOX_NOT_REACHED_ACT = 9801;
     private const int BOX_RECEIVED = 9802;
+    private const int NO_REVIVES_LEFT = 9812;
 
     private JObject GuildOfPlayer(JObject fields)
     {
@@ -335,7 +337,8 @@ public partial class CommandTable
         return new JObject { { "battleLogs", GuildOfPlayer(fields)["battle"]["battleLogs"] ?? new JArray() } };
     }
 
-    // Reviving fallen eidolons restores their hp and uses one revive each.
+    // Reviving fallen eidolons restores their hp and uses one revive each, within the revives the
+    // war has given so far: "count" at its start in the week and "count" more every "cdTime" seconds.
     [Command(30208)]
     private JObject GuildBattleRevive(JObject fields)
     {
@@ -345,6 +348,15 @@ public partial class CommandTable
         {
             return Status(BAD_FIELDS);
         }
+        JToken rule = state_["reliveRule"];
+        DateTime now = DateTime.Now;
+        DateTime begin = now.Date.AddDays((int)rule["beginDay"] - (now.DayOfWeek == 0 ? 7 : (int)now.DayOfWeek))
+            .AddHours((int)rule["beginHour"]).AddMinutes((int)rule["beginMin"]);
+        int allowed = (int)rule["count"] + (int)((now - begin).TotalSeconds / (int)rule["cdTime"]) * (int)rule["count"];
+        if ((int)b["reliveCount"] + hps.Count > allowed)
+        {
+            return Status(NO_REVIVES_LEFT);
+        }
         foreach (JToken h in hps)
         {
             h["hp"] = h["maxHp"];
@@ -353,18 +365,17 @@ public partial class CommandTable
         return new JObject();
     }
 
-    // Kill ranking of the players of the guilds in the player's battle space.
+    // Kill ranking of the players of the guilds in the player's battle space who killed any, most
+    // kills first; a player with none is unranked (9999).
     [Command(30213)]
     private JObject GuildBattleKillRank(JObject fields)
     {
         var rows = Space(fields)["societys"].Select(id => Guilds().Children<JObject>().First(g => (string)g["id"] == (string)id))
-            .OrderByDescending(g => (int)g["battle"]["killNum"]).ToList();
-        JArray ranks = new JArray(rows.Select((g, i) =>
-        {
-            JObject lord = g["members"].Children<JObject>().First(m => (string)m["gpId"] == (string)g["lordGpId"]);
-            return new JObject { { "rank", i + 1 }, { "level", lord["level"] }, { "name", lord["name"] }, { "socityName", g["name"] }, { "num", g["battle"]["killNum"] } };
-        }));
-        JObject mine = GuildOfPlayer(fields);
-        return new JObject { { "killRanks", ranks }, { "myRank", rows.IndexOf(mine) + 1 }, { "myKillNum", mine["battle"]["killNum"] } };
+            .SelectMany(g => g["members"].Select(m => new { guild = g, member = m, kills = (int?)g["battle"]["kills"][(string)m["gpId"]] ?? 0 }))
+            .Where(r => r.kills > 0).OrderByDescending(r => r.kills).ToList();
+        JArray ranks = new JArray(rows.Select((r, i) => new JObject { { "rank", i + 1 }, { "level", r.member["level"] }, { "name", r.member["name"] },
+            { "socityName", r.guild["name"] }, { "num", r.kills } }));
+        int mine = rows.FindIndex(r => (string)r.member["gpId"] == (string)Profile(fields)["gpId"]);
+        return new JObject { { "killRanks", ranks }, { "myRank", mine < 0 ? 9999 : mine + 1 }, { "myKillNum", mine < 0 ? 0 : rows[mine].kills } };
     }
 }
