@@ -5,36 +5,113 @@ using Xunit;
 
 public class GuildTests
 {
-    // The program started and the player logged in: the new guild manager has read the profile.
+    internal const string MAIN = "UIRoot/Camera2D/Anchor/GuildMainPanel/";
+
+    // The program started and the player logged in: the guild manager has read the profile.
     internal static void LogIn()
     {
         Player.LogIn();
         Assert.True(World.FramesUntil(() => GuildManager.GetInstance().GetGuildConfig() != null));
     }
 
+    // The guild button of the main screen, up to the guild's main panel.
     internal static void OpenGuild()
     {
-        GuildJudgeController.Create();
-        Assert.True(World.FramesUntil(() => GuildManager.GetInstance().HasLoadGuild()));
+        Player.Click("DragonMainScene/Container/BasePanel/BottomContainer/10026");
+        Assert.True(World.FramesUntil(() => Player.Shown(MAIN + "Functions/11")));
     }
 
+    // A function tile of the guild's main panel.
+    internal static void Tile(int id)
+    {
+        Player.Click(MAIN + "Functions/" + id);
+    }
+
+    // The login loads the player's guild (the profile names it); the guild button opens the main
+    // panel with the guild's info, its level's stars and its members.
     [Fact]
-    public void GuildInfoAndMembersComeFromTheServerAndTheGuildViewShowsThem()
+    public void GuildButtonOpensTheMainPanelWithTheGuildsInfoAndMembers()
+    {
+        LogIn();
+        Assert.True(World.FramesUntil(() => GuildManager.GetInstance().HasLoadGuild()));
+        Assert.Equal("Dawn", SessionManager.GetInstance().GuildName);
+        OpenGuild();
+        Assert.Equal(new[] { "Dawn", "Lv2", "Welcome to Dawn", "Members 2/30", "xx|xx|" },
+            new[] { "Name", "Level", "Notice", "Members", "Star/guildStar" }.Select(n => Text(MAIN + "Info/" + n)));
+        Assert.Equal("3", GameObject.Find(MAIN + "Info/Logo").GetComponent<UISprite>().spriteName);
+        Transform ally = GameObject.Find(MAIN + "Members/Grid/20002_1").transform;
+        Assert.Equal(new[] { "Ally", "Lv25", "Vice president" }, new[] { "Name", "Level", "Duty" }.Select(n => ally.Find(n).GetComponent<UILabel>().text));
+        Assert.Equal("2", ally.Find("Head/GuildHeadIcon").GetComponent<UISprite>().spriteName);
+        Assert.Equal("Donate", Text(MAIN + "Functions/1/Title"));
+        Assert.Equal("Skills", Text(MAIN + "Functions/7/Name"));
+        Player.Click(MAIN + "CloseBtn");
+        Assert.True(World.FramesUntil(() => !Player.Shown(MAIN)));
+    }
+
+    // A new player in no guild gets the guild list: a guild that takes members by invitation keeps
+    // the application (the row shows it); one open to all takes the player in at once, and the
+    // guild's main panel opens with the player among its members and the guild's skills known.
+    [Fact]
+    public void NewPlayerAppliesFromTheGuildListAndAnOpenGuildTakesThemIn()
+    {
+        LoginScreen.Start();
+        LoginTests.Register("abcdef");
+        LoginScreen.Click(LoginScreen.PANELS + "LoginPanel/Account/StartBtn");
+        LoginScreen.Input(LoginScreen.PANELS + "ProfileCreatePanel/NameInput", "Newbie");
+        LoginScreen.Click(LoginScreen.PANELS + "ProfileCreatePanel/CreateBtn");
+        const string JOIN = "UIRoot/Camera2D/Anchor/GuildJoinPanel/";
+        LoginScreen.Click("DragonMainScene/Container/BasePanel/BottomContainer/10026");
+        Assert.True(World.FramesUntil(() => Player.Shown(JOIN + "Grid/Dusk")));
+        Assert.Equal(new[] { "Dusk", "Lv1", "Members 1/20" }, new[] { "Name", "Level", "Members" }.Select(n => Text(JOIN + "Grid/Dusk/" + n)));
+        Player.Click(JOIN + "Grid/Dusk");
+        Assert.Equal("Members by invitation", Text("GuildViewPanel/Notice"));
+        Assert.Equal("Apply to join", Text("GuildViewPanel/ApplyBtn/Label"));
+        Player.Click("GuildViewPanel/ApplyBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown(JOIN + "Grid/Dusk/Applied")));
+        Assert.False(Player.Shown(JOIN + "Grid/Dawn/Applied"));
+
+        Player.Click(JOIN + "Grid/Dawn");
+        Player.Click("GuildViewPanel/ApplyBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown(MAIN + "Members/Grid/" + PlayerInfo.GetInstance().GetGpId())));
+        Assert.Equal("Members 3/30", Text(MAIN + "Info/Members"));
+        Assert.False(Player.Shown(JOIN));
+        Assert.True(World.FramesUntil(() => GuildManager.GetInstance().GetGuildSkillSocietyIdInfo(1) != null));
+        Assert.Equal(3, GuildManager.GetInstance().GetGuildSkillSocietyIdInfo(1).GetMaxLevel());
+        Assert.Null(GuildManager.GetInstance().GetGuildSkillMemberIdInfo(1));
+    }
+
+    // The skills tile lists the guild's skills with the player's level and the guild's highest; a
+    // skill picked shows its next level's cost and the gold the bag holds; one at the guild's
+    // highest shows none.
+    [Fact]
+    public void SkillsTileListsTheSkillsAndTheNextLevelsCost()
     {
         LogIn();
         OpenGuild();
-        GuildManager guild = GuildManager.GetInstance();
-        Assert.Equal("Dawn", guild.GetGuildInfo().GetGuildName());
-        Assert.Equal(2, guild.GetGuildMemberCount());
-        Assert.Equal(GuildDuty.GUILD_DUTY_PRESIDENT, guild.GetPlayerGuildDuty());
-        Assert.Equal("Dawn (President)", SessionManager.GetInstance().GuildName + LanguageManager.GetInstance().GetText("guildDuty_0"));
+        Tile(7);
+        const string SKILLS = "GuildSkillPanel/";
+        Assert.True(World.FramesUntil(() => Player.Shown(SKILLS + "List/Grid/3")));
+        Assert.Equal("Guild skills", Text(SKILLS + "Title"));
+        Assert.Equal(new[] { "Attack", "Lv 1/3" }, new[] { "Name", "Level" }.Select(n => Text(SKILLS + "List/Grid/1/" + n)));
+        Assert.Equal("Lv 0/2", Text(SKILLS + "List/Grid/2/Level"));
+        Assert.False(Player.Shown(SKILLS + "Next"));
+        Player.Click(SKILLS + "List/Grid/1");
+        Assert.Equal(new[] { "Gold", KnapsackManager.GetInstance().GetItemNum(1001).ToString("N0") }, new[] { "Name", "Num" }.Select(n => Text(SKILLS + "Next/Head/" + n)));
+        Assert.Equal(new[] { "Cost", "200" }, new[] { "Title", "Num" }.Select(n => Text(SKILLS + "Next/Cost/" + n)));
+        Player.Click(SKILLS + "List/Grid/3");
+        Assert.False(Player.Shown(SKILLS + "Next"));
+    }
 
-        GuildViewInfoController.Create(new GuildSimpleInfo(guild.GetGuildInfo().GetGuildJson()));
-        GameObject view = GameObject.Find("GuildViewPanel");
-        Assert.Equal("Dawn", view.transform.Find("Name").GetComponent<UILabel>().text);
-        Assert.Equal("Welcome to Dawn", view.transform.Find("Notice").GetComponent<UILabel>().text);
-        Assert.Equal("Members 2/30", view.transform.Find("Members").GetComponent<UILabel>().text);
-        Assert.Equal("Apply to join", view.transform.Find("ApplyBtn/Label").GetComponent<UILabel>().text);
+    // The attack log tile shows the guild city's log from the server.
+    [Fact]
+    public void AttackLogTileListsTheCitysLog()
+    {
+        LogIn();
+        OpenGuild();
+        Tile(11);
+        Assert.True(World.FramesUntil(() => GameObject.Find("GuildAttackLogPanel/List/Grid").transform.childCount == 2));
+        Assert.Equal("Attack log", Text("GuildAttackLogPanel/Title"));
+        Assert.Equal("Dusk attacked the city and took 2 badges", GameObject.Find("GuildAttackLogPanel/List/Grid").transform.GetChild(0).Find("Info").GetComponent<UILabel>().text);
     }
 
     [Fact]
@@ -53,10 +130,8 @@ public class GuildTests
         Assert.True(GuildManager.GetInstance().HasLoadGuild());
 
         // -1 closes the guild's panels without a tip, and the caller's fail path is not run either.
-        GuildViewInfoController.Create(new GuildSimpleInfo(GuildManager.GetInstance().GetGuildInfo().GetGuildJson()));
-        Assert.NotNull(GameObject.Find("GuildViewPanel"));
         new GuildNetCommand(23399, json => done = true, json => failed = json).SendCommand();
-        Assert.True(World.FramesUntil(() => GameObject.Find("GuildViewPanel") == null, 60));
+        Assert.True(World.FramesUntil(() => !Player.Shown(MAIN), 60));
         Assert.Null(failed);
     }
 
@@ -72,7 +147,7 @@ public class GuildTests
     {
         LogIn();
         OpenGuild();
-        GuildDonateController.Create();
+        Tile(1);
         Assert.Equal("350/1000", Text("GuildDonatePanel/Exp/Val"));
         Assert.Equal("3", Text("GuildDonatePanel/CountVal"));
         Assert.Equal("Gold donation", Text("GuildDonatePanel/Items/Item1/Title"));
@@ -95,22 +170,22 @@ public class GuildTests
         Assert.Equal("box_opened", GameObject.Find("GuildDonatePanel/Active/Boxes/Box/Btn").GetComponent<UISprite>().spriteName);
     }
 
-    // The guild log lists the server's entries, newest first with its date; the star widget shows
-    // one star mark per star.
+    // The guild log lists the server's entries, the first of a day with its date; a donation names
+    // its donor.
     [Fact]
-    public void GuildLogListsTheEntriesAndTheStarWidgetItsStars()
+    public void GuildLogListsTheEntriesWithTheDonorsName()
     {
         LogIn();
         OpenGuild();
-        GuildLogInfoController.Create().Init();
-        Assert.True(World.FramesUntil(() => Player.Shown("GuildLogPanel/List/Grid/GuildLogItem")));
+        Tile(1);
+        Player.Click("GuildDonatePanel/Items/Item1/DonateBtn");
+        Assert.True(World.FramesUntil(() => Text("GuildDonatePanel/CountVal") == "2"));
+        Tile(2);
+        Assert.True(World.FramesUntil(() => GameObject.Find("GuildLogPanel/List/Grid").transform.childCount == 2));
         Transform rows = GameObject.Find("GuildLogPanel/List/Grid").transform;
-        Assert.Contains("Ally joined the guild", rows.Cast<Transform>().Select(r => r.Find("Info").GetComponent<UILabel>().text));
+        Assert.Equal(new[] { "Ally joined the guild", "Player donated to the guild" }, rows.Cast<Transform>().Select(r => r.Find("Info").GetComponent<UILabel>().text));
         Assert.True(rows.GetChild(0).Find("Date").gameObject.activeSelf);
         Assert.False(Player.Shown("GuildLogPanel/NoLog"));
-
-        GuildStarController.Create(GameObject.Find("GuildLogPanel"), 3, 20).SetNum(2);
-        Assert.Equal("xx|xx|", Text("GuildLogPanel/guildStar"));
     }
 
     // A finished daily task is claimed once: the reward arrives and the item shows it done.
@@ -119,7 +194,7 @@ public class GuildTests
     {
         LogIn();
         OpenGuild();
-        GuildTaskController.Create();
+        Tile(3);
         Assert.True(World.FramesUntil(() => Player.Shown("GuildTaskPanel/Grid/Item1/GetBtn")));
         Assert.Equal("3/3", Text("GuildTaskPanel/Grid/Item1/Progress"));
         Assert.Equal("Donate 3 times", Text("GuildTaskPanel/Grid/Item1/Explain"));
@@ -137,7 +212,7 @@ public class GuildTests
     {
         LogIn();
         OpenGuild();
-        GuildWorshipIncentiveController.Create();
+        Tile(4);
         Assert.True(World.FramesUntil(() => Player.Shown("GuildWorshipIncentivePanel/List/Grid/Item")));
         Transform rows = GameObject.Find("GuildWorshipIncentivePanel/List/Grid").transform;
         Transform ally = rows.Cast<Transform>().First(r => r.Find("Name").GetComponent<UILabel>().text == "Ally");
@@ -168,7 +243,8 @@ public class GuildTests
     {
         LogIn();
         OpenGuild();
-        GuildLockDemonController.Create();
+        Tile(5);
+        Assert.Equal("Seal", Text("GuildLockDemonPanel/Title"));
         Assert.Equal("Join the seal", Text("GuildLockDemonPanel/JoinBtn/Label"));
         Player.Click("GuildLockDemonPanel/JoinBtn");
         Assert.True(World.FramesUntil(() => Player.Shown("GuildLockDemonPanel/Pos1/10001_1")));
@@ -231,7 +307,8 @@ public class GuildTests
     public void BadgeRankListsTheGuildsMostBadgesFirst()
     {
         LogIn();
-        GuildBadgeRankController.Create();
+        OpenGuild();
+        Tile(9);
         Assert.Equal("Badge ranking", Text("GuildBadgeRankPanel/Title"));
         Assert.True(World.FramesUntil(() => GameObject.Find("GuildBadgeRankPanel/List/Grid").transform.childCount == 2));
         Transform first = GameObject.Find("GuildBadgeRankPanel/List/Grid").transform.GetChild(0);
@@ -250,18 +327,17 @@ public class GuildTests
         LogIn();
         OpenGuild();
         int logo = GuildManager.GetInstance().GetGuildInfo().GetGuildLogoId();
-        GameObject info = AssetBundleLoad.Instance.CreateGameObject("GuildInfoInfoPanel");
-        GuildChangeIconController.Create(logo, BaseBehavior.GetControllerObj<GuildInfoInfoController>(info));
-        Transform grid = GameObject.Find("GuildInfoInfoPanel/GuildChangeIconPanel/Grid").transform;
+        Player.Click(MAIN + "Info/Logo");
+        Transform grid = GameObject.Find(MAIN + "Info/GuildChangeIconPanel/Grid").transform;
         Assert.Equal(5, grid.childCount);
         Assert.True(grid.GetChild(logo - 1).GetComponent<UIToggle>().value);
         int picked = logo % 5 + 1;
         grid.GetChild(picked - 1).gameObject.SendMessage("OnClick");
         Assert.Equal(logo, GuildManager.GetInstance().GetGuildInfo().GetGuildLogoId());
 
-        Player.Click("GuildInfoInfoPanel/GuildChangeIconPanel/ConfirmBtn");
-        Assert.True(World.FramesUntil(() => !Player.Shown("GuildInfoInfoPanel/GuildChangeIconPanel")));
-        Assert.Equal(picked.ToString(), GameObject.Find("GuildInfoInfoPanel/Logo").GetComponent<UISprite>().spriteName);
+        Player.Click(MAIN + "Info/GuildChangeIconPanel/ConfirmBtn");
+        Assert.True(World.FramesUntil(() => !Player.Shown(MAIN + "Info/GuildChangeIconPanel")));
+        Assert.Equal(picked.ToString(), GameObject.Find(MAIN + "Info/Logo").GetComponent<UISprite>().spriteName);
         Assert.Equal(picked, GuildManager.GetInstance().GetGuildInfo().GetGuildLogoId());
         bool refreshed = false;
         GuildManager.GetInstance().RefreshGuildInfo(() => refreshed = true);
@@ -277,7 +353,7 @@ public class GuildTests
     {
         LogIn();
         OpenGuild();
-        GuildLandQuickOccupyPanelController.Create();
+        Tile(6);
         Assert.True(World.FramesUntil(() => GameObject.Find("GuildLandQuickOccupyPanel/Points/Grid").transform.childCount == 2));
         Transform grid = GameObject.Find("GuildLandQuickOccupyPanel/Points/Grid").transform;
         Transform free = grid.Cast<Transform>().First(r => r.Find("Chapter").GetComponent<UILabel>().text == "Green Vale");
@@ -298,7 +374,8 @@ public class GuildTests
     public void ChangeBadgePanelTicksOneBadgeAtATime()
     {
         LogIn();
-        GuildChangeBadgeInfoController.Create();
+        OpenGuild();
+        Tile(10);
         Assert.Equal("Change the badge", Text("GuildChangeBadgePanel/Title"));
         Assert.True(World.FramesUntil(() => GameObject.Find("GuildChangeBadgePanel/Grid").transform.childCount == 100));
         Transform grid = GameObject.Find("GuildChangeBadgePanel/Grid").transform;
@@ -336,58 +413,16 @@ public class GuildTests
         Assert.False(join.isCheck);
     }
 
-    // The guild head icon group is built from its view under the object that holds it.
-    [Fact]
-    public void GuildHeadIconIsBuiltUnderItsHolder()
-    {
-        LogIn();
-        GameObject holder = new GameObject("Holder");
-        GuildHeadIconController icon = GuildHeadIconController.Create(holder, 3);
-        Transform built = holder.transform.GetChild(0);
-        Assert.Equal("GuildHeadIcon", built.name);
-        Assert.Same(icon, BaseBehavior.GetControllerObj<GuildHeadIconController>(built.gameObject));
-    }
-
-    // The stand's parts on one stand window: the item header shows the item and how many the bag
-    // holds (a star line only for equipment, one icon however often it is refreshed), the cost part
-    // its currency and amount, and the scroll part lays out its list.
-    [Fact]
-    public void StandPartsShowTheItemItsCostAndTheList()
-    {
-        LogIn();
-        LSharpBehavior stand = AssetBundleLoad.Instance.CreateGameObject("GuildStandItemPanel").GetComponent<LSharpBehavior>();
-        GuildStandItemHeadInfoController head = new GuildStandItemHeadInfoController(stand, 1001);
-        Transform icon = GameObject.Find("GuildStandItemPanel/Head/Icon").transform;
-        Assert.Equal(new[] { "Gold", "Owned", "In your bag", KnapsackManager.GetInstance().GetItemNum(1001).ToString("N0") },
-            new[] { "Name", "NumTitle", "Own", "Num" }.Select(n => Text("GuildStandItemPanel/Head/" + n)));
-        Assert.False(Player.Shown("GuildStandItemPanel/Head/Star"));
-        Assert.Equal("1001", icon.GetComponentInChildren<KnapsackIconView>().icon_.spriteName);
-        Assert.Equal(120, icon.GetComponentInChildren<KnapsackIconView>().icon_.width);
-        head.Refresh(800001);
-        World.Frames(1);
-        Assert.True(Player.Shown("GuildStandItemPanel/Head/Star"));
-        Assert.False(Player.Shown("GuildStandItemPanel/Head/Step"));
-        Assert.Equal(1, icon.childCount);
-
-        new GuildStandCostController(stand, 1002, 12345);
-        Assert.Equal(new[] { "Cost", "12,345" }, new[] { "Title", "Num" }.Select(n => Text("GuildStandItemPanel/Cost/" + n)));
-        Assert.Equal("1002", GameObject.Find("GuildStandItemPanel/Cost/Icon").GetComponent<UISprite>().spriteName);
-
-        GuildStandScrollViewController list = new GuildStandScrollViewController(stand);
-        KnapsackManager.GetInstance().CreateIconBgView(1001, list.grid.gameObject);
-        KnapsackManager.GetInstance().CreateIconBgView(1002, list.grid.gameObject);
-        list.Reposition();
-        Assert.Equal(-130f, list.grid.transform.GetChild(1).localPosition.y);
-        Assert.Same(GameObject.Find("GuildStandItemPanel/List").GetComponent<UIScrollView>(), list.scrollView);
-    }
-
     // The land's team panel holds its member slots: a filled one shows the member and can be
     // dragged, an empty one waits; a drag reports the slot's index (its name) and the slot it ends on.
     [Fact]
     public void LandOccupyTeamSlotsShowTheMembersAndReportDrags()
     {
         LogIn();
-        GuildLandOccupyTeamController.Create(1);
+        OpenGuild();
+        Tile(6);
+        Assert.True(World.FramesUntil(() => GameObject.Find("GuildLandQuickOccupyPanel/Points/Grid").transform.childCount == 2));
+        GameObject.Find("GuildLandQuickOccupyPanel/Points/Grid").transform.GetChild(0).Find("GoBtn").SendMessage("OnClick");
         GameObject one = GameObject.Find("GuildLandOccupyTeamPanel/Teams/1");
         GameObject two = GameObject.Find("GuildLandOccupyTeamPanel/Teams/2");
         GuildLandOccupyTeamItemController filled = BaseBehavior.GetControllerObj<GuildLandOccupyTeamItemController>(one);

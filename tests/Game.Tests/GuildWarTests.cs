@@ -1,3 +1,4 @@
+using System.Linq;
 using Base;
 using UnityEngine;
 using Xunit;
@@ -55,7 +56,7 @@ public class GuildWarTests
     {
         GuildTests.LogIn();
         GuildTests.OpenGuild();
-        GuildBattleMainPanelCtr.Create(null);
+        GuildTests.Tile(8);
         Assert.True(World.FramesUntil(() => Player.Text("GuildBattleMainPanel/guildActVal") == "350"));
         Assert.Equal("Gold Field", Player.Text("GuildBattleMainPanel/battlePointName"));
         Assert.Equal("S1.Dawn", Row("GuildBattleMainPanel/RankList/Grid", 0).Find("Detail/Name").GetComponent<UILabel>().text);
@@ -82,7 +83,7 @@ public class GuildWarTests
     {
         GuildTests.LogIn();
         GuildTests.OpenGuild();
-        GuildBattleMainPanelCtr.Create(null);
+        GuildTests.Tile(8);
         Player.Click("GuildBattleMainPanel/EnterBtn");
         Assert.True(World.FramesUntil(() => Player.Shown("GuildWarPanel") && Player.Text("GuildWarPanel/RestReviveValue") != ""));
         Assert.Equal("Dawn", Row("GuildWarPanel/GuildInfos", 0).Find("GuildName").GetComponent<UILabel>().text);
@@ -96,9 +97,14 @@ public class GuildWarTests
         Assert.Equal("Rival", Row("GuildWarKillRankPanel/Grid", 0).Find("Name").GetComponent<UILabel>().text);
         Assert.Equal("j_jiangli_top02", Row("GuildWarKillRankPanel/Grid", 1).Find("RankSprite").GetComponent<UISprite>().spriteName);
 
+        Assert.Equal(new[] { "Rival", "Player", "Ally" }, GameObject.Find("GuildWarKillRankPanel/Grid").transform.Cast<Transform>().Select(r => r.Find("Name").GetComponent<UILabel>().text));
+        Assert.Equal(new[] { "Kill Rank", "Dusk", "5" }, new[] { "GuildWarKillRankPanel/Title", "GuildWarKillRankPanel/Grid/Item/Guild", "GuildWarKillRankPanel/Grid/Item/Kill" }.Select(Player.Text));
+
         Player.Click("GuildWarPanel/MyTeamBtn");
         Assert.True(World.FramesUntil(() => GameObject.Find("GuildWarMyTeamPanel/Grid").transform.childCount == 1));
-        Assert.Equal("Stronghold", Row("GuildWarMyTeamPanel/Grid", 0).Find("StrongHold").GetComponent<UILabel>().text);
+        Transform team = Row("GuildWarMyTeamPanel/Grid", 0);
+        Assert.Equal(new[] { "Stronghold:", "Stronghold", "Withdraw" }, new[] { "GuildName", "StrongHold", "LeaveBtn/Label" }.Select(n => team.Find(n).GetComponent<UILabel>().text));
+        Assert.Equal("101", team.Find("Pos0").GetChild(0).Find("Icon").GetComponent<UISprite>().spriteName);
         Player.Click("GuildWarMyTeamPanel/CloseBtn");
     }
 
@@ -109,7 +115,7 @@ public class GuildWarTests
     {
         GuildTests.LogIn();
         GuildTests.OpenGuild();
-        GuildBattleMainPanelCtr.Create(null);
+        GuildTests.Tile(8);
         Assert.True(World.FramesUntil(() => Player.Text("GuildBattleMainPanel/guildActVal") == "350"));
         Player.Click("GuildBattleMainPanel/BuffBtn");
         Transform boxes = GameObject.Find("GuildBattleBuffPanel/Slider/Boxes").transform;
@@ -122,13 +128,40 @@ public class GuildWarTests
         Assert.True(World.FramesUntil(() => reached.spriteName == "box_open"));
         Assert.False(reached.GetComponent<BoxCollider>().enabled);
         Assert.Equal(before + 20, KnapsackManager.GetInstance().GetItemNum(1002));
+
+        // A box already claimed only previews its reward.
+        claimed.gameObject.SendMessage("OnClick");
+        Assert.Equal("Reach 100 activity", Player.Text("DailyTaskActiveUIPanel/Title"));
+        Assert.Equal("500", Player.Text("DailyTaskActiveUIPanel/Grid/Item/Num"));
+        Assert.Equal("1001", GameObject.Find("DailyTaskActiveUIPanel/Grid/Item/Icon").GetComponent<UISprite>().spriteName);
+        Player.Click("DailyTaskActiveUIPanel/ConfirmBtn");
+        Assert.True(World.FramesUntil(() => !Player.Shown("DailyTaskActiveUIPanel")));
+    }
+
+    // The rank rewards of the guild battle: a row per ranked reward, with its items.
+    [Fact]
+    public void RankRewardsShowEachRanksItems()
+    {
+        GuildTests.LogIn();
+        GuildTests.OpenGuild();
+        GuildTests.Tile(8);
+        Player.Click("GuildBattleMainPanel/RewardRankBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildBattleRewardPanel/Grid/Item/Rewards/Reward/Icon") && Player.Text("GuildBattleRewardPanel/Grid/Item/Rank") != ""));
+        Assert.Equal("Rank rewards", Player.Text("GuildBattleRewardPanel/Title"));
+        Transform row = GameObject.Find("GuildBattleRewardPanel/Grid/Item").transform;
+        Assert.Equal("Gold Field, rank 1", row.Find("Rank").GetComponent<UILabel>().text);
+        Transform rewards = row.Find("Rewards");
+        Assert.True(World.FramesUntil(() => !rewards.GetChild(0).gameObject.activeSelf));
+        Transform reward = Assert.Single(rewards.Cast<Transform>().Where(t => t.gameObject.activeSelf));
+        Assert.Equal("100", reward.Find("Num").GetComponent<UILabel>().text);
+        Assert.Equal("1002", reward.Find("Icon").GetComponent<UISprite>().spriteName);
     }
 
     private static void EnterWar()
     {
         GuildTests.LogIn();
         GuildTests.OpenGuild();
-        GuildBattleMainPanelCtr.Create(null);
+        GuildTests.Tile(8);
         Player.Click("GuildBattleMainPanel/EnterBtn");
         Assert.True(World.FramesUntil(() => Player.Shown("GuildWarPanel") && Player.Text("GuildWarPanel/RestReviveValue") != ""));
     }

@@ -12,7 +12,7 @@ public class LoginTests
     private const string USER = PANELS + "UserLoginPanel/";
 
     // A new account of its own (the server's state lives for the whole test run).
-    private static string Register(string password)
+    internal static string Register(string password)
     {
         string name = "u" + Guid.NewGuid().ToString("N").Substring(0, 8);
         LoginScreen.Click(USER + "Down/RegisterBtn");
