@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// Picks the scene a battle is played in and marks the battle data with its type, which the
 /// battle context reads.
@@ -5,6 +7,7 @@
 public class BattleSceneFactory
 {
     private const string DEFAULT_BATTLE_SCENE = "BattleScene";
+    private const string GVG_BATTLE_UI = "GvgBattleUI";
 
     /// <summary>
     /// The scene named by the battle data's "sceneName", else the common battle scene.
@@ -27,8 +30,24 @@ public class BattleSceneFactory
             case TBBattleType.friendsPlayBattle:
             case TBBattleType.battleOfHonor:
                 return "PlayerBattlePlaySceneHandler";
+            case TBBattleType.gvgBattle:
+                return "GvgBattleSceneHandler";
+            case TBBattleType.guildPointBattle:
+                return "GuildPointBattleSceneHandler";
             default:
                 return null;
+        }
+    }
+
+    /// <summary>
+    /// The battle type's own header over the battle field: a guild fight's two sides (its data's
+    /// "attacks" and "defends").
+    /// </summary>
+    public static void CreateSceneUI(TBBattleType battleType, GameObject field, JsonValue battleParam)
+    {
+        if (battleType == TBBattleType.gvgBattle)
+        {
+            Base.GvgBattleUIObjectCreator.Create(field, AssetBundleLoad.Instance.LoadObject<GameObject>(GVG_BATTLE_UI, ".prefab"), battleParam);
         }
     }
 }

@@ -10,4 +10,5 @@ public enum TBBattleType
     friendsPlayBattle = 2,
     battleOfHonor = 26,
     gvgBattle = 4,
+    guildPointBattle = 5,
 }

@@ -35,6 +35,7 @@ public class TBDBattlePlayer : MonoBehaviour
             behavior.className = handler;
             behavior.GetController();
         }
+        BattleSceneFactory.CreateSceneUI(TBBattleContext.GetInstance().GetBattleType(), gameObject, battleData);
     }
 
     void Awake()

@@ -265,43 +265,6 @@ public class GuildTests
         Assert.True(World.FramesUntil(() => !Player.Shown("GuildLockDemonPanel")));
     }
 
-    // The GvG header strip: attackers fill the left grid (named from the far end), defenders the
-    // right, each slot showing its team's hero; a death broadcast marks the slot before the index and
-    // moves the name plate to it. A reverted view swaps the sides.
-    [Fact]
-    public void GvgHeaderShowsBothSidesAndMarksTheFallen()
-    {
-        LogIn();
-        TBBattleContext.GetInstance().Init(JsonValue.Parse("{\"isRevert\": false}"));
-        string team = "{\"members\": [{\"isHero\": 0, \"level\": 5, \"connectId\": \"9\", \"name\": \"Pet\"}, {\"isHero\": 1, \"level\": 30, \"connectId\": \"7\", \"name\": \"{0}\"}]}";
-        JsonValue json = JsonValue.Parse("{\"attacks\": [" + team.Replace("{0}", "A1") + ", " + team.Replace("{0}", "A2")
-            + "], \"defends\": [" + team.Replace("{0}", "D1") + "]}");
-        GameObject battle = new GameObject("Battle");
-        GvgBattleUIObjectCreator header = GvgBattleUIObjectCreator.Create(battle, AssetBundleLoad.Instance.LoadObject<GameObject>("GvgBattleUI", ".prefab"), json);
-        Transform ui = battle.transform.GetChild(0);
-        Transform a1 = ui.Find("Left/gvg_battle_left_item_object_2");
-        Assert.Equal("A1", a1.Find("Name").GetComponent<UILabel>().text);
-        Assert.Equal("30", a1.Find("Level").GetComponent<UILabel>().text);
-        Assert.Equal("A2", ui.Find("Left/gvg_battle_left_item_object_1/Name").GetComponent<UILabel>().text);
-        Assert.Equal("D1", ui.Find("Right/gvg_battle_left_item_object_1/Name").GetComponent<UILabel>().text);
-        Assert.Equal("Attack", ui.Find("VsLeft").GetComponent<UILabel>().text);
-
-        EventNotificationCenter.GetInstance().Broadcast<int, int, bool>("battle_gvg_ui_is_die_show", 1, 1, false);
-        Assert.Equal("Fallen", a1.Find("Die").GetComponent<UILabel>().text);
-        Assert.False(a1.Find("Head").gameObject.activeSelf);
-        Assert.True(a1.Find("HeadDie").gameObject.activeSelf);
-        Assert.False(a1.Find("NameBg").gameObject.activeSelf);
-        Assert.True(ui.Find("Left/gvg_battle_left_item_object_1/NameBg").gameObject.activeSelf);
-        Assert.False(ui.Find("Right/gvg_battle_left_item_object_1/Die").gameObject.activeSelf);
-
-        TBBattleContext.GetInstance().Init(JsonValue.Parse("{\"isRevert\": true}"));
-        header.Init(json);
-        World.Frames(1);
-        Assert.Equal("D1", ui.Find("Left/gvg_battle_left_item_object_1/Name").GetComponent<UILabel>().text);
-        Assert.Equal(2, ui.Find("Right").childCount);
-        Assert.Equal("Defence", ui.Find("VsLeft").GetComponent<UILabel>().text);
-    }
-
     // The badge ranking lists the battle's guilds, most badges first, in the stand's endless list.
     [Fact]
     public void BadgeRankListsTheGuildsMostBadgesFirst()

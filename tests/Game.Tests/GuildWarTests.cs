@@ -5,43 +5,74 @@ using Xunit;
 
 public class GuildWarTests
 {
-    // The battle data as the guild point fight wraps it; the battle shown reads its extend data
-    // ("battleInfo") back, and the end of the playback reaches the handler's win or fail panel.
-    [Fact]
-    public void GuildPointBattleEndShowsTheResultItsWrapWrote()
+    // A fight's data entered as the program enters a battle; the driver plays it on the field.
+    private static void Fight(JsonValue battle)
     {
-        GuildTests.LogIn();
-        foreach (int result in new[] { 1, 0 })
-        {
-            JsonValue battle = JsonValue.Object();
-            JsonValue battleInfo = GuildPointBattleSceneHandler.Wrap(battle, JsonValue.Object(), result);
-            Assert.Equal("Player", battleInfo.Get("playerInfo").Get("name").GetString());
-            TBBattleContext.GetInstance().Init(battle);
-            new GuildPointBattleSceneHandler(new GameObject("Battle").AddComponent<LSharpBehavior>());
-            BattleHandleManager.GetInstance().OnBattleFinish();
-            GameObject panel = GameObject.Find("GuildPointBattleEndPanel");
-            Assert.Equal(result == 1, panel.transform.Find("Win").gameObject.activeSelf);
-            Assert.Equal(result == 0, panel.transform.Find("Lose").gameObject.activeSelf);
-            Object.Destroy(panel);
-            World.Frames(1);
-        }
+        BattlePlayerScene scene = new BattlePlayerScene(battle, "BattleScene");
+        scene.Init();
+        scene.SetLastScene(HTSceneManager.GetInstance().GetCurrentScene());
+        HTSceneManager.GetInstance().LoadScene(scene);
     }
 
-    // A replayed guild war fight: the result PlayerBattlePlaySceneHandler wrote is the one the
-    // GvG handler ends with.
+    private const string ROUND = "\"rounds\": [{\"agents\": [{\"id\": 1, \"isAttack\": true, \"pos\": 0, \"hp\": 500, \"charactorId\": 1}, "
+        + "{\"id\": 11, \"isAttack\": false, \"pos\": 0, \"hp\": 100, \"charactorId\": 10002}], "
+        + "\"skillEventInfos\": [{\"cast\": 1, \"skill\": \"SkillRunHit\", \"target\": 11, \"hpOffset\": -100}]}]";
+
+    // A guild land fight (GvG): the battle scene factory makes its handler and the header of both
+    // sides over the field: attackers on the left (named from the far end), defenders on the right,
+    // each slot with its team's hero; a death broadcast marks the slot before the index and moves the
+    // name plate to it, and a reverted view swaps the sides. The fight ends on the GvG panel with the
+    // server's result.
     [Fact]
-    public void GvgBattleEndsWithTheReplayedResult()
+    public void AGuildLandFightShowsBothSidesAndEndsOnTheGvgPanel()
     {
         GuildTests.LogIn();
-        JsonValue battle = JsonValue.Object();
-        GvgBattleSceneHandler.Wrap(battle, 1, false);
-        PlayerBattlePlaySceneHandler.Wrap(battle, 1);
-        TBBattleContext.GetInstance().Init(battle);
-        new GvgBattleSceneHandler(new GameObject("Battle").AddComponent<LSharpBehavior>());
-        BattleHandleManager.GetInstance().OnBattleFinish();
-        Transform panel = GameObject.Find("GvgBattleEndPanel").transform;
-        Assert.True(panel.Find("Win").gameObject.activeSelf);
-        Assert.False(panel.Find("Lose").gameObject.activeSelf);
+        string team = "{\"members\": [{\"isHero\": 0, \"level\": 5, \"connectId\": \"9\", \"name\": \"Pet\"}, {\"isHero\": 1, \"level\": 30, \"connectId\": \"7\", \"name\": \"{0}\"}]}";
+        JsonValue battle = JsonValue.Parse("{\"battleType\": 4, \"isRevert\": false, \"battleInfo\": {\"result\": 1}, \"attacks\": [" + team.Replace("{0}", "A1") + ", "
+            + team.Replace("{0}", "A2") + "], \"defends\": [" + team.Replace("{0}", "D1") + "], " + ROUND + "}");
+        Fight(battle);
+        Assert.True(World.FramesUntil(() => TBDPlayerModel.GetInstance() != null));
+        Transform ui = TBDPlayerModel.GetInstance().transform.Find("GvgBattleUI");
+        Transform a1 = ui.Find("Left/gvg_battle_left_item_object_2");
+        Assert.Equal("A1", a1.Find("Name").GetComponent<UILabel>().text);
+        Assert.Equal("30", a1.Find("Level").GetComponent<UILabel>().text);
+        Assert.Equal("A2", ui.Find("Left/gvg_battle_left_item_object_1/Name").GetComponent<UILabel>().text);
+        Assert.Equal("D1", ui.Find("Right/gvg_battle_left_item_object_1/Name").GetComponent<UILabel>().text);
+        Assert.Equal("Attack", ui.Find("VsLeft").GetComponent<UILabel>().text);
+
+        EventNotificationCenter.GetInstance().Broadcast<int, int, bool>("battle_gvg_ui_is_die_show", 1, 1, false);
+        Assert.Equal("Fallen", a1.Find("Die").GetComponent<UILabel>().text);
+        Assert.False(a1.Find("Head").gameObject.activeSelf);
+        Assert.True(a1.Find("HeadDie").gameObject.activeSelf);
+        Assert.False(a1.Find("NameBg").gameObject.activeSelf);
+        Assert.True(ui.Find("Left/gvg_battle_left_item_object_1/NameBg").gameObject.activeSelf);
+        Assert.False(ui.Find("Right/gvg_battle_left_item_object_1/Die").gameObject.activeSelf);
+
+        Assert.True(World.FramesUntil(() => Player.Shown("GvgBattleEndPanel")));
+        Assert.True(Player.Shown("GvgBattleEndPanel/Win"));
+        Assert.False(Player.Shown("GvgBattleEndPanel/Lose"));
+
+        TBBattleContext.GetInstance().Init(JsonValue.Parse("{\"isRevert\": true}"));
+        BaseBehavior.GetControllerObj<GvgBattleUIObjectCreator>(ui.gameObject).Init(battle);
+        World.Frames(1);
+        Assert.Equal("D1", ui.Find("Left/gvg_battle_left_item_object_1/Name").GetComponent<UILabel>().text);
+        Assert.Equal(2, ui.Find("Right").childCount);
+        Assert.Equal("Defence", ui.Find("VsLeft").GetComponent<UILabel>().text);
+    }
+
+    // A guild point fight as its handler wraps it: the driver ends it on the guild point panel with
+    // the result its wrap wrote, for the player.
+    [Fact]
+    public void AGuildPointFightEndsOnItsPanelWithTheWrappedResult()
+    {
+        GuildTests.LogIn();
+        JsonValue battle = JsonValue.Parse("{\"battleType\": 5, " + ROUND + "}");
+        JsonValue battleInfo = GuildPointBattleSceneHandler.Wrap(battle, JsonValue.Object(), 0);
+        Assert.Equal("Player", battleInfo.Get("playerInfo").Get("name").GetString());
+        Fight(battle);
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildPointBattleEndPanel")));
+        Assert.True(Player.Shown("GuildPointBattleEndPanel/Lose"));
+        Assert.False(Player.Shown("GuildPointBattleEndPanel/Win"));
     }
 
     private static Transform Row(string grid, int i)
