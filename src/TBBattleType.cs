@@ -12,4 +12,5 @@ public enum TBBattleType
     gvgBattle = 4,
     heroStoryBattle = 21,
     heroImproveBattle = 25,
+    guildPointBattle = 5,
 }
