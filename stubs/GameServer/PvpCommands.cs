@@ -9,6 +9,13 @@ public partial class CommandTable
     private const int NO_MATCH = 3001;
     private const int HAS_BET = 3002;
     private const int NO_CONVOY = 8623;
+    private const int CONVOY_NO_COUNT = 8620;
+    private const int CONVOY_ON_WAY = 8621;
+    private const int CONVOY_HAS_COUNT = 8631;
+    // Chosen: raids bought while some are left.
+    private const int PILLAGE_HAS_COUNT = 8632;
+    private const int CONVOY_ITEM = 3037;
+    private const int PILLAGE_ITEM = 3038;
 
     private JObject Pvp()
     {
@@ -77,31 +84,121 @@ public partial class CommandTable
     private JObject RobMap(JObject fields)
     {
         JObject rob = (JObject)Pvp()["rob"].DeepClone();
-        JToken mine = rob["convoys"].FirstOrDefault(c => (string)c["gpId"] == (string)fields["gid"]);
         int needTime = (int)rob["needTime"];
-        rob["myRobTime"] = mine == null ? 0 : System.Math.Max(needTime - (int)mine["timeGo"], 0);
-        rob.Remove("needTime");
+        foreach (JToken convoy in rob["convoys"])
+        {
+            convoy["timeGo"] = TimeGo(convoy, needTime);
+        }
+        JToken mine = rob["convoys"].FirstOrDefault(c => (string)c["gpId"] == (string)fields["gid"]);
+        rob["myRobTime"] = mine == null ? 0 : needTime - (int)mine["timeGo"];
+        foreach (string key in new[] { "needTime", "convoyMaxCount", "pillageMaxCount", "types" })
+        {
+            rob.Remove(key);
+        }
         return rob;
     }
 
+    // The seconds an escort has gone: those since it started, or as stored, at most the whole way.
+    private static int TimeGo(JToken convoy, int needTime)
+    {
+        int timeGo = convoy["startedAt"] == null ? (int)convoy["timeGo"] : (int)(Now() - (long)convoy["startedAt"]);
+        return System.Math.Min(timeGo, needTime);
+    }
+
+    // RobController.SendLoadRobMGoCommand: an escort starts when one is left and the player's last
+    // one has been claimed; its kind is drawn in turn from "types", each with its reward.
+    [Command(29100)]
+    private JObject RobGo(JObject fields)
+    {
+        JObject rob = (JObject)Pvp()["rob"];
+        JObject profile = Profile(fields);
+        if ((int)rob["convoyedCount"] >= (int)rob["convoyMaxCount"] + (int)rob["buyConvoyCount"])
+        {
+            return Status(CONVOY_NO_COUNT);
+        }
+        if (profile == null || rob["convoys"].Any(c => (string)c["gpId"] == (string)profile["gpId"]))
+        {
+            return Status(CONVOY_ON_WAY);
+        }
+        JArray types = (JArray)rob["types"];
+        JToken type = types[(int)rob["convoyedCount"] % types.Count];
+        rob["convoyedCount"] = (int)rob["convoyedCount"] + 1;
+        rob["currentType"] = type["type"];
+        ((JArray)rob["convoys"]).Add(new JObject
+        {
+            { "gpId", profile["gpId"] }, { "startedAt", Now() }, { "rewardType", type["type"] },
+            { "rewardInfo", type["rewardInfo"].DeepClone() },
+            { "playerInfo", new JObject { { "name", profile["name"] }, { "icon", profile["icon"] }, { "level", profile["hero"]["level"] } } },
+        });
+        return new JObject { { "convoyedCount", rob["convoyedCount"] }, { "currentType", type["type"] }, { "rewardInfo", type["rewardInfo"].DeepClone() } };
+    }
+
+    // RobController.ConfirmAddFun and SendAddFightTime: one more raid, for a raid item (userToken
+    // 1) or for diamonds, only when none is left.
+    [Command(29109)]
+    private JObject RobBuyPillage(JObject fields)
+    {
+        JObject rob = (JObject)Pvp()["rob"];
+        JObject profile = Profile(fields);
+        if ((int)rob["pillageMaxCount"] + (int)rob["boughtPillageCount"] - (int)rob["pillagedCount"] > 0)
+        {
+            return Status(PILLAGE_HAS_COUNT);
+        }
+        JArray cost = (int?)fields["userToken"] == 1 ? Items(PILLAGE_ITEM, 1) : Items(DIAMOND_TYPE, (int)rob["buyPillageCost"]);
+        if (ItemNum(profile, (int)cost[0]["type"]) < (int)cost[0]["num"])
+        {
+            return Status(KNAPSACK_SHORT);
+        }
+        AddItem(profile, (int)cost[0]["type"], -(int)cost[0]["num"]);
+        rob["boughtPillageCount"] = (int)rob["boughtPillageCount"] + 1;
+        return new JObject { { "boughtPillageCount", rob["boughtPillageCount"] }, { "costInfo", cost } };
+    }
+
+    // RobController.ConfirmFun: one more escort for an escort item, only when none is left.
+    [Command(29114)]
+    private JObject RobBuyConvoy(JObject fields)
+    {
+        JObject rob = (JObject)Pvp()["rob"];
+        JObject profile = Profile(fields);
+        if ((int)rob["convoyMaxCount"] + (int)rob["buyConvoyCount"] - (int)rob["convoyedCount"] > 0)
+        {
+            return Status(CONVOY_HAS_COUNT);
+        }
+        if (ItemNum(profile, CONVOY_ITEM) < 1)
+        {
+            return Status(KNAPSACK_SHORT);
+        }
+        AddItem(profile, CONVOY_ITEM, -1);
+        rob["buyConvoyCount"] = (int)rob["buyConvoyCount"] + 1;
+        return new JObject { { "costInfo", Items(CONVOY_ITEM, 1) } };
+    }
+
     // RobController.SendLoadRobGetRewardCommand: the player's escort ends and pays its reward; an
-    // escort still on its way only with isSpeedUp.
+    // escort still on its way only with isSpeedUp, for diamonds by the time left (as the client's
+    // cost dialog counts them).
     [Command(29105)]
     private JObject RobReward(JObject fields)
     {
         JObject rob = (JObject)Pvp()["rob"];
         JObject profile = Profile(fields);
         JToken mine = rob["convoys"].FirstOrDefault(c => (string)c["gpId"] == (string)fields["gid"]);
-        if (mine == null || (int)mine["timeGo"] < (int)rob["needTime"] && (int?)fields["isSpeedUp"] != 1)
+        int left = mine == null ? 0 : (int)rob["needTime"] - TimeGo(mine, (int)rob["needTime"]);
+        if (mine == null || left > 0 && (int?)fields["isSpeedUp"] != 1)
         {
             return Status(NO_CONVOY);
         }
+        int cost = left / (int)rob["speedUpTimeUnit"] * (int)rob["speedUpTimeCost"];
+        if (ItemNum(profile, DIAMOND_TYPE) < cost)
+        {
+            return Status(KNAPSACK_SHORT);
+        }
+        AddItem(profile, DIAMOND_TYPE, -cost);
         foreach (JToken item in mine["rewardInfo"])
         {
             AddItem(profile, (int)item["type"], (int)item["num"]);
         }
         mine.Remove();
         rob["currentType"] = 0;
-        return new JObject { { "rewardInfo", mine["rewardInfo"] } };
+        return new JObject { { "rewardInfo", mine["rewardInfo"] }, { "costInfo", Items(DIAMOND_TYPE, cost) } };
     }
 }

@@ -5,6 +5,8 @@ using Xunit;
 
 public class PvpTests
 {
+    private const string BOTTOM = "DragonMainScene/Container/BasePanel/BottomContainer/";
+
     [Fact]
     public void ArenaLogsSortNewestFirstAndTheBetRowShowsCostsThenRewards()
     {
@@ -140,11 +142,14 @@ public class PvpTests
         Assert.False(Player.Shown("TrialsPanel/Scroll View/Grid/medal_item_obj/unlock_label"));
     }
 
+    // The escort button of the main screen opens the rob map: the finished escort is claimed, a
+    // new one starts with the kind drawn, a raid is bought for diamonds, and the records open.
     [Fact]
-    public void TheRobMapShowsTheEscortsAndAFinishedEscortIsClaimed()
+    public void TheEscortButtonOpensTheRobMapWhereEscortsAreClaimedStartedAndRaidsBought()
     {
         HeroWorld.LogIn();
-        RobController.Create();
+        Assert.True(World.FramesUntil(() => Player.Shown(BOTTOM + "10152")));
+        Player.Click(BOTTOM + "10152");
         const string P = "RobPanel/";
         Assert.True(World.FramesUntil(() => Player.Shown(P + "rob_down_go_get_reward_btn")));
         // Progress 600 of 600 s puts the player's escort in the last slot, 150 s in slot 8.
@@ -153,14 +158,30 @@ public class PvpTests
         Assert.False(other.Find("self_mark").gameObject.activeSelf);
         Assert.True(GameObject.Find(P + "map/rob_map_player30").transform.GetChild(0).Find("self_mark").gameObject.activeSelf);
         Assert.Equal("Escorts left: 2/3", Player.Text(P + "rob_down_go_num_label"));
-        Assert.Equal("Claim", Player.Text(P + "rob_down_go_get_reward_label"));
 
         int coin = KnapsackManager.GetInstance().GetCoin();
         Player.Click(P + "rob_down_go_get_reward_btn");
         Assert.True(World.FramesUntil(() => Player.Shown(P + "rob_down_go_btn")));
         Assert.Equal(coin + 500, KnapsackManager.GetInstance().GetCoin());
-        Assert.Equal(0, GameObject.Find(P + "map/rob_map_player30").transform.childCount);
-        Assert.False(Player.Shown(P + "rob_down_go_get_reward_btn"));
+
+        Player.Click(P + "rob_down_go_btn");
+        Assert.True(World.FramesUntil(() => Player.Shown("RobStartPanel")));
+        Assert.Equal("Golden cart", Player.Text("RobStartPanel/type_lab"));
+        Assert.Equal("600", GameObject.Find("RobStartPanel/reward_grid").transform.GetChild(1).Find("Num").GetComponent<UILabel>().text);
+        Player.Click("RobStartPanel/confirm_btn");
+        Assert.True(World.FramesUntil(() => GameObject.Find(P + "map/rob_map_player1").transform.childCount == 1));
+        Assert.Equal("Escorts left: 1/3", Player.Text(P + "rob_down_go_num_label"));
+        Assert.Equal("Finish now", Player.Text(P + "rob_down_go_get_reward_label"));
+
+        // No raid is left: one is bought for diamonds.
+        int diamond = KnapsackManager.GetInstance().GetDiamond();
+        Player.Click(P + "rob_down_fight_add_btn");
+        Player.Click("CostDialog/info_confirm_btn");
+        Assert.True(World.FramesUntil(() => Player.Text(P + "rob_down_fight_num_label") == "Raids left: 1/4"));
+        Assert.Equal(diamond - 20, KnapsackManager.GetInstance().GetDiamond());
+
+        Player.Click(P + "rob_down_record_btn");
+        Assert.True(Player.Shown("RobRecordPanel"));
     }
 
     // The medal fight as its Wrap packs it: the won playback ends on the win panel with the
