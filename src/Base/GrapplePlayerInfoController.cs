@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Base
 {
 	/// <summary>
-	/// Loads the player info panel. Init does not fill anything in yet.
+	/// Loads the player info panel: the player's grapple rank, points, best rank and win streak.
 	/// </summary>
 	public class GrapplePlayerInfoController
 	{
@@ -24,6 +24,18 @@ namespace Base
 		}
 		private void Init()
 		{
+			GrappleInfo info = EidolonGrappleManager.GetInstance ().GetGrappleInfo ();
+			mBehavior.GetLabel ("name_lab").text = PlayerInfo.GetInstance ().GetName ();
+			mBehavior.GetLabel ("rank_lab").text = info.GetRank ().ToString ();
+			mBehavior.GetLabel ("score_lab").text = info.GetScore ().ToString ();
+			mBehavior.GetLabel ("top_rank_lab").text = info.GetTopRank ().ToString ();
+			mBehavior.GetLabel ("streak_lab").text = info.GetStreakNum ().ToString ();
+			UIEventListener.Get (mBehavior.GetCtrl ("close_btn")).onClick = OnClose;
+		}
+
+		private void OnClose(GameObject go)
+		{
+			mBehavior.GetComponent<UIComponent> ().End ();
 		}
 	}
 }

@@ -5,5 +5,6 @@ namespace Base
     {
         CMD_TEAM_ADJUST = 29201,
         CMD_EIDOLON_BATTLE = 29202,
+        CMD_EIDOLON_MATCH = 29203,
     }
 }

@@ -39,6 +39,25 @@ public partial class CommandTable
         return new JObject { { "eidolonFightingInfo", fighting.DeepClone() } };
     }
 
+    // EidolonGrappleController.OnMatch: the opponent whose points are nearest the player's, with
+    // its teams; the key it is challenged by names it.
+    [Command(29203)]
+    private JObject GrappleMatch(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        if (profile == null)
+        {
+            return Status(BAD_FIELDS);
+        }
+        int score = (int)profile["grappleInfo"]["score"];
+        JToken target = Pvp()["grapple"]["opponents"].OrderBy(o => System.Math.Abs((int)o["fightingInfo"]["score"] - score)).FirstOrDefault();
+        if (target == null)
+        {
+            return Status(NO_MATCH);
+        }
+        return new JObject { { "target", target.DeepClone() } };
+    }
+
     private static bool SameTeams(JArray a, JArray b)
     {
         return a.Count == b.Count && a.Select(t => t.ToString(Newtonsoft.Json.Formatting.None)).OrderBy(s => s)

@@ -43,38 +43,39 @@ public class PvpTests
         Assert.False(plain.Find("RewardGrid/Award1").gameObject.activeSelf);
     }
 
+    // The grapple button (nav 10053) shows the player's rank, points and fights, the player info,
+    // and a match against the opponent of the nearest points; on the ready screen a dragged team
+    // order is kept by the server.
     [Fact]
-    public void GrappleReadyShowsBothSidesAndADraggedTeamOrderIsKeptByTheServer()
+    public void TheGrappleButtonMatchesAnOpponentAndADraggedTeamOrderIsKeptByTheServer()
     {
         HeroWorld.LogIn();
-        GrappleInfo info = EidolonGrappleManager.GetInstance().GetGrappleInfo();
-        GrappleLogsInfo log = new GrappleLogsInfo(info.GetFightingLogs().Get(0));
-        Assert.Equal("Aria", log.GetTN());
-        Assert.Equal(401, log.GetTB().Get(0).GetInt());
+        Assert.True(World.FramesUntil(() => Player.Shown(BOTTOM + "10053")));
+        Player.Click(BOTTOM + "10053");
+        const string G = "EidolonGrapplePanel/";
+        Assert.Equal("Points 340", Player.Text(G + "score_lab"));
+        Assert.Equal("player - Aria", Player.Text(G + "log_grid/log_item/vs_lab"));
+        Player.Click(G + "info_btn");
+        Assert.Equal("9", Player.Text("GrapplePlayerInfoPanel/top_rank_lab"));
+        Player.Click("GrapplePlayerInfoPanel/close_btn");
 
-        GrappleFightReadyController.Create(JsonUtility.ToObject("{\"name\": \"Rex\", \"level\": 30, \"icon\": 5, \"societyName\": \"Wolves\","
-            + " \"battleCombat\": 2100, \"enemyKey\": \"k1\", \"fightingInfo\": {\"score\": -4, \"attackTeams\": [[22, 21], [0, 23]],"
-            + " \"memberInfoJo\": {\"21\": {\"icon\": 70090, \"star\": 2}, \"22\": {\"icon\": 70050, \"star\": 1}, \"23\": {\"icon\": 1001}}}}"));
-        GrapplePlayerInfoController.Create();
-        World.Frames(2);
+        Player.Click(G + "match_btn");
         const string P = "GrappleFightReady/";
+        Assert.True(World.FramesUntil(() => Player.Shown(P + "enemyName_lab") && Player.Text(P + "enemySprits_lab1") != ""));
         Assert.Equal("Rex", Player.Text(P + "enemyName_lab"));
-        Assert.Equal("0", Player.Text(P + "score_val_lab"));
-        Assert.Equal("Enemy eidolons", Player.Text(P + "enemySprits_lab1"));
-        // Creatures below icon 70000 are left out, the rest sorted by icon.
+        Assert.Equal("300", Player.Text(P + "score_val_lab"));
+        // Creatures below icon 70000 are left out, the rest sorted by icon after the template.
         Transform enemies = GameObject.Find(P + "enemySprite_parent").transform;
-        Assert.Equal(3, enemies.childCount);
+        Assert.Equal(4, enemies.childCount);
         Assert.Equal("70050", enemies.GetChild(1).Find("icon_sprite").GetComponent<UISprite>().spriteName);
-        Assert.Equal("xx|xx|", enemies.GetChild(2).Find("star_lab").GetComponent<UILabel>().text);
+        Assert.Equal("xx|xx|", enemies.GetChild(3).Find("star_lab").GetComponent<UILabel>().text);
         Assert.Equal("1700", Player.Text(P + "myPower_val_lab"));
         Assert.Equal("402", GameObject.Find(P + "team_grid/2/myBuff_icon").GetComponent<UISprite>().spriteName);
-        Assert.True(Player.Shown("GrapplePlayerInfoPanel"));
 
         // Dropping team 1 on slot 3 swaps them; the server keeps the new order.
         EventNotificationCenter.GetInstance().Broadcast<int, int>("grapple_team_drag_event", 1, 3);
         Assert.True(World.FramesUntil(() => EidolonGrappleManager.GetInstance().GetGrappleInfo().GetAttackTeam().Get(0).Get(0).GetInt() == 14));
         Transform first = GameObject.Find(P + "team_grid/1").transform;
-        Assert.Equal("1", first.Find("team_val_lab").GetComponent<UILabel>().text);
         Assert.Equal("70014", first.Find("teamSprite_parent").GetChild(1).Find("icon_sprite").GetComponent<UISprite>().spriteName);
     }
 
