@@ -1,4 +1,4 @@
-// The stand-in server's grapple, battle of honour and rob commands, over the role's grappleInfo
+// The stand-in server's arena, grapple, battle of honour and rob commands, over the role's grappleInfo
 // and "pvp" of the player's state (data/pvp.json).
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -96,6 +96,23 @@ public partial class CommandTable
     private static int Bracket(string type)
     {
         return type == "qualifier" || string.IsNullOrEmpty(type) ? 16 : int.Parse(type.Substring(type.IndexOf("Into") + 4));
+    }
+
+    // ArenaManager.SendLoadArenaCommand: the player's rank, the reward of the first band that
+    // takes it in, and the logs of the player's fights.
+    [Command(29001)]
+    private JObject ArenaInfo(JObject fields)
+    {
+        JObject arena = (JObject)Pvp()["arena"];
+        string gid = (string)fields["gid"];
+        int rank = (int)arena["rank"];
+        JToken band = arena["rewards"].FirstOrDefault(b => rank <= (int)b["maxRank"]);
+        return new JObject
+        {
+            { "rank", rank },
+            { "rewardInfo", band == null ? new JArray() : band["rewardInfo"].DeepClone() },
+            { "logs", new JArray(arena["logs"].Where(l => (string)l["battleGpId"] == gid || (string)l["targetGpId"] == gid).Select(l => l.DeepClone())) },
+        };
     }
 
     // RobManager.SendLoadRobMapCommand: the escorts on the map and the player's counts.

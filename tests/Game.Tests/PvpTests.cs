@@ -7,40 +7,26 @@ public class PvpTests
 {
     private const string BOTTOM = "DragonMainScene/Container/BasePanel/BottomContainer/";
 
+    // The arena button shows the player's rank with the reward of its band, and the player's fights
+    // newest first, each from the player's side.
     [Fact]
-    public void ArenaLogsSortNewestFirstAndTheBetRowShowsCostsThenRewards()
+    public void TheArenaButtonShowsTheRankItsRewardAndTheLogsNewestFirst()
     {
-        World.Fresh();
-        new GameObject("GameManager").AddComponent<GameManager>();
-        JsonValue logs = JsonUtility.ToObject("[{\"id\": \"a\", \"battleName\": \"Ann\", \"targetRank\": 3, \"isWin\": 1, \"createdAt\": 100, \"battleCombat\": 900},"
-            + " {\"id\": \"b\", \"battleName\": \"Bo\", \"targetRank\": 5, \"isWin\": 0, \"createdAt\": 300, \"battleCombat\": 700}]");
-        List<ArenaLogsInfo> list = new List<ArenaLogsInfo>();
-        for (int i = 0; i < logs.GetLength(); i++)
-        {
-            list.Add(new ArenaLogsInfo(logs.Get(i)));
-        }
-        list.Sort();
-        Assert.Equal("b", list[0].id);
-        ArenaLogsInfo again = new ArenaLogsInfo(list[1].ToJson());
-        Assert.Equal(900, again.attackPower);
-        Assert.Equal(3, again.targetRank);
-
-        GameObject parent = new GameObject("Rewards");
-        JsonValue bet = JsonUtility.ToObject("{\"type\": 2, \"costInfo\": \"[{\\\"type\\\": 1001, \\\"num\\\": 100}]\","
-            + " \"rewardInfo\": \"[{\\\"type\\\": 3001, \\\"num\\\": 2}, {\\\"type\\\": 1002, \\\"num\\\": 50}]\"}");
-        BattleOfHonorRewardItem.Create(Resources.Load<GameObject>("Pvp/BattleOfHonorRewardItem"), parent, bet, true);
-        Transform row = parent.transform.GetChild(0);
-        Assert.Equal("Semi-final", row.Find("WorldPvpType").GetComponent<UILabel>().text);
-        Assert.Equal("100", row.Find("RewardGrid/Award0/Num").GetComponent<UILabel>().text);
-        Assert.Equal("3001", row.Find("RewardGrid/Award1/Icon").GetComponent<UISprite>().spriteName);
-        Assert.Equal("50", row.Find("RewardGrid/Award2/Num").GetComponent<UILabel>().text);
-
-        // Outside a bet the row is the reward list; unused slots stay hidden.
-        BattleOfHonorRewardItem.Create(Resources.Load<GameObject>("Pvp/BattleOfHonorRewardItem"), parent,
-            JsonUtility.ToObject("[{\"type\": 1001, \"num\": 10}]"), false);
-        Transform plain = parent.transform.GetChild(1);
-        Assert.True(plain.Find("RewardGrid/Award0").gameObject.activeSelf);
-        Assert.False(plain.Find("RewardGrid/Award1").gameObject.activeSelf);
+        HeroWorld.LogIn();
+        Assert.True(World.FramesUntil(() => Player.Shown(BOTTOM + "10150")));
+        Player.Click(BOTTOM + "10150");
+        const string P = "ArenaPanel/";
+        Assert.True(World.FramesUntil(() => Player.Text(P + "rank_lab") == "Rank 25"));
+        Transform awards = GameObject.Find(P + "award_grid").transform;
+        Assert.Equal(3, awards.childCount);
+        Assert.Equal("1002", awards.GetChild(1).Find("Icon").GetComponent<UISprite>().spriteName);
+        Assert.Equal("2000", awards.GetChild(2).Find("Num").GetComponent<UILabel>().text);
+        Transform logs = GameObject.Find(P + "log_grid").transform;
+        Assert.Equal(3, logs.childCount);
+        // Rex attacked the player and lost: a win for the player.
+        Assert.Equal("Rex", logs.GetChild(1).Find("name_lab").GetComponent<UILabel>().text);
+        Assert.Equal("Won", logs.GetChild(1).Find("result_lab").GetComponent<UILabel>().text);
+        Assert.Equal("Lost", logs.GetChild(2).Find("result_lab").GetComponent<UILabel>().text);
     }
 
     // The grapple button (nav 10053) shows the player's rank, points and fights, the player info,
