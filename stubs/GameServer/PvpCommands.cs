@@ -64,7 +64,48 @@ public partial class CommandTable
             .SequenceEqual(b.Select(t => t.ToString(Newtonsoft.Json.Formatting.None)).OrderBy(s => s));
     }
 
-    // BattleOfHonorItem.OnBet: one bet a match (found by its bracket size and a fighter), paid in coins.
+    // BattleOfHonorController: the matches with their fighters, the player's bets and the results
+    // decided ("winner"), the top fighters, the player's fights, and the rewards.
+    [Command(30001)]
+    private JObject HonorInfo(JObject fields)
+    {
+        JObject honor = (JObject)Pvp()["honor"];
+        JObject fighters = (JObject)honor["fighters"];
+        string gid = (string)fields["gid"];
+        JArray bets = new JArray();
+        foreach (JToken match in honor["matches"])
+        {
+            string betOn = (string)honor["bets"][gid + "|" + match["attack"]];
+            string winner = (string)match["winner"];
+            JObject row = new JObject
+            {
+                { "session", honor["session"] }, { "worldPvpType", match["worldPvpType"] }, { "groupNum", match["groupNum"] },
+                { "logId", match["logId"] }, { "isOver", winner != null }, { "hasBet", betOn != null },
+            };
+            foreach (string side in new[] { "attack", "defend" })
+            {
+                JObject fighter = (JObject)fighters[(string)match[side]].DeepClone();
+                fighter["gpId"] = match[side];
+                fighter["betWin"] = betOn == (string)match[side];
+                if (winner != null)
+                {
+                    fighter["isWin"] = winner == (string)match[side] ? 1 : 0;
+                }
+                row[side] = fighter;
+            }
+            bets.Add(row);
+        }
+        return new JObject
+        {
+            { "betCost", honor["betCost"] }, { "isLastSession", honor["isLastSession"] }, { "bets", bets },
+            { "ranks", new JArray(honor["ranks"].Select(r => fighters[(string)r].DeepClone())) },
+            { "records", honor["records"].DeepClone() }, { "preRecords", honor["preRecords"].DeepClone() },
+            { "betRewards", honor["betRewards"].DeepClone() }, { "rankRewards", honor["rankRewards"].DeepClone() },
+        };
+    }
+
+    // BattleOfHonorItem.OnBet: one bet a match not yet decided (found by its bracket size and a
+    // fighter), paid in coins.
     [Command(30002)]
     private JObject HonorBet(JObject fields)
     {
@@ -73,7 +114,7 @@ public partial class CommandTable
         string target = (string)fields["betGpId"];
         JToken match = honor["matches"].FirstOrDefault(m => Bracket((string)m["worldPvpType"]) == (int?)fields["worldPvpCount"]
             && ((string)m["attack"] == target || (string)m["defend"] == target));
-        if (match == null)
+        if (match == null || match["winner"] != null)
         {
             return Status(NO_MATCH);
         }

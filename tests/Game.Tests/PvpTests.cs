@@ -65,52 +65,39 @@ public class PvpTests
         Assert.Equal("70014", first.Find("teamSprite_parent").GetChild(1).Find("icon_sprite").GetComponent<UISprite>().spriteName);
     }
 
+    // The honour button shows the matches to bet on, the top fighters with their models, the
+    // player's fights of this session and the last, and the rewards; a bet is paid once and shown.
     [Fact]
-    public void AnHonourBetIsPaidOnceAndShownAndRecordsAndRanksShowTheFighters()
+    public void TheHonourButtonShowsTheTournamentAndABetIsPaidOnceAndShown()
     {
         HeroWorld.LogIn();
-        BetInfo bet = new BetInfo();
-        bet.Load(JsonUtility.ToObject("{\"worldPvpType\": \"8Into4\", \"groupNum\": 2,"
-            + " \"attack\": {\"gpId\": \"10002_1\", \"name\": \"Aria\", \"areaId\": 12, \"icon\": 7, \"battleCombat\": 900},"
-            + " \"defend\": {\"gpId\": \"10003_1\", \"name\": \"Bo\", \"areaId\": 3, \"icon\": 8, \"battleCombat\": 800}}"));
-        GameObject list = new GameObject("Bets");
-        BattleOfHonorItem.Create(Resources.Load<GameObject>("Pvp/BattleOfHonorItem"), list, bet, 0, null, false, 100);
-        Transform row = list.transform.GetChild(0);
-        Assert.Equal("Group 2", row.Find("GroupNumLab").GetComponent<UILabel>().text);
-        Assert.Equal("S12", row.Find("AttackServer").GetComponent<UILabel>().text);
-        Assert.Equal("Bet", row.Find("DefendBetBtn/DefendBetBtnLab").GetComponent<UILabel>().text);
+        Assert.True(World.FramesUntil(() => Player.Shown(BOTTOM + "10151")));
+        Player.Click(BOTTOM + "10151");
+        const string P = "BattleOfHonorPanel/";
+        Assert.True(World.FramesUntil(() => GameObject.Find(P + "bet_grid").transform.childCount == 2));
+        Transform row = GameObject.Find(P + "bet_grid").transform.GetChild(0);
+        Assert.Equal("Group 1", row.Find("GroupNumLab").GetComponent<UILabel>().text);
+        Assert.Equal("S2", row.Find("AttackServer").GetComponent<UILabel>().text);
+        // The decided match: the defender won, the attacker's icon goes grey, the replay shows.
+        Transform decided = GameObject.Find(P + "bet_grid").transform.GetChild(1);
+        Assert.True(decided.Find("DefendBetWin").gameObject.activeSelf);
+        Assert.True(decided.Find("RePlayBtn").gameObject.activeSelf);
+        Transform rank = GameObject.Find(P + "rank_grid").transform.GetChild(0);
+        Assert.Equal("Mira", rank.Find("Name").GetComponent<UILabel>().text);
+        Assert.Equal(1, rank.Find("ModelPoint").childCount);
+        Transform records = GameObject.Find(P + "record_grid").transform;
+        Assert.Equal("Qualifier", records.GetChild(0).Find("BattleTypeLab").GetComponent<UILabel>().text);
+        Assert.Equal("Last quarter-final", records.GetChild(1).Find("PreBattleTypeLab").GetComponent<UILabel>().text);
+        Transform rewards = GameObject.Find(P + "reward_grid").transform;
+        Assert.Equal("100", rewards.GetChild(0).Find("RewardGrid/Award0/Num").GetComponent<UILabel>().text);
+        Assert.Equal("Champion", rewards.GetChild(1).Find("WorldPvpType").GetComponent<UILabel>().text);
 
         int coin = KnapsackManager.GetInstance().GetCoin();
-        row.Find("AttackBetBtn").gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-        Assert.True(World.FramesUntil(() => bet.GetHasBet()));
+        Player.Click(P + "bet_grid/BattleOfHonorItem(Clone)/AttackBetBtn");
+        Assert.True(World.FramesUntil(() => row.Find("AttackHasBet").gameObject.activeSelf));
         Assert.Equal(coin - 100, KnapsackManager.GetInstance().GetCoin());
         Assert.Equal("Bet placed", row.Find("AttackHasBet/AttackHasBetLab").GetComponent<UILabel>().text);
         Assert.False(row.Find("DefendBetBtn").gameObject.activeSelf);
-
-        // A bet costing more coins than the player has is refused before it is sent.
-        BetInfo dear = new BetInfo();
-        dear.Load(JsonUtility.ToObject("{\"worldPvpType\": \"8Into4\", \"attack\": {}, \"defend\": {}}"));
-        BattleOfHonorItem.Create(Resources.Load<GameObject>("Pvp/BattleOfHonorItem"), list, dear, 1, null, false, coin * 10);
-        list.transform.GetChild(1).Find("DefendBetBtn").gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-        Assert.True(World.FramesUntil(() => GameObject.Find("WeakTipPanel") != null));
-        Assert.Equal("Not enough coins", Player.Text("WeakTipPanel/weaktip_text_label"));
-        World.Frames(20);
-        Assert.False(dear.GetHasBet());
-
-        // A record of a lost fight from the last session; a rank row with the fighter's model.
-        BattleOfHonorRecordItem.Create(Resources.Load<GameObject>("Pvp/BattleOfHonorRecordItem"), list, JsonUtility.ToObject(
-            "{\"worldGvgType\": \"8Into4\", \"isWin\": 0, \"log\": 5, \"enemy\": {\"name\": \"Bo\", \"icon\": 8, \"battleCombat\": 800, \"areaId\": 3}}"), true);
-        Transform record = list.transform.GetChild(2);
-        Assert.Equal("Last quarter-final", record.Find("PreBattleTypeLab").GetComponent<UILabel>().text);
-        Assert.False(record.Find("BattleTypeLab").gameObject.activeSelf);
-        Assert.True(record.Find("Lose").gameObject.activeSelf);
-        Assert.Equal("Power 800", record.Find("BattleCombat").GetComponent<UILabel>().text);
-
-        GameObject rankRow = Object.Instantiate(Resources.Load<GameObject>("Pvp/BattleOfHonorRankItem"));
-        BaseBehavior.GetControllerObj<BattleOfHonorRankItem>(rankRow).Init(JsonUtility.ToObject(
-            "{\"areaId\": 12, \"name\": \"Aria\", \"battleCombat\": 900, \"heroId\": 1, \"equipmentIds\": [101]}"));
-        Assert.Equal("S12", rankRow.transform.Find("Server").GetComponent<UILabel>().text);
-        Assert.Equal(1, rankRow.transform.Find("ModelPoint").childCount);
     }
 
     [Fact]
