@@ -1,5 +1,5 @@
-// The stand-in server's arena, grapple, battle of honour and rob commands, over the role's grappleInfo
-// and "pvp" of the player's state (data/pvp.json).
+// The stand-in server's arena, grapple, battle of honour, rob and gold mine dispatch commands,
+// over the role's grappleInfo and buildings and "pvp" of the player's state (data/pvp.json).
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -9,6 +9,8 @@ public partial class CommandTable
     private const int NO_MATCH = 3001;
     private const int HAS_BET = 3002;
     private const int NO_CONVOY = 8623;
+    // Chosen: a gold mine with no coins to collect.
+    private const int MINE_EMPTY = 2931;
     private const int CONVOY_NO_COUNT = 8620;
     private const int CONVOY_ON_WAY = 8621;
     private const int CONVOY_HAS_COUNT = 8631;
@@ -277,5 +279,54 @@ public partial class CommandTable
         mine.Remove();
         rob["currentType"] = 0;
         return new JObject { { "rewardInfo", mine["rewardInfo"] }, { "costInfo", Items(DIAMOND_TYPE, cost) } };
+    }
+
+    // The coins a gold mine holds: those kept, and those its hourly rate made since the last
+    // collection, up to what it holds at most.
+    private JObject Mine(JObject fields, out int num)
+    {
+        JObject profile = Profile(fields);
+        string id = (string)fields["buildingId"];
+        num = 0;
+        if (profile == null || !profile["buildingInfo"].Any(b => (string)b["id"] == id && (string)b["buildingId"] == "building_goldmine"))
+        {
+            return null;
+        }
+        JObject mine = (JObject)Pvp()["mines"][id];
+        num = (int)System.Math.Min((long)mine["maxNum"], (long)mine["num"] + (long)mine["vate"] * (Now() - (long)mine["lastTime"]) / 3600);
+        return mine;
+    }
+
+    // GoldMinePanelController.LoadGoodsMineInfo: the mine's dispatch slots, rate and coins.
+    [Command(29301)]
+    private JObject GoldMineInfo(JObject fields)
+    {
+        int num;
+        JObject mine = Mine(fields, out num);
+        if (mine == null)
+        {
+            return Status(BAD_FIELDS);
+        }
+        return new JObject { { "eidolons", mine["eidolons"].DeepClone() }, { "vate", mine["vate"] }, { "maxNum", mine["maxNum"] }, { "curNum", num } };
+    }
+
+    // DispatchBasePanelController.OnGetAllCoin: the mine's coins go to the player.
+    [Command(29302)]
+    private JObject GoldMineCollect(JObject fields)
+    {
+        int num;
+        JObject mine = Mine(fields, out num);
+        if (mine == null)
+        {
+            return Status(BAD_FIELDS);
+        }
+        if (num <= 0)
+        {
+            return Status(MINE_EMPTY);
+        }
+        AddItem(Profile(fields), 1001, num);
+        mine["num"] = 0;
+        mine["lastTime"] = Now();
+        return new JObject { { "rewardInfo", Items(1001, num) } };
     }
 }

@@ -177,28 +177,34 @@ public class PvpTests
         Assert.Equal("5001", GameObject.Find("MedalBattleWinPanel/piece_obj/piece_icon").GetComponent<UISprite>().spriteName);
     }
 
-    // A dispatch panel over the main screen: the slots the player's VIP level opens take an
-    // eidolon, the others show the level that opens them; leaving brings the main screen back.
+    // A click on the gold mine of the base opens its dispatch panel over the main screen: the
+    // slots the player's VIP level opens take an eidolon, the others show the level that opens
+    // them; the mine's coins are collected; leaving brings the main screen back.
     [Fact]
-    public void ADispatchPanelShowsTheSlotsTheVipLevelOpensAndLeavingShowsTheMainScreen()
+    public void TheGoldMineOpensItsDispatchPanelWhereItsCoinsAreCollected()
     {
-        HeroWorld.LogIn();
-        Assert.True(World.FramesUntil(() => Player.Shown("DragonMainScene/Container/BasePanel")));
+        UnitWorld.LogIn("b3");
         UIPanel main = GameObject.Find("DragonMainScene/Container/BasePanel").GetComponent<UIPanel>();
-        DispatchBasePanelController panel = AssetBundleLoad.Instance.CreateGameObject("DispatchBasePanel").GetControllerObj<DispatchBasePanelController>();
+        Player.Click(UnitWorld.LANDS + "b3");
+        const string P = "GoldMinePanel/";
+        Assert.True(World.FramesUntil(() => Player.Shown(P + "get_num_value") && Player.Text(P + "get_num_value") == "800"));
         Assert.Equal(0f, main.alpha);
-        panel.CreateEidolonList(JsonUtility.ToObject("[{\"eidolonId\": 70011}, {\"eidolonId\": 70012}, {}, {}]"), "dispatchVipOpen", "");
-        Transform slots = GameObject.Find("DispatchBasePanel/botton_table").transform;
+        Assert.Equal("120 coins", Player.Text(P + "cur_get_vate_value_label"));
+        Transform slots = GameObject.Find(P + "botton_table").transform;
         Assert.Equal(4, slots.childCount);
         Assert.True(slots.GetChild(0).Find("icon_obj").gameObject.activeSelf);
         Assert.True(slots.GetChild(1).Find("lock_obj").gameObject.activeSelf);
-        Assert.False(slots.GetChild(1).Find("icon_obj").gameObject.activeSelf);
         Assert.Equal("Opens at VIP 2", slots.GetChild(1).Find("vip_lab").GetComponent<UILabel>().text);
 
-        Player.Click("DispatchBasePanel/exit_panel_btn");
+        int coin = KnapsackManager.GetInstance().GetCoin();
+        Player.Click(P + "get_goods_btn");
+        Assert.True(World.FramesUntil(() => Player.Text(P + "get_num_value") == "0"));
+        Assert.Equal(coin + 800, KnapsackManager.GetInstance().GetCoin());
+
+        Player.Click(P + "exit_panel_btn");
         World.Frames(5);
         Assert.Equal(1f, main.alpha);
-        Assert.False(Player.Shown("DispatchBasePanel"));
+        Assert.False(Player.Shown("GoldMinePanel"));
     }
 
     // Boss PvE rows: the open week days as numbers and as day names; a boss level's fields.
