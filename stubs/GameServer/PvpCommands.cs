@@ -281,49 +281,44 @@ public partial class CommandTable
         return new JObject { { "rewardInfo", mine["rewardInfo"] }, { "costInfo", Items(DIAMOND_TYPE, cost) } };
     }
 
-    // The coins a gold mine holds: those kept, and those its hourly rate made since the last
-    // collection, up to what it holds at most.
-    private JObject Mine(JObject fields, out int num)
+    // The player's gold mine of the request's buildingId, null for none.
+    private JObject Mine(JObject fields)
     {
         JObject profile = Profile(fields);
         string id = (string)fields["buildingId"];
-        num = 0;
-        if (profile == null || !profile["buildingInfo"].Any(b => (string)b["id"] == id && (string)b["buildingId"] == "building_goldmine"))
-        {
-            return null;
-        }
-        JObject mine = (JObject)Pvp()["mines"][id];
-        num = (int)System.Math.Min((long)mine["maxNum"], (long)mine["num"] + (long)mine["vate"] * (Now() - (long)mine["lastTime"]) / 3600);
-        return mine;
+        bool isMine = profile != null && profile["buildingInfo"].Any(b => (string)b["id"] == id && (string)b["buildingId"] == "building_goldmine");
+        return isMine ? (JObject)Pvp()["mines"][id] : null;
+    }
+
+    // The coins a gold mine holds: those kept, and those its hourly rate made since the last
+    // collection, up to what it holds at most.
+    private static int MineNum(JObject mine)
+    {
+        return (int)System.Math.Min((long)mine["maxNum"], (long)mine["num"] + (long)mine["vate"] * (Now() - (long)mine["lastTime"]) / 3600);
     }
 
     // GoldMinePanelController.LoadGoodsMineInfo: the mine's dispatch slots, rate and coins.
     [Command(29301)]
     private JObject GoldMineInfo(JObject fields)
     {
-        int num;
-        JObject mine = Mine(fields, out num);
+        JObject mine = Mine(fields);
         if (mine == null)
         {
             return Status(BAD_FIELDS);
         }
-        return new JObject { { "eidolons", mine["eidolons"].DeepClone() }, { "vate", mine["vate"] }, { "maxNum", mine["maxNum"] }, { "curNum", num } };
+        return new JObject { { "eidolons", mine["eidolons"].DeepClone() }, { "vate", mine["vate"] }, { "maxNum", mine["maxNum"] }, { "curNum", MineNum(mine) } };
     }
 
     // DispatchBasePanelController.OnGetAllCoin: the mine's coins go to the player.
     [Command(29302)]
     private JObject GoldMineCollect(JObject fields)
     {
-        int num;
-        JObject mine = Mine(fields, out num);
-        if (mine == null)
+        JObject mine = Mine(fields);
+        if (mine == null || MineNum(mine) <= 0)
         {
-            return Status(BAD_FIELDS);
+            return Status(mine == null ? BAD_FIELDS : MINE_EMPTY);
         }
-        if (num <= 0)
-        {
-            return Status(MINE_EMPTY);
-        }
+        int num = MineNum(mine);
         AddItem(Profile(fields), 1001, num);
         mine["num"] = 0;
         mine["lastTime"] = Now();
