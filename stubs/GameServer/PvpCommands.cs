@@ -11,6 +11,8 @@ public partial class CommandTable
     private const int NO_CONVOY = 8623;
     // Chosen: a gold mine with no coins to collect.
     private const int MINE_EMPTY = 2931;
+    // Chosen: a shadow island reset with none left.
+    private const int NO_RESET = 2961;
     private const int CONVOY_NO_COUNT = 8620;
     private const int CONVOY_ON_WAY = 8621;
     private const int CONVOY_HAS_COUNT = 8631;
@@ -323,5 +325,48 @@ public partial class CommandTable
         mine["num"] = 0;
         mine["lastTime"] = Now();
         return new JObject { { "rewardInfo", Items(1001, num) } };
+    }
+
+    // MedalChooseEnemyController.Create: the enemies to win medals from.
+    [Command(29801)]
+    private JObject MedalEnemies(JObject fields)
+    {
+        return new JObject { { "enemies", Pvp()["medal"]["enemies"].DeepClone() } };
+    }
+
+    // BossPVEManager.SendLoadCommand: the level each boss has reached.
+    [Command(29501)]
+    private JObject BossInfo(JObject fields)
+    {
+        return new JObject { { "bosses", Pvp()["bosses"].DeepClone() } };
+    }
+
+    // ShadowIslandManager.SendLoadCommand: the checkpoint to fight next and the resets left.
+    [Command(29601)]
+    private JObject ShadowIslandInfo(JObject fields)
+    {
+        return (JObject)Pvp()["shadowIsland"].DeepClone();
+    }
+
+    // ShadowIslandMainController.OnReset: a reset left opens the island again from the first
+    // checkpoint.
+    [Command(29603)]
+    private JObject ShadowIslandReset(JObject fields)
+    {
+        JObject island = (JObject)Pvp()["shadowIsland"];
+        if ((int)island["resetNums"] <= 0)
+        {
+            return Status(NO_RESET);
+        }
+        island["resetNums"] = (int)island["resetNums"] - 1;
+        island["checkpoint"] = 0;
+        return (JObject)island.DeepClone();
+    }
+
+    // DarkCaveManager.SendLoadCommand: the floor reached and the player's dark cave team.
+    [Command(29701)]
+    private JObject DarkCaveInfo(JObject fields)
+    {
+        return (JObject)Pvp()["darkCave"].DeepClone();
     }
 }

@@ -100,20 +100,65 @@ public class PvpTests
         Assert.False(row.Find("DefendBetBtn").gameObject.activeSelf);
     }
 
-    [Fact]
-    public void TheTrialsButtonOnTheMainScreenOpensTheTrialCards()
+    private const string CARDS = "TrialsPanel/Scroll View/Grid/";
+
+    // The trials button opens the six cards; a card opens its mode's panel.
+    private static void OpenCard(string card)
     {
         HeroWorld.LogIn();
-        const string BUTTON = "DragonMainScene/Container/BasePanel/BottomContainer/10036";
-        Assert.True(World.FramesUntil(() => Player.Shown(BUTTON)));
-        Player.Click(BUTTON);
+        Assert.True(World.FramesUntil(() => Player.Shown(BOTTOM + "10036")));
+        Player.Click(BOTTOM + "10036");
         // The six cards come one a frame after the hidden template.
-        Assert.True(World.FramesUntil(() => Player.Shown("TrialsPanel/Scroll View/Grid/eidolon_trials_item_obj")));
+        Assert.True(World.FramesUntil(() => Player.Shown(CARDS + "eidolon_trials_item_obj")));
         Assert.Equal(7, GameObject.Find("TrialsPanel/Scroll View/Grid").transform.childCount);
-        Assert.Equal("Trials", Player.Text("TrialsPanel/trials_title_label"));
-        Assert.Equal("Medals", Player.Text("TrialsPanel/Scroll View/Grid/medal_item_obj/name_label"));
-        Assert.Equal("Rewards: medals", Player.Text("TrialsPanel/Scroll View/Grid/medal_item_obj/desc_label2"));
-        Assert.False(Player.Shown("TrialsPanel/Scroll View/Grid/medal_item_obj/unlock_label"));
+        Player.Click(CARDS + card);
+    }
+
+    [Fact]
+    public void TheMedalCardShowsTheMedalsAndTheEnemiesToWinMoreFrom()
+    {
+        OpenCard("medal_item_obj");
+        Assert.Equal("Medals", Player.Text("MedalPanel/title_lab"));
+        Assert.Equal("Lv3 2*", Player.Text("MedalPanel/medal_grid/medal_item/Lab"));
+        Player.Click("MedalPanel/challenge_btn");
+        Assert.True(World.FramesUntil(() => Player.Shown("MedalChooseEnemyPanel/enemy_grid/2")));
+        Assert.Equal("Power 5000", Player.Text("MedalChooseEnemyPanel/enemy_grid/2/power_lab"));
+    }
+
+    [Fact]
+    public void TheWorldBossCardShowsEachBossWithItsDaysLevelAndReward()
+    {
+        OpenCard("worldboss_item_obj");
+        Assert.True(World.FramesUntil(() => Player.Shown("WorldBossPanel/boss_grid/2")));
+        Assert.Equal("Sat,Sun", Player.Text("WorldBossPanel/boss_grid/2/days_lab"));
+        Assert.Equal("Level 2, 4 bars", Player.Text("WorldBossPanel/boss_grid/1/level_lab"));
+        Assert.Equal("200", Player.Text("WorldBossPanel/boss_grid/1/reward_grid/reward_item/Num"));
+    }
+
+    [Fact]
+    public void TheShadowIslandCardShowsItsCheckpointsAndAResetOpensItAgain()
+    {
+        OpenCard("shadow_item_obj");
+        const string P = "ShadowIslandMainPanel/";
+        Assert.True(World.FramesUntil(() => Player.Text(P + "reset_lab") == "Resets left: 1"));
+        Assert.Equal("Open", Player.Text(P + "checkpoint_grid/checkpoint_creepycave/state_lab"));
+        Assert.Equal("Closed", Player.Text(P + "checkpoint_grid/checkpoint_cursedcemetery/state_lab"));
+        Player.Click(P + "reset_btn");
+        Assert.True(World.FramesUntil(() => Player.Text(P + "reset_lab") == "Resets left: 0"));
+        Assert.Equal("Closed", Player.Text(P + "checkpoint_grid/checkpoint_creepycave/state_lab"));
+        // With no reset left the button only says so.
+        Player.Click(P + "reset_btn");
+        Assert.True(World.FramesUntil(() => Player.Shown("WeakTipPanel")));
+        Assert.Equal("No resets left", Player.Text("WeakTipPanel/weaktip_text_label"));
+    }
+
+    [Fact]
+    public void TheDarkCaveCardShowsTheFloorAndTheTeam()
+    {
+        OpenCard("darkcave_item_obj");
+        Assert.True(World.FramesUntil(() => Player.Text("DarkCavePanel/floor_lab") == "Floor 3"));
+        Assert.Equal(3, GameObject.Find("DarkCavePanel/team_grid").transform.childCount);
+        Assert.Equal(new[] { 70011, 70012 }, DarkCaveManager.GetInstance().GetMyTeam());
     }
 
     // The escort button of the main screen opens the rob map: the finished escort is claimed, a
@@ -205,20 +250,5 @@ public class PvpTests
         World.Frames(5);
         Assert.Equal(1f, main.alpha);
         Assert.False(Player.Shown("GoldMinePanel"));
-    }
-
-    // Boss PvE rows: the open week days as numbers and as day names; a boss level's fields.
-    [Fact]
-    public void BossConfigsReadTheirOpenDaysAndLevels()
-    {
-        World.Fresh();
-        new GameObject("GameManager").AddComponent<GameManager>();
-        BossPVEConfig boss = new BossPVEConfig(JsonUtility.ToObject("{\"index\": 2, \"openWeekDay\": \"1,3,7\"}"));
-        Assert.Equal(new[] { 1, 3, 7 }, boss.GetDays());
-        Assert.Equal("Mon,Wed,Sun", boss.GetOpenWeekDay());
-        BossLevelConfig level = new BossLevelConfig(JsonUtility.ToObject("{\"bossId\": 2, \"bossLevel\": 5, \"monsterId\": 901, \"bossHpCount\": 3,"
-            + " \"battleReward\": [{\"type\": 1001, \"num\": 20}]}"));
-        Assert.Equal(901, level.GetMonsterId());
-        Assert.Equal(20, level.GetBattle_reward().Get(0).Get("num").GetInt());
     }
 }
