@@ -127,8 +127,8 @@ public class MainScreenTests
     public void TheForgesBottomPanelShowsItsInfoAndMovesIt()
     {
         Player.LogIn();
-        Assert.True(World.FramesUntil(() => Player.Shown(BOTTOM + "BottomBasePanel/Grid/10002/op_name_label") && Player.Shown(LANDS + "b2")));
-        Assert.Equal("Handbook", Player.Text(BOTTOM + "BottomBasePanel/Grid/10002/op_name_label"));
+        Assert.True(World.FramesUntil(() => Player.Shown(BOTTOM + "BottomBasePanel/Grid/10004/op_name_label") && Player.Shown(LANDS + "b2")));
+        Assert.Equal("Handbook", Player.Text(BOTTOM + "BottomBasePanel/Grid/10004/op_name_label"));
         Player.Click(LANDS + "b2");
         const string FORGE = BOTTOM + "bottom_panel_building_forge/Grid/";
         Assert.True(World.FramesUntil(() => Player.Shown(FORGE + "2/op_name_label") && Player.Shown(FORGE + "1")));
@@ -165,8 +165,8 @@ public class MainScreenTests
         Assert.True(Player.Shown(BASE + "BottomPlane/AddBtn"));
 
         Player.Click(BOTTOM + "BottomMovePanel/OkBtn");
-        Assert.True(World.FramesUntil(() => Player.Shown(LANDS + "b3")));
-        Assert.Equal(GameObject.Find(LANDS + "Land1/Node2").transform.position, GameObject.Find(LANDS + "b3").transform.position);
+        Assert.True(World.FramesUntil(() => Player.Shown(LANDS + "b4")));
+        Assert.Equal(GameObject.Find(LANDS + "Land1/Node3").transform.position, GameObject.Find(LANDS + "b4").transform.position);
         Assert.Equal(coin - 100, KnapsackManager.GetInstance().GetCoin());
 
         Player.Click(BASE + "BottomPlane/AddBtn");
