@@ -5,6 +5,10 @@
 //   input PATH TEXT   sets the UIInput's value at PATH
 //   tree [PATH]       prints the active objects (from PATH) with the text of their UILabels
 //   frames N          runs N frames
+//   tap X Y           touches the screen at pixel X, Y (from the bottom left of 1280x720), as a tap
+//                     or a left click that the scripts read through Input during the next frame
+//   key K             presses the key K (A, E, I, Q, S, W) for the next frame
+//   pos PATH          prints the world position of the object at PATH (where a tap walked the player)
 //   quit              stops (so does the end of the input)
 // Usage: Host [DATA_FOLDER]   (the saved session and PlayerPrefs; default: run/ beside assets/)
 using System;
@@ -52,6 +56,28 @@ public static class Program
 				case "tree":
 					Tree(rest);
 					break;
+				case "tap":
+					Tap(rest);
+					break;
+				case "key":
+					KeyCode key;
+					if (Enum.TryParse(rest, true, out key))
+					{
+						EngineHost.PressKey(key);
+					}
+					else
+					{
+						Console.WriteLine("? no key " + rest);
+					}
+					break;
+				case "pos":
+					GameObject target = Find(rest);
+					if (target != null)
+					{
+						Vector3 p = target.transform.position;
+						Console.WriteLine(rest + " at " + p.x.ToString("0.##") + ", " + p.y.ToString("0.##") + ", " + p.z.ToString("0.##"));
+					}
+					break;
 				case "frames":
 					int count;
 					RunFrames(int.TryParse(rest, out count) ? count : 1);
@@ -92,6 +118,20 @@ public static class Program
 		if (go != null)
 		{
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		}
+	}
+
+	private static void Tap(string rest)
+	{
+		string[] xy = rest.Split(' ');
+		float x, y;
+		if (xy.Length == 2 && float.TryParse(xy[0], out x) && float.TryParse(xy[1], out y))
+		{
+			EngineHost.Tap(x, y);
+		}
+		else
+		{
+			Console.WriteLine("? tap X Y");
 		}
 	}
 

@@ -61,10 +61,14 @@ public class WorldMapManager : MonoBehaviour
     void Awake()
     {
         Instance = this;
+        EventNotificationCenter.GetInstance().AddListener<NpcInfo>(SceneEvent.CHAT_WITH_NPC, OnChatWithNpc);
+        EventNotificationCenter.GetInstance().AddListener(SceneEvent.START_NEW_SCENE2, OnStartNewScene);
     }
 
     void OnDestroy()
     {
+        EventNotificationCenter.GetInstance().RemoveListener<NpcInfo>(SceneEvent.CHAT_WITH_NPC, OnChatWithNpc);
+        EventNotificationCenter.GetInstance().RemoveListener(SceneEvent.START_NEW_SCENE2, OnStartNewScene);
         if (Instance == this)
             Instance = null;
     }
@@ -122,15 +126,34 @@ public class WorldMapManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Sends the player to stand in front of the character with the id; unknown ids are ignored.
+    /// Sends the player to stand in front of the character with the id, to chat with it there when
+    /// isChat; unknown ids are ignored.
     /// </summary>
-    public void MovePlayerToTargetNpcPos(int npcId, PlayerLocalCtrl player)
+    public void MovePlayerToTargetNpcPos(int npcId, PlayerLocalCtrl player, bool isChat = false)
     {
         NpcController npc;
         if (!npcs_.TryGetValue(npcId, out npc))
             return;
         Vector3 pos = npc.npcInfo_.GetNpcWorldPos();
-        player.MovePlayerToTargetPos(new Vector3(pos.x, 0, pos.z * 2) + npc.npcInfo_.GetNpcPosOffset());
+        player.MovePlayerToTargetPos(new Vector3(pos.x, 0, pos.z * 2) + npc.npcInfo_.GetNpcPosOffset(), isChat ? npc.gameObject : null);
+    }
+
+    /// <summary>
+    /// The map's camera, and with it the taps and the other players' walks, runs in the main scene
+    /// only.
+    /// </summary>
+    private void OnStartNewScene()
+    {
+        mainCamera.enabled = HTSceneManager.GetInstance().IsScene("MainScene");
+    }
+
+    /// <summary>
+    /// A chat opens the character's function, its jumpId being a navigation id.
+    /// </summary>
+    private void OnChatWithNpc(NpcInfo info)
+    {
+        if (info.jumpId != -1)
+            EventNotificationCenter.GetInstance().Broadcast<int>("NavigationDataEvent", info.jumpId);
     }
 
     /// <summary>

@@ -30,6 +30,13 @@ namespace UnityEngine
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 p) { return ViewportToWorldPoint(new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z)); }
+
+        // the ray from the camera through a screen point (pixels from the bottom left)
+        public Ray ScreenPointToRay(Vector3 p)
+        {
+            if (orthographic) return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0f)), transform.forward);
+            return new Ray(transform.position, ScreenToWorldPoint(new Vector3(p.x, p.y, 1f)) - transform.position);
+        }
     }
 
     public sealed class GUILayer : Behaviour { }

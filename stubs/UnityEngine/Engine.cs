@@ -374,11 +374,14 @@ namespace UnityEngine
                 }
             foreach (MonoBehaviour mb in behaviours_.ToArray())
                 if (mb.started_ && mb.live_ && !mb.destroyed_) Call(mb, "Update");
+            AI.NavMeshAgent.MoveAll(deltaTime);
+            Physics.RunTriggers();
             RunInvokes();
             RunCoroutines(false);
             foreach (MonoBehaviour mb in behaviours_.ToArray())
                 if (mb.started_ && mb.live_ && !mb.destroyed_) Call(mb, "LateUpdate");
             RunCoroutines(true);
+            Input.EndFrame();
             foreach (var d in destroys_.ToArray())
                 if (d.Value <= Time.time)
                 {
@@ -396,6 +399,7 @@ namespace UnityEngine
             invokes_.Clear();
             destroys_.Clear();
             Time.Reset();
+            Input.EndFrame();
             Resources.Reset();
             PlayerPrefs.Reset();
         }

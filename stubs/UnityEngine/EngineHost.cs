@@ -27,6 +27,11 @@ namespace UnityEngine
 
         public static void Reset() { Engine.Reset(); }
 
+        // what a keyboard and a touch screen would send: read by Input during the next frame
+        public static void PressKey(KeyCode key) { Input.PressKey(key); }
+
+        public static void Tap(float x, float y) { Input.Tap(new Vector3(x, y, 0f)); }
+
         public static IEnumerable<GameObject> Roots { get { return Engine.Roots; } }
 
         static string FindAssets()

@@ -1,5 +1,8 @@
-// Engine stand-in: UnityEngine.Physics, Ray, RaycastHit, LayerMask and the colliders (no physics runs).
+// Engine stand-in: UnityEngine.Physics, Ray, RaycastHit, LayerMask and the colliders. No bodies move:
+// rays and triggers test the active box colliders, each an axis-aligned box at its object.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -15,19 +18,74 @@ namespace UnityEngine
 
         public Vector3 origin { get { return origin_; } set { origin_ = value; } }
         public Vector3 direction { get { return direction_; } set { direction_ = value.normalized; } }
+        public Vector3 GetPoint(float distance) { return origin_ + direction_ * distance; }
     }
 
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
+        public float distance { get; set; }
         public Collider collider { get; set; }
         public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public static class Physics
     {
-        // there are no physics shapes in the stand-in, so rays hit nothing
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return new RaycastHit[0]; }
+        static HashSet<KeyValuePair<BoxCollider, BoxCollider>> touching_ = new HashSet<KeyValuePair<BoxCollider, BoxCollider>>();
+
+        static List<BoxCollider> Active()
+        {
+            var list = new List<BoxCollider>();
+            foreach (GameObject go in Engine.AllActive())
+                foreach (Component c in go.components_)
+                {
+                    var box = c as BoxCollider;
+                    if (box != null && box.enabled && !box.destroyed_) list.Add(box);
+                }
+            return list;
+        }
+
+        // the hits along the ray, nearest first
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance)
+        {
+            var hits = new List<RaycastHit>();
+            foreach (BoxCollider box in Active())
+            {
+                float d;
+                if (box.Intersect(ray, out d) && d <= maxDistance)
+                    hits.Add(new RaycastHit { point = ray.GetPoint(d), distance = d, collider = box });
+            }
+            return hits.OrderBy(h => h.distance).ToArray();
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            RaycastHit[] hits = RaycastAll(ray, maxDistance);
+            hitInfo = hits.FirstOrDefault();
+            return hits.Length > 0;
+        }
+
+        // each frame after Update: OnTriggerEnter(other) on both objects of a pair that has just come to
+        // overlap, where one of the two is a trigger
+        internal static void RunTriggers()
+        {
+            List<BoxCollider> all = Active();
+            var now = new HashSet<KeyValuePair<BoxCollider, BoxCollider>>();
+            foreach (BoxCollider a in all)
+            {
+                if (!a.isTrigger) continue;
+                foreach (BoxCollider b in all)
+                {
+                    if (b == a || (b.isTrigger && now.Contains(new KeyValuePair<BoxCollider, BoxCollider>(b, a))) || !a.Overlaps(b)) continue;
+                    var pair = new KeyValuePair<BoxCollider, BoxCollider>(a, b);
+                    now.Add(pair);
+                    if (touching_.Contains(pair) || touching_.Contains(new KeyValuePair<BoxCollider, BoxCollider>(b, a))) continue;
+                    a.gameObject.SendMessage("OnTriggerEnter", b, SendMessageOptions.DontRequireReceiver);
+                    if (!b.destroyed_ && !a.destroyed_) b.gameObject.SendMessage("OnTriggerEnter", a, SendMessageOptions.DontRequireReceiver);
+                }
+            }
+            touching_ = now;
+        }
     }
 
     public struct LayerMask
@@ -53,6 +111,7 @@ namespace UnityEngine
     {
         public Collider() { enabled = true; }
         public bool enabled { get; set; }
+        public bool isTrigger { get; set; }
     }
 
     public class BoxCollider : Collider
@@ -60,5 +119,44 @@ namespace UnityEngine
         public BoxCollider() { size = Vector3.one; }
         public Vector3 center { get; set; }
         public Vector3 size { get; set; }
+
+        void Box(out Vector3 min, out Vector3 max)
+        {
+            Vector3 c = transform.TransformPoint(center);
+            Vector3 s = transform.lossyScale;
+            var half = new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), Math.Abs(size.z * s.z)) * 0.5f;
+            min = c - half;
+            max = c + half;
+        }
+
+        internal bool Overlaps(BoxCollider other)
+        {
+            Vector3 min, max, omin, omax;
+            Box(out min, out max);
+            other.Box(out omin, out omax);
+            return min.x <= omax.x && omin.x <= max.x && min.y <= omax.y && omin.y <= max.y && min.z <= omax.z && omin.z <= max.z;
+        }
+
+        // the slab test: the distance along the ray to where it enters the box
+        internal bool Intersect(Ray ray, out float distance)
+        {
+            Vector3 min, max;
+            Box(out min, out max);
+            float near = 0f, far = float.MaxValue;
+            for (int i = 0; i < 3; i++)
+            {
+                float o = ray.origin[i], d = ray.direction[i];
+                if (Math.Abs(d) < 1e-7f)
+                {
+                    if (o < min[i] || o > max[i]) { distance = 0f; return false; }
+                    continue;
+                }
+                float t1 = (min[i] - o) / d, t2 = (max[i] - o) / d;
+                near = Math.Max(near, Math.Min(t1, t2));
+                far = Math.Min(far, Math.Max(t1, t2));
+            }
+            distance = near;
+            return near <= far;
+        }
     }
 }

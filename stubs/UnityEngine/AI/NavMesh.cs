@@ -1,4 +1,5 @@
-// Engine stand-in: UnityEngine.AI navigation; agents keep their values and do not move.
+// Engine stand-in: UnityEngine.AI navigation. There is no baked mesh: an agent walks a straight line to
+// its destination at its speed, turning to face where it goes.
 using System.Collections.Generic;
 
 namespace UnityEngine.AI
@@ -37,6 +38,7 @@ namespace UnityEngine.AI
 
     public sealed class NavMeshAgent : Behaviour
     {
+        static readonly List<NavMeshAgent> walking_ = new List<NavMeshAgent>();
         Vector3 destination_;
 
         public NavMeshAgent()
@@ -56,13 +58,29 @@ namespace UnityEngine.AI
         public Vector3 destination
         {
             get { return destination_; }
-            set { destination_ = value; }
+            set { SetDestination(value); }
         }
 
         public bool SetDestination(Vector3 target)
         {
             destination_ = target;
+            if (!walking_.Contains(this)) walking_.Add(this);
             return true;
+        }
+
+        // each frame after the scripts' Update, as the engine steps its agents
+        internal static void MoveAll(float deltaTime)
+        {
+            foreach (NavMeshAgent agent in walking_.ToArray())
+            {
+                if (agent.destroyed_ || agent.gameObject_.destroyed_) { walking_.Remove(agent); continue; }
+                if (!agent.live_) continue;
+                Transform t = agent.transform;
+                Vector3 to = agent.destination_ - t.position;
+                if (to.x != 0f || to.z != 0f) t.rotation = Quaternion.LookRotation(new Vector3(to.x, 0f, to.z));
+                t.position = Vector3.MoveTowards(t.position, agent.destination_, agent.speed * deltaTime);
+                if (t.position == agent.destination_) walking_.Remove(agent);
+            }
         }
 
         public float remainingDistance { get { return Vector3.Distance(transform.position, destination_); } }
