@@ -538,7 +538,7 @@ public class FishManager : MonoBehaviour {
         int score = json.Get("score").GetInt();
         GetInstance().SetIsSuccesFish();
 
-        // The result panel is shown only for scene 1.
+        // Scene 1 shows its coins, the material scene the materials caught.
         if (sceneId_ == 1) {
             RewardInfo tmpInfo = RewardManager.GetInstance().ProcessCurrency(json, true, false);//处理奖励信息
 
@@ -553,6 +553,8 @@ public class FishManager : MonoBehaviour {
 #region 显示奖励信息
             FishTipPanelController.Create(score, coinReduce, FishTipPanelController.panelType.result);//创建奖励界面
 #endregion
+        } else {
+            FishMaterialResultController.Create(score);
         }
     }
 

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The fishing tip panel; the result kind shows the session's score and the coin change.
+/// The fishing tip panel; the result kind shows the session's score and the coin change, and its
+/// confirm goes back to the main scene.
 /// </summary>
 public class FishTipPanelController : MonoBehaviour
 {
@@ -14,6 +15,7 @@ public class FishTipPanelController : MonoBehaviour
 
     public UILabel scoreLab;
     public UILabel coinLab;
+    public GameObject confirmBtn;
 
     public static FishTipPanelController Create(int score, int coin, panelType type)
     {
@@ -23,6 +25,7 @@ public class FishTipPanelController : MonoBehaviour
         FishTipPanelController ctrl = gui.GetComponent<FishTipPanelController>();
         ctrl.scoreLab.text = score.ToString();
         ctrl.coinLab.text = coin.ToString();
+        UIEventListener.Get(ctrl.confirmBtn).onClick = delegate { FishScene.BackToMainScene(); };
         return ctrl;
     }
 }
