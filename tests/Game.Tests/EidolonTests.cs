@@ -81,6 +81,20 @@ public class EidolonTests
         Assert.Equal("Get", Player.Text(ROW + "eidolon_list_item_get_btn/eidolon_list_item_get_btn_lab"));
     }
 
+    // An owned row's get button shows where its stone comes from: the soul shop, which the way
+    // opens.
+    [Fact]
+    public void HandbookGetButtonLeadsToTheSoulShop()
+    {
+        HeroWorld.Open(10004);
+        Player.Click("EidolonHandBookPanel/eidolon_book_item_grid/10001/eidolon_list_item_get_btn");
+        Assert.Equal("Flame Drake stone", Player.Text(ANCHOR + "GetPathPanel/item_name_label"));
+        Assert.Equal("Soul shop", Player.Text(ANCHOR + "GetPathPanel/path_grid/path_item/Label"));
+        Player.Click(ANCHOR + "GetPathPanel/path_grid/path_item");
+        Assert.True(World.FramesUntil(() => Player.Shown(ANCHOR + "SoulCrystalShopPanel/shop_content/ShopEStonePanel")));
+        Assert.False(Player.Shown(ANCHOR + "GetPathPanel"));
+    }
+
     [Fact]
     public void TipsLightTheHandbookDotWhileARuneCanBeRaised()
     {

@@ -179,4 +179,14 @@ public class LineupTests
         Assert.Equal("Fire Breath", Player.Text(ANCHOR + "PreUISkillDetailPanel/SkillDetail_PassivityTitle_Site/SkillDetail_Title_Obj/SkillDetail_Name_Label"));
         Assert.Equal("Breathes fire on one enemy.", Player.Text(ANCHOR + "PreUISkillDetailPanel/SkillDetail_Passivity_Site/SkillDetail_Passivity_Label"));
     }
+
+    // The hero's worn weapon opens the equipment panel on that piece.
+    [Fact]
+    public void TheHerosWeaponOpensTheEquipmentPanel()
+    {
+        Open();
+        Player.Click(PANEL + "EidolonObj/EquipmentSite/EquipmentModelView/equip_slot_1");
+        Assert.Equal("Iron Sword", Player.Text(ANCHOR + "EquipTrainPanel/equip_name_label"));
+        Assert.Equal("+3", Player.Text(ANCHOR + "EquipTrainPanel/equip_level_label"));
+    }
 }
