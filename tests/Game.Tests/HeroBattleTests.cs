@@ -89,13 +89,13 @@ public class HeroBattleTests
     public void AWonStarTrialRaisesTheHerosStar()
     {
         OpenCard("eidolon_trials_item_obj");
-        Assert.Equal("[ffffff]★★[-]", Player.Text(TRIAL + "trials_next_star_label"));
+        Assert.Equal(BJUtility.CreateQualityStar(2, false), Player.Text(TRIAL + "trials_next_star_label"));
         Fight(TRIAL + "trials_fight_btn", "HeroImproveWinPanel");
         Assert.True(World.FramesUntil(() => HeroManager.GetInstance().GetHeroInfo().GetStar() == 2));
         Assert.True(HeroManager.GetInstance().GetIsStarBattleWin());
         Confirm("HeroImproveWinPanel");
-        Assert.Equal("[ffffff]★★[-]", Player.Text(TRIAL + "trials_star_label"));
-        Assert.Equal("[ffffff]★★★[-]", Player.Text(TRIAL + "trials_next_star_label"));
+        Assert.Equal(BJUtility.CreateQualityStar(2, false), Player.Text(TRIAL + "trials_star_label"));
+        Assert.Equal(BJUtility.CreateQualityStar(3, false), Player.Text(TRIAL + "trials_next_star_label"));
     }
 
     // The next star's trial is lost: the server closes it for an hour, the panel says when it opens

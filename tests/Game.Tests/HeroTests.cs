@@ -185,7 +185,7 @@ public class HeroEStoneTests
         Assert.True(World.FramesUntil(() => Player.Shown(ARTIFACT) && GameObject.Find(ARTIFACT).transform.childCount > 1));
         Assert.False(Player.Shown(SHOP.TrimEnd('/')));
         Transform row = GameObject.Find(ARTIFACT).transform.GetChild(1);
-        Assert.Equal("Artifact crystal", row.Find("store_item_name_label").GetComponent<UILabel>().text);
+        Assert.Equal("Artifact Crystal", row.Find("store_item_name_label").GetComponent<UILabel>().text);
         int diamond = KnapsackManager.GetInstance().GetDiamond();
         int crystals = KnapsackManager.GetInstance().GetItemNum(3002);
         row.Find("store_buy_btn").gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
