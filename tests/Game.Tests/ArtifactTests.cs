@@ -149,13 +149,13 @@ public class ArtifactRebirthTests
 {
     private const string ANCHOR = "UIRoot/Camera2D/Anchor/";
 
+    // The rebirth panel from the lineup's promote panel, its artifact tab.
     [Fact]
     public void RebirthTabDismantlesThePickedArtifactAndGivesItsExpAndStarsBack()
     {
-        HeroWorld.LogIn();
+        EidolonRebirthController rebirth = HeroWorld.OpenRebirth(10001);
         KnapsackPack pack = KnapsackManager.GetInstance().GetPack();
         int diamonds = pack.GetItemNum(1002), expItems = pack.GetItemNum(3001), stepItems = pack.GetItemNum(3002);
-        EidolonRebirthController rebirth = AssetBundleLoad.Instance.CreateGameObject(EidolonRebirthController.EIDOLON_REBIRTH_PATH).GetComponent<EidolonRebirthController>();
         rebirth.mArtifactTab.SendMessage("OnClick");
         Transform tab = rebirth.artifact_tab_obj.transform.Find(ArtifactRebirthController.TAB_PREFAB_NAME);
 

@@ -132,14 +132,8 @@ public class EidolonTests
     [Fact]
     public void RebirthRefundsTheGrowthChargesDiamondsAndResetsTheEidolon()
     {
-        HeroWorld.Open(10005);
-        Assert.True(World.FramesUntil(() => Player.Shown(ANCHOR + "LineupPanel/EidolonGrid/10001")));
-        Player.Click(ANCHOR + "LineupPanel/EidolonGrid/10001");
-        Player.Click(ANCHOR + "LineupPanel/EidolonObj/PromoteBtn");
-        Assert.Equal("LV.5", Player.Text(ANCHOR + "PromotePanel/promote_level_label"));
+        EidolonRebirthController rebirth = HeroWorld.OpenRebirth(10001);
         Assert.Equal(7, EidolonManager.GetInstance().GetEidolonInfoMapByEidolonID(10001).GetStar());
-        Player.Click(ANCHOR + "PromotePanel/promote_rebirth_btn");
-        EidolonRebirthController rebirth = GameObject.Find(ANCHOR + "EidolonRebirthPanel").GetComponent<EidolonRebirthController>();
         // 420 exp as one 300 and one 100 item, the star, rune and talent costs: 6 kinds, 5 a row.
         Assert.True(World.FramesUntil(() => rebirth.Rune_material_scroll_view.transform.Find("grid").childCount == 2));
         Assert.Equal(6, rebirth.items.Count);

@@ -25,6 +25,19 @@ internal static class HeroWorld
         Player.Click(button);
         World.Frames(2);
     }
+
+    // The lineup's companion, its promote panel, and the rebirth panel from there.
+    public static EidolonRebirthController OpenRebirth(int eidolonId)
+    {
+        const string ANCHOR = "UIRoot/Camera2D/Anchor/";
+        Open(10005);
+        Assert.True(World.FramesUntil(() => Player.Shown(ANCHOR + "LineupPanel/EidolonGrid/" + eidolonId)));
+        Player.Click(ANCHOR + "LineupPanel/EidolonGrid/" + eidolonId);
+        Player.Click(ANCHOR + "LineupPanel/EidolonObj/PromoteBtn");
+        Assert.Equal("LV.5", Player.Text(ANCHOR + "PromotePanel/promote_level_label"));
+        Player.Click(ANCHOR + "PromotePanel/promote_rebirth_btn");
+        return GameObject.Find(ANCHOR + "EidolonRebirthPanel").GetComponent<EidolonRebirthController>();
+    }
 }
 
 public class HeroTests
