@@ -76,4 +76,17 @@ public class BaseBattleSceneHandler
             BackPreScene();
         }
     }
+
+    /// <summary>
+    /// Enters a battle of the type over the screens open now, which it keeps for its end.
+    /// </summary>
+    public static void EnterBattle(TBBattleType battleType, JsonValue battleParam)
+    {
+        string sceneName = BattleSceneFactory.GetSceneName(battleType, battleParam);
+        BattlePlayerScene scene = new BattlePlayerScene(battleParam, sceneName);
+        scene.Init();
+        scene.SetBackUIState(SceneBackUIState.storeContent);
+        scene.SetLastScene(HTSceneManager.GetInstance().GetCurrentScene());
+        HTSceneManager.GetInstance().LoadScene(scene);
+    }
 }

@@ -26,7 +26,13 @@ public class BattleSceneFactory
             case TBBattleType.guideBattle:
             case TBBattleType.friendsPlayBattle:
             case TBBattleType.battleOfHonor:
+            case TBBattleType.grappleBattle:
+            case TBBattleType.worldBossBattle:
+            case TBBattleType.shadowIslandBattle:
+            case TBBattleType.darkCaveBattle:
                 return "PlayerBattlePlaySceneHandler";
+            case TBBattleType.medalBattle:
+                return "MedalBattleSceneHandler";
             default:
                 return null;
         }

@@ -29,6 +29,18 @@ public class PlayerBattlePlaySceneHandler
         return extendData;
     }
 
+    /// <summary>
+    /// Enters the battle of a server's answer ("battleParam", decided "isWin") over the screens
+    /// open now, once the answer's rewards have reached the bag.
+    /// </summary>
+    public static void EnterBattle(TBBattleType battleType, JsonValue answer)
+    {
+        RewardManager.GetInstance().ProcessCurrency(answer, false);
+        JsonValue battleParam = answer.Get("battleParam");
+        Wrap(battleParam, answer.Get("isWin").GetInt());
+        BaseBattleSceneHandler.EnterBattle(battleType, battleParam);
+    }
+
     private void OnBattleFinish()
     {
         BattleHandleManager.GetInstance().SendFinishCommad("result");

@@ -25,7 +25,7 @@ namespace Base
 
         private void Refresh()
         {
-            mBehavior.GetLabel("floor_lab").text = string.Format(LanguageManager.GetInstance().GetText("darkcave_floor"), DarkCaveManager.GetInstance().GetFloor());
+            RefreshFloor();
             GameObject grid = mBehavior.GetCtrl("team_grid");
             foreach (int eidolonId in DarkCaveManager.GetInstance().GetMyTeam())
             {
@@ -36,6 +36,11 @@ namespace Base
             grid.GetComponent<UIGrid>().Reposition();
         }
 
+        private void RefreshFloor()
+        {
+            mBehavior.GetLabel("floor_lab").text = string.Format(LanguageManager.GetInstance().GetText("darkcave_floor"), DarkCaveManager.GetInstance().GetFloor());
+        }
+
         private void OnFight(GameObject go)
         {
             SocketManager.GetInstance().Send(new SocketNetCommand(CMD_DARK_CAVE_BATTLE, OnBattle));
@@ -43,6 +48,9 @@ namespace Base
 
         private void OnBattle(JsonValue json)
         {
+            DarkCaveManager.GetInstance().Load(json);
+            RefreshFloor();
+            PlayerBattlePlaySceneHandler.EnterBattle(TBBattleType.darkCaveBattle, json);
         }
 
         private void OnClose(GameObject go)

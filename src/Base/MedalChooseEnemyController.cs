@@ -55,8 +55,19 @@ namespace Base
             grid.GetComponent<UIGrid>().Reposition();
         }
 
+        /// <summary>
+        /// The won rewards and medal piece reach the bag before the battle plays.
+        /// </summary>
         private void OnBattle(JsonValue json)
         {
+            RewardManager.GetInstance().ProcessCurrency(json, false);
+            if (!json.Get("piece").IsNull())
+            {
+                RewardManager.GetInstance().ProcessCurrency(RewardInfo.CreateRewardInfo(JsonValue.Array().Add(json.Get("piece"))), false);
+            }
+            JsonValue battleParam = json.Get("battleParam");
+            MedalBattleSceneHandler.Wrap(battleParam, json.Get("isWin").GetInt(), json.Get("rewardInfo"), json.Get("piece"));
+            BaseBattleSceneHandler.EnterBattle(TBBattleType.medalBattle, battleParam);
         }
 
         public void OnClose(GameObject go)

@@ -68,6 +68,7 @@ namespace Base
         {
             ShadowIslandManager.GetInstance().Load(json);
             Refresh();
+            PlayerBattlePlaySceneHandler.EnterBattle(TBBattleType.shadowIslandBattle, json);
         }
 
         private void OnReset(GameObject go)

@@ -68,6 +68,8 @@ namespace Base
 
         private void OnBattle(JsonValue json)
         {
+            BossPVEManager.GetInstance().Load(json);
+            PlayerBattlePlaySceneHandler.EnterBattle(TBBattleType.worldBossBattle, json);
         }
 
         private void OnClose(GameObject go)

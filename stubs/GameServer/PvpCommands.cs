@@ -13,6 +13,10 @@ public partial class CommandTable
     private const int MINE_EMPTY = 2931;
     // Chosen: a shadow island reset with none left.
     private const int NO_RESET = 2961;
+    // Chosen: a boss fought on a day it does not fight; a grapple with no fights left.
+    private const int BOSS_CLOSED = 2951;
+    private const int NO_GRAPPLE_TIMES = 2902;
+    private const int SHADOW_CHECKPOINTS = 12;
     private const int CONVOY_NO_COUNT = 8620;
     private const int CONVOY_ON_WAY = 8621;
     private const int CONVOY_HAS_COUNT = 8631;
@@ -368,5 +372,182 @@ public partial class CommandTable
     private JObject DarkCaveInfo(JObject fields)
     {
         return (JObject)Pvp()["darkCave"].DeepClone();
+    }
+
+    // The player's default attack team, as the battles of the trials fight with it.
+    private static JArray DefaultTeam(JObject profile)
+    {
+        return Team(profile, profile["attackTeams"][(int)profile["defaultAttackTeam"]].Select(t => (int)t));
+    }
+
+    // One fighter made from a value: the model, its hp and a tenth of it as attack.
+    private static JObject Fighter(int charactorId, int pos, int hp)
+    {
+        return new JObject { { "charactorId", charactorId }, { "pos", pos }, { "hp", hp }, { "attack", hp / 10 } };
+    }
+
+    // A won battle gives its rewards; the answer carries the battle, its result and what it gave.
+    private static JObject BattleAnswer(JObject profile, JObject battle, JToken rewards)
+    {
+        int isWin = (int)battle["lastResult"];
+        JArray given = isWin == 1 ? (JArray)rewards.DeepClone() : new JArray();
+        foreach (JToken item in given)
+        {
+            AddItem(profile, (int)item["type"], (int)item["num"]);
+        }
+        return new JObject { { "battleParam", battle }, { "isWin", isWin }, { "rewardInfo", given } };
+    }
+
+    // MedalChooseEnemyController: the default team against the enemy's; a win gives its rewards and
+    // its medal piece.
+    [Command(29802)]
+    private JObject MedalBattle(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        JToken enemy = Pvp()["medal"]["enemies"].FirstOrDefault(e => (int)e["id"] == (int?)fields["enemyId"]);
+        if (profile == null || enemy == null)
+        {
+            return Status(BAD_FIELDS);
+        }
+        JObject answer = BattleAnswer(profile, Fight(DefaultTeam(profile), (JArray)enemy["team"]), enemy["rewardInfo"]);
+        if ((int)answer["isWin"] == 1)
+        {
+            AddItem(profile, (int)enemy["piece"]["type"], (int)enemy["piece"]["num"]);
+            answer["piece"] = enemy["piece"].DeepClone();
+        }
+        return answer;
+    }
+
+    // WorldBossController.OnFight: on one of its days, the default team against the boss's level;
+    // the fight's reward comes with any result, the kill's with a win, which raises the boss a
+    // level while it has more.
+    [Command(29502)]
+    private JObject BossBattle(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        JToken boss = Pvp()["bosses"].FirstOrDefault(b => (int)b["bossId"] == (int?)fields["bossId"]);
+        int today = (int)System.DateTime.Now.DayOfWeek == 0 ? 7 : (int)System.DateTime.Now.DayOfWeek;
+        if (profile == null || boss == null || !boss["days"].Any(d => (int)d == today))
+        {
+            return Status(BOSS_CLOSED);
+        }
+        JToken level = boss["levels"][(string)boss["level"]];
+        JObject answer = BattleAnswer(profile, Fight(DefaultTeam(profile), (JArray)level["team"]), level["killReward"]);
+        foreach (JToken item in level["battleReward"])
+        {
+            AddItem(profile, (int)item["type"], (int)item["num"]);
+            ((JArray)answer["rewardInfo"]).Add(item.DeepClone());
+        }
+        if ((int)answer["isWin"] == 1 && boss["levels"][((int)boss["level"] + 1).ToString()] != null)
+        {
+            boss["level"] = (int)boss["level"] + 1;
+        }
+        answer["bosses"] = BossInfo(fields)["bosses"];
+        return answer;
+    }
+
+    // A stage of a trial fought: the team against the stage's guard; a win moves the state's stage
+    // counter on and gives the coins.
+    private static JObject StageBattle(JObject profile, JObject state, string key, JArray team, JObject guard, int coins)
+    {
+        JObject answer = BattleAnswer(profile, Fight(team, new JArray { guard }), Items(1001, coins));
+        state[key] = (int)state[key] + (int)answer["isWin"];
+        answer.Merge(state.DeepClone());
+        return answer;
+    }
+
+    // ShadowIslandMainController.OnFight: the default team against the next checkpoint's guard,
+    // each stronger than the last.
+    [Command(29602)]
+    private JObject ShadowIslandBattle(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        JObject island = (JObject)Pvp()["shadowIsland"];
+        int checkpoint = (int)island["checkpoint"];
+        if (profile == null || checkpoint >= SHADOW_CHECKPOINTS)
+        {
+            return Status(BAD_FIELDS);
+        }
+        return StageBattle(profile, island, "checkpoint", DefaultTeam(profile), Fighter(2, 0, 100 * (checkpoint + 1)), 50 * (checkpoint + 1));
+    }
+
+    // DarkCaveController.OnFight: the dark cave team against the floor's guard, each floor
+    // stronger.
+    [Command(29702)]
+    private JObject DarkCaveBattle(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        JObject cave = (JObject)Pvp()["darkCave"];
+        if (profile == null)
+        {
+            return Status(BAD_FIELDS);
+        }
+        int floor = (int)cave["floor"];
+        return StageBattle(profile, cave, "floor", Team(profile, cave["team"].Select(t => (int)t)), Fighter(10002, 0, 150 * floor), 30 * floor);
+    }
+
+    // A grapple side's fighters: its teams' members in order, each in the next slot, with the
+    // member's battle value as hp.
+    private static JArray GrappleTeam(JToken fightingInfo)
+    {
+        JArray team = new JArray();
+        foreach (int id in fightingInfo["attackTeams"].SelectMany(t => t).Select(t => (int)t).Where(id => id > 0))
+        {
+            team.Add(Fighter(id, team.Count, (int)fightingInfo["memberInfoJo"][id.ToString()]["battleCombat"]));
+        }
+        return team;
+    }
+
+    // GrappleFightReadyController.OnSendChallege: the player's grapple teams against the matched
+    // opponent's, while fights are left. A win adds points (more on a streak), a loss costs some;
+    // the fight is logged.
+    [Command(29202)]
+    private JObject GrappleBattle(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        JToken target = Pvp()["grapple"]["opponents"].FirstOrDefault(o => (string)o["enemyKey"] == (string)fields["enemyKey"]);
+        if (profile == null || target == null)
+        {
+            return Status(NO_MATCH);
+        }
+        JObject grapple = (JObject)profile["grappleInfo"];
+        JObject rules = (JObject)Pvp()["grapple"]["rules"];
+        if ((int)grapple["battleTimes"] <= 0)
+        {
+            return Status(NO_GRAPPLE_TIMES);
+        }
+        JObject answer = BattleAnswer(profile, Fight(GrappleTeam(grapple["fightingInfo"]), GrappleTeam(target["fightingInfo"])), rules["winReward"]);
+        int isWin = (int)answer["isWin"];
+        grapple["streakingNum"] = isWin == 1 ? (int)grapple["streakingNum"] + 1 : 0;
+        int streakScore = (int)grapple["streakingNum"] > 1 ? (int)rules["streakScore"] : 0;
+        grapple["score"] = (int)grapple["score"] + (isWin == 1 ? (int)rules["winScore"] + streakScore : -(int)rules["loseScore"]);
+        grapple["battleTimes"] = (int)grapple["battleTimes"] - 1;
+        ((JArray)grapple["fightingLogs"]).Add(new JObject
+        {
+            { "id", grapple["fightingLogs"].Count() + 1 }, { "bGpId", profile["gpId"] }, { "bN", profile["name"] },
+            { "tGpId", target["enemyKey"] }, { "tN", target["name"] }, { "isWin", isWin }, { "createdAt", Now() },
+        });
+        answer["battleParams"] = new JArray { answer["battleParam"] };
+        answer.Remove("battleParam");
+        answer["isWinJa"] = new JArray { isWin };
+        answer["rank"] = grapple["rank"];
+        answer["battleTimes"] = grapple["battleTimes"];
+        answer["winAddScore"] = rules["winScore"];
+        answer["winAddScoreByStreaking"] = streakScore;
+        answer["loseCostScore"] = rules["loseScore"];
+        return answer;
+    }
+
+    // BattleOfHonorItem.OnReplay and BattleOfHonorRecordItem.OnPalyRecord: the logged fight's two
+    // teams fought again as they fought.
+    [Command(30005)]
+    private JObject HonorReplay(JObject fields)
+    {
+        JToken log = Pvp()["honor"]["logs"][(string)fields["logId"]];
+        if (log == null)
+        {
+            return Status(BAD_FIELDS);
+        }
+        return new JObject { { "battleParam", Fight((JArray)log["attack"], (JArray)log["defend"]) } };
     }
 }

@@ -33,7 +33,7 @@ public class PvpTests
     // and a match against the opponent of the nearest points; on the ready screen a dragged team
     // order is kept by the server.
     [Fact]
-    public void TheGrappleButtonMatchesAnOpponentAndADraggedTeamOrderIsKeptByTheServer()
+    public void TheGrappleButtonMatchesAnOpponentKeepsADraggedTeamOrderAndFights()
     {
         HeroWorld.LogIn();
         Assert.True(World.FramesUntil(() => Player.Shown(BOTTOM + "10053")));
@@ -60,15 +60,25 @@ public class PvpTests
 
         // Dropping team 1 on slot 3 swaps them; the server keeps the new order.
         EventNotificationCenter.GetInstance().Broadcast<int, int>("grapple_team_drag_event", 1, 3);
-        Assert.True(World.FramesUntil(() => EidolonGrappleManager.GetInstance().GetGrappleInfo().GetAttackTeam().Get(0).Get(0).GetInt() == 14));
+        Assert.True(World.FramesUntil(() => EidolonGrappleManager.GetInstance().GetGrappleInfo().GetAttackTeam().Get(0).Get(0).GetInt() == 10014));
         Transform first = GameObject.Find(P + "team_grid/1").transform;
         Assert.Equal("70014", first.Find("teamSprite_parent").GetChild(1).Find("icon_sprite").GetComponent<UISprite>().spriteName);
+
+        // The challenge: the round is shown, the won fight plays, and the ready screen is gone.
+        int coin = KnapsackManager.GetInstance().GetCoin();
+        Player.Click(P + "vs_btn");
+        Assert.True(World.FramesUntil(() => Player.Shown("GrappleRoundsPanel")));
+        Assert.Equal("1", Player.Text("GrappleRoundsPanel/round_lab"));
+        Assert.True(World.FramesUntil(() => HTSceneManager.GetInstance().GetCurrentScene() is BattlePlayerScene));
+        PlayToEnd("HeroStoryWinPanel", G + "match_btn");
+        Assert.False(Player.Shown("GrappleFightReady"));
+        Assert.Equal(coin + 100, KnapsackManager.GetInstance().GetCoin());
     }
 
     // The honour button shows the matches to bet on, the top fighters with their models, the
     // player's fights of this session and the last, and the rewards; a bet is paid once and shown.
     [Fact]
-    public void TheHonourButtonShowsTheTournamentAndABetIsPaidOnceAndShown()
+    public void TheHonourButtonShowsTheTournamentTakesABetAndReplaysAFight()
     {
         HeroWorld.LogIn();
         Assert.True(World.FramesUntil(() => Player.Shown(BOTTOM + "10151")));
@@ -98,9 +108,25 @@ public class PvpTests
         Assert.Equal(coin - 100, KnapsackManager.GetInstance().GetCoin());
         Assert.Equal("Bet placed", row.Find("AttackHasBet/AttackHasBetLab").GetComponent<UILabel>().text);
         Assert.False(row.Find("DefendBetBtn").gameObject.activeSelf);
+
+        // The player's won qualifier is played again.
+        Player.Click(P + "record_grid/BattleOfHonorRecordItem(Clone)/PlayRecordBtn");
+        PlayToEnd("HeroStoryWinPanel", P + "close_btn");
     }
 
     private const string CARDS = "TrialsPanel/Scroll View/Grid/";
+
+    // A battle entered plays to its end panel, whose confirm leaves it for the screens it was
+    // entered over.
+    private static void PlayToEnd(string endPanel, string backTo)
+    {
+        Assert.True(World.FramesUntil(() => !Player.Shown(backTo)));
+        Assert.True(World.FramesUntil(() => Player.Shown(endPanel + "/confirm_btn"), 4000));
+        Assert.IsType<BattlePlayerScene>(HTSceneManager.GetInstance().GetCurrentScene());
+        Player.Click(endPanel + "/confirm_btn");
+        Assert.True(World.FramesUntil(() => Player.Shown(backTo)));
+        Assert.False(Player.Shown(endPanel));
+    }
 
     // The trials button opens the six cards; a card opens its mode's panel.
     private static void OpenCard(string card)
@@ -115,7 +141,7 @@ public class PvpTests
     }
 
     [Fact]
-    public void TheMedalCardShowsTheMedalsAndTheEnemiesToWinMoreFrom()
+    public void TheMedalCardShowsTheMedalsAndAWonFightGivesItsRewardAndPiece()
     {
         OpenCard("medal_item_obj");
         Assert.Equal("Medals", Player.Text("MedalPanel/title_lab"));
@@ -123,26 +149,50 @@ public class PvpTests
         Player.Click("MedalPanel/challenge_btn");
         Assert.True(World.FramesUntil(() => Player.Shown("MedalChooseEnemyPanel/enemy_grid/2")));
         Assert.Equal("Power 5000", Player.Text("MedalChooseEnemyPanel/enemy_grid/2/power_lab"));
+
+        // The won fight shows its reward and piece; its end closes the chooser.
+        int coin = KnapsackManager.GetInstance().GetCoin();
+        Player.Click("MedalChooseEnemyPanel/enemy_grid/1/fight_btn");
+        Assert.True(World.FramesUntil(() => Player.Shown("MedalBattleWinPanel/piece_obj"), 4000));
+        Assert.Equal("80", GameObject.Find("MedalBattleWinPanel/reward_grid").transform.GetChild(1).Find("Num").GetComponent<UILabel>().text);
+        Assert.Equal("5001", GameObject.Find("MedalBattleWinPanel/piece_obj/piece_icon").GetComponent<UISprite>().spriteName);
+        PlayToEnd("MedalBattleWinPanel", "MedalPanel/challenge_btn");
+        Assert.False(Player.Shown("MedalChooseEnemyPanel"));
+        Assert.Equal(coin + 80, KnapsackManager.GetInstance().GetCoin());
+        Assert.Equal(1, KnapsackManager.GetInstance().GetItemNum(5001));
     }
 
     [Fact]
-    public void TheWorldBossCardShowsEachBossWithItsDaysLevelAndReward()
+    public void TheWorldBossCardShowsEachBossAndAWonFightRaisesIt()
     {
         OpenCard("worldboss_item_obj");
         Assert.True(World.FramesUntil(() => Player.Shown("WorldBossPanel/boss_grid/2")));
         Assert.Equal("Sat,Sun", Player.Text("WorldBossPanel/boss_grid/2/days_lab"));
         Assert.Equal("Level 2, 4 bars", Player.Text("WorldBossPanel/boss_grid/1/level_lab"));
         Assert.Equal("200", Player.Text("WorldBossPanel/boss_grid/1/reward_grid/reward_item/Num"));
+
+        // The won fight gives the level's fight and kill rewards and raises the boss.
+        int coin = KnapsackManager.GetInstance().GetCoin();
+        Player.Click("WorldBossPanel/boss_grid/1/fight_btn");
+        PlayToEnd("HeroStoryWinPanel", "WorldBossPanel/close_btn");
+        Assert.Equal(coin + 200, KnapsackManager.GetInstance().GetCoin());
+        Assert.Equal(3, BossPVEManager.GetInstance().GetCurLevelConfig(1).GetBossLevel());
     }
 
     [Fact]
-    public void TheShadowIslandCardShowsItsCheckpointsAndAResetOpensItAgain()
+    public void TheShadowIslandCardFightsTheNextCheckpointAndAResetOpensItAgain()
     {
         OpenCard("shadow_item_obj");
         const string P = "ShadowIslandMainPanel/";
         Assert.True(World.FramesUntil(() => Player.Text(P + "reset_lab") == "Resets left: 1"));
         Assert.Equal("Open", Player.Text(P + "checkpoint_grid/checkpoint_creepycave/state_lab"));
         Assert.Equal("Closed", Player.Text(P + "checkpoint_grid/checkpoint_cursedcemetery/state_lab"));
+        int coin = KnapsackManager.GetInstance().GetCoin();
+        Player.Click(P + "fight_btn");
+        PlayToEnd("HeroStoryWinPanel", P + "close_btn");
+        Assert.Equal("Open", Player.Text(P + "checkpoint_grid/checkpoint_cursedcemetery/state_lab"));
+        Assert.Equal(coin + 150, KnapsackManager.GetInstance().GetCoin());
+
         Player.Click(P + "reset_btn");
         Assert.True(World.FramesUntil(() => Player.Text(P + "reset_lab") == "Resets left: 0"));
         Assert.Equal("Closed", Player.Text(P + "checkpoint_grid/checkpoint_creepycave/state_lab"));
@@ -153,12 +203,17 @@ public class PvpTests
     }
 
     [Fact]
-    public void TheDarkCaveCardShowsTheFloorAndTheTeam()
+    public void TheDarkCaveCardFightsTheFloorWithTheTeam()
     {
         OpenCard("darkcave_item_obj");
         Assert.True(World.FramesUntil(() => Player.Text("DarkCavePanel/floor_lab") == "Floor 3"));
         Assert.Equal(3, GameObject.Find("DarkCavePanel/team_grid").transform.childCount);
-        Assert.Equal(new[] { 70011, 70012 }, DarkCaveManager.GetInstance().GetMyTeam());
+        Assert.Equal(new[] { 10001, 10003 }, DarkCaveManager.GetInstance().GetMyTeam());
+        int coin = KnapsackManager.GetInstance().GetCoin();
+        Player.Click("DarkCavePanel/fight_btn");
+        PlayToEnd("HeroStoryWinPanel", "DarkCavePanel/close_btn");
+        Assert.Equal("Floor 4", Player.Text("DarkCavePanel/floor_lab"));
+        Assert.Equal(coin + 90, KnapsackManager.GetInstance().GetCoin());
     }
 
     // The escort button of the main screen opens the rob map: the finished escort is claimed, a
@@ -201,25 +256,6 @@ public class PvpTests
 
         Player.Click(P + "rob_down_record_btn");
         Assert.True(Player.Shown("RobRecordPanel"));
-    }
-
-    // The medal fight as its Wrap packs it: the won playback ends on the win panel with the
-    // rewards and the medal piece.
-    [Fact]
-    public void AWonMedalBattleShowsItsRewardsAndPiece()
-    {
-        World.Fresh();
-        new GameObject("GameManager").AddComponent<GameManager>();
-        JsonValue battle = JsonValue.Object();
-        MedalBattleSceneHandler.Wrap(battle, 1, JsonUtility.ToObject("[{\"type\": 1001, \"num\": 80}, {\"type\": 3001, \"num\": 2}]"),
-            JsonUtility.ToObject("{\"type\": 5001, \"num\": 1}"));
-        TBBattleContext.GetInstance().Init(battle);
-        new MedalBattleSceneHandler(new GameObject("Battle").AddComponent<LSharpBehavior>());
-        BattleHandleManager.GetInstance().OnBattleFinish();
-        Transform grid = GameObject.Find("MedalBattleWinPanel/reward_grid").transform;
-        Assert.Equal(3, grid.childCount);
-        Assert.Equal("2", grid.GetChild(2).Find("Num").GetComponent<UILabel>().text);
-        Assert.Equal("5001", GameObject.Find("MedalBattleWinPanel/piece_obj/piece_icon").GetComponent<UISprite>().spriteName);
     }
 
     // A click on the gold mine of the base opens its dispatch panel over the main screen: the
