@@ -78,15 +78,16 @@ public class BaseBattleSceneHandler
     }
 
     /// <summary>
-    /// Enters a battle of the type over the screens open now, which it keeps for its end.
+    /// Enters a battle of that type over the screens open now, which stay kept under it until the
+    /// battle is left (LeaveBattle, RecoveryUIContext).
     /// </summary>
-    public static void EnterBattle(TBBattleType battleType, JsonValue battleParam)
+    public static void EnterOverScreens(JsonValue battleParam, TBBattleType battleType)
     {
         string sceneName = BattleSceneFactory.GetSceneName(battleType, battleParam);
         BattlePlayerScene scene = new BattlePlayerScene(battleParam, sceneName);
         scene.Init();
-        scene.SetBackUIState(SceneBackUIState.storeContent);
         scene.SetLastScene(HTSceneManager.GetInstance().GetCurrentScene());
+        scene.SetBackUIState(SceneBackUIState.storeContent);
         HTSceneManager.GetInstance().LoadScene(scene);
     }
 }

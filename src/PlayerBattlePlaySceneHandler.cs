@@ -38,7 +38,7 @@ public class PlayerBattlePlaySceneHandler
         RewardManager.GetInstance().ProcessCurrency(answer, false);
         JsonValue battleParam = answer.Get("battleParam");
         Wrap(battleParam, answer.Get("isWin").GetInt());
-        BaseBattleSceneHandler.EnterBattle(battleType, battleParam);
+        BaseBattleSceneHandler.EnterOverScreens(battleParam, battleType);
     }
 
     private void OnBattleFinish()

@@ -14,4 +14,7 @@ public enum TBBattleType
     worldBossBattle = 32,
     shadowIslandBattle = 33,
     darkCaveBattle = 34,
+    heroStoryBattle = 21,
+    heroImproveBattle = 25,
+    guildPointBattle = 5,
 }

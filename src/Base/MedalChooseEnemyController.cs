@@ -67,7 +67,7 @@ namespace Base
             }
             JsonValue battleParam = json.Get("battleParam");
             MedalBattleSceneHandler.Wrap(battleParam, json.Get("isWin").GetInt(), json.Get("rewardInfo"), json.Get("piece"));
-            BaseBattleSceneHandler.EnterBattle(TBBattleType.medalBattle, battleParam);
+            BaseBattleSceneHandler.EnterOverScreens(battleParam, TBBattleType.medalBattle);
         }
 
         public void OnClose(GameObject go)
