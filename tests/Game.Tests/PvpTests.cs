@@ -264,9 +264,9 @@ public class PvpTests
     [Fact]
     public void TheGoldMineOpensItsDispatchPanelWhereItsCoinsAreCollected()
     {
-        UnitWorld.LogIn("b3");
+        UnitWorld.LogIn("b0");
         UIPanel main = GameObject.Find("DragonMainScene/Container/BasePanel").GetComponent<UIPanel>();
-        Player.Click(UnitWorld.LANDS + "b3");
+        Player.Click(UnitWorld.LANDS + "b0");
         const string P = "GoldMinePanel/";
         Assert.True(World.FramesUntil(() => Player.Shown(P + "get_num_value") && Player.Text(P + "get_num_value") == "800"));
         Assert.Equal(0f, main.alpha);
