@@ -29,7 +29,13 @@ public class BattleSceneFactory
             case TBBattleType.guideBattle:
             case TBBattleType.friendsPlayBattle:
             case TBBattleType.battleOfHonor:
+            case TBBattleType.grappleBattle:
+            case TBBattleType.worldBossBattle:
+            case TBBattleType.shadowIslandBattle:
+            case TBBattleType.darkCaveBattle:
                 return "PlayerBattlePlaySceneHandler";
+            case TBBattleType.medalBattle:
+                return "MedalBattleSceneHandler";
             case TBBattleType.heroStoryBattle:
                 return "HeroDungeonBattleSceneHandler";
             case TBBattleType.heroImproveBattle:
