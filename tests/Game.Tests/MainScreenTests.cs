@@ -165,8 +165,8 @@ public class MainScreenTests
         Assert.True(Player.Shown(BASE + "BottomPlane/AddBtn"));
 
         Player.Click(BOTTOM + "BottomMovePanel/OkBtn");
-        Assert.True(World.FramesUntil(() => Player.Shown(LANDS + "b4")));
-        Assert.Equal(GameObject.Find(LANDS + "Land1/Node3").transform.position, GameObject.Find(LANDS + "b4").transform.position);
+        Assert.True(World.FramesUntil(() => Player.Shown(LANDS + "b3")));
+        Assert.Equal(GameObject.Find(LANDS + "Land1/Node2").transform.position, GameObject.Find(LANDS + "b3").transform.position);
         Assert.Equal(coin - 100, KnapsackManager.GetInstance().GetCoin());
 
         Player.Click(BASE + "BottomPlane/AddBtn");
