@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -127,8 +128,8 @@ public class MainScreenTests
     public void TheForgesBottomPanelShowsItsInfoAndMovesIt()
     {
         Player.LogIn();
-        Assert.True(World.FramesUntil(() => Player.Shown(BOTTOM + "BottomBasePanel/Grid/10002/op_name_label") && Player.Shown(LANDS + "b2")));
-        Assert.Equal("Handbook", Player.Text(BOTTOM + "BottomBasePanel/Grid/10002/op_name_label"));
+        Assert.True(World.FramesUntil(() => Player.Shown(BOTTOM + "BottomBasePanel/Grid/10036/op_name_label") && Player.Shown(LANDS + "b2")));
+        Assert.Equal("Trials", Player.Text(BOTTOM + "BottomBasePanel/Grid/10036/op_name_label"));
         Player.Click(LANDS + "b2");
         const string FORGE = BOTTOM + "bottom_panel_building_forge/Grid/";
         Assert.True(World.FramesUntil(() => Player.Shown(FORGE + "2/op_name_label") && Player.Shown(FORGE + "1")));
@@ -164,9 +165,12 @@ public class MainScreenTests
         Assert.False(Player.Shown(PANELS + "SelBulidPanel(Clone)"));
         Assert.True(Player.Shown(BASE + "BottomPlane/AddBtn"));
 
+        int units = UnitManager.GetInstance().GetUnitInfos().Count;
         Player.Click(BOTTOM + "BottomMovePanel/OkBtn");
-        Assert.True(World.FramesUntil(() => Player.Shown(LANDS + "b3")));
-        Assert.Equal(GameObject.Find(LANDS + "Land1/Node2").transform.position, GameObject.Find(LANDS + "b3").transform.position);
+        Assert.True(World.FramesUntil(() => UnitManager.GetInstance().GetUnitInfos().Count == units + 1));
+        UnitInfo built = UnitManager.GetInstance().GetUnitInfos().Values.Last();
+        Assert.Equal("building_forge", built.GetUnitType());
+        Assert.Equal(GameObject.Find(LANDS + "Land1/Node" + built.GetNodeId()).transform.position, GameObject.Find(LANDS + built.GetId()).transform.position);
         Assert.Equal(coin - 100, KnapsackManager.GetInstance().GetCoin());
 
         Player.Click(BASE + "BottomPlane/AddBtn");
@@ -176,7 +180,8 @@ public class MainScreenTests
         Assert.True(Player.Shown(PANELS + "SelBulidPanel(Clone)"));
     }
 
-    // The server builds only a known type on a free node of a known land.
+    // The server builds only a known type, within the level's allowance, on a free node of a
+    // known land.
     [Fact]
     public void TheServerRefusesATakenNodeOrAnUnknownBuilding()
     {
@@ -188,7 +193,8 @@ public class MainScreenTests
         Assert.Equal(-1, unknown);
         Assert.Equal(2102, outside);
         Assert.Equal(0, Build("building_forge", "1", 3));
-        Assert.Equal(2101, Build("building_forge", "1", 2));
+        // The level's allowance is spent before a node is looked at.
+        Assert.Equal(2101, Build("building_forge", "1", 3));
     }
 
     private static int Build(string type, string land, int node)
