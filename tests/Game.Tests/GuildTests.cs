@@ -265,6 +265,29 @@ public class GuildTests
         Assert.True(World.FramesUntil(() => !Player.Shown("GuildLockDemonPanel")));
     }
 
+    // Calling the seal's members posts a guild message with the seal's link: the main screen's chat
+    // bar shows it on the guild channel, and a tap on it opens the seal.
+    [Fact]
+    public void TheSealsCallPostsAGuildMessageWhoseLinkOpensTheSeal()
+    {
+        LogIn();
+        OpenGuild();
+        Tile(5);
+        Player.Click("GuildLockDemonPanel/CallBtn");
+        Assert.True(Tipped("The members have been called"));
+        Player.Click("GuildLockDemonPanel/CloseBtn");
+        Player.Click(MAIN + "CloseBtn");
+        Assert.True(World.FramesUntil(() => !Player.Shown("GuildLockDemonPanel") && !Player.Shown(MAIN)));
+
+        const string CHAT = "DragonMainScene/Container/BasePanel/MiniChatPos/miniPanelobj/";
+        Assert.Equal("", Text(CHAT + "Msg"));
+        Player.Click(CHAT + "ChannelBtn");
+        Assert.Equal("Guild", Text(CHAT + "ChannelBtn/Label"));
+        Assert.Equal("Player: [url=OpenLockDemonUI]Join the seal![/url]", Text(CHAT + "Msg"));
+        Player.Click(CHAT + "Msg");
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildLockDemonPanel/CallBtn")));
+    }
+
     // The badge ranking lists the battle's guilds, most badges first, in the stand's endless list.
     [Fact]
     public void BadgeRankListsTheGuildsMostBadgesFirst()
