@@ -1,5 +1,5 @@
-// The stand-in server's grapple, battle of honour and rob commands, over the role's grappleInfo
-// and "pvp" of the player's state (data/pvp.json).
+// The stand-in server's arena, grapple, battle of honour, rob and gold mine dispatch commands,
+// over the role's grappleInfo and buildings and "pvp" of the player's state (data/pvp.json).
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -9,6 +9,17 @@ public partial class CommandTable
     private const int NO_MATCH = 3001;
     private const int HAS_BET = 3002;
     private const int NO_CONVOY = 8623;
+    // Chosen: a gold mine with no coins to collect.
+    private const int MINE_EMPTY = 2931;
+    // Chosen: a shadow island reset with none left.
+    private const int NO_RESET = 2961;
+    private const int CONVOY_NO_COUNT = 8620;
+    private const int CONVOY_ON_WAY = 8621;
+    private const int CONVOY_HAS_COUNT = 8631;
+    // Chosen: raids bought while some are left.
+    private const int PILLAGE_HAS_COUNT = 8632;
+    private const int CONVOY_ITEM = 3037;
+    private const int PILLAGE_ITEM = 3038;
 
     private JObject Pvp()
     {
@@ -32,13 +43,73 @@ public partial class CommandTable
         return new JObject { { "eidolonFightingInfo", fighting.DeepClone() } };
     }
 
+    // EidolonGrappleController.OnMatch: the opponent whose points are nearest the player's, with
+    // its teams; the key it is challenged by names it.
+    [Command(29203)]
+    private JObject GrappleMatch(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        if (profile == null)
+        {
+            return Status(BAD_FIELDS);
+        }
+        int score = (int)profile["grappleInfo"]["score"];
+        JToken target = Pvp()["grapple"]["opponents"].OrderBy(o => System.Math.Abs((int)o["fightingInfo"]["score"] - score)).FirstOrDefault();
+        if (target == null)
+        {
+            return Status(NO_MATCH);
+        }
+        return new JObject { { "target", target.DeepClone() } };
+    }
+
     private static bool SameTeams(JArray a, JArray b)
     {
         return a.Count == b.Count && a.Select(t => t.ToString(Newtonsoft.Json.Formatting.None)).OrderBy(s => s)
             .SequenceEqual(b.Select(t => t.ToString(Newtonsoft.Json.Formatting.None)).OrderBy(s => s));
     }
 
-    // BattleOfHonorItem.OnBet: one bet a match (found by its bracket size and a fighter), paid in coins.
+    // BattleOfHonorController: the matches with their fighters, the player's bets and the results
+    // decided ("winner"), the top fighters, the player's fights, and the rewards.
+    [Command(30001)]
+    private JObject HonorInfo(JObject fields)
+    {
+        JObject honor = (JObject)Pvp()["honor"];
+        JObject fighters = (JObject)honor["fighters"];
+        string gid = (string)fields["gid"];
+        JArray bets = new JArray();
+        foreach (JToken match in honor["matches"])
+        {
+            string betOn = (string)honor["bets"][gid + "|" + match["attack"]];
+            string winner = (string)match["winner"];
+            JObject row = new JObject
+            {
+                { "session", honor["session"] }, { "worldPvpType", match["worldPvpType"] }, { "groupNum", match["groupNum"] },
+                { "logId", match["logId"] }, { "isOver", winner != null }, { "hasBet", betOn != null },
+            };
+            foreach (string side in new[] { "attack", "defend" })
+            {
+                JObject fighter = (JObject)fighters[(string)match[side]].DeepClone();
+                fighter["gpId"] = match[side];
+                fighter["betWin"] = betOn == (string)match[side];
+                if (winner != null)
+                {
+                    fighter["isWin"] = winner == (string)match[side] ? 1 : 0;
+                }
+                row[side] = fighter;
+            }
+            bets.Add(row);
+        }
+        return new JObject
+        {
+            { "betCost", honor["betCost"] }, { "isLastSession", honor["isLastSession"] }, { "bets", bets },
+            { "ranks", new JArray(honor["ranks"].Select(r => fighters[(string)r].DeepClone())) },
+            { "records", honor["records"].DeepClone() }, { "preRecords", honor["preRecords"].DeepClone() },
+            { "betRewards", honor["betRewards"].DeepClone() }, { "rankRewards", honor["rankRewards"].DeepClone() },
+        };
+    }
+
+    // BattleOfHonorItem.OnBet: one bet a match not yet decided (found by its bracket size and a
+    // fighter), paid in coins.
     [Command(30002)]
     private JObject HonorBet(JObject fields)
     {
@@ -47,7 +118,7 @@ public partial class CommandTable
         string target = (string)fields["betGpId"];
         JToken match = honor["matches"].FirstOrDefault(m => Bracket((string)m["worldPvpType"]) == (int?)fields["worldPvpCount"]
             && ((string)m["attack"] == target || (string)m["defend"] == target));
-        if (match == null)
+        if (match == null || match["winner"] != null)
         {
             return Status(NO_MATCH);
         }
@@ -72,36 +143,230 @@ public partial class CommandTable
         return type == "qualifier" || string.IsNullOrEmpty(type) ? 16 : int.Parse(type.Substring(type.IndexOf("Into") + 4));
     }
 
+    // ArenaManager.SendLoadArenaCommand: the player's rank, the reward of the first band that
+    // takes it in, and the logs of the player's fights.
+    [Command(29001)]
+    private JObject ArenaInfo(JObject fields)
+    {
+        JObject arena = (JObject)Pvp()["arena"];
+        string gid = (string)fields["gid"];
+        int rank = (int)arena["rank"];
+        JToken band = arena["rewards"].FirstOrDefault(b => rank <= (int)b["maxRank"]);
+        return new JObject
+        {
+            { "rank", rank },
+            { "rewardInfo", band == null ? new JArray() : band["rewardInfo"].DeepClone() },
+            { "logs", new JArray(arena["logs"].Where(l => (string)l["battleGpId"] == gid || (string)l["targetGpId"] == gid).Select(l => l.DeepClone())) },
+        };
+    }
+
     // RobManager.SendLoadRobMapCommand: the escorts on the map and the player's counts.
     [Command(29101)]
     private JObject RobMap(JObject fields)
     {
         JObject rob = (JObject)Pvp()["rob"].DeepClone();
-        JToken mine = rob["convoys"].FirstOrDefault(c => (string)c["gpId"] == (string)fields["gid"]);
         int needTime = (int)rob["needTime"];
-        rob["myRobTime"] = mine == null ? 0 : System.Math.Max(needTime - (int)mine["timeGo"], 0);
-        rob.Remove("needTime");
+        foreach (JToken convoy in rob["convoys"])
+        {
+            convoy["timeGo"] = TimeGo(convoy, needTime);
+        }
+        JToken mine = rob["convoys"].FirstOrDefault(c => (string)c["gpId"] == (string)fields["gid"]);
+        rob["myRobTime"] = mine == null ? 0 : needTime - (int)mine["timeGo"];
+        foreach (string key in new[] { "needTime", "convoyMaxCount", "pillageMaxCount", "types" })
+        {
+            rob.Remove(key);
+        }
         return rob;
     }
 
+    // The seconds an escort has gone: those since it started, or as stored, at most the whole way.
+    private static int TimeGo(JToken convoy, int needTime)
+    {
+        int timeGo = convoy["startedAt"] == null ? (int)convoy["timeGo"] : (int)(Now() - (long)convoy["startedAt"]);
+        return System.Math.Min(timeGo, needTime);
+    }
+
+    // RobController.SendLoadRobMGoCommand: an escort starts when one is left and the player's last
+    // one has been claimed; its kind is drawn in turn from "types", each with its reward.
+    [Command(29100)]
+    private JObject RobGo(JObject fields)
+    {
+        JObject rob = (JObject)Pvp()["rob"];
+        JObject profile = Profile(fields);
+        if ((int)rob["convoyedCount"] >= (int)rob["convoyMaxCount"] + (int)rob["buyConvoyCount"])
+        {
+            return Status(CONVOY_NO_COUNT);
+        }
+        if (profile == null || rob["convoys"].Any(c => (string)c["gpId"] == (string)profile["gpId"]))
+        {
+            return Status(CONVOY_ON_WAY);
+        }
+        JArray types = (JArray)rob["types"];
+        JToken type = types[(int)rob["convoyedCount"] % types.Count];
+        rob["convoyedCount"] = (int)rob["convoyedCount"] + 1;
+        rob["currentType"] = type["type"];
+        ((JArray)rob["convoys"]).Add(new JObject
+        {
+            { "gpId", profile["gpId"] }, { "startedAt", Now() }, { "rewardType", type["type"] },
+            { "rewardInfo", type["rewardInfo"].DeepClone() },
+            { "playerInfo", new JObject { { "name", profile["name"] }, { "icon", profile["icon"] }, { "level", profile["hero"]["level"] } } },
+        });
+        return new JObject { { "convoyedCount", rob["convoyedCount"] }, { "currentType", type["type"] }, { "rewardInfo", type["rewardInfo"].DeepClone() } };
+    }
+
+    // RobController.ConfirmAddFun and SendAddFightTime: one more raid, for a raid item (userToken
+    // 1) or for diamonds, only when none is left.
+    [Command(29109)]
+    private JObject RobBuyPillage(JObject fields)
+    {
+        JObject rob = (JObject)Pvp()["rob"];
+        JObject profile = Profile(fields);
+        if ((int)rob["pillageMaxCount"] + (int)rob["boughtPillageCount"] - (int)rob["pillagedCount"] > 0)
+        {
+            return Status(PILLAGE_HAS_COUNT);
+        }
+        JArray cost = (int?)fields["userToken"] == 1 ? Items(PILLAGE_ITEM, 1) : Items(DIAMOND_TYPE, (int)rob["buyPillageCost"]);
+        if (ItemNum(profile, (int)cost[0]["type"]) < (int)cost[0]["num"])
+        {
+            return Status(KNAPSACK_SHORT);
+        }
+        AddItem(profile, (int)cost[0]["type"], -(int)cost[0]["num"]);
+        rob["boughtPillageCount"] = (int)rob["boughtPillageCount"] + 1;
+        return new JObject { { "boughtPillageCount", rob["boughtPillageCount"] }, { "costInfo", cost } };
+    }
+
+    // RobController.ConfirmFun: one more escort for an escort item, only when none is left.
+    [Command(29114)]
+    private JObject RobBuyConvoy(JObject fields)
+    {
+        JObject rob = (JObject)Pvp()["rob"];
+        JObject profile = Profile(fields);
+        if ((int)rob["convoyMaxCount"] + (int)rob["buyConvoyCount"] - (int)rob["convoyedCount"] > 0)
+        {
+            return Status(CONVOY_HAS_COUNT);
+        }
+        if (ItemNum(profile, CONVOY_ITEM) < 1)
+        {
+            return Status(KNAPSACK_SHORT);
+        }
+        AddItem(profile, CONVOY_ITEM, -1);
+        rob["buyConvoyCount"] = (int)rob["buyConvoyCount"] + 1;
+        return new JObject { { "costInfo", Items(CONVOY_ITEM, 1) } };
+    }
+
     // RobController.SendLoadRobGetRewardCommand: the player's escort ends and pays its reward; an
-    // escort still on its way only with isSpeedUp.
+    // escort still on its way only with isSpeedUp, for diamonds by the time left (as the client's
+    // cost dialog counts them).
     [Command(29105)]
     private JObject RobReward(JObject fields)
     {
         JObject rob = (JObject)Pvp()["rob"];
         JObject profile = Profile(fields);
         JToken mine = rob["convoys"].FirstOrDefault(c => (string)c["gpId"] == (string)fields["gid"]);
-        if (mine == null || (int)mine["timeGo"] < (int)rob["needTime"] && (int?)fields["isSpeedUp"] != 1)
+        int left = mine == null ? 0 : (int)rob["needTime"] - TimeGo(mine, (int)rob["needTime"]);
+        if (mine == null || left > 0 && (int?)fields["isSpeedUp"] != 1)
         {
             return Status(NO_CONVOY);
         }
+        int cost = left / (int)rob["speedUpTimeUnit"] * (int)rob["speedUpTimeCost"];
+        if (ItemNum(profile, DIAMOND_TYPE) < cost)
+        {
+            return Status(KNAPSACK_SHORT);
+        }
+        AddItem(profile, DIAMOND_TYPE, -cost);
         foreach (JToken item in mine["rewardInfo"])
         {
             AddItem(profile, (int)item["type"], (int)item["num"]);
         }
         mine.Remove();
         rob["currentType"] = 0;
-        return new JObject { { "rewardInfo", mine["rewardInfo"] } };
+        return new JObject { { "rewardInfo", mine["rewardInfo"] }, { "costInfo", Items(DIAMOND_TYPE, cost) } };
+    }
+
+    // The player's gold mine of the request's buildingId, null for none.
+    private JObject Mine(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        string id = (string)fields["buildingId"];
+        bool isMine = profile != null && profile["buildingInfo"].Any(b => (string)b["id"] == id && (string)b["buildingId"] == "building_goldmine");
+        return isMine ? (JObject)Pvp()["mines"][id] : null;
+    }
+
+    // The coins a gold mine holds: those kept, and those its hourly rate made since the last
+    // collection, up to what it holds at most.
+    private static int MineNum(JObject mine)
+    {
+        return (int)System.Math.Min((long)mine["maxNum"], (long)mine["num"] + (long)mine["vate"] * (Now() - (long)mine["lastTime"]) / 3600);
+    }
+
+    // GoldMinePanelController.LoadGoodsMineInfo: the mine's dispatch slots, rate and coins.
+    [Command(29301)]
+    private JObject GoldMineInfo(JObject fields)
+    {
+        JObject mine = Mine(fields);
+        if (mine == null)
+        {
+            return Status(BAD_FIELDS);
+        }
+        return new JObject { { "eidolons", mine["eidolons"].DeepClone() }, { "vate", mine["vate"] }, { "maxNum", mine["maxNum"] }, { "curNum", MineNum(mine) } };
+    }
+
+    // DispatchBasePanelController.OnGetAllCoin: the mine's coins go to the player.
+    [Command(29302)]
+    private JObject GoldMineCollect(JObject fields)
+    {
+        JObject mine = Mine(fields);
+        if (mine == null || MineNum(mine) <= 0)
+        {
+            return Status(mine == null ? BAD_FIELDS : MINE_EMPTY);
+        }
+        int num = MineNum(mine);
+        AddItem(Profile(fields), 1001, num);
+        mine["num"] = 0;
+        mine["lastTime"] = Now();
+        return new JObject { { "rewardInfo", Items(1001, num) } };
+    }
+
+    // MedalChooseEnemyController.Create: the enemies to win medals from.
+    [Command(29801)]
+    private JObject MedalEnemies(JObject fields)
+    {
+        return new JObject { { "enemies", Pvp()["medal"]["enemies"].DeepClone() } };
+    }
+
+    // BossPVEManager.SendLoadCommand: the level each boss has reached.
+    [Command(29501)]
+    private JObject BossInfo(JObject fields)
+    {
+        return new JObject { { "bosses", Pvp()["bosses"].DeepClone() } };
+    }
+
+    // ShadowIslandManager.SendLoadCommand: the checkpoint to fight next and the resets left.
+    [Command(29601)]
+    private JObject ShadowIslandInfo(JObject fields)
+    {
+        return (JObject)Pvp()["shadowIsland"].DeepClone();
+    }
+
+    // ShadowIslandMainController.OnReset: a reset left opens the island again from the first
+    // checkpoint.
+    [Command(29603)]
+    private JObject ShadowIslandReset(JObject fields)
+    {
+        JObject island = (JObject)Pvp()["shadowIsland"];
+        if ((int)island["resetNums"] <= 0)
+        {
+            return Status(NO_RESET);
+        }
+        island["resetNums"] = (int)island["resetNums"] - 1;
+        island["checkpoint"] = 0;
+        return (JObject)island.DeepClone();
+    }
+
+    // DarkCaveManager.SendLoadCommand: the floor reached and the player's dark cave team.
+    [Command(29701)]
+    private JObject DarkCaveInfo(JObject fields)
+    {
+        return (JObject)Pvp()["darkCave"].DeepClone();
     }
 }
