@@ -315,6 +315,7 @@ public class GuildTests
         int logo = GuildManager.GetInstance().GetGuildInfo().GetGuildLogoId();
         Player.Click(MAIN + "Info/Logo");
         Transform grid = GameObject.Find(MAIN + "Info/GuildChangeIconPanel/Grid").transform;
+        Assert.Equal("Guild icon", Text(MAIN + "Info/GuildChangeIconPanel/Title"));
         Assert.Equal(5, grid.childCount);
         Assert.True(grid.GetChild(logo - 1).GetComponent<UIToggle>().value);
         int picked = logo % 5 + 1;
