@@ -72,6 +72,7 @@ public partial class CommandTable
             return Status(GUILD_HAS_OTHER_MEMBERS);
         }
         members.Children<JObject>().First(m => (string)m["gpId"] == (string)fields["gid"]).Remove();
+        Profile(fields).Remove("societyId");
         if (members.Count == 0)
         {
             guild.Remove();
