@@ -311,6 +311,7 @@ public class BasePanelController : MonoBehaviour
         // Resets any slow or paused time scale left by the previous scene.
         Time.timeScale = 1;
         ShowDownOpbtns();
+        NavigationManagerFunc();
     }
     /// <summary>
     /// Restores the bottom op buttons to a visible, static state and re-lays out both grids;
@@ -595,8 +596,16 @@ public class BasePanelController : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Opens the panel that the profile names to open at entry, unless the player chose not to see it today.
+    /// </summary>
     void NavigationManagerFunc()
     {
+        int panelId = Base.ActivityDataManager.instance.GetLogDefOpPanelID();
+        if (panelId != 0 && !Base.ActivityDataManager.instance.isCloseDefault)
+        {
+            EventNotificationCenter.GetInstance().Broadcast<int>("NavigationDataEvent", panelId);
+        }
     }
     public int GetAutoRecoverPpTime()
     {

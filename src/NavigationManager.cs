@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Opens pages by navigation path: each entry of the path opens in turn, "Panel/part/part": the
 /// view Panel, then each part inside it, a plain name clicking the object of that name, a
-/// "name(a,b)" calling the panel controller's method name with the arguments (as text).
+/// "name(a,b)" calling the panel controller's method name with the arguments ("true" and "false" as
+/// bools, the others as text; "name()" with none).
 /// </summary>
 public class NavigationManager
 {
@@ -47,7 +48,8 @@ public class NavigationManager
             int open = part.IndexOf('(');
             if (open > 0 && part.EndsWith(")"))
             {
-                string[] args = part.Substring(open + 1, part.Length - open - 2).Split(',');
+                string inner = part.Substring(open + 1, part.Length - open - 2);
+                object[] args = inner.Length == 0 ? new object[0] : System.Array.ConvertAll(inner.Split(','), Argument);
                 LSharpBehavior behavior = panel.GetComponent<LSharpBehavior>();
                 if (behavior != null)
                 {
@@ -67,5 +69,11 @@ public class NavigationManager
                 listener.onClick(target);
             }
         }
+    }
+
+    private static object Argument(string text)
+    {
+        bool flag;
+        return bool.TryParse(text, out flag) ? (object)flag : text;
     }
 }

@@ -3,31 +3,23 @@ using UnityEngine;
 namespace Base
 {
     /// <summary>
-    /// Panel of the single-charge activity; the callback updates its tab's red dot. Its content is the
-    /// view's; this opens it under the activity panel and closes it.
+    /// Panel of the single-charge activity: the total-charge panel's rows, over the single-charge
+    /// event and its own view; the callback updates its tab's red dot.
     /// </summary>
-    public class ActivityContentController : OtherActContentBaseCtrl
+    public class ActivityContentController : SummerDayChargeContentControl
     {
         private const string GUI_PATH = "ActivitySingleChargeContentObj";
 
         public ActivityContentController(LSharpBehavior behavior) : base(behavior)
         {
-            mOActType = ActThemeType_.summerAct;
             apn = (int)ProtobufProto.Operation.ACTIVITY_SINGLE_CHARGE;
         }
 
-        public static ActivityContentController Create(GameObject parent, SystemDelegate.BoolIntDelegate cb)
+        public static new ActivityContentController Create(GameObject parent, SystemDelegate.BoolIntDelegate cb)
         {
-            return Open<ActivityContentController>(GUI_PATH, parent, cb);
-        }
-
-        public void Close()
-        {
-            if (mBehavior != null && mBehavior.gameObject != null)
-            {
-                mBehavior.gameObject.SetActive(false);
-                GameObject.Destroy(mBehavior.gameObject);
-            }
+            ActivityContentController ctrl = Open<ActivityContentController>(GUI_PATH, parent, cb);
+            ctrl.RequestEventData();
+            return ctrl;
         }
     }
 }

@@ -109,6 +109,8 @@ namespace Base
             {
                 SetOtherActNotif(notifs.Get(i).Get("holidayType").GetInt(), notifs.Get(i).Get("eventId").GetInt(), true);
             }
+            // The newcomer activity's data, ready before its panels open.
+            UpdateNPData();
         }
 
         /// <summary>
@@ -174,6 +176,8 @@ namespace Base
             {
                 mOpenActIdList.Add(openIds.Get(i).GetInt());
             }
+            // The time-limit warrior's tables are those of the event running now.
+            TimeLimitWarriorManager.GetInstance().neeId = json.Get("neeId").GetInt();
             EventNotificationCenter.GetInstance().Broadcast("refresh_activity");
         }
 

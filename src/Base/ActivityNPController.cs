@@ -161,6 +161,12 @@ namespace Base
                 ActivityNPTabControlInfo tabInfo = new ActivityNPTabControlInfo(title, label1, label2, id.ToString(), isNotif, islock);
                 mDayTabsCtrl.Add(id, ActivityNPTabControl.Create(tabInfo, mDayTabPrefab, mTabGird.gameObject, OnClickDayTab));
             }
+            // The seven days' all rewards tab: its id 0 lies outside the days, so it opens the all-rewards page.
+            if (IsSeven)
+            {
+                ActivityNPTabControlInfo allInfo = new ActivityNPTabControlInfo(string.Empty, "seven_day_all_reward_title", string.Empty, "0", mNPData.IsAllRewardHaveCanReceive(), false);
+                mDayTabsCtrl.Add(0, ActivityNPTabControl.Create(allInfo, mAllRewardObj, mTabGird.gameObject, OnClickDayTab));
+            }
             // Start is called on the toggle before Set so it is set up before it is switched on.
             if (mDayTabsCtrl.ContainsKey(DEFAULT_TAB_DAY))
             {

@@ -39,6 +39,39 @@ namespace Base
         }
 
         /// <summary>
+        /// The event's time window, in the server's zone.
+        /// </summary>
+        protected string GetTimeRange(JsonValue eventJo)
+        {
+            return GetTimeStr(eventJo.Get("beginTime").GetLong(), OTHER_TIME_FORMAT) + "-" + GetTimeStr(eventJo.Get("endTime").GetLong(), OTHER_TIME_FORMAT);
+        }
+
+        /// <summary>
+        /// An item as its name and count, e.g. "Gold x100".
+        /// </summary>
+        public static string GetItemText(KnapsackItem item)
+        {
+            return KnapsackManager.GetInstance().GetItemName(item.GetItemType()) + " x" + item.GetNum();
+        }
+
+        /// <summary>
+        /// A command about this panel's event (23012 asks for it, 23013 acts on it); the caller adds
+        /// its own fields and sends it.
+        /// </summary>
+        protected SocketNetCommand EventCommand(short code, SystemDelegate.NetDelegate handler)
+        {
+            return EventCommand(code, mOActType, apn, handler);
+        }
+
+        public static SocketNetCommand EventCommand(short code, ActThemeType_ actType, int eventId, SystemDelegate.NetDelegate handler)
+        {
+            SocketNetCommand command = new SocketNetCommand(code, handler);
+            command.AddField("holidayType", (int)actType);
+            command.AddField("eventId", eventId);
+            return command;
+        }
+
+        /// <summary>
         /// Opens a content view under the activity panel's content parent and returns its controller.
         /// </summary>
         protected static T Open<T>(string path, GameObject parent, SystemDelegate.BoolIntDelegate cb) where T : OtherActContentBaseCtrl

@@ -1,13 +1,14 @@
 // The stand-in server's activity commands: the festival exchange, over "festival" of the player's
-// state (data/activity.json): its end time, the exchanges (as the client's GameConfigFestivalExchange),
-// the festival items held and the uses so far.
+// state (data/activity.json): its end time, the exchanges (as the client's GameConfigFestivalExchange)
+// and the uses so far; the festival items (firecrackers 3061, fireworks 3062) are the role's knapsack.
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
 public partial class CommandTable
 {
     private const int EXCHANGE_USED_UP = 2301;    // EventErrorType.IS_ENOUTH
-    private const int FESTIVAL_ITEMS_SHORT = 2302;
+    private const int ACTIVITY_NOT_REACHED = 2303;
+    private const int ACTIVITY_NOT_TIME = 2304;
 
     private JObject Festival()
     {
@@ -41,19 +42,12 @@ public partial class CommandTable
             return Status(BAD_FIELDS);
         }
         JObject used = (JObject)Festival()["used"];
-        JObject items = (JObject)Festival()["items"];
-        JObject cost = (JObject)exchange["costInfo"][0];
-        if (((int?)used[id] ?? 0) >= (int)exchange["limite"])
+        JObject profile = Profile(fields);
+        if (profile == null || ((int?)used[id] ?? 0) >= (int)exchange["limite"])
         {
-            return Status(EXCHANGE_USED_UP);
+            return Status(profile == null ? BAD_FIELDS : EXCHANGE_USED_UP);
         }
-        if (((int?)items[(string)cost["type"]] ?? 0) < (int)cost["num"])
-        {
-            return Status(FESTIVAL_ITEMS_SHORT);
-        }
-        used[id] = ((int?)used[id] ?? 0) + 1;
-        items[(string)cost["type"]] = (int)items[(string)cost["type"]] - (int)cost["num"];
-        return new JObject { { "rewardInfo", exchange["rewardInfo"] }, { "costInfo", exchange["costInfo"] } };
+        return Pay(profile, exchange, () => used[id] = ((int?)used[id] ?? 0) + 1);
     }
 }
 
@@ -67,7 +61,48 @@ public partial class CommandTable
     private JObject ActivityList(JObject fields)
     {
         JArray open = new JArray(((JObject)state_["summer"]).Properties().Select(p => int.Parse(p.Name)));
-        return new JObject { { "events", state_["events"] }, { "openActIds", open }, { "neeBeginTime", state_["warrior"]["begin"] }, { "neeEndTime", state_["warrior"]["end"] } };
+        if ((long)state_["consumptionRank"]["endTime"] > Now())
+        {
+            open.Add(state_["consumptionRank"]["eventId"]);
+        }
+        return new JObject { { "events", state_["events"] }, { "openActIds", open }, { "neeId", state_["warrior"]["id"] },
+            { "neeBeginTime", state_["warrior"]["begin"] }, { "neeEndTime", state_["warrior"]["end"] } };
+    }
+
+    // ActivityBaseContentController.OnClickReceive (CommandType.CMD_ACTIVITY_RECEIVE): target
+    // "targetIndex" of event "eventId", once the event's value reaches it ("a-b" a range, b 0 for
+    // none above), not taken yet, within the event's claim time (receiveType 0: the whole event,
+    // else after its end).
+    [Command(23025)]
+    private JObject ActivityReceive(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        JToken ev = state_["events"].FirstOrDefault(e => (int)e["eventId"] == ((int?)fields["eventId"] ?? -1));
+        JToken target = ev == null ? null : ev["targets"].FirstOrDefault(t => (int)t["targetIndex"] == ((int?)fields["targetIndex"] ?? -1));
+        if (profile == null || target == null)
+        {
+            return Status(BAD_FIELDS);
+        }
+        JArray received = (JArray)ev["receivedIndexs"];
+        long from = (int)ev["receiveType"] == 0 ? (long)ev["beginTime"] : (long)ev["endEventTime"];
+        if (!Reached((string)ev["value"], (string)target["targetValue"]) || received.Any(r => (int)r == (int)target["targetIndex"]))
+        {
+            return Status(ACTIVITY_NOT_REACHED);
+        }
+        if (Now() < from || Now() > (long)ev["endTime"])
+        {
+            return Status(ACTIVITY_NOT_TIME);
+        }
+        return Pay(profile, Deal(target["rewardInfo"], 0), () => received.Add(target["targetIndex"]));
+    }
+
+    private static bool Reached(string value, string target)
+    {
+        int have;
+        int.TryParse(value, out have);
+        string[] range = target.Split('-');
+        int high = range.Length > 1 ? int.Parse(range[1]) : 0;
+        return have >= 0 && have >= int.Parse(range[0]) && (high == 0 || have <= high);
     }
 
     // ActivityExtraInfo: how many bought the all-players pack, and the tiers taken.
@@ -166,11 +201,15 @@ public partial class CommandTable
 }
 
 // The summer act's events over "summer" of the state, by eventId: the grow bag (4: bought or not,
-// its day targets), the supper bag (5: its goods, bought through the shop's order 302) and the
-// souls box (6).
+// its day targets, its VIP level and cost), the supper bag (5: its goods, bought through the shop's
+// order 302), the souls box (6: a box of one of its targets for diamonds), the charge return (2),
+// the slot machine (11: a pull for diamonds gives one of its targets), the charge targets (12 total,
+// 15 single: claimed by targetIndex) and the time-limited goods (21, bought by id).
 public partial class CommandTable
 {
     private const int GROW_BAG_NOT_BOUGHT = 2312;
+    private const int VIP_TOO_LOW = 2313;
+    private const int SUMMER_SOLD_OUT = 2314;
 
     // SummerGrowBagContentCtrl / SummerSupperBagContentCtrl / SummerSoulsBoxContentCtrl.RequestEventData
     [Command(23012)]
@@ -180,28 +219,56 @@ public partial class CommandTable
         return eventJo == null ? Status(BAD_FIELDS) : new JObject { { "eventJo", eventJo } };
     }
 
-    // The grow bag: "isBuy" 1 buys it (day 1 becomes claimable), 0 claims day "targetIndex".
+    // The grow bag: "isBuy" 1 buys it (day 1 becomes claimable), 0 claims day "targetIndex", as the
+    // charge targets are claimed; the souls box and the slot machine sell one of their targets, the
+    // time-limited goods good "id".
     [Command(23013)]
     private JObject SummerEventAct(JObject fields)
     {
-        JObject bag = (JObject)state_["summer"]["4"];
-        if ((int?)fields["eventId"] != 4)
+        int eventId = (int?)fields["eventId"] ?? 0;
+        JObject act = (JObject)state_["summer"][eventId.ToString()];
+        JObject profile = Profile(fields);
+        if (act == null || profile == null)
         {
             return Status(BAD_FIELDS);
         }
-        JArray targets = (JArray)bag["targets"];
-        if ((int?)fields["isBuy"] == 1)
+        if ((int)profile["vipLevel"] < ((int?)act["vipLevel"] ?? 0))
         {
-            bag["buyTime"] = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            targets[0]["receiveState"] = 1;
-            return new JObject();
+            return Status(VIP_TOO_LOW);
         }
-        JToken target = targets.FirstOrDefault(t => (int)t["targetIndex"] == ((int?)fields["targetIndex"] ?? 0));
-        if ((long)bag["buyTime"] == 0 || target == null || (int)target["receiveState"] != 1)
+        if (eventId == 4 && (int?)fields["isBuy"] == 1)
+        {
+            return (long)act["buyTime"] > 0 ? Status(SUMMER_SOLD_OUT) : Pay(profile, Deal(new JArray(), (int)act["costMoney"]), () =>
+            {
+                act["buyTime"] = Now();
+                act["targets"][0]["receiveState"] = 1;
+            });
+        }
+        if (eventId == 6 || eventId == 11)
+        {
+            JArray targets = (JArray)act["targets"];
+            JToken prize = targets[luckyDraw_.Next(targets.Count)];
+            return Pay(profile, Deal(Items((int)prize["type"], (int?)prize["num"] ?? 1), (int)act["perCostMoney"]), () => { });
+        }
+        if (eventId == 21)
+        {
+            JToken good = act["goods"].FirstOrDefault(g => (int)g["id"] == ((int?)fields["id"] ?? -1));
+            if (good == null || (int)good["bought"] >= (int)good["limit"])
+            {
+                return Status(good == null ? BAD_FIELDS : SUMMER_SOLD_OUT);
+            }
+            return Pay(profile, Deal(good["rewardInfo"], (int)good["price"]), () => good["bought"] = (int)good["bought"] + 1);
+        }
+        JToken target = act["targets"].FirstOrDefault(t => (int)t["targetIndex"] == ((int?)fields["targetIndex"] ?? 0));
+        if (target == null || (int?)target["receiveState"] != 1)
         {
             return Status(GROW_BAG_NOT_BOUGHT);
         }
-        target["receiveState"] = 2;
-        return new JObject { { "rewardInfo", target["rewardInfo"] } };
+        return Pay(profile, Deal(target["rewardInfo"], 0), () => target["receiveState"] = 2);
+    }
+
+    private static JObject Deal(JToken rewardInfo, int diamonds)
+    {
+        return new JObject { { "rewardInfo", rewardInfo }, { "costInfo", diamonds > 0 ? Items(DIAMOND_TYPE, diamonds) : new JArray() } };
     }
 }

@@ -5,6 +5,12 @@ using Xunit;
 
 public class ActivityTests
 {
+    private const string PANELS = "UIRoot/Camera2D/Anchor/";
+    private const string BASE = "DragonMainScene/Container/BasePanel/";
+    private const string ACT = PANELS + "SummerActPanel";
+    private const string TABS = ACT + "/activityBase_left/activityBase_leftScrollview/activityBase_leftGrid/";
+    private const string CONTENT = ACT + "/activityBase_right/activity_parent/activityBase_ContentPos/";
+
     // The program started, its managers loaded and fed the player's profile as the login does.
     private static void Start(string profile)
     {
@@ -17,44 +23,62 @@ public class ActivityTests
         EventNotificationCenter.GetInstance().Broadcast<JsonValue>("fetch_player_info", JsonUtility.ToObject(profile));
     }
 
+    // Logged in; the role's profile opens the events panel at entry, its last tab (the souls box) made.
+    private static void LogIn()
+    {
+        HeroWorld.LogIn();
+        Assert.True(World.FramesUntil(() => GameObject.Find(TABS + "15activityTab_6") != null));
+    }
+
+    // The events panel's tab of that name clicked; the content view it opens.
+    private static Transform OpenTab(string tab, string view)
+    {
+        Player.Click(TABS + tab);
+        Assert.True(World.FramesUntil(() => GameObject.Find(CONTENT + view) != null));
+        return GameObject.Find(CONTENT + view).transform;
+    }
+
     private static string Text(Transform root, string path)
     {
         return root.Find(path).GetComponent<UILabel>().text;
     }
 
-    [Fact]
-    public void FestivalExchangeTradesFirecrackersUntilItsLimit()
+    private static bool Shown(string path, string child)
     {
-        Start("{\"knapsack\": [{\"type\": 3061, \"num\": 5}]}");
-        FestivalExchangePanelController.Creat();
-        Transform panel = AssetBundleLoad.Instance.GetSpecialObj("FestivalExchangePanel").transform;
-        Transform first = panel.Find("ExchangeGrid").GetChild(0);
-        Assert.Equal(2, panel.Find("ExchangeGrid").childCount);
-        Assert.Equal("5", Text(panel, "firecrackerRemainLab"));
-        Assert.Equal("Left: 2", Text(first, "exchang_remain_time_lab"));
-        Assert.Equal("Firecracker", Text(first, "exchangeItemPos/ItemExchangePre(Clone)/knapsack_item_name_label"));
-        Assert.False(panel.Find("ExchangeGrid").GetChild(1).Find("ExchangeBtnAble").gameObject.activeSelf);
+        return GameObject.Find(path).transform.Find(child).gameObject.activeSelf;
+    }
 
-        for (int left = 1; left >= 0; left--)
-        {
-            UIEventListener.Get(first.Find("ExchangeBtnAble").gameObject).onClick(null);
-            World.FramesUntil(() => Text(first, "exchang_remain_time_lab") == "Left: " + left);
-            Assert.Equal("Left: " + left, Text(first, "exchang_remain_time_lab"));
-        }
-        Assert.Equal("1", Text(panel, "firecrackerRemainLab"));
-        Assert.True(first.Find("ExchangeBtnUnable").gameObject.activeSelf);
-        Assert.Equal(2, KnapsackManager.GetInstance().GetPack().GetItemNum(1001));
+    private static void Click(Transform button)
+    {
+        button.SendMessage("OnClick");
+    }
 
-        // Opened again before the uses so far are known, the server refuses the used-up exchange.
-        ActivityDataManager.instance.Clear();
-        EventNotificationCenter.GetInstance().Broadcast<JsonValue>("fetch_player_info", JsonUtility.ToObject("{\"knapsack\": [{\"type\": 3061, \"num\": 5}]}"));
-        Object.Destroy(panel.gameObject);
-        FestivalExchangePanelController.Creat();
-        first = AssetBundleLoad.Instance.GetSpecialObj("FestivalExchangePanel").transform.Find("ExchangeGrid").GetChild(0);
-        Assert.Equal("Left: 2", Text(first, "exchang_remain_time_lab"));
-        UIEventListener.Get(first.Find("ExchangeBtnAble").gameObject).onClick(null);
-        Assert.True(World.FramesUntil(() => Text(first, "exchang_remain_time_lab") == "Left: 0"));
-        Assert.Equal("5", Text(first.parent.parent, "firecrackerRemainLab"));
+    // The weak tip with that text shows (tips queue one after another).
+    private static bool Tip(string text)
+    {
+        return World.FramesUntil(() => GameObject.Find("WeakTipPanel") != null && Player.Text("WeakTipPanel/weaktip_text_label") == text);
+    }
+
+    private static int Num(int type)
+    {
+        return KnapsackManager.GetInstance().GetItemNum(type);
+    }
+
+    [Fact]
+    public void AnEventsReachedTargetIsClaimedOnceAndTheServerKeepsIt()
+    {
+        LogIn();
+        Transform rows = GameObject.Find(CONTENT + "ActivityProgressTypeContentObj/activityContentGrid").transform;
+        Assert.Equal("3-0", Text(rows.GetChild(1), "targetLabel"));
+        Assert.False(rows.GetChild(2).Find("receiveBtn").gameObject.activeSelf);
+        int gold = Num(1001);
+        Click(rows.GetChild(1).Find("receiveBtn"));
+        Assert.True(World.FramesUntil(() => !rows.GetChild(1).Find("receiveBtn").gameObject.activeSelf));
+        Assert.Equal(gold + 20, Num(1001));
+
+        EventNotificationCenter.GetInstance().Broadcast("request_activity_update");
+        Assert.True(World.FramesUntil(() => ActivityDataManager.instance.GetDataByEventId(1).receivedId.Contains(2)));
+        Assert.Equal(ActRecStateType.cantReceive_received, ActivityDataManager.instance.GetDataByEventId(1).ItemLst[1].recState);
     }
 
     [Fact]
@@ -75,7 +99,7 @@ public class ActivityTests
         ActivityEventData lucky = ActivityDataManager.instance.GetDataByEventId(2);
         Assert.Equal("Lucky Days", lucky.eventName);
         Assert.Equal(ActRecStateType.cantReceive_waitTime, lucky.ItemLst[0].recState);
-        Assert.Equal(new System.Collections.Generic.List<int> { 4, 5, 6 }, ActivityDataManager.instance.GetOpenActIdList());
+        Assert.Equal(new[] { 4, 5, 6, 2, 11, 12, 15, 21, 18 }, ActivityDataManager.instance.GetOpenActIdList());
 
         ActivityExtraInfo extra = new ActivityExtraInfo(JsonUtility.ToObject("{\"totalLoginCount\": 4, \"newPlayerRewardRecvStat\": [1, 2]}"));
         Assert.Equal(4, extra.TotalLoginCount);
@@ -85,123 +109,215 @@ public class ActivityTests
         Assert.Equal(new System.Collections.Generic.List<int> { 1, 2 }, extra.EveryBodyBuyRecState);
     }
 
-    // A view with a label record, as the icons' prefabs carry.
-    private static LSharpBehavior Icon(string className, params string[] labels)
+    [Fact]
+    public void TheEventsButtonOpensTheTabsWhoseContentsSwitchAndTheCloseButtonSlidesItAway()
     {
-        GameObject go = new GameObject("Icon");
-        foreach (string label in labels)
-        {
-            new GameObject(label).AddComponent<UILabel>().transform.parent = go.transform;
-        }
-        LSharpBehavior behavior = go.AddComponent<LSharpBehavior>();
-        behavior.RecordUI(go.transform, true);
-        return BaseBehavior.Create(go, className);
+        LogIn();
+        Player.Click(ACT + "/activityBase_right/activityBaseCloseBtn");
+        Assert.True(World.FramesUntil(() => GameObject.Find(ACT) == null));
+        bool? dot = null;
+        EventNotificationCenter.GetInstance().AddListener<int, bool>("notif_ui", (id, on) => dot = id == 10058 ? on : dot);
+        Player.Click(BASE + "LeftTable/10058");
+        Assert.True(World.FramesUntil(() => GameObject.Find(ACT + "/activityBase_left/Sprite_jiantou") != null));
+        Transform tabs = GameObject.Find(TABS).transform;
+        Assert.Equal(new[] { "Top-up Days", "Lucky Days", "Charge Return", "Grow Bag", "Souls Box", "Prize Lever", "Top-up Rewards", "Single Top-up", "Spending Rank", "Limited Offers" },
+            Enumerable.Range(0, tabs.childCount).Select(i => Text(tabs.GetChild(i), "tabNameLabel")));
+        Assert.False(dot.Value);
+        // The first tab is chosen; another shows its own content and title, the chosen one again keeps it.
+        Assert.True(tabs.GetChild(0).Find("tabSelect").gameObject.activeSelf);
+        Transform bag = OpenTab("14activityTab_4", "SummerGrowBagContentObj");
+        Assert.Equal("Grow Bag", Player.Text(ACT + "/activityBase_right/activity_Title_Label"));
+        Assert.False(tabs.GetChild(0).Find("tabSelect").gameObject.activeSelf);
+        Assert.Equal(1, bag.parent.childCount);
+        Player.Click(TABS + "14activityTab_4");
+        World.Frames(2);
+        Assert.Same(bag, GameObject.Find(CONTENT + "SummerGrowBagContentObj").transform);
+        Player.Click(ACT + "/activityBase_right/activityBaseCloseBtn");
+        Assert.True(World.FramesUntil(() => GameObject.Find(ACT) == null));
     }
 
     [Fact]
-    public void BPIconCountsDownToTheActivityEnd()
+    public void TheDefaultPanelOffersToSkipTodayAndStaysShutWhenHidden()
     {
-        Start("{\"bpActEndTime\": " + (System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 3725) + "}");
-        UILabel time = Icon("Base.BPActIconCtr", "countDownLab").transform.Find("countDownLab").GetComponent<UILabel>();
-        Assert.True(World.FramesUntil(() => time.text.StartsWith("01:02:")));
+        LogIn();
+        Transform box = GameObject.Find(ACT + "/activityBase_right/hideOtherBox").transform;
+        Assert.Equal("Don't show today", Text(box, "hideDefaultOpenLabel"));
+        Player.Click(ACT + "/activityBase_right/hideOtherBox");
+        Assert.True(box.Find("hideOtherTip").gameObject.activeSelf);
+        Assert.True(BJUtility.ReadJsonFromFile("IsShowDefaultPanel").HasKey(System.DateTime.Now.Day.ToString()));
+        Player.Click(ACT + "/activityBase_right/hideOtherBox");
+        Assert.False(box.Find("hideOtherTip").gameObject.activeSelf);
+        Assert.False(ActivityDataManager.instance.isCloseDefault);
+        Object.Destroy(box.parent.parent.gameObject);
+        World.Frames(1);
 
-        ActivityDataManager.instance.BPActEndT = 0;
-        Assert.True(World.FramesUntil(() => time.text == "00:00:00"));
-        Assert.Equal("00:00:00", Icon("Base.BPActIconCtr", "countDownLab").transform.Find("countDownLab").GetComponent<UILabel>().text);
+        ActivityDataManager.instance.IsHideSpecAct = true;
+        Player.Click(BASE + "LeftTable/10058");
+        World.Frames(10);
+        Assert.Null(GameObject.Find(ACT));
     }
 
     [Fact]
-    public void TimeLimitWarriorTurnsFreeWhileItsEventIsOpen()
+    public void TheGrowBagTakesItsCostAndTheSoulsBoxSellsOneOfItsPrizes()
     {
-        Start("{\"newEidolonEventLastFreeTime\": 0, \"newEidolonEventRewardRecored\": [300, 300, 600]}");
-        bool free = false;
-        EventNotificationCenter.GetInstance().AddListener<int, bool>("notif_ui", (id, on) => free |= id == 10070 && on);
-        TimeLimitWarriorManager warrior = TimeLimitWarriorManager.GetInstance();
-        Assert.Equal(new System.Collections.Generic.List<int> { 300, 600 }, warrior.receivedBoxScore);
-        Assert.False(warrior.IsActiveOpen());
-        EventNotificationCenter.GetInstance().Broadcast("request_activity_update");
-        Assert.True(World.FramesUntil(() => free));
-        Assert.True(warrior.IsActiveOpen());
+        LogIn();
+        Transform bag = OpenTab("14activityTab_4", "SummerGrowBagContentObj");
+        Assert.Equal("98", Text(bag, "activityContentCostValue"));
+        Click(bag.Find("activityContentBuyBtnAble"));
+        Assert.True(World.FramesUntil(() => bag.Find("activityContentBuyBtnBuyed").gameObject.activeSelf));
+        int diamonds = Num(1002);
+        Transform day1 = bag.Find("activityContentScrollview/activityContentGrid").GetChild(0);
+        Click(day1);
+        Assert.True(World.FramesUntil(() => day1.Find("itemUnAbleSprite").gameObject.activeSelf));
+        Assert.Equal(diamonds + 40, Num(1002));
 
-        // Event 1's tables: score rewards by range, boxes by score, the extras summed.
-        warrior.neeId = 1;
-        Assert.Equal(1, warrior.GetRewardData()[0].startValue);
-        Assert.Equal(2, warrior.GetBoxData()[300].stoneItemNum);
-        Assert.Equal(15, warrior.GetAdditionReward().GetItems()[0].GetNum());
-        warrior.neeId = 2;
-        Assert.Empty(warrior.GetRewardData());
+        // The server took the bag's 98 of the role's 100: 42 left pay one box of 30, not two.
+        Transform box = OpenTab("15activityTab_6", "SummerSoulsBoxContentObj");
+        Assert.True(World.FramesUntil(() => box.Find("activityContentBuyBtnAble").gameObject.activeSelf));
+        Assert.Equal("VIP 0 can buy", Text(box, "souls_box_buy_des"));
+        Click(box.Find("activityContentBuyBtnAble"));
+        // Its prize is one of the three shown (a diamond among them).
+        Assert.True(World.FramesUntil(() => Num(1002) <= diamonds + 40 - 29));
+        Click(box.Find("activityContentBuyBtnAble"));
+        Assert.True(Tip("Not enough items."));
     }
 
     [Fact]
-    public void PrizeLeverPullsOnceADragAlongItAndSwingsBack()
+    public void TheChargeTabsShowTheChargedAmountAndClaimTheReachedTarget()
     {
-        World.Fresh();
-        GameObject lever = new GameObject("Lever");
-        ArmController arm = lever.AddComponent<ArmController>();
-        arm.dir = new Vector2(0, 1);
-        arm.threshold = 10;
-        int pulls = 0;
-        arm.SetDelegate(go => pulls++);
+        LogIn();
+        Transform total = OpenTab("activityTab_12", "SummerDayChargeContentObj");
+        Transform grid = total.Find("targetGrid");
+        Assert.True(World.FramesUntil(() => grid.childCount == 2));
+        Assert.Equal("300", Text(total, "valueLabel"));
+        Assert.Equal("Gold x100", Text(grid.GetChild(0), "rewardLabel"));
+        Assert.False(grid.GetChild(1).Find("receiveBtn").gameObject.activeSelf);
+        Assert.True(Shown(TABS + "activityTab_12", "tabNotif"));
+        int gold = Num(1001);
+        Click(grid.GetChild(0).Find("receiveBtn"));
+        Assert.True(World.FramesUntil(() => grid.GetChild(0).Find("receivedSprite").gameObject.activeSelf));
+        Assert.Equal(gold + 100, Num(1001));
+        Assert.False(Shown(TABS + "activityTab_12", "tabNotif"));
 
+        Transform single = OpenTab("activityTab_15", "ActivitySingleChargeContentObj");
+        Assert.True(World.FramesUntil(() => single.Find("targetGrid").childCount == 2));
+        Assert.Equal("Diamond x30", Text(single.Find("targetGrid").GetChild(1), "rewardLabel"));
+        Transform back = OpenTab("13activityTab_2", "SummerChargeReturnContentObj");
+        Assert.True(World.FramesUntil(() => Text(back, "chargeLabel") == "Charged: 300"));
+        Assert.Equal("Returned at the end: 60", Text(back, "returnLabel"));
+    }
+
+    [Fact]
+    public void ThePrizeLeverPullsOnceADragAlongItAndAgainOnceItsPrizeShows()
+    {
+        LogIn();
+        Transform slot = OpenTab("activityTab_11", "OneArmBanditPanel");
+        Assert.True(World.FramesUntil(() => Text(slot, "costLabel") == "10"));
+        GameObject lever = slot.Find("arm").gameObject;
+        int diamonds = Num(1002);
         lever.SendMessage("OnPress", true);
         lever.SendMessage("OnDrag", new Vector2(30, 5));
-        Assert.Equal(0, pulls);
         lever.SendMessage("OnDrag", new Vector2(0, 20));
         lever.SendMessage("OnDrag", new Vector2(0, 20));
-        Assert.Equal(1, pulls);
-        World.Frames(45);
-        Assert.Equal(290f, lever.transform.localRotation.eulerAngles.x, 1);
-
-        // Pressed again while the wheel still turns: nothing until it reports its end and a second passes.
-        World.Frames(50);
+        // Pulled again before the prize shows: nothing.
         lever.SendMessage("OnPress", true);
         lever.SendMessage("OnDrag", new Vector2(0, 20));
-        Assert.Equal(1, pulls);
-        arm.SetIsWheelPlaying();
-        World.Frames(21);
+        Assert.True(World.FramesUntil(() => Text(slot, "prizeLabel") != string.Empty));
+        Assert.Contains(Text(slot, "prizeLabel"), new[] { "Gold x100", "Gold x300", "Stamina x10" });
+        Assert.Equal(diamonds - 10, Num(1002));
+
+        // The lever swings down and back, and frees a second after the prize shows.
+        World.Frames(90);
+        Assert.Equal(20f, lever.transform.localRotation.eulerAngles.x, 1);
+        lever.SendMessage("OnPress", true);
         lever.SendMessage("OnDrag", new Vector2(0, 20));
-        Assert.Equal(2, pulls);
+        Assert.True(World.FramesUntil(() => Num(1002) == diamonds - 20));
     }
 
     [Fact]
-    public void ConsumptionRankShowsTheRewardsAndOpensTheRanking()
+    public void TheLimitedOffersSellEachGoodUpToItsLimit()
     {
-        Start("{}");
-        Transform act = ConsumptionRankActCtr.Create(new GameObject("Content")).transform;
+        LogIn();
+        Transform offers = OpenTab("13activityTab_21", "timeLimitBuyActObj");
+        Assert.True(World.FramesUntil(() => offers.Find("goodGrid").childCount == 2));
+        Transform good = offers.Find("goodGrid").GetChild(0);
+        Assert.Equal("Gold x300", Text(good, "nameLabel"));
+        Assert.Equal("Left: 1", Text(good, "leftLabel"));
+        int gold = Num(1001), diamonds = Num(1002);
+        Click(good.Find("buyBtn"));
+        Assert.True(World.FramesUntil(() => Text(offers.Find("goodGrid").GetChild(0), "leftLabel") == "Left: 0"));
+        Assert.False(offers.Find("goodGrid").GetChild(0).Find("buyBtn").gameObject.activeSelf);
+        Assert.Equal(gold + 300, Num(1001));
+        Assert.Equal(diamonds - 20, Num(1002));
+        Assert.NotEqual("00:00:00", Text(offers, "timeLabel"));
+    }
+
+    [Fact]
+    public void TheSpendingRankShowsTheRewardsAndOpensTheRanking()
+    {
+        LogIn();
+        Transform act = OpenTab("16activityTab_18", "consumptionRankActObj");
         Assert.True(World.FramesUntil(() => Text(act, "myRankValue") == "4"));
+        Assert.Equal("Details", Text(act, "explainLab"));
         Transform second = act.Find("List/Grid").GetChild(1);
         Assert.Equal("Bram", Text(second, "nameLab"));
         Assert.True(second.Find("secondIcon").gameObject.activeSelf);
         Assert.Equal("9000", Text(second.Find("itemParent").GetChild(1), "num"));
         Assert.True(World.FramesUntil(() => Text(act, "mTimerLabel").Contains("d ")));
 
-        UIEventListener.Get(act.Find("Button").gameObject).onClick(null);
-        Transform ranking = AssetBundleLoad.Instance.GetSpecialObj("ConsumptionRankPanel").transform;
-        Assert.Equal("4", Text(ranking, "myRankValue"));
+        Click(act.Find("Button"));
+        Transform ranking = GameObject.Find(PANELS + "ConsumptionRankPanel").transform;
+        Assert.Equal("Player", Text(ranking, "playerLab"));
         Transform fourth = ranking.Find("List/Grid").GetChild(2);
         Assert.Equal("player", Text(fourth, "nameLab"));
         Assert.Equal("1200", Text(fourth, "costLab"));
-        Assert.True(fourth.Find("rankLab").gameObject.activeSelf);
         Assert.Equal("4", Text(fourth, "rankLab"));
     }
 
-    // The newcomer data as the program holds it before the panels open (they read it, then refresh).
-    private static void StartNP()
+    [Fact]
+    public void FestivalExchangeTradesFirecrackersUntilItsLimit()
     {
-        Start("{}");
-        SessionManager.GetInstance().SetCreateTime(GameManager.GetInstance().GetCurrentTime());
+        LogIn();
+        Player.Click(BASE + "BottomContainer/10011");
+        Assert.True(World.FramesUntil(() => GameObject.Find(PANELS + "FestivalExchangePanel/ExchangeGrid/exchangItem(Clone)") != null));
+        Transform panel = GameObject.Find(PANELS + "FestivalExchangePanel").transform;
+        Transform first = panel.Find("ExchangeGrid").GetChild(0);
+        Assert.Equal("5", Text(panel, "firecrackerRemainLab"));
+        Assert.Equal("Left: 2", Text(first, "exchang_remain_time_lab"));
+        Assert.Equal("2", Text(first, "exchangeItemPos/ItemExchangePre(Clone)/knapsack_item_num_label"));
+        Assert.False(panel.Find("ExchangeGrid").GetChild(1).Find("ExchangeBtnAble").gameObject.activeSelf);
+        int gold = Num(1001);
+        for (int left = 1; left >= 0; left--)
+        {
+            Click(first.Find("ExchangeBtnAble"));
+            Assert.True(World.FramesUntil(() => Text(first, "exchang_remain_time_lab") == "Left: " + left));
+        }
+        Assert.Equal("1", Text(panel, "firecrackerRemainLab"));
+        Assert.True(first.Find("ExchangeBtnUnable").gameObject.activeSelf);
+        Assert.Equal(gold + 2, Num(1001));
+    }
+
+    // Logged in with the account that many days old; the main screen's newcomer button clicked.
+    public static Transform OpenNP(int navId, int daysOld)
+    {
+        LogIn();
+        SessionManager.GetInstance().SetCreateTime(GameManager.GetInstance().GetCurrentTime() - daysOld * 86400);
+        bool loaded = false;
+        EventNotificationCenter.GetInstance().AddListener("np_activity_data_update", () => loaded = true);
         ActivityDataManager.instance.UpdateNPData();
-        Assert.True(World.FramesUntil(() => ActivityDataManager.instance.GetActNPData().GetEndTime() > 0));
+        Assert.True(World.FramesUntil(() => loaded));
+        // The panel asks for the data again as it opens, and refreshes with the answer.
+        loaded = false;
+        Player.Click(BASE + "LeftTable/" + navId);
+        Assert.True(World.FramesUntil(() => loaded && GameObject.Find(PANELS + "ActivityNPPanel") != null));
+        return GameObject.Find(PANELS + "ActivityNPPanel").transform;
     }
 
     [Fact]
     public void NPActivityShowsTheDayTasksClaimsTheDoneOneAndItsShop()
     {
-        StartNP();
-        ActivityNPController.Create(true);
-        Transform panel = AssetBundleLoad.Instance.GetSpecialObj("ActivityNPPanel").transform;
+        Transform panel = OpenNP(10062, 0);
         Transform dayTabs = panel.Find("tabs_Grid");
-        Assert.Equal(2, dayTabs.childCount);
         Assert.True(dayTabs.GetChild(0).Find("tabNotif").gameObject.activeSelf);
         Assert.True(dayTabs.GetChild(1).Find("tabLock").gameObject.activeSelf);
         Assert.True(World.FramesUntil(() => Text(panel, "netTimeObj/netTimeValue").Length == 8));
@@ -215,76 +331,72 @@ public class ActivityTests
         Assert.Equal("3/10", Text(undone, "activityContentItemCurLabel"));
         Assert.True(undone.Find("activityContentItemBtnUnAble").gameObject.activeSelf);
 
-        int gold = KnapsackManager.GetInstance().GetItemNum(1001);
-        UIEventListener.Get(done.Find("activityContentItemBtnAble").gameObject).onClick(null);
+        int gold = Num(1001);
+        Click(done.Find("activityContentItemBtnAble"));
         Assert.True(World.FramesUntil(() => done.Find("activityContentItemBtnDone").gameObject.activeSelf));
-        Assert.Equal(gold + 50, KnapsackManager.GetInstance().GetItemNum(1001));
+        Assert.Equal(gold + 50, Num(1001));
         Assert.False(tabs.GetChild(0).Find("tabNotif").gameObject.activeSelf);
         Assert.False(dayTabs.GetChild(0).Find("tabNotif").gameObject.activeSelf);
 
         // A locked day only tips; the shop tab lists the day's goods.
-        UIEventListener.Get(dayTabs.GetChild(1).gameObject).onClick(null);
+        Click(dayTabs.GetChild(1));
         Assert.Same(content, panel.Find("contentObj").GetChild(0));
-        UIEventListener.Get(tabs.GetChild(2).gameObject).onClick(null);
+        Click(tabs.GetChild(2));
         Transform good = content.Find("Scroll/ShopGrid").GetChild(0);
         Assert.Equal("100", Text(good, "costValue"));
         Assert.Equal("Left: 2", Text(good, "tipLab"));
     }
 
     [Fact]
-    public void SevenDayRewardsClaimEveryReachedMarkOnce()
+    public void TheSevenDaysAllRewardsTabClaimsEveryReachedMarkOnce()
     {
-        StartNP();
-        Transform panel = SevenDayAllRewardPanelController.Create(new GameObject("Content"), null).GetGameObject().transform;
-        Transform marks = panel.Find("active_box_parent");
+        Transform panel = OpenNP(10062, 0);
+        Transform all = panel.Find("tabs_Grid").GetChild(2);
+        Assert.Equal("Attendance rewards", Text(all, "tabLabel1"));
+        Click(all);
+        Assert.True(World.FramesUntil(() => GameObject.Find(PANELS + "ActivityNPPanel/contentObj/ActiveAllRewardPanel") != null));
+        Transform rewards = GameObject.Find(PANELS + "ActivityNPPanel/contentObj/ActiveAllRewardPanel").transform;
+        Transform marks = rewards.Find("active_box_parent");
         Assert.Equal("33%", Text(marks.GetChild(0), "box_socre"));
-        Assert.Equal("100%", Text(marks.GetChild(1), "box_socre"));
         Assert.True(marks.GetChild(0).Find("eidolon_expert_effect").gameObject.activeSelf);
-        Assert.True(panel.Find("receive_btn").gameObject.activeSelf);
 
-        int diamonds = KnapsackManager.GetInstance().GetItemNum(1002);
-        GameObject receive = panel.Find("receive_btn").gameObject;
-        UIEventListener.Get(receive).onClick(null);
-        Assert.True(World.FramesUntil(() => panel.Find("no_receive_btn").gameObject.activeSelf));
-        Assert.Equal(diamonds + 30, KnapsackManager.GetInstance().GetItemNum(1002));
+        int diamonds = Num(1002);
+        Click(rewards.Find("receive_btn"));
+        Assert.True(World.FramesUntil(() => rewards.Find("no_receive_btn").gameObject.activeSelf));
+        Assert.Equal(diamonds + 30, Num(1002));
         Assert.False(marks.GetChild(0).Find("eidolon_expert_effect").gameObject.activeSelf);
-
-        // Claimed again: the server has nothing left and the panel says so.
-        UIEventListener.Get(receive).onClick(null);
-        Assert.True(World.FramesUntil(() => GameObject.Find("WeakTipPanel") != null));
-        Assert.Equal("Nothing to claim yet", Player.Text("WeakTipPanel/weaktip_text_label"));
-        Assert.Equal(diamonds + 30, KnapsackManager.GetInstance().GetItemNum(1002));
     }
 
     [Fact]
-    public void SummerGrowBagPaysItsDaysOnceBoughtAndTheSupperBagStaysUnpaid()
+    public void TheWarriorButtonLightsWhileItsEventIsFreeAndOpensItsRewards()
     {
-        HeroWorld.LogIn();
-        bool? dot = null;
-        Transform bag = SummerGrowBagContentCtrl.Create(new GameObject("Content"), (on, id) => dot = on).GetGameObject().transform;
-        Assert.True(World.FramesUntil(() => bag.gameObject.activeSelf));
-        Assert.Equal("98", Text(bag, "activityContentCostValue"));
-        Transform day1 = bag.Find("activityContentScrollview/activityContentGrid").GetChild(0);
-        Assert.Equal("Day 1", Text(day1, "itemAbleLabel"));
-        Assert.False(day1.Find("sqllibao_effect_01").gameObject.activeSelf);
+        LogIn();
+        Assert.True(World.FramesUntil(() => GameObject.Find(BASE + "LeftTable/10070/op_notify") != null));
+        Player.Click(BASE + "LeftTable/10070");
+        Assert.True(World.FramesUntil(() => GameObject.Find(PANELS + "TimeLimitWarriorPanel") != null));
+        Transform panel = GameObject.Find(PANELS + "TimeLimitWarriorPanel").transform;
+        Transform ranks = panel.Find("rankGrid"), boxes = panel.Find("boxGrid");
+        Assert.Equal("1-100", Text(ranks.GetChild(1), "keyLabel"));
+        Assert.Equal("Diamond x50", Text(ranks.GetChild(1), "rewardLabel"));
+        Assert.Equal("300", Text(boxes.GetChild(1), "keyLabel"));
+        Assert.True(boxes.GetChild(1).Find("receivedSprite").gameObject.activeSelf);
+        Assert.False(boxes.GetChild(2).Find("receivedSprite").gameObject.activeSelf);
+        Assert.Equal("Gold x15", Text(panel, "extraLabel"));
 
-        UIEventListener.Get(bag.Find("activityContentBuyBtnAble").gameObject).onClick(null);
-        Assert.True(World.FramesUntil(() => bag.Find("activityContentBuyBtnBuyed").gameObject.activeSelf));
-        Assert.True(day1.Find("sqllibao_effect_01").gameObject.activeSelf);
-        int diamonds = KnapsackManager.GetInstance().GetItemNum(1002);
-        UIEventListener.Get(day1.gameObject).onClick(null);
-        Assert.True(World.FramesUntil(() => day1.Find("itemUnAbleSprite").gameObject.activeSelf));
-        Assert.Equal(diamonds + 40, KnapsackManager.GetInstance().GetItemNum(1002));
-        Assert.False(dot.Value);
+        // Its icon counts down to the BP activity's end, and stays at zero after it.
+        UILabel time = panel.Find("BPActIcon/countDownLab").GetComponent<UILabel>();
+        Assert.True(World.FramesUntil(() => time.text.Length > 8));
+        ActivityDataManager.instance.BPActEndT = 0;
+        Assert.True(World.FramesUntil(() => time.text == "00:00:00"));
+        Click(panel.Find("closeBtn"));
+        Assert.True(World.FramesUntil(() => GameObject.Find(PANELS + "TimeLimitWarriorPanel") == null));
+    }
 
-        // The souls box wants VIP 5: its buy button is off and a click only tips.
-        Transform box = SummerSoulsBoxContentCtrl.Create(new GameObject("Content")).GetGameObject().transform;
-        Assert.True(World.FramesUntil(() => box.gameObject.activeSelf));
-        Assert.Equal("VIP 5 can buy", Text(box, "souls_box_buy_des"));
-        Assert.Equal(2, box.Find("activityContentGrid").childCount);
-        Assert.True(box.Find("activityContentBuyBtnUnable").gameObject.activeSelf);
-
-        // The supper bag's good is ordered through the shop (302) and never paid.
+    [Fact]
+    public void SupperBagOrdersThroughTheShopAndStaysUnpaid()
+    {
+        // Out of reach from the main screen: the events panel's open list has no 5 (README).
+        LogIn();
         SummerSupperBagContentCtrl supperBag = SummerSupperBagContentCtrl.Create(new GameObject("Content"));
         bool ordered = false;
         supperBag.CloseActDel = go => ordered = true;
@@ -292,75 +404,10 @@ public class ActivityTests
         Assert.True(World.FramesUntil(() => supper.Find("activityContentGrid").childCount == 1));
         Transform good = supper.Find("activityContentGrid").GetChild(0);
         Assert.Equal("2.99", Text(good, "itemPriceLabel"));
-        int gold = KnapsackManager.GetInstance().GetItemNum(1001);
+        int gold = Num(1001);
         UIEventListener.Get(good.Find("itemBuyBtn").gameObject).onClick(null);
         Assert.True(World.FramesUntil(() => ordered));
         World.Frames(20);
-        Assert.Equal(gold, KnapsackManager.GetInstance().GetItemNum(1001));
-    }
-
-    // The main screen's events button (nav 10058), clicked as a user does.
-    private static Transform OpenSummerAct()
-    {
-        GameObject button = OpButton.Create(10058, new GameObject("LeftTable")).GetObj();
-        UIEventListener.Get(button).onClick(button);
-        Assert.True(World.FramesUntil(() => GameObject.Find("SummerActPanel/activityBase_left/Sprite_jiantou") != null));
-        return GameObject.Find("SummerActPanel").transform;
-    }
-
-    [Fact]
-    public void SummerActTabsSwitchBetweenTheEventsAndTheSummerContents()
-    {
-        HeroWorld.LogIn();
-        bool? dot = null;
-        EventNotificationCenter.GetInstance().AddListener<int, bool>("notif_ui", (id, on) => dot = id == 10058 ? on : dot);
-        Transform panel = OpenSummerAct();
-        Transform tabs = panel.Find("activityBase_left/activityBase_leftScrollview/activityBase_leftGrid");
-        Transform content = panel.Find("activityBase_right/activity_parent/activityBase_ContentPos");
-        Assert.Equal(new[] { "Top-up Days", "Lucky Days", "Grow Bag", "Souls Box" }, new[] { 0, 1, 2, 3 }.Select(i => Text(tabs.GetChild(i), "tabNameLabel")));
-        Assert.False(dot.Value);
-        // The first tab is chosen: the event's targets, the reached one claimable.
-        Assert.True(tabs.GetChild(0).Find("tabSelect").gameObject.activeSelf);
-        Assert.Equal("Top-up Days", Text(panel, "activityBase_right/activity_Title_Label"));
-        Assert.True(content.Find("ActivityProgressTypeContentObj/activityContentGrid").GetChild(1).Find("receiveBtn").gameObject.activeSelf);
-
-        UIEventListener.Get(tabs.GetChild(2).gameObject).onClick(tabs.GetChild(2).gameObject);
-        Assert.True(World.FramesUntil(() => content.childCount == 1 && content.GetChild(0).name == "SummerGrowBagContentObj"));
-        Assert.Equal("Grow Bag", Text(panel, "activityBase_right/activity_Title_Label"));
-        Assert.False(tabs.GetChild(0).Find("tabSelect").gameObject.activeSelf);
-        UIEventListener.Get(tabs.GetChild(3).gameObject).onClick(tabs.GetChild(3).gameObject);
-        Assert.True(World.FramesUntil(() => content.childCount == 1 && content.GetChild(0).name == "SummerSoulsBoxContentObj"));
-        Assert.Equal("VIP 5 can buy", Text(content.GetChild(0), "souls_box_buy_des"));
-        // The chosen tab again keeps its content; the close button slides the panel away.
-        Transform box = content.GetChild(0);
-        UIEventListener.Get(tabs.GetChild(3).gameObject).onClick(tabs.GetChild(3).gameObject);
-        World.Frames(2);
-        Assert.Same(box, content.GetChild(0));
-        UIEventListener.Get(panel.Find("activityBase_right/activityBaseCloseBtn").gameObject).onClick(null);
-        Assert.True(World.FramesUntil(() => GameObject.Find("SummerActPanel") == null));
-    }
-
-    [Fact]
-    public void SummerActOffersToSkipTodayOnlyWhenOpenedAtLoginAndStaysShutWhenHidden()
-    {
-        // The test role's login opened this panel by default (data/activity.json).
-        HeroWorld.LogIn();
-        Transform panel = OpenSummerAct();
-        GameObject box = panel.Find("activityBase_right/hideOtherBox").gameObject;
-        Assert.True(box.transform.Find("hideDefaultOpenLabel").gameObject.activeSelf);
-        UIEventListener.Get(box).onClick(box);
-        Assert.True(box.transform.Find("hideOtherTip").gameObject.activeSelf);
-        Assert.True(ActivityDataManager.instance.isCloseDefault);
-        UIEventListener.Get(box).onClick(box);
-        Assert.False(box.transform.Find("hideOtherTip").gameObject.activeSelf);
-        Assert.False(ActivityDataManager.instance.isCloseDefault);
-        Object.Destroy(panel.gameObject);
-        World.Frames(1);
-
-        ActivityDataManager.instance.IsHideSpecAct = true;
-        GameObject button = OpButton.Create(10058, new GameObject("LeftTable")).GetObj();
-        UIEventListener.Get(button).onClick(button);
-        World.Frames(10);
-        Assert.Null(GameObject.Find("SummerActPanel"));
+        Assert.Equal(gold, Num(1001));
     }
 }

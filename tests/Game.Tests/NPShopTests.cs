@@ -4,15 +4,10 @@ using Xunit;
 
 public class NPShopTests
 {
-    // Logged in, the account made some days ago, with the newcomer data the panel reads on open.
+    // Logged in, the account made some days ago; the main screen's seven-day or half-month button clicked.
     private static Transform Open(bool isSeven, int daysOld)
     {
-        HeroWorld.LogIn();
-        SessionManager.GetInstance().SetCreateTime(GameManager.GetInstance().GetCurrentTime() - daysOld * 86400);
-        ActivityDataManager.instance.UpdateNPData();
-        Assert.True(World.FramesUntil(() => ActivityDataManager.instance.GetActNPData().GetEndTime() > 0));
-        ActivityNPController.Create(isSeven);
-        return AssetBundleLoad.Instance.GetSpecialObj("ActivityNPPanel").transform;
+        return ActivityTests.OpenNP(isSeven ? 10062 : 10136, daysOld);
     }
 
     private static string Text(Transform root, string path)

@@ -22,6 +22,11 @@ public static class World
         // The socket layer is closed as the engine closes it, so the commands it still waits on hold
         // no wait layer open in the next test.
         UnityEngine.Object.DestroyImmediate(SocketManager.GetInstance().gameObject);
+        // The rest of its scene goes as the engine unloads it: OnDestroy drops the panels' listeners.
+        foreach (GameObject root in new System.Collections.Generic.List<GameObject>(EngineHost.Roots))
+        {
+            UnityEngine.Object.DestroyImmediate(root);
+        }
         EngineHost.Reset();
         Server.Stop();
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
