@@ -47,12 +47,9 @@ public class UiTests
         Click(BASE + "TopRightGrid/10001");
         Assert.True(World.FramesUntil(() => GameObject.Find(PANELS + "SystemSettingPanel") != null));
 
-        // A button whose level is not reached opens nothing and says why.
+        // A button whose level is reached opens its panel.
         Click(BASE + "BottomContainer/10011");
-        World.Frames(2);
-        Assert.Null(GameObject.Find(PANELS + "FestivalExchangePanel"));
-        Assert.Contains(EngineHost.Roots, go => go.name == "WeakTipPanel" && Text(go.name + "/weaktip_text_label") != null
-            && go.transform.Find("weaktip_text_label").GetComponent<UILabel>().text == "Unlocks at level 10");
+        Assert.True(World.FramesUntil(() => GameObject.Find(PANELS + "FestivalExchangePanel") != null));
     }
 
     [Fact]
