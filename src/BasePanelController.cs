@@ -467,6 +467,7 @@ public class BasePanelController : MonoBehaviour
     {
         if (mainTaskObj != null)
         {
+            ((Base.MainTaskTipController)mainTaskObj).Refresh();
         }
     }
 

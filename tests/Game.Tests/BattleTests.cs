@@ -5,18 +5,21 @@ using Xunit;
 
 public class BattleTests
 {
+    private const string MAIN = "DragonMainScene/Container/BasePanel";
+
     private static JsonValue Json(string text)
     {
         return JsonUtility.ToObjectFromJS(text);
     }
 
-    // The program started, a battle entered with its data, and its field built from the battle view.
+    // The program started, a battle's data in the battle context, and its field built from the battle
+    // view, with no battle playing on it.
     private static TBDPlayerModel OpenBattle(string battleData)
     {
         World.Fresh();
         new GameObject("GameManager").AddComponent<GameManager>();
-        HTSceneManager.GetInstance().LoadScene(new BattlePlayerScene(Json(battleData), "BattleScene"));
-        return AssetBundleLoad.Instance.CreateGameObject("Battle/BattleField").GetComponent<TBDPlayerModel>();
+        TBBattleContext.GetInstance().Init(Json(battleData));
+        return AssetBundleLoad.Instance.CreateGameObject("BattleField").GetComponent<TBDPlayerModel>();
     }
 
     private static TBDViewAgent AddFighter(TBDPlayerModel field, string agent)
@@ -36,6 +39,65 @@ public class BattleTests
     {
         ended_ = true;
         yield break;
+    }
+
+    // A new role's first entry tells the story; its skip plays the guide battle (the data's rounds:
+    // fighters, each skill event to its hit, the fallen) to the scene handler's win panel, whose
+    // confirm goes back to the main screen, where the story does not start again.
+    [Fact]
+    public void ANewRolesFirstEntryTellsTheStoryThenPlaysTheGuideBattleAndComesBack()
+    {
+        LoginScreen.Start();
+        LoginTests.Register("abcdef");
+        LoginScreen.Click(LoginScreen.PANELS + "LoginPanel/Account/StartBtn");
+        LoginScreen.Input(LoginScreen.PANELS + "ProfileCreatePanel/NameInput", "Hero");
+        LoginScreen.Click(LoginScreen.PANELS + "ProfileCreatePanel/CreateBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown("GuideStoryBlackPanel/skipBtn")));
+        Assert.True(World.FramesUntil(() => Player.Text("GuideStoryBlackPanel/content_Label") == "Long ago, dragons and people shared the land in peace."));
+        Player.Click("GuideStoryBlackPanel/skipBtn");
+        Assert.False(Player.Shown(MAIN));
+        Assert.True(World.FramesUntil(() => TBDPlayerModel.GetInstance().GetViewAgent(12) != null));
+        TBDPlayerModel field = TBDPlayerModel.GetInstance();
+        Assert.Equal(460, field.GetViewAgent(1).GetAgentInfo().GetHp());
+        Assert.True(field.GetViewAgent(11).GetAgentInfo().IsDead());
+        Assert.True(field.GetViewAgent(11).GetAnimAgent().GetAnimator().GetBool("die"));
+
+        Assert.True(World.FramesUntil(() => Player.Shown("HeroStoryWinPanel")));
+        Assert.Equal(710, field.GetViewAgent(2).GetAgentInfo().GetHp());
+        Assert.True(field.GetViewAgent(12).GetAgentInfo().IsDead());
+        Player.Click("HeroStoryWinPanel/confirm_btn");
+        Assert.True(World.FramesUntil(() => Player.Shown(MAIN)));
+        Assert.True(field == null);
+        World.Frames(5);
+        Assert.False(Player.Shown("GuideStoryBlackPanel"));
+    }
+
+    // A friend's fight button in the chat pane: the server fights the player's team against the
+    // friend's, the battle plays to the win panel, and its confirm goes back to the main screen with
+    // the chat panel open again.
+    [Fact]
+    public void AFriendBattlePlaysTheServersFightAndReopensTheChat()
+    {
+        Player.LogIn();
+        Assert.True(World.FramesUntil(() => Player.Shown(MAIN)));
+        bool isNew;
+        Base.FriendChatDataManager.GetInstance().SendOrReceiveMessage("10002", JsonUtility.ToObject("{\"isSend\": false, \"time\": 1700000000, \"txt\": \"Hi!\"}"),
+            new Data.FriendData(JsonUtility.ToObject("{\"gpId\": \"10002\", \"name\": \"Aria\", \"icon\": 3, \"level\": 12}")), out isNew);
+        Base.FriendChatPanelController.Create();
+        const string PAGE = "FriendChatPanel/content_pos/friendChatPanel_friend/";
+        World.Frames(1);
+        Player.Click(PAGE + "left_part/contact_grid/10002");
+        Assert.Equal("Fight", Player.Text(PAGE + "right_part/hasContacts/fightBtn/fightBtnLabel"));
+        Player.Click(PAGE + "right_part/hasContacts/fightBtn");
+        Assert.True(World.FramesUntil(() => TBDPlayerModel.GetInstance() != null && TBDPlayerModel.GetInstance().GetViewAgent(11) != null));
+        Assert.False(Player.Shown("FriendChatPanel"));
+        TBDPlayerModel field = TBDPlayerModel.GetInstance();
+        Assert.Equal(TBBattleType.friendsPlayBattle, TBBattleContext.GetInstance().GetBattleType());
+        Assert.True(World.FramesUntil(() => Player.Shown("HeroStoryWinPanel")));
+        Assert.True(field.GetViewAgent(11).GetAgentInfo().IsDead());
+        Assert.Equal(20, field.GetViewAgent(1).GetAgentInfo().GetHp());
+        Player.Click("HeroStoryWinPanel/confirm_btn");
+        Assert.True(World.FramesUntil(() => Player.Shown(MAIN) && Player.Shown("FriendChatPanel")));
     }
 
     [Fact]
