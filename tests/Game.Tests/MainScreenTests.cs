@@ -127,8 +127,8 @@ public class MainScreenTests
     public void TheForgesBottomPanelShowsItsInfoAndMovesIt()
     {
         Player.LogIn();
-        Assert.True(World.FramesUntil(() => Player.Shown(BOTTOM + "BottomBasePanel/Grid/10002/op_name_label") && Player.Shown(LANDS + "b2")));
-        Assert.Equal("Handbook", Player.Text(BOTTOM + "BottomBasePanel/Grid/10002/op_name_label"));
+        Assert.True(World.FramesUntil(() => Player.Shown(BOTTOM + "BottomBasePanel/Grid/10004/op_name_label") && Player.Shown(LANDS + "b2")));
+        Assert.Equal("Handbook", Player.Text(BOTTOM + "BottomBasePanel/Grid/10004/op_name_label"));
         Player.Click(LANDS + "b2");
         const string FORGE = BOTTOM + "bottom_panel_building_forge/Grid/";
         Assert.True(World.FramesUntil(() => Player.Shown(FORGE + "2/op_name_label") && Player.Shown(FORGE + "1")));
