@@ -211,7 +211,7 @@ public partial class CommandTable
     private const int VIP_TOO_LOW = 2313;
     private const int SUMMER_SOLD_OUT = 2314;
 
-    // SummerGrowBagContentCtrl / SummerSupperBagContentCtrl / SummerSoulsBoxContentCtrl.RequestEventData
+    // The summer contents' request for their event (SummerGrowBagContentCtrl.RequestEventData, ...)
     [Command(23012)]
     private JObject SummerEvent(JObject fields)
     {
@@ -259,7 +259,7 @@ public partial class CommandTable
             }
             return Pay(profile, Deal(good["rewardInfo"], (int)good["price"]), () => good["bought"] = (int)good["bought"] + 1);
         }
-        JToken target = act["targets"].FirstOrDefault(t => (int)t["targetIndex"] == ((int?)fields["targetIndex"] ?? 0));
+        JToken target = act["targets"]?.FirstOrDefault(t => (int?)t["targetIndex"] == ((int?)fields["targetIndex"] ?? 0));
         if (target == null || (int?)target["receiveState"] != 1)
         {
             return Status(GROW_BAG_NOT_BOUGHT);
