@@ -81,6 +81,20 @@ public class EidolonTests
         Assert.Equal("Get", Player.Text(ROW + "eidolon_list_item_get_btn/eidolon_list_item_get_btn_lab"));
     }
 
+    // An owned row's get button shows where its stone comes from: the soul shop, which the way
+    // opens.
+    [Fact]
+    public void HandbookGetButtonLeadsToTheSoulShop()
+    {
+        HeroWorld.Open(10004);
+        Player.Click("EidolonHandBookPanel/eidolon_book_item_grid/10001/eidolon_list_item_get_btn");
+        Assert.Equal("Flame Drake stone", Player.Text(ANCHOR + "GetPathPanel/item_name_label"));
+        Assert.Equal("Soul shop", Player.Text(ANCHOR + "GetPathPanel/path_grid/path_item/Label"));
+        Player.Click(ANCHOR + "GetPathPanel/path_grid/path_item");
+        Assert.True(World.FramesUntil(() => Player.Shown(ANCHOR + "SoulCrystalShopPanel/shop_content/ShopEStonePanel")));
+        Assert.False(Player.Shown(ANCHOR + "GetPathPanel"));
+    }
+
     [Fact]
     public void TipsLightTheHandbookDotWhileARuneCanBeRaised()
     {
@@ -118,14 +132,8 @@ public class EidolonTests
     [Fact]
     public void RebirthRefundsTheGrowthChargesDiamondsAndResetsTheEidolon()
     {
-        HeroWorld.Open(10005);
-        Assert.True(World.FramesUntil(() => Player.Shown(ANCHOR + "LineupPanel/EidolonGrid/10001")));
-        Player.Click(ANCHOR + "LineupPanel/EidolonGrid/10001");
-        Player.Click(ANCHOR + "LineupPanel/EidolonObj/PromoteBtn");
-        Assert.Equal("LV.5", Player.Text(ANCHOR + "PromotePanel/promote_level_label"));
+        EidolonRebirthController rebirth = HeroWorld.OpenRebirth(10001);
         Assert.Equal(7, EidolonManager.GetInstance().GetEidolonInfoMapByEidolonID(10001).GetStar());
-        Player.Click(ANCHOR + "PromotePanel/promote_rebirth_btn");
-        EidolonRebirthController rebirth = GameObject.Find(ANCHOR + "EidolonRebirthPanel").GetComponent<EidolonRebirthController>();
         // 420 exp as one 300 and one 100 item, the star, rune and talent costs: 6 kinds, 5 a row.
         Assert.True(World.FramesUntil(() => rebirth.Rune_material_scroll_view.transform.Find("grid").childCount == 2));
         Assert.Equal(6, rebirth.items.Count);
