@@ -45,7 +45,7 @@ public class AssetBundleLoad : MonoBehaviour
     }
 
     /// <summary>
-    /// A live copy of the view, named after it.
+    /// A live copy of the view, named after it (the last part of a path in a folder).
     /// </summary>
     public GameObject CreateGameObject(string name)
     {
@@ -56,7 +56,7 @@ public class AssetBundleLoad : MonoBehaviour
             return null;
         }
         GameObject go = Instantiate(prefab);
-        go.name = name;
+        go.name = name.Substring(name.LastIndexOf('/') + 1);
         specialObjs_[name] = go;
         return go;
     }

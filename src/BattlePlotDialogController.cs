@@ -8,6 +8,7 @@ using System.Collections.Generic;
 /// storyId:剧情Id，唯一值，通过scentType和storyId组合才能唯一确定剧情
 /// </summary>
 public class BattlePlotDialogController {
+	private const string STORY_DIALOG_CONFIG = "GameConfigStoryDialog";
 	//剧情控制器对象
 	protected PlotDialogController mDialog;
 	//剧情配置数据对象
@@ -52,6 +53,9 @@ public class BattlePlotDialogController {
 	/// 战斗胜利后事件处理
 	/// </summary>
 	protected IEnumerator OnFinishGame() {
+		if (mDialog != null) {
+			mDialog.Destroy();
+		}
 		yield return 1;
 	}
 
@@ -66,12 +70,36 @@ public class BattlePlotDialogController {
 	/// 显示开场对话，返回true表示当前阶段对话结束
 	/// </summary>
 	protected bool ShowDialog() {
-		Test();
+		// No plot at this level: the battle starts at once.
+		if (mConfig == null) {
+			return true;
+		}
+		mDialog = mDialog == null ? PlotDialogController.Create() : mDialog;
+		mDialog.SetActive(true);
+		mDialog.InitBattlePlot(GetDialogs(mConfig), mConfig.CanSkip());
+		mDialog.SetCanSkip(mConfig.CanSkip(), new UIEventListener.VoidDelegate(OnDialogEnd));
 		return false;
 	}
 
 	protected MainPlotConfig GetPlotConfig(int level) {
-		return null;
+		return MainPlotManager.GetInstance().GetPlot(mScentType, mStoryId, level);
+	}
+
+	/// <summary>
+	/// The plot's lines, its dialogue ids looked up in the story dialog config, in the plot's order.
+	/// </summary>
+	protected static List<StoryDialogConfig> GetDialogs(MainPlotConfig config) {
+		JsonValue rows = BJUtility.LoadJsonConfig(STORY_DIALOG_CONFIG).Get("root");
+		JsonValue ids = JsonUtility.ToObjectFromJS(config.GetDialogs());
+		List<StoryDialogConfig> list = new List<StoryDialogConfig>();
+		for (int i = 0; i < ids.GetLength(); i++) {
+			for (int j = 0; j < rows.GetLength(); j++) {
+				if (rows.Get(j).Get("id").GetInt() == ids.Get(i).GetInt()) {
+					list.Add(new StoryDialogConfig(rows.Get(j)));
+				}
+			}
+		}
+		return list;
 	}
 
 	protected void Test() {

@@ -41,7 +41,7 @@ public class FishMaterialResultController : MonoBehaviour {
             BaseBehavior.GetControllerObj<KnapsackItemController>(go).Refresh(item, true);
         }
         ctrl.grid.Reposition();
-        UIEventListener.Get(ctrl.confirmTxt.gameObject).onClick = delegate { FishScene.BackToMainScene(); };
+        UIEventListener.Get(ctrl.confirmTxt.gameObject).onClick = delegate { FishScene.BackToMainScene(gui); };
         return ctrl;
     }
 }

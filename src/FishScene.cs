@@ -48,8 +48,12 @@ public class FishScene : HTScene
 		Object.Destroy(scene_);
 	}
 
-	public static void BackToMainScene()
+	/// <summary>
+	/// The result panel closes and the game goes back to the main scene.
+	/// </summary>
+	public static void BackToMainScene(GameObject resultPanel)
 	{
+		Object.Destroy(resultPanel);
 		HTSceneManager.GetInstance().LoadScene(new MainScene(false));
 	}
 }

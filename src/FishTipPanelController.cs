@@ -25,7 +25,7 @@ public class FishTipPanelController : MonoBehaviour
         FishTipPanelController ctrl = gui.GetComponent<FishTipPanelController>();
         ctrl.scoreLab.text = score.ToString();
         ctrl.coinLab.text = coin.ToString();
-        UIEventListener.Get(ctrl.confirmBtn).onClick = delegate { FishScene.BackToMainScene(); };
+        UIEventListener.Get(ctrl.confirmBtn).onClick = delegate { FishScene.BackToMainScene(gui); };
         return ctrl;
     }
 }

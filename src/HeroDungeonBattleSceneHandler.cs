@@ -22,6 +22,8 @@ public class HeroDungeonBattleSceneHandler
         BattleHandleManager.GetInstance().AddPauseQuitDele(OnPauseQuit);
         BattleHandleManager.GetInstance().AddWinDele(HandlerWin);
         BattleHandleManager.GetInstance().AddFailDele(HandlerLoss);
+        // The story's menu names its plots; each round shows the plot of its level first.
+        new BattlePlotDialogController(MainPlotConfig.NORMAL_DUNGEON, mMenuId);
     }
 
     public static JsonValue Wrap(JsonValue battleParam, int storyIndex, int menuId)

@@ -12,6 +12,11 @@ public class MainPlotManager {
 	
 	
 	protected MainPlotManager() {
+		JsonValue config = BJUtility.LoadJsonConfig(GAMEPLOTCONFIG).Get("root");
+		for (int i = 0; i < config.GetLength(); i++) {
+			MainPlotConfig plot = new MainPlotConfig(config.Get(i));
+			mAllPlots[plot.GetUniqueKey()] = plot;
+		}
 	}
 
 	public static MainPlotManager GetInstance()

@@ -3,13 +3,15 @@ using UnityEngine;
 namespace Base
 {
     /// <summary>
-    /// The settings panel: music and sound on or off, as the session keeps them in its settings file.
+    /// The settings panel: music and sound on or off, as the session keeps them in its settings file;
+    /// the plot dialogs on or off; the map's settings in their own panel.
     /// </summary>
     public class SystemSettingController
     {
         private LSharpBehavior mBehavior;
         private UIToggle mMusicToggle;
         private UIToggle mSoundToggle;
+        private UIToggle mPlotToggle;
 
         public SystemSettingController(LSharpBehavior behavior)
         {
@@ -20,6 +22,10 @@ namespace Base
             mSoundToggle.value = SessionManager.GetInstance().GetIsSoundOn();
             EventDelegate.Add(mMusicToggle.onChange, OnMusicChange);
             EventDelegate.Add(mSoundToggle.onChange, OnSoundChange);
+            mPlotToggle = mBehavior.GetCtrl("setting_plot_toggle").GetComponent<UIToggle>();
+            mPlotToggle.value = MainPlotManager.GetInstance().IsShow();
+            EventDelegate.Add(mPlotToggle.onChange, delegate { MainPlotManager.GetInstance().SetShowPlot(mPlotToggle.value); });
+            UIEventListener.Get(mBehavior.GetCtrl("setting_interlude_btn")).onClick = delegate { AssetBundleLoad.Instance.CreateGameObject("InterludeSettingPanel"); };
         }
 
         private void OnMusicChange()
