@@ -4,7 +4,8 @@ namespace Elvevex
 {
     /// <summary>
     /// The local player's own character on the world map. A tap on the map walks it there; a tap on
-    /// a character walks it to stand in front of it and chat. PlayerLocalCtrl snaps its off-mesh
+    /// a character walks it to stand in front of it and chat; a tap on another player shows who it
+    /// is. PlayerLocalCtrl snaps its off-mesh
     /// targets to the nearest edge and saves its position when it is destroyed.
     /// </summary>
     public class MyRoleController : PlayerLocalCtrl
@@ -21,10 +22,23 @@ namespace Elvevex
             if (!Physics.Raycast(map.mainCamera.ScreenPointToRay(Input.mousePosition), out hit, TAP_RAY_LENGTH))
                 return;
             NpcController npc = hit.transform.GetComponentInParent<NpcController>();
+            OtherPlayerController other = hit.transform.GetComponentInParent<OtherPlayerController>();
             if (npc != null)
                 map.MovePlayerToTargetNpcPos(npc.npcInfo_.id, this, true);
+            else if (other != null)
+                ShowOtherPlayer(other.friendInfo);
             else
                 MovePlayerToTargetPos(hit.point);
+        }
+
+        /// <summary>
+        /// The main screen's icon of the other player tapped, which opens the player's details.
+        /// </summary>
+        private void ShowOtherPlayer(FriendInfo info)
+        {
+            OtherPlayerIcon icon = BasePanelController.GetInstance().InterludeOtherPlayer;
+            icon.Refresh(info);
+            icon.mObj.SetActive(true);
         }
     }
 }

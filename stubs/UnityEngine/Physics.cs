@@ -1,5 +1,5 @@
 // Engine stand-in: UnityEngine.Physics, Ray, RaycastHit, LayerMask and the colliders. No bodies move:
-// rays and triggers test the active box colliders, each an axis-aligned box at its object.
+// rays and triggers test the active box colliders (a ray the turned box, a trigger its bounds).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -120,11 +120,16 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public Vector3 size { get; set; }
 
+        // the world bounds of the box as its object turns and scales it
         void Box(out Vector3 min, out Vector3 max)
         {
             Vector3 c = transform.TransformPoint(center);
-            Vector3 s = transform.lossyScale;
-            var half = new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), Math.Abs(size.z * s.z)) * 0.5f;
+            Vector3 half = Vector3.zero;
+            for (int i = 0; i < 8; i++)
+            {
+                Vector3 corner = transform.TransformPoint(center + Vector3.Scale(size * 0.5f, new Vector3(i % 2 * 2 - 1, i / 2 % 2 * 2 - 1, i / 4 * 2 - 1))) - c;
+                half = Vector3.Max(half, new Vector3(Math.Abs(corner.x), Math.Abs(corner.y), Math.Abs(corner.z)));
+            }
             min = c - half;
             max = c + half;
         }
@@ -137,21 +142,21 @@ namespace UnityEngine
             return min.x <= omax.x && omin.x <= max.x && min.y <= omax.y && omin.y <= max.y && min.z <= omax.z && omin.z <= max.z;
         }
 
-        // the slab test: the distance along the ray to where it enters the box
+        // the slab test in the box's own space, where the ray keeps its distances
         internal bool Intersect(Ray ray, out float distance)
         {
-            Vector3 min, max;
-            Box(out min, out max);
+            Vector3 o = transform.InverseTransformPoint(ray.origin);
+            Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
+            Vector3 min = center - size * 0.5f, max = center + size * 0.5f;
             float near = 0f, far = float.MaxValue;
             for (int i = 0; i < 3; i++)
             {
-                float o = ray.origin[i], d = ray.direction[i];
-                if (Math.Abs(d) < 1e-7f)
+                if (Math.Abs(d[i]) < 1e-7f)
                 {
-                    if (o < min[i] || o > max[i]) { distance = 0f; return false; }
+                    if (o[i] < min[i] || o[i] > max[i]) { distance = 0f; return false; }
                     continue;
                 }
-                float t1 = (min[i] - o) / d, t2 = (max[i] - o) / d;
+                float t1 = (min[i] - o[i]) / d[i], t2 = (max[i] - o[i]) / d[i];
                 near = Math.Max(near, Math.Min(t1, t2));
                 far = Math.Min(far, Math.Max(t1, t2));
             }

@@ -1,83 +1,129 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Nothing in the game opens the fishing scene yet: the tests load it as the engine would, start a
-// session with the server's answer, and call the nets' and bullets' OnTriggerEnter as physics would.
+// Fishing from the main screen's fishing button: the panel's plays and rank rewards, a session in the
+// fishing scene (the cannon fires where the screen is tapped, nets catch), its result and the way
+// back; the stand-in server starts, pays and ends the sessions.
 public class FishTests
 {
-    private static FishManager OpenScene(int sceneId)
+    private const string ANCHOR = "UIRoot/Camera2D/Anchor/";
+    private const string MAIN = "DragonMainScene/Container/BasePanel/";
+    private const string PANEL = ANCHOR + "FishMainPanel/";
+    private const string SCENE = "FishScene(Clone)/";
+
+    private static void OpenFishing()
     {
-        World.Fresh();
-        Server.Connect();
-        new GameObject("GameManager").AddComponent<GameManager>();
-        new GameObject("Materials").AddComponent<FishMaterialConfigManager>();
-        Object.Instantiate(Resources.Load<GameObject>("Fish/FishScene"));
-        FishManager manager = FishManager.GetInstance();
-        manager.Init(sceneId, "u1");
-        manager.StartGame(JsonUtility.ToObject("{\"id\": \"log1\"}"));
-        World.FramesUntil(() => manager.GetFishHolder().childCount > 0);
-        return manager;
+        Assert.True(World.FramesUntil(() => Player.Shown(MAIN + "LeftTable/10160")));
+        Player.Click(MAIN + "LeftTable/10160");
+        Assert.True(World.FramesUntil(() => Player.Shown(PANEL + "Count")));
     }
 
-    // A shot that touches a fish casts a net; the fish in the net is caught and scores.
-    private static bool ShootAFish(FishManager manager)
+    private static FishManager Start(string button)
     {
-        Fish fish = manager.GetFishHolder().GetComponentInChildren<Fish>();
-        Collider body = fish.GetComponent<Collider>();
-        FishBullet bullet = Object.Instantiate(Resources.Load<GameObject>("Fish/FishBullet")).GetComponent<FishBullet>();
-        manager.Shoot();
-        bullet.OnTriggerEnter(body);
-        manager.GetToolHolder().GetComponentInChildren<FishNet>().OnTriggerEnter(body);
-        return World.FramesUntil(() => fish == null);
+        Player.Click(PANEL + button);
+        Assert.True(World.FramesUntil(() => HTSceneManager.GetInstance().GetCurrentScene() is FishScene));
+        Assert.False(Player.Shown(MAIN));
+        return FishManager.GetInstance();
     }
 
-    [Fact]
-    public void ASessionCatchesFishAndTheServerPaysTheScoreWhenTimeRunsOut()
+    // The fish swim down the middle to the cannon: taps over it until a shot's net catches one.
+    private static void CatchAFish(FishManager manager)
     {
-        FishManager manager = OpenScene(1);
-        Assert.Equal(2, manager.GetFishCannonConfig().netScale_);
-        Assert.Equal("3", GameObject.Find("FishScene(Clone)/UI/Panel/Time").GetComponent<UILabel>().text);
-
-        Assert.True(ShootAFish(manager));
-        Assert.Equal(19, manager.GetFishInfo().GetRemainBullet());
-        Assert.Equal(50, manager.GetFishInfo().GetScore());
-        Assert.Equal("50", GameObject.Find("FishScene(Clone)/UI/Panel/Coin").GetComponent<UILabel>().text);
-        Assert.False(manager.IsCheat());
-
-        Assert.True(World.FramesUntil(() => AssetBundleLoad.Instance.GetSpecialObj("Fish/GUI/FishTipPanel") != null));
-        Assert.True(manager.GetIsPause());
-        FishTipPanelController tip = AssetBundleLoad.Instance.GetSpecialObj("Fish/GUI/FishTipPanel").GetComponent<FishTipPanelController>();
-        Assert.Equal("50", tip.scoreLab.text);
-        Assert.Equal("50", tip.coinLab.text);
-        // The local log is blanked once the server took the session.
-        Assert.True(BJUtility.ReadJsonFromFile(GlobalConfig.GetFishLogPath("u1", 1)).Get("root").IsNull());
+        Assert.True(World.FramesUntil(() =>
+        {
+            EngineHost.Tap(640, 600);
+            World.Frames(10);
+            return manager.GetFishInfo().GetScore() > 0;
+        }, 40));
     }
 
-    [Fact]
-    public void ACatchInTheMaterialSceneKeepsTheServersMaterialInTheLocalLog()
+    // The session's last bullets; it ends when they are gone.
+    private static void FireAll(FishManager manager, string resultPanel)
     {
-        FishManager manager = OpenScene(2);
-        string log = GlobalConfig.GetMaterialLogPath(PlayerInfo.GetInstance().GetGpId());
-        // StartGame zeroes the session's material counts.
-        Assert.Equal(0, BJUtility.ReadJsonFromFile(log).Get("PetEgg").GetInt());
+        while (manager.GetFishInfo().GetRemainBullet() > 0)
+        {
+            EngineHost.Tap(640, 600);
+            World.Frames(1);
+        }
+        Assert.True(World.FramesUntil(() => Player.Shown(resultPanel)));
+    }
 
-        Assert.True(ShootAFish(manager));
-        FishMaterialConfigManager materials = FishMaterialConfigManager.GetInstance();
-        Assert.True(World.FramesUntil(() => materials.GetMaterialCountByType((int)ShopPropsType.TYPE_PET_EGG) == 1));
-        Assert.Equal(1, materials.GetData()[(int)ShopPropsType.TYPE_PET_EGG]);
-        Assert.Single(materials.GetData());
-
-        FishMaterialRewardConfig config = new FishMaterialRewardConfig();
-        config.SetMaterialCount((int)ShopPropsType.TYPE_TREASURE_MAP2, 4);
-        config = new FishMaterialRewardConfig();
-        config.Load();
-        Assert.Equal(4, config.GetMaterialCount((int)ShopPropsType.TYPE_TREASURE_MAP2));
-        // The session config rewrites the whole log, dropping the drops counted by id.
-        Assert.Empty(materials.GetData());
+    private static void Confirm(string button)
+    {
+        Player.Click(button);
+        Assert.True(World.FramesUntil(() => Player.Shown(MAIN + "LeftTable")));
+        Assert.False(Player.Shown(SCENE + "Cannon"));
     }
 
     [Fact]
-    public void FishLSManagerPricesPlaysAndListsTheRankRewards()
+    public void ACoinSessionPaysItsScoreInCoinsAndSpendsAFreePlay()
+    {
+        Player.LogIn();
+        OpenFishing();
+        Assert.Equal("Free plays left: 3", Player.Text(PANEL + "Count"));
+        Transform rows = GameObject.Find(PANEL + "CoinRank").transform;
+        Assert.Equal("2-10", rows.GetChild(1).Find("fish_reward_rank_lab").GetComponent<UILabel>().text);
+        Assert.Equal("300", rows.GetChild(1).Find("reward_item_grid/0/knapsack_item_num_label").GetComponent<UILabel>().text);
+        int coin = KnapsackManager.GetInstance().GetCoin();
+
+        FishManager manager = Start("CoinBtn");
+        Assert.Equal("20", Player.Text(SCENE + "UI/Panel/Time"));
+        CatchAFish(manager);
+        Assert.Equal(manager.GetFishInfo().GetScore().ToString(), Player.Text(SCENE + "UI/Panel/Coin"));
+        FireAll(manager, "FishTipPanel");
+        string score = manager.GetFishInfo().GetScore().ToString();
+        Assert.Equal(score, Player.Text("FishTipPanel/Score"));
+        Assert.Equal(score, Player.Text("FishTipPanel/Coin"));
+        Assert.Equal(coin + int.Parse(score), KnapsackManager.GetInstance().GetCoin());
+
+        Confirm("FishTipPanel/ConfirmBtn");
+        OpenFishing();
+        Assert.Equal("Free plays left: 2", Player.Text(PANEL + "Count"));
+    }
+
+    // Each caught fish of the material scene drops its own material (fish 2 an essence, fish 3 a
+    // summon ticket), which the result panel lists.
+    [Fact]
+    public void AMaterialSessionGivesEachCaughtFishsMaterial()
+    {
+        Player.LogIn();
+        OpenFishing();
+        FishManager manager = Start("MaterialBtn");
+        int essence = KnapsackManager.GetInstance().GetItemNum(3001);
+        int ticket = KnapsackManager.GetInstance().GetItemNum(3003);
+        CatchAFish(manager);
+        int fishId = int.Parse(manager.GetFishInfo().Save().Get("fishCounts").GetKeys().Single());
+        int material = fishId == 2 ? 3001 : 3003;
+        Assert.True(World.FramesUntil(() => KnapsackManager.GetInstance().GetItemNum(3001) + KnapsackManager.GetInstance().GetItemNum(3003) == essence + ticket + 1));
+        Assert.Equal(material == 3001 ? essence + 1 : essence, KnapsackManager.GetInstance().GetItemNum(3001));
+
+        FireAll(manager, "FishMaterialResultPanel");
+        Transform item = GameObject.Find("FishMaterialResultPanel/Grid").transform.GetChild(0);
+        Assert.Equal(KnapsackManager.GetInstance().GetItemName(material), item.Find("knapsack_item_name_label").GetComponent<UILabel>().text);
+        Confirm("FishMaterialResultPanel/ConfirmBtn");
+    }
+
+    // Past the free plays a play is bought with diamonds, at the next price of the scene's table.
+    [Fact]
+    public void PastTheFreePlaysAPlayCostsDiamonds()
+    {
+        Player.LogIn();
+        for (int i = 0; i < 3; i++)
+        {
+            OpenFishing();
+            FireAll(Start("CoinBtn"), "FishTipPanel");
+            Confirm("FishTipPanel/ConfirmBtn");
+        }
+        OpenFishing();
+        Assert.Equal("Next play: 10 diamonds (3 left)", Player.Text(PANEL + "Count"));
+        int diamond = KnapsackManager.GetInstance().GetDiamond();
+        Start("CoinBtn");
+        Assert.Equal(diamond - 10, KnapsackManager.GetInstance().GetDiamond());
+    }
+
+    [Fact]
+    public void FishLSManagerPricesThePlays()
     {
         World.Fresh();
         new GameObject("GameManager").AddComponent<GameManager>();
@@ -92,22 +138,7 @@ public class FishTests
         fish.RefreshCount(JsonUtility.ToObject("{\"boughtFishGameCount\": 5, \"usedFishGameCount\": 1}"));
         Assert.Equal(0, fish.GetCurrentBuyCountCost(1));
         Assert.False(fish.CheckHasBuyChance());
-
         Assert.Equal(2, fish.GetRankRewardList(1).Count);
         Assert.Null(fish.GetRankRewardList(3));
-        GameObject list = new GameObject("RankList");
-        JsonValue rewards = JsonUtility.ToObject("[{\"type\": 1001, \"num\": 500}, {\"type\": 3001, \"num\": 1}]");
-        Base.FishRankItemRewardController.Create("1", list, Resources.Load<GameObject>("Fish/FishRankRewardItem"),
-            RewardInfo.CreateRewardInfo(rewards).GetItems());
-        Transform row = list.transform.GetChild(0);
-        Assert.Equal("1", row.Find("fish_reward_rank_lab").GetComponent<UILabel>().text);
-        Transform grid = row.Find("reward_item_grid");
-        Assert.Equal(2, grid.childCount);
-        Assert.Equal("500", grid.Find("0/knapsack_item_num_label").GetComponent<UILabel>().text);
-        Assert.Equal("3001", grid.Find("1/knapsack_item_icon").GetComponent<UISprite>().spriteName);
-        Assert.False(row.Find("baseContentItem").gameObject.activeSelf);
-
-        // TestFish, as the engine starts it in a scene.
-        Assert.Equal(4, new GameObject("Test").AddComponent<TestFish>().sceneId);
     }
 }
