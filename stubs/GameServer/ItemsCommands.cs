@@ -1,6 +1,6 @@
 // The stand-in game server's item commands (client: KnapsackManager, RewardManager and
-// Base.BuyMoneyPanelController, GiftManager): the role's "knapsack" of {type, num}, its buy counts and
-// its gifts; "gid" is the player's gpId. Profile, ItemNum, AddItem and Items serve other areas too.
+// Base.BuyMoneyPanelController, GiftManager): the role's "knapsack" of {type, num}, its buy counts, and
+// the gifts; "gid" is the player's gpId. Profile, ItemNum, AddItem and Items serve other areas too.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -102,15 +102,10 @@ public partial class CommandTable
         return BuyCurrency(fields, 1006, "buyHscInfo");
     }
 
-    // The role's holiday gifts (GiftManager.PullGift).
+    // The player's holiday gifts (GiftManager.PullGift).
     [Command(22020)]
     private JObject Gifts(JObject fields)
     {
-        JObject profile = Profile(fields);
-        if (profile == null)
-        {
-            return Status(BAD_FIELDS);
-        }
-        return new JObject { { "gifts", profile["gifts"] ?? new JArray() } };
+        return new JObject { { "gifts", state_["gifts"] } };
     }
 }
