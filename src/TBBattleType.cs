@@ -10,4 +10,7 @@ public enum TBBattleType
     friendsPlayBattle = 2,
     battleOfHonor = 26,
     gvgBattle = 4,
+    heroStoryBattle = 21,
+    heroImproveBattle = 25,
+    guildPointBattle = 5,
 }
