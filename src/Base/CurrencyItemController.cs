@@ -47,6 +47,8 @@ namespace Base
 		public void Refresh(int currencyType, bool isShowAddBtn = true)
 		{
 			mBehavior.gameObject.SetActive(true);
+			// Named by its type, so that each counter of the bar has a path of its own.
+			mBehavior.gameObject.name = currencyType.ToString();
 			mCurrencyType = currencyType;
 			if(currencyType == ItemDefine.ITEM_TYPE_TILI)
 			{

@@ -55,31 +55,31 @@ public class ItemsTests
     {
         GuildTests.LogIn();
         GuildTests.OpenGuild();
-        GuildBattleMainPanelCtr.Create(null);
+        GuildTests.Tile(8);
         Player.Click("GuildBattleMainPanel/EnterBtn");
-        Assert.True(World.FramesUntil(() => Player.Shown("GuildWarPanel/Currency/CurrencyShow")));
-        Transform[] bar = GameObject.Find("GuildWarPanel/Currency/CurrencyShow/Grid").transform.Cast<Transform>().Skip(1).ToArray();
-        Assert.Equal(new[] { "60/60", "1,000", "100" }, bar.Select(item => item.Find("Val").GetComponent<UILabel>().text));
+        const string BAR = "GuildWarPanel/Currency/CurrencyShow/Grid/";
+        Assert.True(World.FramesUntil(() => Player.Shown(BAR + "1002")));
+        Assert.Equal(new[] { "60/60", "1,000", "100" }, new[] { "1004", "1001", "1002" }.Select(type => Player.Text(BAR + type + "/Val")));
 
-        bar[1].Find("Add").SendMessage("OnClick");
+        Player.Click(BAR + "1001/Add");
         Assert.Equal("Buy Gold", Player.Text(ANCHOR + "BuyMoneyPanel/Title"));
         Assert.Equal("10", Player.Text(ANCHOR + "BuyMoneyPanel/Cost/Num"));
         Assert.Equal("1000", Player.Text(ANCHOR + "BuyMoneyPanel/Get/Num"));
         Player.Click(ANCHOR + "BuyMoneyPanel/ConfirmBtn");
-        Assert.True(World.FramesUntil(() => bar[1].Find("Val").GetComponent<UILabel>().text == "2,000"));
-        Assert.Equal("90", bar[2].Find("Val").GetComponent<UILabel>().text);
+        Assert.True(World.FramesUntil(() => Player.Text(BAR + "1001/Val") == "2,000"));
+        Assert.Equal("90", Player.Text(BAR + "1002/Val"));
         Assert.Equal("20", Player.Text(ANCHOR + "BuyMoneyPanel/Cost/Num"));
         Assert.Equal("9/10", Player.Text(ANCHOR + "BuyMoneyPanel/Remain/Times"));
         Player.Click(ANCHOR + "BuyMoneyPanel/ConfirmBtn");
-        Assert.True(World.FramesUntil(() => bar[1].Find("Val").GetComponent<UILabel>().text == "3,200"));
+        Assert.True(World.FramesUntil(() => Player.Text(BAR + "1001/Val") == "3,200"));
         Assert.Equal("40", Player.Text(ANCHOR + "BuyMoneyPanel/Cost/Num"));
         Player.Click(ANCHOR + "BuyMoneyPanel/CancelBtn");
 
-        bar[0].Find("Add").SendMessage("OnClick");
+        Player.Click(BAR + "1004/Add");
         Assert.Equal("Buy Stamina", Player.Text(ANCHOR + "BuyMoneyPanel/Title"));
         Player.Click(ANCHOR + "BuyMoneyPanel/ConfirmBtn");
-        Assert.True(World.FramesUntil(() => bar[0].Find("Val").GetComponent<UILabel>().text == "120/60"));
-        Assert.Equal("20", bar[2].Find("Val").GetComponent<UILabel>().text);
+        Assert.True(World.FramesUntil(() => Player.Text(BAR + "1004/Val") == "120/60"));
+        Assert.Equal("20", Player.Text(BAR + "1002/Val"));
         Assert.Equal("100", Player.Text(ANCHOR + "BuyMoneyPanel/Cost/Num"));
     }
 
