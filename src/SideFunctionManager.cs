@@ -1,11 +1,11 @@
 /// <summary>
 /// The side function list of the main screen; its entries are lit through "notif_ui" by their
-/// function id.
+/// function id (the friends one as the new friend request notice lights it).
 /// </summary>
 public class SideFunctionManager
 {
     public enum HDLIST
     {
-        FRIENDS = 10005,
+        FRIENDS = 10006,
     }
 }

@@ -4,10 +4,13 @@ using UnityEngine;
 namespace Base
 {
 	/// <summary>
-	/// The costumes owned of one type, each with its icon, name and level, the worn one marked.
+	/// The costumes owned of one type, each with its icon, name and level, the worn one marked, and
+	/// a button that recycles it.
 	/// </summary>
 	public class FashionDetailView
 	{
+		private const short RECYCLE_COMMAND = 28122;
+
 		private LSharpBehavior mBehavior;
 		private UIGrid mGrid;
 		private GameObject mPreItem;
@@ -43,10 +46,36 @@ namespace Base
 				item.transform.Find("name").GetComponent<UILabel>().text = KnapsackManager.GetInstance().GetItemName(id);
 				item.transform.Find("level").GetComponent<UILabel>().text = "Lv." + FashionManager.GetInstance().GetFashionInfo(id).GetLevel();
 				item.transform.Find("dressed").gameObject.SetActive(id == dressId);
+				int fashionId = id;
+				UIEventListener.Get(item.transform.Find("recycle_btn").gameObject).onClick = (go) => OnRecycle(fashionId, type);
 			}
 			mEmptyLabel.gameObject.SetActive(ids.Count == 0);
 			mEmptyLabel.text = LanguageManager.GetInstance().GetText("fashion_none_tip");
 			mGrid.repositionNow = true;
+		}
+
+		/// <summary>
+		/// Recycling a costume, once confirmed, gives back what its levels cost (diamonds aside)
+		/// and the costume item.
+		/// </summary>
+		private void OnRecycle(int id, int type)
+		{
+			List<string> names = new List<string>();
+			foreach (KnapsackItem item in new FashionRecycleRewardInfo().GetFashionRecycleReward(id))
+			{
+				names.Add(KnapsackManager.GetInstance().GetItemName(item.GetItemType()) + " x" + item.GetOffset());
+			}
+			ConfirmDlg.CreateConfirm((go) =>
+			{
+				SocketNetCommand cmd = new SocketNetCommand(RECYCLE_COMMAND, (json) =>
+				{
+					RewardManager.GetInstance().ProcessCurrency(json);
+					FashionManager.GetInstance().GetFashionInfoMap().Remove(id);
+					Refresh(type);
+				});
+				cmd.AddField("id", id);
+				SocketManager.GetInstance().Send(cmd);
+			}, null, string.Format(LanguageManager.GetInstance().GetText("fashion_recycle_tip"), string.Join(", ", names.ToArray())));
 		}
 	}
 }

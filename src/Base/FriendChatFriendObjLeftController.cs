@@ -5,8 +5,8 @@ using UnityEngine;
 namespace Base
 {
     /// <summary>
-    /// The contact column of the private chat. Choosing a contact opens its messages on the right;
-    /// currentGpid is the contact open there.
+    /// The contact column of the private chat: the recent contacts, then the other friends.
+    /// Choosing a contact opens its messages on the right; currentGpid is the contact open there.
     /// </summary>
     public class FriendChatFriendObjLeftController
     {
@@ -37,7 +37,15 @@ namespace Base
         public void InitDynamicPart(TAG tag)
         {
             mContactGrid.gameObject.PurgeChildren(true);
-            List<FriendData> contacts = FriendChatDataManager.GetInstance().GetRecentContacts();
+            List<FriendData> contacts = new List<FriendData>(FriendChatDataManager.GetInstance().GetRecentContacts());
+            // The friends not chatted with yet follow the recent contacts.
+            foreach (FriendInfo friend in FriendManager.GetInstance().GetFriendList())
+            {
+                if (!contacts.Exists(c => c.gpId == friend.uid.ToString()))
+                {
+                    contacts.Add(new FriendData(friend));
+                }
+            }
             foreach (FriendData data in contacts)
             {
                 FriendData contact = data;

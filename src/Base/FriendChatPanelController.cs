@@ -43,6 +43,7 @@ namespace Base
                 mFriendPage = FriendChatFriendObjController.Create(mContentPos);
             }
             mFriendPage.leftPart.InitDynamicPart(TAG.Friend_Contacts);
+            mFriendPage.RefreshFriendData(0f);
             ShowPage(true);
         }
 

@@ -24,6 +24,14 @@ namespace Data
             level = JsonUtility.GetInt(json, "level", 0);
         }
 
+        public FriendData(FriendInfo info)
+        {
+            gpId = info.uid.ToString();
+            name = info.nickName;
+            icon = info.iconId;
+            level = info.level;
+        }
+
         public void Refresh(JsonValue json)
         {
             FriendData now = new FriendData(json);

@@ -649,6 +649,9 @@ namespace Base {
                     LanguageManager.GetInstance().GetText("refuse_propose_lab"));
             } else if (type == 3022) {
                 bool isa = (mMarryMaills[0].Get("isAccept").GetInt() == 1);
+                if (isa) {
+                    MarriedEffectCtr.Create(PlayerInfo.GetInstance().GetName(), name);
+                }
                 ConfirmDlg dlg = ConfirmDlg.CreateConfirm(
                     (GameObject go) => {
                         mMarryMaills.RemoveAt(0);
@@ -717,6 +720,7 @@ namespace Base {
                 MarriageManager.GetInstance().mMarriedTime = GameManager.GetInstance().GetCurrentTime();
                 MarriageManager.GetInstance().mCouple = mMarryMaills[0].Get("fromGpId").GetInt();
                 PlayerInfo.GetInstance().CoupleName_ = mMarryMaills[0].Get("fromName").GetString();
+                MarriedEffectCtr.Create(PlayerInfo.GetInstance().GetName(), PlayerInfo.GetInstance().CoupleName_);
                 mMarryMaills.RemoveAt(0);
                 WriteMarriageJsonToFile();
                 isCanCreateMarryBox = true;

@@ -495,9 +495,8 @@ namespace Base
                 mPointsLevel[key] = 0;
             }
             mRemainPoint = 0;
-            // This loop stops below mRingLevel, while InitRingInfo includes the current level, so
-            // the two can give different totals for the same ring.
-            for (int i = 0; i < mRingLevel; i++)
+            // As InitRingInfo counts them: the points of ring levels 0 to the current one.
+            for (int i = 0; i <= mRingLevel; i++)
             {
                 mRemainPoint += mRingLevelConfigs[i].addPropPoint_;
             }

@@ -6,7 +6,8 @@ namespace Base
 	/// A function button of the main screen, made from its navigation row under a parent and named
 	/// after the nav id. A click runs the click delegate when one is set, else opens the row's path
 	/// once its unlock condition holds. It hides on "close_button" and shows on "open_button" for
-	/// its id, and its red dot follows "notif_ui".
+	/// its id (closed from the start when NotifyContext holds it closed), and its red dot follows
+	/// "notif_ui".
 	/// </summary>
 	public class OpButton
 	{
@@ -58,6 +59,7 @@ namespace Base
 			{
 				mNotify.SetActive(NotifyContext.GetInstance().GetNotifyIsOpen(navId));
 			}
+			mObj.SetActive(!NotifyContext.GetInstance().GetButtonIsClosed(navId));
 			UIEventListener.Get(mObj).onClick = OnClick;
 			EventNotificationCenter.GetInstance().AddListener<int>("close_button", OnCloseButton);
 			EventNotificationCenter.GetInstance().AddListener<int>("open_button", OnOpenButton);

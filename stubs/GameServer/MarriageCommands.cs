@@ -7,6 +7,9 @@ public partial class CommandTable
 {
     private const int NO_COUPLE = 9604;
     private const int RING_CANNOT_LEVEL = 9607;
+    private const int RING_MATERIAL = 3104;
+    private const int PROPOSE_RING = 3103;
+    private const int PROPOSER_MARRIED = 9602;
 
     private JObject Marriage()
     {
@@ -24,25 +27,39 @@ public partial class CommandTable
         return new JObject { { "coupleIntimacy", Marriage()["intimacy"] } };
     }
 
-    // MarriageRingPanelCtr.OnLevelUp: the next level needs its intimacy and costs its rings (item 3104).
+    // MarriageRingPanelCtr.OnLevelUp: the next level needs its intimacy and costs its rings (item
+    // 3104 of the knapsack).
     [Command(28113)]
     private JObject RingLevelUp(JObject fields)
     {
         JObject m = Marriage();
+        JObject profile = Profile(fields);
         int next = (int)m["ringLevel"] + 1;
         JArray levels = (JArray)m["ringLevels"];
-        if ((int)m["couple"] == 0)
+        if ((int)m["couple"] == 0 || profile == null)
         {
             return Status(NO_COUPLE);
         }
-        if (next >= levels.Count || (int)m["intimacy"] < (int)levels[next]["intimacy"] || (int)m["material"] < (int)levels[next]["cost"])
+        if (next >= levels.Count || (int)m["intimacy"] < (int)levels[next]["intimacy"] || ItemNum(profile, RING_MATERIAL) < (int)levels[next]["cost"])
         {
             return Status(RING_CANNOT_LEVEL);
         }
         int cost = (int)levels[next]["cost"];
         m["ringLevel"] = next;
-        m["material"] = (int)m["material"] - cost;
-        return new JObject { { "costInfo", new JArray(new JObject { { "type", 3104 }, { "num", cost } }) } };
+        AddItem(profile, RING_MATERIAL, -cost);
+        return new JObject { { "costInfo", Items(RING_MATERIAL, cost) } };
+    }
+
+    // MarriageRingPanelCtr.Reset: the points spent come back for "resetCost".
+    [Command(28115)]
+    private JObject RingPointReset(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        if ((int)Marriage()["couple"] == 0 || profile == null)
+        {
+            return Status(NO_COUPLE);
+        }
+        return Pay(profile, new JObject { { "costInfo", Marriage()["resetCost"] }, { "rewardInfo", new JArray() } }, () => Marriage()["pointMap"] = new JObject());
     }
 
     // RingPointItemCtr: one remaining point onto the attribute "id"; the points are those of the
@@ -83,10 +100,12 @@ public partial class CommandTable
         return (JObject)((JArray)state_["roles"])[0]["gameProfile"];
     }
 
+    // The account of the player asked for: only the partner's is known.
     [Command(20030)]
     private JObject CoupleAccount(JObject fields)
     {
-        return (JObject)Marriage()["coupleAccount"];
+        JObject account = (JObject)Marriage()["coupleAccount"];
+        return (string)fields["targetGpId"] == (string)account["targetGpId"] ? account : Status(NO_COUPLE);
     }
 
     [Command(22611)]
@@ -157,5 +176,56 @@ public partial class CommandTable
             answer["fashions"] = deal["fashions"];
         }
         return answer;
+    }
+
+    // Base.ProposePanelCtr: a proposal to a friend costs a proposal ring (item 3103). The friend
+    // answers at once as the server holds it: one without a partner ("couple") accepts, and the
+    // answer comes to the proposer as a 3022 notice.
+    [Command(28111)]
+    private JObject Propose(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        JToken friend = FindByGpId((JArray)Social()["friends"], (int?)fields["targetGpId"] ?? 0);
+        if (profile == null || friend == null || (int)Marriage()["couple"] != 0)
+        {
+            return Status(PROPOSER_MARRIED);
+        }
+        JObject answer = Pay(profile, new JObject { { "costInfo", Items(PROPOSE_RING, 1) }, { "rewardInfo", new JArray() } }, () => { });
+        if (answer["sc"] != null)
+        {
+            return answer;
+        }
+        bool accept = ((int?)friend["couple"] ?? 0) == 0;
+        if (accept)
+        {
+            Marriage()["couple"] = friend["gpId"];
+            Marriage()["intimacy"] = 0;
+            friend["couple"] = profile["gpId"];
+            profile["coupleName"] = friend["name"];
+        }
+        JObject content = new JObject { { "isAccept", accept ? 1 : 0 }, { "fromGpId", friend["gpId"] }, { "fromName", friend["name"] },
+            { "fromIcon", friend["icon"] }, { "fromLevel", friend["level"] } };
+        answer["msgs"] = new JArray(new JObject { { "msgId", System.Guid.NewGuid().ToString("N") }, { "type", 3022 }, { "createTime", Now() },
+            { "vaildEndTime", Now() + 86400 }, { "content", content.ToString(Newtonsoft.Json.Formatting.None) } });
+        return answer;
+    }
+
+    // Base.FashionDetailView.OnRecycle: an owned costume leaves "fashionInfo" for what its levels
+    // cost ("fashionLevelCosts", by level from 1; diamonds are not given back) and the costume
+    // item.
+    [Command(28122)]
+    private JObject RecycleFashion(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        string id = (string)fields["id"] ?? "";
+        JToken fashion = profile == null ? null : profile["fashionInfo"].FirstOrDefault(f => (string)f["id"] == id);
+        JToken costs = Marriage()["fashionLevelCosts"][id];
+        if (fashion == null || costs == null)
+        {
+            return Status(BAD_FIELDS);
+        }
+        JArray reward = new JArray(costs.Take((int)fashion["level"]).SelectMany(c => c).Where(c => (int)c["type"] != DIAMOND_TYPE));
+        reward.Add(new JObject { { "type", fashion["id"] }, { "num", 1 } });
+        return Pay(profile, new JObject { { "costInfo", new JArray() }, { "rewardInfo", reward } }, () => fashion.Remove());
     }
 }

@@ -8,18 +8,27 @@ using Newtonsoft.Json.Linq;
 
 public partial class CommandTable
 {
+    private const string MAIN_STORE = "play";
+
+    // The goods of the store asked for: the game's own store ("play", or none named) sells
+    // "goods", another store its "storeGoods" (nothing when it has none).
+    private JToken StoreGoods(JObject fields)
+    {
+        string storeId = (string)fields["storeId"] ?? MAIN_STORE;
+        return storeId == MAIN_STORE ? state_["goods"] : state_["storeGoods"][storeId] ?? new JArray();
+    }
+
     [Command(301)]
     private JObject ShopGoods(JObject fields)
     {
-        JToken store = state_["storeGoods"][(string)fields["storeId"] ?? ""];
-        return new JObject { { "goods", store ?? state_["goods"] } };
+        return new JObject { { "goods", StoreGoods(fields) } };
     }
 
     // "orderNo" for the good; the platform's payment takes it from there.
     [Command(302)]
     private JObject ShopOrder(JObject fields)
     {
-        JToken good = state_["goods"].FirstOrDefault(g => (int)g["id"] == ((int?)fields["goodId"] ?? 0));
+        JToken good = StoreGoods(fields).FirstOrDefault(g => (int)g["id"] == ((int?)fields["goodId"] ?? 0));
         string buyer = (string)fields["loginId"] ?? (string)fields["gpId"];
         if (good == null || string.IsNullOrEmpty(buyer))
         {
@@ -212,6 +221,13 @@ public partial class CommandTable
                 count["count"] = bought + num;
             }
         });
+    }
+
+    // Base.GiftStorePanelController: the daily-limited rows of a store, with today's purchases.
+    [Command(22502)]
+    private JObject StoreRows(JObject fields)
+    {
+        return new JObject { { "items", state_["hsStores"][(string)fields["shopType"] ?? ""] ?? new JArray() } };
     }
 
     [Command(22503)]

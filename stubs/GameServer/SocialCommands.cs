@@ -96,18 +96,52 @@ public partial class CommandTable
         return new JObject { { "id", System.Guid.NewGuid().ToString("N") } };
     }
 
-    // MailManager.SendGetMailDataRequest: the mails as they stand.
+    // MailManager.SendGetMailDataRequest: the mails created after "lastTime" (0: all of them).
     [Command(22101)]
     private JObject MailList(JObject fields)
     {
-        return new JObject { { "msgs", Social()["mails"] } };
+        long lastTime = (long?)fields["lastTime"] ?? 0;
+        return new JObject { { "msgs", new JArray(Social()["mails"].Where(m => (long)m["createTime"] > lastTime)) } };
+    }
+
+    private JToken FindMail(JObject fields)
+    {
+        return ((JArray)Social()["mails"]).FirstOrDefault(m => (string)m["msgId"] == (string)fields["msgId"]);
+    }
+
+    // Base.MailPanelController: a mail's attachments are given once.
+    [Command(22104)]
+    private JObject TakeMailAttachment(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        JToken mail = FindMail(fields);
+        if (profile == null || mail == null || mail["rewardInfo"] == null || (bool?)mail["isRecv"] == true)
+        {
+            return Status(NO_MAIL);
+        }
+        mail["isRead"] = true;
+        mail["isRecv"] = true;
+        return Pay(profile, new JObject { { "costInfo", new JArray() }, { "rewardInfo", mail["rewardInfo"] } }, () => { });
+    }
+
+    // Base.MailPanelController
+    [Command(22102)]
+    private JObject DeleteMail(JObject fields)
+    {
+        JToken mail = FindMail(fields);
+        if (mail == null)
+        {
+            return Status(NO_MAIL);
+        }
+        mail.Remove();
+        return new JObject();
     }
 
     // MailManager.SendReadMailRequest
     [Command(22103)]
     private JObject ReadMail(JObject fields)
     {
-        JToken mail = ((JArray)Social()["mails"]).FirstOrDefault(m => (string)m["msgId"] == (string)fields["msgId"]);
+        JToken mail = FindMail(fields);
         if (mail == null)
         {
             return Status(NO_MAIL);
@@ -184,5 +218,44 @@ public partial class CommandTable
             { "popularity", zone["popularity"] },
             { "showPlayers", new JArray(zone["showPlayers"].Skip((int?)fields["mbIndex"] ?? 0).Take(size)) },
         };
+    }
+
+    // Base.MainZonePanelCtr.SendFlower: a flower of "flowerActions" costs its costInfo and adds its
+    // popularity to the target's zone, whose log gets the gift.
+    [Command(28107)]
+    private JObject SendFlower(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        string target = (string)fields["targetGpId"];
+        JObject zone = Social()["zones"][target ?? ""] as JObject;
+        JToken action = Social()["flowerActions"][(string)fields["actionId"] ?? ""];
+        if (profile == null || zone == null || action == null || target == (string)profile["gpId"])
+        {
+            return Status(NO_ZONE);
+        }
+        return Pay(profile, new JObject { { "costInfo", action["costInfo"] }, { "rewardInfo", new JArray() } }, () =>
+        {
+            zone["popularity"] = (int)zone["popularity"] + (int)action["flower"];
+            ((JArray)zone["showPlayers"]).Insert(0, new JObject { { "id", System.Guid.NewGuid().ToString("N") }, { "fromGpId", profile["gpId"] },
+                { "fromName", profile["name"] }, { "fromIcon", profile["icon"] }, { "fromLevel", profile["hero"]["level"] }, { "actionType", 1 },
+                { "actionId", fields["actionId"] }, { "num", 1 }, { "createdAt", Now() } });
+        });
+    }
+
+    // Another player's card, from the friend record or else the zone that the server holds.
+    private JToken PlayerCard(string gpId)
+    {
+        int uid;
+        JToken friend = int.TryParse(gpId, out uid) ? FindByGpId((JArray)Social()["friends"], uid) : null;
+        JToken zone = Social()["zones"][gpId ?? ""];
+        return friend ?? (zone == null ? null : zone["targetInfo"]);
+    }
+
+    // Base.MarriedPanelCtr.SendGetTeamInfo: the card of the player asked for.
+    [Command(20011)]
+    private JObject TargetInfo(JObject fields)
+    {
+        JToken card = PlayerCard((string)fields["targetGpId"]);
+        return card == null ? Status(NO_ZONE) : new JObject { { "targetInfo", card } };
     }
 }
