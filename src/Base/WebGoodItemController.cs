@@ -43,7 +43,7 @@ namespace Base
 			mGoodsInfo = goodsInfo;
 			mShop = shop;
 			mShopType = shopType;
-			mTitleLabel.text = goodsInfo.GetName();
+			mTitleLabel.text = LanguageManager.GetInstance().GetText(goodsInfo.GetName());
 			mPriceLabel.text = GamePlatform.GetInstance().GetDefaultPrice(goodsInfo.GetPrice().ToString(), shopType.ToString());
 			mIconSprite.spriteName = ICON_NAME + goodsInfo.GetIcon();
 			UIEventListener.Get(mBuyBtn).onClick = OnBuy;

@@ -41,6 +41,15 @@ public static class Player
     {
         return GameObject.Find(path) != null;
     }
+
+    // A button of the main screen (under BasePanel, e.g. "LeftTable/10125") clicked once it is
+    // there.
+    public static void ClickMain(string button)
+    {
+        string path = "DragonMainScene/Container/BasePanel/" + button;
+        Assert.True(World.FramesUntil(() => Shown(path)));
+        Click(path);
+    }
 }
 
 public class ItemsTests
@@ -145,7 +154,7 @@ public class ItemsTests
         const string OFFERS = ANCHOR + "offsersGiftPanel/";
         int diamond = KnapsackManager.GetInstance().GetDiamond();
         int coin = KnapsackManager.GetInstance().GetCoin();
-        OffersGiftPanelController.Create();
+        Player.ClickMain("TopRightGrid/10151");
         Assert.True(World.FramesUntil(() => GameObject.Find(OFFERS + "Tabs").transform.childCount == 2));
         Transform[] tabs = GameObject.Find(OFFERS + "Tabs").transform.Cast<Transform>().ToArray();
         Assert.Equal("Power pack", tabs[0].Find("Title").GetComponent<UILabel>().text);

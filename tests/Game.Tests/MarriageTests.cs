@@ -1,74 +1,93 @@
+using System.Linq;
 using Base;
 using UnityEngine;
 using Xunit;
 
 public class MarriageTests
 {
-    // The program started, its managers loaded (the marriage manager among them, with its ring
-    // tables) and fed the player's profile as the login does.
-    private static void StartMarried(string marryInfo)
-    {
-        World.Fresh();
-        Server.Connect();
-        new GameObject("GameManager").AddComponent<GameManager>();
-        int progress = 0;
-        GameModuleManager.GetInstance().StartCoroutine(GameModuleManager.GetInstance().LoadConfigs(value => progress = value));
-        Assert.True(World.FramesUntil(() => progress == 100));
-        EventNotificationCenter.GetInstance().Broadcast<JsonValue>("fetch_player_info", JsonUtility.ToObject(
-            "{\"knapsack\": [{\"type\": 3104, \"num\": 3}], \"coupleTaskRecv\": 1, \"marryInfo\": " + marryInfo + "}"));
-    }
+    private const string ANCHOR = "UIRoot/Camera2D/Anchor/";
+    private const string MAIN = "DragonMainScene/Container/BasePanel/";
 
     private static string Text(GameObject panel, string path)
     {
         return panel.transform.Find(path).GetComponent<UILabel>().text;
     }
 
-    [Fact]
-    public void RingPanelShowsTheRingAndLevelsItUp()
+    private static bool Tipped(string text)
     {
-        StartMarried("{\"couple\": 10002, \"ringLevel\": 0, \"pointMap\": {}}");
-        Assert.True(MarriageManager.GetInstance().isMarried);
-        Assert.Equal(1, MarriageManager.GetInstance().mRemainPoint);
-
-        GameObject panel = MarriageRingPanelCtr.Create().gameObject;
-        Assert.True(World.FramesUntil(() => Text(panel, "NowIntimacy") != ""));
-        Assert.Equal("0", Text(panel, "RingNowLevel"));
-        Assert.Equal("3/2", Text(panel, "Cost_Info_Item/knapsack_item_num_lab"));
-        Assert.Equal("10", panel.transform.Find("PropGrid").GetChild(0).Find("prop_value_label").GetComponent<UILabel>().text);
-
-        UIEventListener.Get(panel.transform.Find("LeveUpBtn").gameObject).onClick(null);
-        Assert.True(World.FramesUntil(() => Text(panel, "RingNowLevel") == "1"));
-        Assert.Equal("1/5", Text(panel, "Cost_Info_Item/knapsack_item_num_lab"));
-        Assert.Equal("2", Text(panel, "RemainPointValueLab"));
+        return World.FramesUntil(() => EngineHost.Roots.Any(go => go.name == "WeakTipPanel" && go.transform.Find("weaktip_text_label").GetComponent<UILabel>().text == text));
     }
 
     [Fact]
-    public void ProposeListsOnlyFriendsWhoCanMarryAndHandsOnThePick()
+    public void RingPanelLevelsUpWithTheKnapsacksCapsulesShowsAllStatsAndResetsThePoints()
     {
         Player.LogIn();
-        Assert.True(World.FramesUntil(() => HeroManager.GetInstance().GetHeroInfo() != null));
-        FriendManager.GetInstance().SendGetFriendRequest();
-        Assert.True(World.FramesUntil(() => FriendManager.GetInstance().GetFriendCount() > 0));
-        // The server's friends are below level 15: none to propose to.
-        ProposeDropPanelCtr.Create(null);
-        GameObject panel = AssetBundleLoad.Instance.GetSpecialObj("ProposeDropFriendList");
-        Assert.Equal("No friend can be proposed to", Text(panel, "BG/ListIsNullTip/tip_label"));
-        Assert.Equal(0, panel.transform.Find("Grid").childCount);
-        Object.Destroy(panel);
+        Player.ClickMain("LeftTable/10125");
+        Player.Click(ANCHOR + "MarriedPanel/mRingBtn");
+        const string RING = ANCHOR + "MarriageRingPanel/";
+        Assert.True(World.FramesUntil(() => Player.Text(RING + "NowIntimacy") != ""));
+        Assert.Equal("0", Player.Text(RING + "RingNowLevel"));
+        Assert.Equal("3/2", Player.Text(RING + "Cost_Info_Item/knapsack_item_num_lab"));
+        Player.Click(RING + "TotalBtn");
+        Assert.Equal("All stats", Player.Text(RING + "NowPropObj/prop_title_label"));
+        Assert.Equal("Attack:10", Player.Text(RING + "NowPropObj/prop_grid/prop_item/Label"));
+        Player.Click(RING + "NowPropObj/close_zone");
+        Assert.False(Player.Shown(RING + "NowPropObj"));
 
-        FriendManager.GetInstance().LoadFriendList(JsonUtility.ToObject("{\"friends\": [" +
-            "{\"gpId\": 10002, \"name\": \"Aria\", \"level\": 20, \"heroId\": 2, \"vipLevel\": 3}," +
-            "{\"gpId\": 10003, \"name\": \"Borin\", \"level\": 30, \"heroId\": 1}]}"));
-        FriendInfo picked = null;
-        ProposeDropPanelCtr.Create(info => picked = info);
-        panel = AssetBundleLoad.Instance.GetSpecialObj("ProposeDropFriendList");
-        Transform row = panel.transform.Find("Grid").GetChild(0);
-        Assert.Equal(1, panel.transform.Find("Grid").childCount);
-        Assert.Equal("Aria", Text(row.gameObject, "friend_name_label"));
-        Assert.Equal("VIP 3", Text(row.gameObject, "vip_level_lab"));
-        UIEventListener.Get(row.Find("SelectItemBtn").gameObject).onClick(null);
-        Assert.Equal(10002, picked.uid);
-        Assert.True(World.FramesUntil(() => panel == null));
+        // The capsules are the knapsack's, checked and taken on both sides.
+        Player.Click(RING + "LeveUpBtn");
+        Assert.True(World.FramesUntil(() => Player.Text(RING + "RingNowLevel") == "1"));
+        Assert.Equal(1, KnapsackManager.GetInstance().GetItemNum(3104));
+        Assert.Equal("1/5", Player.Text(RING + "Cost_Info_Item/knapsack_item_num_lab"));
+        Assert.Equal("2", Player.Text(RING + "RemainPointValueLab"));
+
+        Player.Click(RING + "RingPointItemGrid/RingPointItem/point_add_btn");
+        Assert.True(World.FramesUntil(() => Player.Text(RING + "RemainPointValueLab") == "1"));
+        Assert.Equal("Lv.1", Player.Text(RING + "RingPointItemGrid/RingPointItem/point_level_label"));
+        int diamond = KnapsackManager.GetInstance().GetDiamond();
+        Player.Click(RING + "ResetBtn");
+        Player.Click(ANCHOR + "CostDialog/info_confirm_btn");
+        Assert.True(World.FramesUntil(() => Player.Text(RING + "RemainPointValueLab") == "2"));
+        Assert.Equal("Lv.0", Player.Text(RING + "RingPointItemGrid/RingPointItem/point_level_label"));
+        Assert.Equal(diamond - 20, KnapsackManager.GetInstance().GetDiamond());
+    }
+
+    [Fact]
+    public void AnUnmarriedPlayerProposesToAFriendWhoCanMarryAndTheirYesWedsThem()
+    {
+        Player.LogIn();
+        Player.ClickMain("LeftTable/10125");
+        Assert.False(Player.Shown(MAIN + "LeftTable/10117"));
+        Player.Click(ANCHOR + "MarriedPanel/mDivorceBtn");
+        Player.Click(ANCHOR + "NewConfirmDlg/ConfirmBtn");
+        Assert.True(World.FramesUntil(() => !Player.Shown(MAIN + "LeftTable/10125")));
+
+        Player.ClickMain("LeftTable/10117");
+        const string PROPOSE = ANCHOR + "ProposePanel/";
+        Assert.Equal("1/1", Player.Text(PROPOSE + "ring_icon/ring_num_label"));
+        Player.Click(PROPOSE + "propose_btn");
+        Assert.True(Tipped("Choose a friend to propose to."));
+        Assert.True(World.FramesUntil(() => FriendManager.GetInstance().GetFriendCount() == 3));
+        // Only Cora is from level 15 and plays another hero.
+        Player.Click(PROPOSE + "choose_btn");
+        Transform grid = GameObject.Find(ANCHOR + "ProposeDropFriendList/Grid").transform;
+        Assert.Equal(1, grid.childCount);
+        Assert.Equal("VIP 2", Text(grid.GetChild(0).gameObject, "vip_level_lab"));
+        UIEventListener.Get(grid.GetChild(0).Find("SelectItemBtn").gameObject).onClick(null);
+        Assert.Equal("Cora", Player.Text(PROPOSE + "target_name_label"));
+
+        Player.Click(PROPOSE + "propose_btn");
+        Assert.True(World.FramesUntil(() => !Player.Shown(ANCHOR + "ProposePanel")));
+        Assert.Equal(0, KnapsackManager.GetInstance().GetItemNum(3103));
+        Assert.True(World.FramesUntil(() => Player.Shown(ANCHOR + "Marriage_effect")));
+        Assert.Equal("Player", Player.Text(ANCHOR + "Marriage_effect/name1"));
+        Assert.Equal("Cora", Player.Text(ANCHOR + "Marriage_effect/name2"));
+        Assert.Equal("Cora accepted your proposal!", Player.Text(ANCHOR + "NewConfirmDlg/Content"));
+        Assert.True(MarriageManager.GetInstance().isMarried);
+        Assert.True(Player.Shown(MAIN + "LeftTable/10125"));
+        Assert.False(Player.Shown(MAIN + "LeftTable/10117"));
+        // Grown in 0.3 s, shown 2.5 s, faded in 0.3 s, gone 2 s later.
+        Assert.True(World.FramesUntil(() => !Player.Shown(ANCHOR + "Marriage_effect"), 150));
     }
 
     [Fact]
@@ -76,7 +95,7 @@ public class MarriageTests
     {
         Player.LogIn();
         Assert.True(World.FramesUntil(() => MarriageManager.GetInstance().isMarried));
-        NavigationManager.Instance.OpenPage(NavigationDataManager.instance.GetNavPathConfig(10125).path);
+        Player.ClickMain("LeftTable/10125");
         GameObject panel = AssetBundleLoad.Instance.GetSpecialObj("MarriedPanel");
         Assert.Equal("Aria", Text(panel, "mCoupleNameLab"));
         Assert.Equal("Silver Ring", Text(panel, "mRingName"));
@@ -105,7 +124,7 @@ public class MarriageTests
         Assert.True(World.FramesUntil(() => MarriageManager.GetInstance().isMarried));
         // The profile's costumes reach FashionManager with the login.
         Assert.Equal(2, FashionManager.GetInstance().GetFashionInfo(830101).GetLevel());
-        NavigationManager.Instance.OpenPage(NavigationDataManager.instance.GetNavPathConfig(10125).path);
+        Player.ClickMain("LeftTable/10125");
         GameObject married = AssetBundleLoad.Instance.GetSpecialObj("MarriedPanel");
         UIEventListener.Get(married.transform.Find("mBuyFashionBtn").gameObject).onClick(null);
         GameObject panel = AssetBundleLoad.Instance.GetSpecialObj("BuyFashionPanel");
@@ -121,20 +140,30 @@ public class MarriageTests
         Assert.Equal("Wedding dress", Text(tip, "reward_list/reward_item/knapsack_item_name_label"));
     }
     [Fact]
-    public void RecyclingAFashionRefundsItsLevelCostsButNotDiamonds()
+    public void RecyclingAnOutfitGivesBackItsLevelCostsButNotDiamondsAndTheOutfitItem()
     {
         Player.LogIn();
-        Assert.True(World.FramesUntil(() => FashionManager.GetInstance().GetFashionInfo(830101) != null));
-        // Level 2 of quality 2 cost 5 of item 3201 and 10 diamonds: the items come back, with the costume.
-        System.Collections.Generic.List<KnapsackItem> reward = new FashionRecycleRewardInfo().GetFashionRecycleReward(830101);
-        Assert.Equal(new[] { "3201:5", "830101:1" }, reward.ConvertAll(r => r.GetItemType() + ":" + r.GetOffset()).ToArray());
+        Player.ClickMain("LeftTable/10099");
+        const string DETAIL = ANCHOR + "FashionMainPanel/mDetailObj/";
+        Assert.True(World.FramesUntil(() => Player.Shown(DETAIL + "fashion_grid/fashion_item")));
+        int diamond = KnapsackManager.GetInstance().GetDiamond();
+        // Level 2 of quality 2 cost 5 of item 3201 and 10 diamonds.
+        Player.Click(DETAIL + "fashion_grid/fashion_item/recycle_btn");
+        Assert.Equal("Recycle this outfit? You get: Outfit gift bag x5, Festival robe x1", Player.Text(ANCHOR + "ConfirmDlg(Clone)/Content"));
+        Player.Click(ANCHOR + "ConfirmDlg(Clone)/ConfirmBtn");
+        Assert.True(World.FramesUntil(() => KnapsackManager.GetInstance().GetItemNum(3201) == 5));
+        Assert.Equal(1, KnapsackManager.GetInstance().GetItemNum(830101));
+        Assert.Equal(diamond, KnapsackManager.GetInstance().GetDiamond());
+        Assert.Null(FashionManager.GetInstance().GetFashionInfo(830101));
+        Assert.True(World.FramesUntil(() => Player.Shown(DETAIL + "fashion_empty_label")));
     }
     [Fact]
     public void FashionPanelShowsTheOwnedOutfitsByTypeAndSwitchesTabs()
     {
         Player.LogIn();
         Assert.True(World.FramesUntil(() => FashionManager.GetInstance().GetFashionInfo(830101) != null));
-        GameObject panel = AssetBundleLoad.Instance.CreateGameObject("FashionMainPanel");
+        Player.ClickMain("LeftTable/10099");
+        GameObject panel = GameObject.Find(ANCHOR + "FashionMainPanel");
         Assert.Equal("Outfits owned: " + FashionManager.GetInstance().GetFashionInfoMap().Count, Text(panel, "mFashionDetailTitleLab"));
         Transform tabs = panel.transform.Find("mTabs");
         Assert.Equal("Clothes", Text(tabs.gameObject, "fashion_type_item_1/mTypeName"));
@@ -148,19 +177,6 @@ public class MarriageTests
         Assert.True(tabs.Find("fashion_type_item_2/mCheckSign").gameObject.activeSelf);
         Assert.False(panel.transform.Find("tipIcon").gameObject.activeSelf);
         Assert.True(panel.transform.Find("mDetailObj/fashion_empty_label").gameObject.activeSelf);
-    }
-    [Fact]
-    public void MarriedEffectShowsBothNamesThenRemovesItself()
-    {
-        Player.LogIn();
-        GameObject effect = MarriedEffectCtr.Create("Player", "Aria").gameObject;
-        Assert.Equal("Aria", Text(effect, "name2"));
-        Assert.True(World.FramesUntil(() => effect.transform.Find("name1").localScale == Vector3.one));
-        Assert.Equal("Player", Text(effect, "name1"));
-        // Grown in 0.3 s, shown 2.5 s, faded in 0.3 s, gone 2 s later.
-        World.Frames(40);
-        Assert.True(effect != null);
-        Assert.True(World.FramesUntil(() => effect == null, 100));
     }
     [Fact]
     public void FashionPropGainIsNextLessCurrentAndZeroWhenNotANumber()

@@ -26,7 +26,7 @@ public class ShopTests
     public void VipPanelShowsTheLevelAndTheGoodsOnSale()
     {
         Player.LogIn();
-        AssetBundleLoad.Instance.CreateGameObject("VipPanel");
+        Player.ClickMain("LeftTable/10003");
         Assert.True(World.FramesUntil(() => Goods().Length == 2));
         Assert.Equal("VIP0", Player.Text(VIP + "Upper/Info/Level"));
         Assert.Equal("0/100", Player.Text(VIP + "Upper/Info/Exp/Label"));
@@ -41,7 +41,7 @@ public class ShopTests
         // Nothing in the start makes the guild manager yet (the payment reads the guild's name).
         new Base.GuildManager(new GameObject("Guild").AddComponent<LSharpBehavior>());
         int diamond = KnapsackManager.GetInstance().GetDiamond();
-        AssetBundleLoad.Instance.CreateGameObject("VipPanel");
+        Player.ClickMain("LeftTable/10003");
         Assert.True(World.FramesUntil(() => Goods().Length == 2));
         Goods()[1].Find("PriceBtn").SendMessage("OnClick");
         Assert.True(World.FramesUntil(() => !Player.Shown(VIP)));
@@ -55,7 +55,7 @@ public class ShopTests
         Player.LogIn();
         int diamond = KnapsackManager.GetInstance().GetDiamond();
         int coin = KnapsackManager.GetInstance().GetCoin();
-        AssetBundleLoad.Instance.CreateGameObject("VipPanel");
+        Player.ClickMain("LeftTable/10003");
         Assert.True(World.FramesUntil(() => Goods().Length == 2));
         Player.Click(VIP + "Upper/DetailBtn");
         Assert.True(World.FramesUntil(() => Player.Shown(DETAIL + "Title")));
@@ -86,8 +86,9 @@ public class ShopTests
     {
         HeroWorld.LogIn();
         const string OTHER = "UIRoot/Camera2D/Anchor/OtherVipPanel/";
-        GameObject refer = AssetBundleLoad.Instance.CreateGameObject("OtherVipPanel");
-        BaseBehavior.GetControllerObj<Base.OtherVipController>(refer).InitTargetInfo("10002_1", "10002", 1, 1, "Friend");
+        // The married panel tops up for the partner.
+        Player.ClickMain("LeftTable/10125");
+        Player.Click("UIRoot/Camera2D/Anchor/MarriedPanel/mChargeBtn");
         Assert.True(World.FramesUntil(() => Shown(OTHER + "Down/Grid").Length == 2));
         Transform good = Shown(OTHER + "Down/Grid")[1];
         Assert.Equal("300 Diamonds", good.Find("Title").GetComponent<UILabel>().text);
@@ -102,7 +103,7 @@ public class ShopTests
         const string A = "UIRoot/Camera2D/Anchor/";
         HeroWorld.LogIn();
         int diamond = KnapsackManager.GetInstance().GetDiamond();
-        AssetBundleLoad.Instance.CreateGameObject("VipPanel");
+        Player.ClickMain("LeftTable/10003");
         Assert.True(World.FramesUntil(() => Goods().Length == 2));
         Player.Click(VIP + "Upper/MoreBtn");
         Assert.Equal("Choose a store", Player.Text(A + "ChoosePayOffersGift/Title"));
@@ -113,14 +114,16 @@ public class ShopTests
         Assert.False(Player.Shown(A + "ChoosePayOffersGift"));
 
         const string MORE = A + "BjShopMorePanel/";
-        Assert.True(World.FramesUntil(() => Player.Text(MORE + "Down/Grid/Good/Title") == "good_name_p_c_th_1"));
+        Assert.True(World.FramesUntil(() => Player.Text(MORE + "Down/Grid/Good/Title") == "120 Diamonds"));
         Assert.Single(Shown(MORE + "Down/Grid"));
         Assert.True(Player.Shown(MORE + "Mai/Mai/Selected"));
         Player.Click(MORE + "Mai/Card");
         Assert.False(Player.Shown(MORE + "Mai/Mai/Selected"));
         Assert.True(Player.Shown(MORE + "Mai/Card/Selected"));
+        // The store's own good takes an order.
         Shown(MORE + "Down/Grid")[0].Find("BuyBtn").SendMessage("OnClick");
         World.Frames(20);
+        Assert.DoesNotContain(EngineHost.Roots, go => go.name == "WeakTipPanel" && go.transform.Find("weaktip_text_label").GetComponent<UILabel>().text == "Purchase failed.");
         Assert.Equal(diamond, KnapsackManager.GetInstance().GetDiamond());
 
         // The form of the Indonesian builds opens the same shop for the store clicked.
@@ -151,7 +154,7 @@ public class ShopTests
     public void LuckyNumberPanelShowsTheRanksAndRewardsAndADrawCostsScoresWhileTheyLast()
     {
         Player.LogIn();
-        AssetBundleLoad.Instance.CreateGameObject("LuckyNumPanel");
+        Player.ClickMain("TopRightGrid/10152");
         int score = LuckyScore();
         Transform[] ranks = Shown(LUCKY + "RightGrid");
         Assert.Equal("Ann", ranks[0].Find("Name").GetComponent<UILabel>().text);
@@ -195,16 +198,13 @@ public class ShopTests
         return row.Find(path).GetComponent<UILabel>().text;
     }
 
+    private const string STORES = "UIRoot/Camera2D/Anchor/GiftStorePanel/";
+
+    // The gift stores from the main screen, on the VIP daily bags.
     private static Base.StoreGiftBagContentController VipDailyStore()
     {
-        var bags = new System.Collections.Generic.Dictionary<int, Base.GiftStoreItemInfo>();
-        foreach (string level in new[] { "0", "1" })
-        {
-            var row = JsonUtility.ToObject("{\"vipLevel\": " + level + ", \"index\": 1, \"rewardInfo\": [{\"type\": 1001, \"num\": 800}], \"costInfo\": [{\"type\": 1002, \"num\": 5}], \"vipGiftNormalCostInfo\": [{\"type\": 1002, \"num\": 10}]}");
-            var info = new Base.DailyGiftStoreItemInfo(new Base.DailyGiftConfig(row));
-            bags[info.GetId()] = info;
-        }
-        return Base.StoreGiftBagContentController.CreateVIP(new GameObject("VipStore"), new Base.GiftBasicStore(bags, "Renews at 0:00"), Base.GStoreType.mei_ri);
+        Player.ClickMain("TopRightGrid/10153");
+        return GameObject.Find(STORES + "content_pos/vip_daily_content_panel").GetComponent<Base.StoreGiftBagContentController>();
     }
 
     [Fact]
@@ -213,7 +213,7 @@ public class ShopTests
         Player.LogIn();
         int coin = KnapsackManager.GetInstance().GetCoin();
         Base.StoreGiftBagContentController store = VipDailyStore();
-        Transform[] rows = Shown("VipStore/vip_daily_content_panel/Sv/Grid");
+        Transform[] rows = Shown(STORES + "content_pos/vip_daily_content_panel/Sv/Grid");
         Assert.Equal("Current VIP: 0", store.vipLab.text);
         Assert.Equal("Renews at 0:00", store.mRefreshLabel.text);
         Assert.Equal("VIP0", Label(rows[0], "Vip"));
@@ -230,10 +230,9 @@ public class ShopTests
         Assert.Equal(coin + 800, KnapsackManager.GetInstance().GetCoin());
 
         // The store built again knows the bag of the day is claimed.
-        Object.Destroy(store.transform.parent.gameObject);
-        World.Frames(1);
-        VipDailyStore();
-        rows = Shown("VipStore/vip_daily_content_panel/Sv/Grid");
+        Player.Click(STORES + "mall_tab");
+        Player.Click(STORES + "daily_tab");
+        rows = Shown(STORES + "content_pos/vip_daily_content_panel/Sv/Grid");
         Assert.False(rows[0].Find("BuyBtn").gameObject.activeSelf);
         Assert.Equal("Claimed", Label(rows[0], "BoughtBtn/Label"));
     }
@@ -255,18 +254,14 @@ public class ShopTests
     [Fact]
     public void DailyMallSellsUpToTheVipCountAtRisingPricesAndRefusesWhatThePlayerCannotPay()
     {
-        const string MALL = "Mall/store_giftBag_content_panel/Sv/Grid/";
+        const string MALL = STORES + "content_pos/store_giftBag_content_panel/Sv/Grid/";
         const string DIALOG = "UIRoot/Camera2D/Anchor/CostItemsDialog/";
         Player.LogIn();
         int diamond = KnapsackManager.GetInstance().GetDiamond();
         int coin = KnapsackManager.GetInstance().GetCoin();
-        var configs = Base.StoreManager.GetInstance().GetCurDailyMallGfitBagConfigs(Base.KeyConfig.TYPE_MALL_DAY_GIFT);
-        var gifts = new System.Collections.Generic.Dictionary<int, Base.GiftStoreItemInfo>
-        {
-            { 90001, new Base.DailyMallGiftStoreItemInfo(configs[1]) },
-            { 3001, new Base.DailyMallGiftStoreItemInfo(configs[2]) },
-        };
-        Base.StoreGiftBagContentController.Create(new GameObject("Mall"), new Base.GiftBasicStore(gifts, ""), Base.GStoreType.mall);
+        Player.ClickMain("TopRightGrid/10153");
+        Player.Click(STORES + "mall_tab");
+        // The first gift is the box named for its index, the second shows its reward.
         Assert.Equal("Gold chest", Player.Text(MALL + "1/Name1"));
         Assert.Equal("icon_zi_zonghebao", GameObject.Find(MALL + "1/Box").GetComponent<UISprite>().spriteName);
         Assert.Equal("10", Player.Text(MALL + "1/Cost/Val"));
@@ -287,7 +282,7 @@ public class ShopTests
         Assert.True(Player.Shown(MALL + "1/BoughtBtn"));
         Assert.Equal(diamond - 30, KnapsackManager.GetInstance().GetDiamond());
         Assert.Equal(coin + 1000, KnapsackManager.GetInstance().GetCoin());
-        Press(GameObject.Find("Mall/store_giftBag_content_panel/Sv/Grid").transform.Find("1/BuyBtn"));
+        Press(GameObject.Find(MALL + "1").transform.Find("BuyBtn"));
         Assert.True(Tipped("None left today"));
 
         Player.Click(MALL + "2/BuyBtn");
@@ -301,10 +296,11 @@ public class ShopTests
     {
         Player.LogIn();
         int coin = KnapsackManager.GetInstance().GetCoin();
-        GameObject pre = AssetBundleLoad.Instance.LoadObject<GameObject>("HSstoreItem", ".prefab");
-        GameObject shelf = new GameObject("HS");
-        Base.HSstoreItemController.Create(pre, shelf, new Base.HSstoreItemInfo(3, JsonUtility.ToObject("{\"itemIndex\": 0, \"type\": 3001, \"num\": 2, \"currency\": 30, \"currencyType\": 1001, \"dailyBuyCount\": 2}")));
-        Transform row = shelf.transform.GetChild(0);
+        Player.ClickMain("TopRightGrid/10153");
+        Player.Click(STORES + "hs_tab");
+        Assert.True(World.FramesUntil(() => Player.Shown(STORES + "content_pos/hs_grid/HSstoreItem")));
+        Transform shelf = GameObject.Find(STORES + "content_pos/hs_grid").transform;
+        Transform row = shelf.GetChild(0);
         Assert.Equal("2/2", Label(row, "item_can_buy_label"));
         Assert.Equal("2", Label(row, "store_item_num_label"));
         Assert.Contains("30", Label(row, "store_currency_val_label"));
@@ -319,10 +315,15 @@ public class ShopTests
         Press(row.Find("store_buy_btn"));
         Assert.True(Tipped("Sold out today"));
 
-        Base.HSstoreItemController.Create(pre, shelf, new Base.HSstoreItemInfo(3, JsonUtility.ToObject("{\"itemIndex\": 1, \"type\": 3002, \"num\": 1, \"currency\": 5000, \"currencyType\": 1001, \"dailyBuyCount\": 1}")));
-        Press(shelf.transform.GetChild(1).Find("store_buy_btn"));
+        Press(shelf.GetChild(1).Find("store_buy_btn"));
         Assert.True(Tipped("Not enough gold"));
-        Assert.Equal("1/1", Label(shelf.transform.GetChild(1), "item_can_buy_label"));
+        Assert.Equal("1/1", Label(shelf.GetChild(1), "item_can_buy_label"));
+
+        // The store opened again has today's purchases from the server.
+        Player.Click(STORES + "daily_tab");
+        Player.Click(STORES + "hs_tab");
+        Assert.True(World.FramesUntil(() => Player.Shown(STORES + "content_pos/hs_grid/HSstoreItem")));
+        Assert.Equal("0/2", Label(GameObject.Find(STORES + "content_pos/hs_grid").transform.GetChild(0), "item_can_buy_label"));
 
         // The soul-stone shop buys its rows with the same command.
         const string GRID = "Shop/ShopEStonePanel/store_item_scrollView/store_item_grid";

@@ -1,39 +1,36 @@
 using System;
 using System.Collections;
+using System.Linq;
 using Base;
 using UnityEngine;
 using Xunit;
 
 public class SocialTests
 {
-    // The program started and the player logged in as the user does.
-    private static MailManager Start()
+    [Fact]
+    public void MailPanelReadsTakesAndDeletesTheMails()
     {
         Player.LogIn();
-        return MailManager.GetInstance();
-    }
+        Player.ClickMain("RightList/List/RightTable/10007");
+        const string MAIL = ANCHOR + "MailPanel/";
+        Assert.True(World.FramesUntil(() => Player.Shown(MAIL + "mail_grid/m2")));
+        Assert.Equal("Welcome", Player.Text(MAIL + "mail_grid/m1/title_label"));
+        Assert.True(Player.Shown(MAIL + "mail_grid/m1/attachment_sign"));
+        Assert.False(Player.Shown(MAIL + "mail_grid/m2/attachment_sign"));
 
-    [Fact]
-    public void MailsArriveAtLoginAndAreReadCollectedAndDeleted()
-    {
-        MailManager mail = Start();
-        Assert.True(World.FramesUntil(() => mail.GetAllMailData().Count == 2));
-        MailInfo gift = mail.GetSystemMailData()[0];
-        Assert.Equal("Welcome", gift.title);
-        Assert.True(gift.hasAttachment);
-        Assert.Equal("Hi there!", mail.GetPersonalMailData()[0].contentDes);
-        Assert.Equal(2, mail.GetNoReadMailCount());
+        int coin = KnapsackManager.GetInstance().GetCoin();
+        Player.Click(MAIL + "mail_grid/m1");
+        Assert.Equal("A gift for you.", Player.Text(MAIL + "read_obj/mail_content_label"));
+        Assert.Equal("50", Player.Text(MAIL + "read_obj/reward_grid/reward_item/knapsack_item_num_label"));
+        Player.Click(MAIL + "read_obj/take_btn");
+        Assert.True(World.FramesUntil(() => KnapsackManager.GetInstance().GetCoin() == coin + 50));
+        Assert.False(Player.Shown(MAIL + "read_obj/take_btn"));
+        Assert.True(World.FramesUntil(() => !Player.Shown(MAIL + "mail_grid/m1/attachment_sign") && !Player.Shown(MAIL + "mail_grid/m1/unread_sign")));
 
-        mail.SendReadMailRequest(mail.GetPersonalMailData()[0]);
-        Assert.True(World.FramesUntil(() => mail.GetPersonalMailData()[0].isRead));
-        mail.SetRecvMail(gift);
-        mail.UpdateMailSort();
-        Assert.True(gift.isRecv);
-        Assert.Equal(0, mail.GetNoReadMailCount());
-
-        mail.DeleteMailByIndexAndType("m1", MailInfo.MailType.SystemMail, true);
-        Assert.Empty(mail.GetSystemMailData());
-        Assert.Single(mail.GetPersonalMailData());
+        Player.Click(MAIL + "read_obj/delete_btn");
+        Assert.True(World.FramesUntil(() => !Player.Shown(MAIL + "mail_grid/m1")));
+        Assert.False(Player.Shown(MAIL + "read_obj"));
+        Assert.Equal("Hello", Player.Text(MAIL + "mail_grid/m2/title_label"));
     }
 
     private static Transform Find(string path)
@@ -53,19 +50,12 @@ public class SocialTests
         UIEventListener.Get(go).onClick(go);
     }
 
-    private static void LoadFriends()
-    {
-        FriendManager.GetInstance().SendGetFriendBackListRequest();
-        FriendManager.GetInstance().SendGetFriendRequest();
-        Assert.True(World.FramesUntil(() => FriendManager.GetInstance().GetFriendCount() == 2 && FriendManager.GetInstance().IsInBlackList(10009)));
-    }
-
     [Fact]
     public void ChatSettingsShowTheBlackListAndSetTheLevelLimits()
     {
-        Start();
-        LoadFriends();
-        FriendChatPanelController.Create();
+        Player.LogIn();
+        Player.ClickMain("RightList/List/RightTable/10006");
+        Assert.True(World.FramesUntil(() => FriendManager.GetInstance().GetFriendCount() == 3));
         Click("FriendChatPanel/option_tab_btn");
         const string OPTION = "FriendChatPanel/content_pos/friendChatPanel_option/";
         Assert.True(World.FramesUntil(() => Find(OPTION + "scrolPanel/itemGrid").childCount == 1));
@@ -89,17 +79,16 @@ public class SocialTests
     }
 
     [Fact]
-    public void PrivateChatShowsTheContactAndSendsAMessage()
+    public void FriendsButtonListsTheRecentContactsThenTheFriendsAndChats()
     {
-        Start();
-        LoadFriends();
+        Player.LogIn();
         bool isNew;
         FriendChatDataManager.GetInstance().SendOrReceiveMessage("10002", JsonUtility.ToObject("{\"isSend\": false, \"time\": 1700000000, \"txt\": \"Hi!\"}"),
             new Data.FriendData(JsonUtility.ToObject("{\"gpId\": \"10002\", \"name\": \"Aria\", \"icon\": 3, \"level\": 12}")), out isNew);
-        FriendChatPanelController.Create();
+        Player.ClickMain("RightList/List/RightTable/10006");
         const string PAGE = "FriendChatPanel/content_pos/friendChatPanel_friend/";
-        World.Frames(1);
-        Assert.Equal("Aria", Text(PAGE + "left_part/contact_grid/10002/name_label"));
+        Assert.True(World.FramesUntil(() => Find(PAGE + "left_part/contact_grid").childCount == 3));
+        Assert.Equal(new[] { "Aria", "Borin", "Cora" }, Find(PAGE + "left_part/contact_grid").Cast<Transform>().Select(t => t.Find("name_label").GetComponent<UILabel>().text).ToArray());
         Assert.True(Find(PAGE + "right_part/noContacts").gameObject.activeSelf);
 
         Click(PAGE + "left_part/contact_grid/10002");
@@ -159,6 +148,57 @@ public class SocialTests
         UIEventListener.Get(log.GetChild(0).Find("ItemToZoneBtn").gameObject).onClick(null);
         Assert.True(World.FramesUntil(() => Player.Text(ANCHOR + "MainZonePanel/owner_name_label") == "Aria"));
         Assert.Equal(0, Find(ANCHOR + "MainZonePanel/log_grid").childCount);
+    }
+
+    [Fact]
+    public void TheZoneLogAndThePartnersDetailsOpenThePlayersCard()
+    {
+        Player.LogIn();
+        Player.ClickMain("Upper/Head");
+        Player.Click(ANCHOR + "HeadPanel/MainzoneBtn");
+        const string LOG = ANCHOR + "MainZonePanel/log_grid/zone_player_item";
+        Assert.True(World.FramesUntil(() => Player.Shown(LOG)));
+        Player.Click(LOG + "/ItemIcon");
+        const string CARD = ANCHOR + "FriendInfoPanel/";
+        Assert.True(World.FramesUntil(() => Player.Shown(CARD + "name_label")));
+        Assert.Equal("Aria", Player.Text(CARD + "name_label"));
+        Assert.Equal("800", Player.Text(CARD + "power_label"));
+        Player.Click(CARD + "zone_btn");
+        Assert.False(Player.Shown(CARD));
+        Assert.True(World.FramesUntil(() => Player.Text(ANCHOR + "MainZonePanel/owner_name_label") == "Aria"));
+        Player.Click(ANCHOR + "MainZonePanel/CloseBtn");
+
+        // The partner's details ask the server for the partner's card.
+        Player.ClickMain("LeftTable/10125");
+        Player.Click(ANCHOR + "MarriedPanel/mLookLab");
+        Assert.True(World.FramesUntil(() => Player.Shown(CARD + "name_label")));
+        Assert.Equal("VIP1", Player.Text(CARD + "vip_label"));
+        Assert.Equal("12", Player.Text(CARD + "level_label"));
+    }
+
+    [Fact]
+    public void AFlowerToThePartnerCostsARoseAndAddsToTheirPopularityWhileRosesLast()
+    {
+        Player.LogIn();
+        Player.ClickMain("LeftTable/10125");
+        Player.Click(ANCHOR + "MarriedPanel/mFlowerBtn");
+        const string ZONE = ANCHOR + "MainZonePanel/";
+        Assert.True(World.FramesUntil(() => Player.Text(ZONE + "popularity_label") == "80"));
+        for (int roses = 2; roses >= 0; roses--)
+        {
+            Player.Click(ZONE + "flower_btn");
+            Player.Click(ZONE + "flower_obj/flower_grid/flower_item");
+            Assert.True(World.FramesUntil(() => KnapsackManager.GetInstance().GetItemNum(3041) == roses && Player.Text(ZONE + "popularity_label") == (110 - 10 * roses).ToString()));
+        }
+        Transform gift = Find(ZONE + "log_grid").GetChild(0);
+        Assert.Equal("Player", gift.Find("ItemNameLabel").GetComponent<UILabel>().text);
+        Assert.Equal("Flowers +10", gift.Find("addValueLab").GetComponent<UILabel>().text);
+
+        Player.Click(ZONE + "flower_btn");
+        Player.Click(ZONE + "flower_obj/flower_grid/flower_item");
+        Assert.True(World.FramesUntil(() => EngineHost.Roots.Any(go => go.name == "WeakTipPanel" && go.transform.Find("weaktip_text_label").GetComponent<UILabel>().text == "Not enough roses")));
+        World.Frames(10);
+        Assert.Equal("110", Player.Text(ZONE + "popularity_label"));
     }
 
     [Fact]
