@@ -59,4 +59,35 @@ public class BaseBattleSceneHandler
             HTSceneManager.GetInstance().LoadScene(scene.GetLastScene());
         }
     }
+
+    /// <summary>
+    /// Stops the battle and leaves it: back to the screens kept under it, or to the scene it was
+    /// entered from.
+    /// </summary>
+    public static void LeaveBattle()
+    {
+        TBViewBattleData.GetInstance().StopBattle();
+        if (HTSceneManager.GetInstance().GetCurrentScene().GetSceneBackUIState() == SceneBackUIState.storeContent)
+        {
+            HTSceneManager.GetInstance().RecoveryUIContext();
+        }
+        else
+        {
+            BackPreScene();
+        }
+    }
+
+    /// <summary>
+    /// Enters a battle of that type over the screens open now, which stay kept under it until the
+    /// battle is left (LeaveBattle, RecoveryUIContext).
+    /// </summary>
+    public static void EnterOverScreens(JsonValue battleParam, TBBattleType battleType)
+    {
+        string sceneName = BattleSceneFactory.GetSceneName(battleType, battleParam);
+        BattlePlayerScene scene = new BattlePlayerScene(battleParam, sceneName);
+        scene.Init();
+        scene.SetLastScene(HTSceneManager.GetInstance().GetCurrentScene());
+        scene.SetBackUIState(SceneBackUIState.storeContent);
+        HTSceneManager.GetInstance().LoadScene(scene);
+    }
 }

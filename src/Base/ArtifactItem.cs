@@ -4,8 +4,8 @@ namespace Base
 {
     /// <summary>
     /// The icon of an artifact (its level and stars) or of an empty artifact slot. A click goes to
-    /// the callback set, or to the promote panel of the artifact shown (in the promote panel's
-    /// list: selects it there).
+    /// the callback set, or in the promote panel's list selects the artifact there; an eidolon's
+    /// assist icon opens the assist detail of that eidolon, any other the promote panel.
     /// </summary>
     public class ArtifactItem
     {
@@ -99,6 +99,10 @@ namespace Base
                 {
                     mPromoteCtr.OnClockItem(mInfo.uid);
                 }
+            }
+            else if (mInfo != null && isAssistIcon)
+            {
+                ArtifactSmallPanelCtr.CreateAssistPanel(curEidolonId, mInfo.uid);
             }
             else if (mInfo != null)
             {

@@ -28,6 +28,7 @@ public class MarriageTests
         Assert.True(World.FramesUntil(() => Player.Text(RING + "NowIntimacy") != ""));
         Assert.Equal("0", Player.Text(RING + "RingNowLevel"));
         Assert.Equal("3/2", Player.Text(RING + "Cost_Info_Item/knapsack_item_num_lab"));
+        Assert.Equal("HP:", GameObject.Find(RING + "PropGrid").transform.GetChild(1).Find("prop_name_label").GetComponent<UILabel>().text);
         Player.Click(RING + "TotalBtn");
         Assert.Equal("All stats", Player.Text(RING + "NowPropObj/prop_title_label"));
         Assert.Equal("Attack:10", Player.Text(RING + "NowPropObj/prop_grid/prop_item/Label"));

@@ -154,7 +154,7 @@ public class ShopTests
     public void LuckyNumberPanelShowsTheRanksAndRewardsAndADrawCostsScoresWhileTheyLast()
     {
         Player.LogIn();
-        Player.ClickMain("TopRightGrid/10152");
+        Player.ClickMain("TopRightGrid/10172");
         int score = LuckyScore();
         Transform[] ranks = Shown(LUCKY + "RightGrid");
         Assert.Equal("Ann", ranks[0].Find("Name").GetComponent<UILabel>().text);
@@ -203,7 +203,7 @@ public class ShopTests
     // The gift stores from the main screen, on the VIP daily bags.
     private static Base.StoreGiftBagContentController VipDailyStore()
     {
-        Player.ClickMain("TopRightGrid/10153");
+        Player.ClickMain("TopRightGrid/10173");
         return GameObject.Find(STORES + "content_pos/vip_daily_content_panel").GetComponent<Base.StoreGiftBagContentController>();
     }
 
@@ -259,7 +259,7 @@ public class ShopTests
         Player.LogIn();
         int diamond = KnapsackManager.GetInstance().GetDiamond();
         int coin = KnapsackManager.GetInstance().GetCoin();
-        Player.ClickMain("TopRightGrid/10153");
+        Player.ClickMain("TopRightGrid/10173");
         Player.Click(STORES + "mall_tab");
         // The first gift is the box named for its index, the second shows its reward.
         Assert.Equal("Gold chest", Player.Text(MALL + "1/Name1"));
@@ -296,7 +296,7 @@ public class ShopTests
     {
         Player.LogIn();
         int coin = KnapsackManager.GetInstance().GetCoin();
-        Player.ClickMain("TopRightGrid/10153");
+        Player.ClickMain("TopRightGrid/10173");
         Player.Click(STORES + "hs_tab");
         Assert.True(World.FramesUntil(() => Player.Shown(STORES + "content_pos/hs_grid/HSstoreItem")));
         Transform shelf = GameObject.Find(STORES + "content_pos/hs_grid").transform;

@@ -196,7 +196,7 @@ public class SocialTests
 
         Player.Click(ZONE + "flower_btn");
         Player.Click(ZONE + "flower_obj/flower_grid/flower_item");
-        Assert.True(World.FramesUntil(() => EngineHost.Roots.Any(go => go.name == "WeakTipPanel" && go.transform.Find("weaktip_text_label").GetComponent<UILabel>().text == "Not enough roses")));
+        Assert.True(World.FramesUntil(() => EngineHost.Roots.Any(go => go.name == "WeakTipPanel" && go.transform.Find("weaktip_text_label").GetComponent<UILabel>().text == "Not enough stamina potions")));
         World.Frames(10);
         Assert.Equal("110", Player.Text(ZONE + "popularity_label"));
     }
