@@ -150,7 +150,7 @@ public class MarriageTests
         int diamond = KnapsackManager.GetInstance().GetDiamond();
         // Level 2 of quality 2 cost 5 of item 3201 and 10 diamonds.
         Player.Click(DETAIL + "fashion_grid/fashion_item/recycle_btn");
-        Assert.Equal("Recycle this outfit? You get: Outfit gift bag x5, Festival robe x1", Player.Text(ANCHOR + "ConfirmDlg(Clone)/Content"));
+        Assert.Equal("Recycle this outfit? You get: Gift Pack x5, Festival robe x1", Player.Text(ANCHOR + "ConfirmDlg(Clone)/Content"));
         Player.Click(ANCHOR + "ConfirmDlg(Clone)/ConfirmBtn");
         Assert.True(World.FramesUntil(() => KnapsackManager.GetInstance().GetItemNum(3201) == 5));
         Assert.Equal(1, KnapsackManager.GetInstance().GetItemNum(830101));

@@ -96,6 +96,7 @@ public class SocialTests
         Assert.Equal("Visit zone", Text(PAGE + "right_part/hasContacts/secondBtn/secondBtnLabel"));
         Assert.Equal("Hi!", Find(PAGE + "right_part/hasContacts/draggablePanel/leftPos").GetChild(0).Find("dialog_text_label").GetComponent<UILabel>().text);
 
+        int said = FriendChatDataManager.GetInstance().GetDialog("10002").Count;
         Find(PAGE + "right_part/inputArea").GetComponent<UIInput>().value = "Hello Aria";
         Click(PAGE + "right_part/sendBtn");
         Assert.True(World.FramesUntil(() => Find(PAGE + "right_part/hasContacts/draggablePanel/rightPos").childCount == 1));
@@ -103,7 +104,7 @@ public class SocialTests
         Assert.Equal("Hello Aria", sent.Find("dialog_text_label").GetComponent<UILabel>().text);
         Assert.Equal("Player", sent.Find("dialog_name_label").GetComponent<UILabel>().text);
         Assert.Equal(string.Empty, Find(PAGE + "right_part/inputArea").GetComponent<UIInput>().value);
-        Assert.Equal(2, FriendChatDataManager.GetInstance().GetDialog("10002").Count);
+        Assert.Equal(said + 1, FriendChatDataManager.GetInstance().GetDialog("10002").Count);
     }
 
     private const string ANCHOR = "UIRoot/Camera2D/Anchor/";
@@ -177,18 +178,26 @@ public class SocialTests
     }
 
     [Fact]
-    public void AFlowerToThePartnerCostsARoseAndAddsToTheirPopularityWhileRosesLast()
+    public void AFlowerToThePartnerCostsAPotionAndAddsToTheirPopularityWhilePotionsLast()
     {
         Player.LogIn();
+        // The welcome mail brings two stamina potions.
+        Player.ClickMain("RightList/List/RightTable/10007");
+        Assert.True(World.FramesUntil(() => Player.Shown(ANCHOR + "MailPanel/mail_grid/m1")));
+        Player.Click(ANCHOR + "MailPanel/mail_grid/m1");
+        Player.Click(ANCHOR + "MailPanel/read_obj/take_btn");
+        Assert.True(World.FramesUntil(() => KnapsackManager.GetInstance().GetItemNum(3041) == 2));
+        Player.Click(ANCHOR + "MailPanel/close_btn");
+
         Player.ClickMain("LeftTable/10125");
         Player.Click(ANCHOR + "MarriedPanel/mFlowerBtn");
         const string ZONE = ANCHOR + "MainZonePanel/";
         Assert.True(World.FramesUntil(() => Player.Text(ZONE + "popularity_label") == "80"));
-        for (int roses = 2; roses >= 0; roses--)
+        for (int potions = 1; potions >= 0; potions--)
         {
             Player.Click(ZONE + "flower_btn");
             Player.Click(ZONE + "flower_obj/flower_grid/flower_item");
-            Assert.True(World.FramesUntil(() => KnapsackManager.GetInstance().GetItemNum(3041) == roses && Player.Text(ZONE + "popularity_label") == (110 - 10 * roses).ToString()));
+            Assert.True(World.FramesUntil(() => KnapsackManager.GetInstance().GetItemNum(3041) == potions && Player.Text(ZONE + "popularity_label") == (100 - 10 * potions).ToString()));
         }
         Transform gift = Find(ZONE + "log_grid").GetChild(0);
         Assert.Equal("Player", gift.Find("ItemNameLabel").GetComponent<UILabel>().text);
@@ -198,7 +207,7 @@ public class SocialTests
         Player.Click(ZONE + "flower_obj/flower_grid/flower_item");
         Assert.True(World.FramesUntil(() => EngineHost.Roots.Any(go => go.name == "WeakTipPanel" && go.transform.Find("weaktip_text_label").GetComponent<UILabel>().text == "Not enough stamina potions")));
         World.Frames(10);
-        Assert.Equal("110", Player.Text(ZONE + "popularity_label"));
+        Assert.Equal("100", Player.Text(ZONE + "popularity_label"));
     }
 
     [Fact]
