@@ -51,6 +51,12 @@ namespace Base
 
         private void RefreshList()
         {
+            // A panel torn down with the engine, without its OnDestroy, only stops listening.
+            if (mBehavior == null)
+            {
+                OnDestroy();
+                return;
+            }
             NGUIUtility.ClearChildren(mMailGrid.gameObject);
             List<MailInfo> mails = MailManager.GetInstance().GetAllMailData();
             foreach (MailInfo mail in mails)
@@ -122,8 +128,12 @@ namespace Base
 
         private void OnClose(GameObject go)
         {
-            EventNotificationCenter.GetInstance().RemoveListener(MailManager.MailEvent.MAIL_DATA_UPDATE, RefreshList);
             mRoot.End();
+        }
+
+        public void OnDestroy()
+        {
+            EventNotificationCenter.GetInstance().RemoveListener(MailManager.MailEvent.MAIL_DATA_UPDATE, RefreshList);
         }
     }
 }

@@ -86,8 +86,10 @@ public class ShopTests
     {
         HeroWorld.LogIn();
         const string OTHER = "UIRoot/Camera2D/Anchor/OtherVipPanel/";
-        // The married panel tops up for the partner.
+        // The married panel tops up for the partner, once it has the partner's account.
         Player.ClickMain("LeftTable/10125");
+        Assert.True(World.FramesUntil(() => Player.Text("UIRoot/Camera2D/Anchor/MarriedPanel/mIntimacyLab") == "150"));
+        World.Frames(3);
         Player.Click("UIRoot/Camera2D/Anchor/MarriedPanel/mChargeBtn");
         Assert.True(World.FramesUntil(() => Shown(OTHER + "Down/Grid").Length == 2));
         Transform good = Shown(OTHER + "Down/Grid")[1];
