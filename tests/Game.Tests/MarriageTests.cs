@@ -57,6 +57,10 @@ public class MarriageTests
     public void AnUnmarriedPlayerProposesToAFriendWhoCanMarryAndTheirYesWedsThem()
     {
         Player.LogIn();
+        // The events panel opens at entry; the friend's answer shows once back on the main screen.
+        Assert.True(World.FramesUntil(() => Player.Shown(ANCHOR + "SummerActPanel")));
+        Player.Click(ANCHOR + "SummerActPanel/activityBase_right/activityBaseCloseBtn");
+        Assert.True(World.FramesUntil(() => !Player.Shown(ANCHOR + "SummerActPanel")));
         Player.ClickMain("LeftTable/10125");
         Assert.False(Player.Shown(MAIN + "LeftTable/10117"));
         Player.Click(ANCHOR + "MarriedPanel/mDivorceBtn");
