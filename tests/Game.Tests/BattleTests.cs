@@ -79,13 +79,9 @@ public class BattleTests
     public void AFriendBattlePlaysTheServersFightAndReopensTheChat()
     {
         Player.LogIn();
-        Assert.True(World.FramesUntil(() => Player.Shown(MAIN)));
-        bool isNew;
-        Base.FriendChatDataManager.GetInstance().SendOrReceiveMessage("10002", JsonUtility.ToObject("{\"isSend\": false, \"time\": 1700000000, \"txt\": \"Hi!\"}"),
-            new Data.FriendData(JsonUtility.ToObject("{\"gpId\": \"10002\", \"name\": \"Aria\", \"icon\": 3, \"level\": 12}")), out isNew);
-        Base.FriendChatPanelController.Create();
+        Player.ClickMain("RightList/List/RightTable/10006");
         const string PAGE = "FriendChatPanel/content_pos/friendChatPanel_friend/";
-        World.Frames(1);
+        Assert.True(World.FramesUntil(() => Player.Shown(PAGE + "left_part/contact_grid/10002")));
         Player.Click(PAGE + "left_part/contact_grid/10002");
         Assert.Equal("Fight", Player.Text(PAGE + "right_part/hasContacts/fightBtn/fightBtnLabel"));
         Player.Click(PAGE + "right_part/hasContacts/fightBtn");
