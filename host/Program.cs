@@ -2,6 +2,8 @@
 // folder, creates the object that carries GameManager, runs frames, and reads typed commands from
 // standard input, one a line:
 //   click PATH        sends OnClick to the object at PATH (NGUI's UIEventListener/UIButton react)
+//   drag PATH DX DY   presses the object at PATH, drags it by DX, DY pixels and lets it go
+//                     (OnPress, OnDrag, OnPress as NGUI's camera sends them)
 //   input PATH TEXT   sets the UIInput's value at PATH
 //   tree [PATH]       prints the active objects (from PATH) with the text of their UILabels
 //   frames N          runs N frames
@@ -49,6 +51,9 @@ public static class Program
 			{
 				case "click":
 					Click(rest);
+					break;
+				case "drag":
+					Drag(rest);
 					break;
 				case "input":
 					SetInput(rest);
@@ -119,6 +124,20 @@ public static class Program
 		{
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		}
+	}
+
+	private static void Drag(string rest)
+	{
+		string[] parts = rest.Split(' ');
+		GameObject go = Find(parts[0]);
+		float x, y;
+		if (go == null || parts.Length < 3 || !float.TryParse(parts[1], out x) || !float.TryParse(parts[2], out y))
+		{
+			return;
+		}
+		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnDrag", new Vector2(x, y), SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 	}
 
 	private static void Tap(string rest)

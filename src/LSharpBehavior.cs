@@ -31,7 +31,11 @@ public class LSharpBehavior : MonoBehaviour
 
     private void OnDestroy()
     {
-        CallController("OnDestroy");
+        // A controller that was never built has nothing to let go.
+        if (controller_ != null)
+        {
+            CallOn(controller_, "OnDestroy", new object[0]);
+        }
     }
 
     /// <summary>
