@@ -352,6 +352,8 @@ public class GuildTests
         Assert.Equal("Open daily", Text("GuildLandQuickOccupyPanel/Time"));
         Assert.Equal("20:00 — 22:00", Text("GuildLandQuickOccupyPanel/TimeVal"));
         Assert.False(Player.Shown("GuildLandQuickOccupyPanel/Points/Item"));
+        Player.Click("GuildLandQuickOccupyPanel/ExplainBtn");
+        Assert.Equal("Occupying lands", Text("GuildPointMessagePanel/Title"));
         held.Find("GoBtn").gameObject.SendMessage("OnClick");
         Assert.Equal("Ash Peak", Text("GuildLandOccupyTeamPanel/Title"));
     }

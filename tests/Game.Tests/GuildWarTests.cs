@@ -93,6 +93,9 @@ public class GuildWarTests
         Assert.Equal("S1.Dawn", Row("GuildBattleMainPanel/RankList/Grid", 0).Find("Detail/Name").GetComponent<UILabel>().text);
         Assert.Equal("S1.Dusk", Row("GuildBattleMainPanel/RankList/Grid", 1).Find("Detail/Name").GetComponent<UILabel>().text);
         Assert.Equal("0", Row("GuildBattleMainPanel/Buffs", 0).Find("buffItemLevel").GetComponent<UILabel>().text);
+        Player.Click("GuildBattleMainPanel/ActExplainBtn");
+        Assert.Equal("Guild activity", Player.Text("ExplainPanel/Title"));
+        Player.Click("ExplainPanel/CloseBtn");
 
         Player.Click("GuildBattleMainPanel/BuffBtn");
         Assert.Equal("150", Player.Text("GuildBattleBuffPanel/Remain"));

@@ -163,6 +163,8 @@ public class ShopTests
         Assert.Equal("1st.", ranks[0].Find("Rank").GetComponent<UILabel>().text);
         Assert.Equal("2-10", Shown(LUCKY + "reward_grid")[1].Find("reward_rank_lab").GetComponent<UILabel>().text);
         Assert.Equal("10 scores", Player.Text(LUCKY + "drawNumCostLab"));
+        Player.Click(LUCKY + "explain_btn");
+        Assert.Equal("Lucky number", Player.Text("ActivityExplainPanel/Title"));
 
         Player.Click(LUCKY + "DrawNumBtn");
         Assert.True(World.FramesUntil(() => Player.Text(LUCKY + "my_score_val") == (score - 10).ToString()));
