@@ -82,6 +82,11 @@ public class PlayerInfo : IBaseManager
         return name_;
     }
 
+    public void SetName(string name)
+    {
+        name_ = name;
+    }
+
     public int GetIcon()
     {
         return icon_;

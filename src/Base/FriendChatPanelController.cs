@@ -42,9 +42,10 @@ namespace Base
             {
                 mFriendPage = FriendChatFriendObjController.Create(mContentPos);
             }
+            // Shown first: the rows and the refresh need the page active.
+            ShowPage(true);
             mFriendPage.leftPart.InitDynamicPart(TAG.Friend_Contacts);
             mFriendPage.RefreshFriendData(0f);
-            ShowPage(true);
         }
 
         private void OnOptionTab(GameObject go)

@@ -30,6 +30,7 @@ namespace Base
             SocketNetCommand cmd = new SocketNetCommand(20029, (json) =>
             {
                 PlayerInfo.GetInstance().TitleType_ = type;
+                EventNotificationCenter.GetInstance().Broadcast<int>(SceneEvent.SET_TITLE_TYPE, type);
                 OnClose(null);
             });
             cmd.AddField("type", type);

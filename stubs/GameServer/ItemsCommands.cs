@@ -109,3 +109,33 @@ public partial class CommandTable
         return new JObject { { "gifts", state_["gifts"] } };
     }
 }
+
+// The head panel's gift codes (Base.CDKeyController): "cdKeys" of the state gives each code's
+// rewards; a role takes a code once (its "usedCdKeys").
+public partial class CommandTable
+{
+    private const int CD_KEY_UNKNOWN = 2601;
+    private const int CD_KEY_USED = 2602;
+
+    [Command(20032)]
+    private JObject UseCdKey(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        string code = ((string)fields["code"] ?? string.Empty).Trim();
+        JToken reward = state_["cdKeys"][code];
+        if (profile == null || reward == null)
+        {
+            return Status(CD_KEY_UNKNOWN);
+        }
+        if (profile["usedCdKeys"] == null)
+        {
+            profile["usedCdKeys"] = new JArray();
+        }
+        JArray used = (JArray)profile["usedCdKeys"];
+        if (used.Any(c => (string)c == code))
+        {
+            return Status(CD_KEY_USED);
+        }
+        return Pay(profile, new JObject { { "costInfo", new JArray() }, { "rewardInfo", reward } }, () => used.Add(code));
+    }
+}

@@ -94,6 +94,7 @@ public partial class CommandTable
 public partial class CommandTable
 {
     private const int TASKS_UNDONE = 9608;
+    private const int RED_PACKET_LIMIT = 9609;
 
     private JObject Role()
     {
@@ -151,11 +152,37 @@ public partial class CommandTable
         return new JObject();
     }
 
+    // The title under the name (0 the guild, 1 the partner), kept in the role's profile.
     [Command(20029)]
     private JObject TitleType(JObject fields)
     {
-        Role()["titleType"] = fields["type"];
+        JObject profile = Profile(fields);
+        int type = (int?)fields["type"] ?? -1;
+        if (profile == null || type < 0 || type > 1)
+        {
+            return Status(BAD_FIELDS);
+        }
+        profile["titleType"] = type;
         return new JObject();
+    }
+
+    // RedPacketCtr: a red packet to the partner costs "redPacketCost", at most
+    // "redPacketWeeklyLimit" a week (the role's "weeklyMoneyGiftCount").
+    [Command(28118)]
+    private JObject SendRedPacket(JObject fields)
+    {
+        JObject m = Marriage();
+        JObject profile = Profile(fields);
+        if (profile == null || (int)m["couple"] == 0 || ((int?)fields["targetGpId"] ?? 0) != (int)m["couple"])
+        {
+            return Status(NO_COUPLE);
+        }
+        int sent = (int?)profile["weeklyMoneyGiftCount"] ?? 0;
+        if (sent >= (int)m["redPacketWeeklyLimit"])
+        {
+            return Status(RED_PACKET_LIMIT);
+        }
+        return Pay(profile, new JObject { { "costInfo", m["redPacketCost"] }, { "rewardInfo", new JArray() } }, () => profile["weeklyMoneyGiftCount"] = sent + 1);
     }
     // BuyFashionPanelCtr: "isBuyCouple" picks the deal (0 single, 1 couple); the outfits bought join
     // the role's "fashionInfo".
