@@ -145,6 +145,42 @@ public class MarriageTests
         Assert.Equal("Wedding dress", Text(tip, "reward_list/reward_item/knapsack_item_name_label"));
     }
     [Fact]
+    public void TheOutfitsHandbookShowsEachGroupWithTheOwnedOutfitsLit()
+    {
+        Player.LogIn();
+        Player.ClickMain("LeftTable/10099");
+        Player.Click(ANCHOR + "FashionMainPanel/mHandbookBtn");
+        Transform[] groups = GameObject.Find(ANCHOR + "FashionHandBookPanel/GroupTable").transform.Cast<Transform>().ToArray();
+        Transform festival = groups.Single(g => g.Find("title").GetComponent<UILabel>().text == "Festival outfits");
+        Transform wedding = groups.Single(g => g.Find("title").GetComponent<UILabel>().text == "Wedding outfits");
+        Assert.Equal(2, wedding.Find("grid").childCount);
+        Assert.Equal(Color.grey, wedding.Find("grid").GetChild(0).GetComponent<KnapsackIconView>().icon_.color);
+        Assert.Equal(Color.white, festival.Find("grid").GetChild(0).GetComponent<KnapsackIconView>().icon_.color);
+    }
+
+    [Fact]
+    public void TheRedPacketPaysItsCostUpToTheWeeksCount()
+    {
+        Player.LogIn();
+        Player.ClickMain("LeftTable/10125");
+        Player.Click(ANCHOR + "MarriedPanel/mGetMoneyBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown(ANCHOR + "MarriedPanel/mSendMoneyBtn")));
+        int diamonds = KnapsackManager.GetInstance().GetItemNum(1002);
+        for (int sent = 0; sent < 2; sent++)
+        {
+            Player.Click(ANCHOR + "MarriedPanel/mSendMoneyBtn");
+            Assert.Equal(sent.ToString(), Player.Text(ANCHOR + "RedPacketPanel/WeeklyCount/Value"));
+            Player.Click(ANCHOR + "RedPacketPanel/SendBtn");
+            Assert.True(World.FramesUntil(() => !Player.Shown(ANCHOR + "RedPacketPanel")));
+        }
+        Assert.Equal(diamonds - 100, KnapsackManager.GetInstance().GetItemNum(1002));
+        Player.Click(ANCHOR + "MarriedPanel/mSendMoneyBtn");
+        Player.Click(ANCHOR + "RedPacketPanel/SendBtn");
+        Assert.True(Tipped("Could not send the red packet."));
+        Assert.Equal(diamonds - 100, KnapsackManager.GetInstance().GetItemNum(1002));
+    }
+
+    [Fact]
     public void RecyclingAnOutfitGivesBackItsLevelCostsButNotDiamondsAndTheOutfitItem()
     {
         Player.LogIn();

@@ -151,6 +151,70 @@ public class SocialTests
         Assert.Equal(0, Find(ANCHOR + "MainZonePanel/log_grid").childCount);
     }
 
+    private static void Input(string path, string text)
+    {
+        Find(path).GetComponent<UIInput>().value = text;
+    }
+
+    [Fact]
+    public void TheHeadPanelsTitleButtonSetsThePartnerTitle()
+    {
+        Player.LogIn();
+        Player.ClickMain("Upper/Head");
+        Player.Click(ANCHOR + "HeadPanel/head_set_title_type_btn");
+        Player.Click(ANCHOR + "SetTitleTypePanel/CoupleBtn");
+        Assert.True(World.FramesUntil(() => PlayerInfo.GetInstance().TitleType_ == 1 && !Player.Shown(ANCHOR + "SetTitleTypePanel")));
+    }
+
+    [Fact]
+    public void TheHeadPanelRenamesThePlayerToAFreeName()
+    {
+        Player.LogIn();
+        Player.ClickMain("Upper/Head");
+        Player.Click(ANCHOR + "HeadPanel/head_modify_name_btn");
+        Input(ANCHOR + "ModifyNamePanel/NameInput", "Aria");
+        Player.Click(ANCHOR + "ModifyNamePanel/OkBtn");
+        Assert.True(World.FramesUntil(() => LoginScreen.Tip() == "This name is already taken."));
+        Input(ANCHOR + "ModifyNamePanel/NameInput", "Hero");
+        Player.Click(ANCHOR + "ModifyNamePanel/OkBtn");
+        Assert.True(World.FramesUntil(() => Player.Text("DragonMainScene/Container/BasePanel/Upper/Name") == "Hero"));
+        Assert.Equal("Hero", Player.Text(ANCHOR + "HeadPanel/head_player_name_label"));
+        Assert.False(Player.Shown(ANCHOR + "ModifyNamePanel"));
+    }
+
+    [Fact]
+    public void TheHeadPanelsGiftCodeGrantsItsRewardsOnce()
+    {
+        Player.LogIn();
+        Player.ClickMain("Upper/Head");
+        Player.Click(ANCHOR + "HeadPanel/head_proble_btn");
+        int diamonds = KnapsackManager.GetInstance().GetItemNum(1002);
+        Input(ANCHOR + "CDKeyPanel/CodeInput", "WELCOME");
+        Player.Click(ANCHOR + "CDKeyPanel/OkBtn");
+        Assert.True(World.FramesUntil(() => KnapsackManager.GetInstance().GetItemNum(1002) == diamonds + 50));
+        Assert.Equal("Diamond", Text("RewardTipPanel/reward_list/reward_item/knapsack_item_name_label"));
+        Input(ANCHOR + "CDKeyPanel/CodeInput", "WELCOME");
+        Player.Click(ANCHOR + "CDKeyPanel/OkBtn");
+        Assert.True(World.FramesUntil(() => LoginScreen.Tip() == "This gift code has already been used."));
+        Assert.Equal(diamonds + 50, KnapsackManager.GetInstance().GetItemNum(1002));
+    }
+
+    [Fact]
+    public void TheFriendTabAfterTheSettingsListsTheContactsAndTheEmoticonsFillTheInput()
+    {
+        Player.LogIn();
+        Player.ClickMain("RightList/List/RightTable/10006");
+        Player.Click(ANCHOR + "FriendChatPanel/option_tab_btn");
+        Player.Click(ANCHOR + "FriendChatPanel/friend_tab_btn");
+        const string PAGE = ANCHOR + "FriendChatPanel/content_pos/friendChatPanel_friend/";
+        Assert.True(World.FramesUntil(() => Find(PAGE + "left_part/contact_grid").childCount == 3));
+        Assert.Equal("Borin", Player.Text(PAGE + "left_part/contact_grid/10003/name_label"));
+        Player.Click(PAGE + "right_part/imageBtn");
+        Assert.Equal(6, Find(PAGE + "right_part/phiz_site/phiz_scroll_view/phiz_grid").childCount);
+        Player.Click(PAGE + "right_part/phiz_site/phiz_scroll_view/phiz_grid/#3#");
+        Assert.Equal("#3#", Find(PAGE + "right_part/inputArea").GetComponent<UIInput>().value);
+    }
+
     [Fact]
     public void TheZoneLogAndThePartnersDetailsOpenThePlayersCard()
     {
