@@ -14,6 +14,8 @@ namespace Base
 		{
 			// Only the unit's own stats, attack to speed; the rate modifiers after them are left out.
 			onlyBaseProp,
+			// Every stat the unit has, the rate modifiers too.
+			allProp,
 		}
 
 		public ViewType viewType;

@@ -418,9 +418,9 @@ namespace Base
 			items.Clear();
 			for (int i = 0; i < selectEidolons.Count; ++i)
 			{
-				// Every selected hero needs an eidolonRewards entry here, or the indexer throws. A
-				// hero with no counted materials never gets one.
-				EquipmentRecycleRewardInfo.AddReward( items, eidolonRewards[ selectEidolons[i] ] );
+				// A hero with no counted materials has no eidolonRewards entry and gives nothing back.
+				if ( eidolonRewards.ContainsKey( selectEidolons[i] ) )
+					EquipmentRecycleRewardInfo.AddReward( items, eidolonRewards[ selectEidolons[i] ] );
 			}
 
 			if( selectEidolons.Count == 0 )

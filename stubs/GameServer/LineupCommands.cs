@@ -2,6 +2,9 @@
 // companion charactorId2 takes the place of charactorId1 in the role's attack teams (a swap, so
 // one already placed trades places), and their medals trade owners. Both answer the two
 // companions' records ("changeEidolons"); the team swap also answers the new "attackTeams".
+// The embattle panel (client: Base.EmbattleUIController.OnSave, code chosen here) saves attack team
+// "index" as "team": its slots' units (0 an empty slot), the hero among them, each unit owned and
+// placed once; it answers the new "attackTeams".
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -24,6 +27,32 @@ public partial class CommandTable
             medal["eidolonId"] = owner == id1 ? id2 : owner == id2 ? id1 : owner;
         }
         return new JObject { { "changeEidolons", swapped } };
+    }
+
+    [Command(25025)]
+    private JObject SaveEmbattle(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        JArray teams = profile == null ? null : (JArray)profile["attackTeams"];
+        JArray team = fields["team"] as JArray;
+        int index = (int?)fields["index"] ?? -1;
+        if (teams == null || team == null || index < 0 || index >= teams.Count || team.Count != teams[index].Count())
+        {
+            return Status(BAD_FIELDS);
+        }
+        int[] units = team.Select(u => (int)u).Where(u => u != 0).ToArray();
+        int heroId = (int)profile["hero"]["heroId"];
+        if (!units.Contains(heroId) || units.Distinct().Count() != units.Length)
+        {
+            return Status(BAD_TEAMS);
+        }
+        JArray owned = (JArray)profile["eidolonInfo"] ?? new JArray();
+        if (units.Any(u => u != heroId && !owned.Children<JObject>().Any(e => (int)e["eidolonId"] == u)))
+        {
+            return Status(NO_EIDOLON);
+        }
+        teams[index] = new JArray(team.Select(u => (int)u));
+        return new JObject { { "attackTeams", teams.DeepClone() } };
     }
 
     [Command(25024)]
