@@ -252,4 +252,18 @@ public class EidolonTests
         Assert.True(World.FramesUntil(() => animator.GetBool("stand")));
         Assert.False(animator.GetBool("run"));
     }
+
+    // The handbook row's promote panel opens the rebirth of an eidolon whose growth is only its
+    // exp: its 900 exp come back as three 300 exp items.
+    [Fact]
+    public void HandbookRebirthOfAnEidolonWithOnlyExp()
+    {
+        HeroWorld.Open(10004);
+        Player.Click("EidolonHandBookPanel/eidolon_book_item_grid/10003/eidolon_list_item_promote_btn");
+        Player.Click(ANCHOR + "PromotePanel/promote_rebirth_btn");
+        EidolonRebirthController rebirth = GameObject.Find(ANCHOR + "EidolonRebirthPanel").GetComponent<EidolonRebirthController>();
+        Assert.Equal("8", rebirth.icons[0].levelLab.text);
+        Assert.Equal(3, Assert.Single(rebirth.items).GetOffset());
+        Assert.Equal(3012, rebirth.items[0].GetItemType());
+    }
 }

@@ -60,6 +60,20 @@ public class HeroTests
         Assert.Null(heroes.GetFusionConfig(101, 1));
         Assert.Equal(50, heroes.GetFusionConfig(101, 2).GetFunsionCostInfo().GetCostItems()[0].GetNum());
     }
+
+    // The lineup's honor button lists the honor titles: the open one worn, none locked.
+    [Fact]
+    public void TheHonorButtonListsTheTitles()
+    {
+        const string ANCHOR = "UIRoot/Camera2D/Anchor/";
+        HeroWorld.Open(10005);
+        Assert.True(World.FramesUntil(() => Player.Shown(ANCHOR + "LineupPanel/EidolonObj/HonorBtn")));
+        Player.Click(ANCHOR + "LineupPanel/EidolonObj/HonorBtn");
+        const string ROW = ANCHOR + "HeroHonorPanel/HonorGrid/HonorItem/";
+        Assert.Equal("Dragon Slayer", Player.Text(ROW + "honor_name_label"));
+        Assert.True(Player.Shown(ROW + "honor_use"));
+        Assert.False(Player.Shown(ROW + "honor_lock"));
+    }
 }
 
 public class HeroSkillTests

@@ -189,4 +189,39 @@ public class LineupTests
         Assert.Equal("Iron Sword", Player.Text(ANCHOR + "EquipTrainPanel/equip_name_label"));
         Assert.Equal("+3", Player.Text(ANCHOR + "EquipTrainPanel/equip_level_label"));
     }
+
+    // The hero's details list every battle property under the hero's name, the rate ones too.
+    [Fact]
+    public void TheHerosDetailsListEveryProperty()
+    {
+        Open();
+        Player.Click(PANEL + "EidolonObj/DetailLab");
+        const string DETAIL = ANCHOR + "PropDetailPanel/";
+        Assert.Equal(PlayerInfo.GetInstance().GetName(), Player.Text(DETAIL + "Title"));
+        Transform rows = GameObject.Find(DETAIL + "PropGrid/BattlePropView").transform;
+        Assert.Equal(6, rows.childCount);
+        Assert.Equal("Damage Bonus", rows.GetChild(5).Find("prop_class_lab").GetComponent<UILabel>().text);
+        Assert.Equal("2%", rows.GetChild(5).Find("prop_value_lab").GetComponent<UILabel>().text);
+        Player.Click(DETAIL + "CloseBtn");
+        Assert.True(World.FramesUntil(() => !Player.Shown(DETAIL + "Title")));
+    }
+
+    // The embattle panel puts the owned eidolon outside the team in the first empty slot; the saved
+    // team (25025) is the server's and the lineup shows it.
+    [Fact]
+    public void TheEmbattlePanelSavesTheTeam()
+    {
+        Open();
+        Player.Click(PANEL + "EmbattleBtn");
+        const string EMBATTLE = ANCHOR + "EmbattleUIPanel/";
+        Assert.True(World.FramesUntil(() => Player.Shown(EMBATTLE + "scrollview/container/10003")));
+        Assert.Equal("Flame Drake", Player.Text(EMBATTLE + "embattle_obj/slots/1"));
+        Player.Click(EMBATTLE + "scrollview/container/10003");
+        Assert.Equal("Stone Golem", Player.Text(EMBATTLE + "embattle_obj/slots/2"));
+        Assert.Equal("2320", Player.Text(EMBATTLE + "embattle_val_label"));
+        Player.Click(EMBATTLE + "embattle_save_btn");
+        Assert.True(World.FramesUntil(() => Player.Shown(PANEL + "EidolonGrid/10003")));
+        Assert.Equal(new[] { 1, 10001, 10003, 0, 0, 0 }, EmbattleManager.GetInstance().GetEmbattleInfo().GetAttackTeams()[0]);
+        Assert.False(Player.Shown(EMBATTLE + "embattle_save_btn"));
+    }
 }
