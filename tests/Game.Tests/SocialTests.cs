@@ -31,6 +31,8 @@ public class SocialTests
         Assert.True(World.FramesUntil(() => !Player.Shown(MAIL + "mail_grid/m1")));
         Assert.False(Player.Shown(MAIL + "read_obj"));
         Assert.Equal("Hello", Player.Text(MAIL + "mail_grid/m2/title_label"));
+        Player.Click(MAIL + "mail_grid/m2");
+        Assert.True(World.FramesUntil(() => !Player.Shown(MAIL + "mail_grid/m2/unread_sign")));
     }
 
     private static Transform Find(string path)
