@@ -78,6 +78,10 @@ public class LineupTests
         Assert.False(Player.Shown(GRID + "10001/eidolon_list_item_usebutton"));
         Assert.True(Player.Shown(GRID + "10001/eidolon_list_item_use_sprite"));
         Assert.True(Player.Shown(GRID + "10002/eidolon_list_item_usebutton"));
+        // One not owned yet is shown in the lineup without a level of its own.
+        Player.Click(GRID + "10002/eidolon_list_item_usebutton");
+        Assert.True(World.FramesUntil(() => Player.Text(PANEL + "EidolonObj/BattleTypeText") == "A row of enemies"));
+        Assert.False(Player.Shown("EidolonHandBookPanel"));
     }
 
     // Replacing the companion through the catalogue, confirmed, puts the new companion in the
