@@ -532,7 +532,8 @@ namespace Base
             }
             else
             {
-                enableButton.SetActive(true);
+                // Only an eidolon the player owns can be put in the lineup.
+                enableButton.SetActive(info != null);
             }
             itemNameParentLabel.color = Color.white;
             itemNameParentLabel.text = GlobalConfig.GetInstance().GetEidolonNameByRuneQuality(config_.GetId(), config_.GetRuneLv());

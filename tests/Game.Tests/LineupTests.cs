@@ -67,7 +67,7 @@ public class LineupTests
     }
 
     // An empty slot opens the catalogue to fill it: a companion already in the attack team can't
-    // be chosen again, one outside it can.
+    // be chosen again, nor one not owned yet; one owned outside it can.
     [Fact]
     public void AnEmptySlotOffersOnlyCompanionsOutsideTheTeam()
     {
@@ -77,11 +77,8 @@ public class LineupTests
         const string GRID = "EidolonHandBookPanel/eidolon_book_item_grid/";
         Assert.False(Player.Shown(GRID + "10001/eidolon_list_item_usebutton"));
         Assert.True(Player.Shown(GRID + "10001/eidolon_list_item_use_sprite"));
-        Assert.True(Player.Shown(GRID + "10002/eidolon_list_item_usebutton"));
-        // One not owned yet is shown in the lineup without a level of its own.
-        Player.Click(GRID + "10002/eidolon_list_item_usebutton");
-        Assert.True(World.FramesUntil(() => Player.Text(PANEL + "EidolonObj/BattleTypeText") == "A row of enemies"));
-        Assert.False(Player.Shown("EidolonHandBookPanel"));
+        Assert.False(Player.Shown(GRID + "10002/eidolon_list_item_usebutton"));
+        Assert.True(Player.Shown(GRID + "10003/eidolon_list_item_usebutton"));
     }
 
     // Replacing the companion through the catalogue, confirmed, puts the new companion in the
