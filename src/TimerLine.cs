@@ -8,6 +8,7 @@ namespace Other
 	public class TimerLine
 	{
 		private Queue<TimerLineFrame> mFrames = new Queue<TimerLineFrame>();
+		private bool mTicking;
 
 		public TimerLine AddFrame(TimerLineFrame frame)
 		{
@@ -25,9 +26,23 @@ namespace Other
 		/// </summary>
 		public void Tick()
 		{
-			while (mFrames.Count > 0 && mFrames.Peek().Tick())
+			// A step's action that ticks the lines again (a new tip starting its own) does not tick
+			// this line inside its own tick.
+			if (mTicking)
 			{
-				mFrames.Dequeue();
+				return;
+			}
+			mTicking = true;
+			try
+			{
+				while (mFrames.Count > 0 && mFrames.Peek().Tick())
+				{
+					mFrames.Dequeue();
+				}
+			}
+			finally
+			{
+				mTicking = false;
 			}
 		}
 	}
