@@ -52,8 +52,8 @@ namespace Base
                 GameObject go = NGUITools.AddChild(mContactGrid.gameObject, mPreContact);
                 go.SetActive(true);
                 go.name = contact.gpId;
-                go.GetComponentInChildren<UILabel>().text = contact.name;
-                go.GetComponentInChildren<KnapsackIconView>().Refresh(contact.icon);
+                go.GetComponentInChildren<UILabel>(true).text = contact.name;
+                go.GetComponentInChildren<KnapsackIconView>(true).Refresh(contact.icon);
                 UIToggle toggle = go.GetComponent<UIToggle>();
                 if (toggle != null)
                 {
