@@ -111,7 +111,7 @@ public partial class CommandTable
     private JObject LuckyNumInfo(JObject fields)
     {
         JObject lucky = (JObject)state_["luckyNum"];
-        JObject mine = (JObject)lucky["players"][(string)fields["gid"] ?? ""];
+        JObject mine = LuckyPlayer(lucky, fields);
         if ((int?)fields["eventId"] != (int)lucky["eventId"] || mine == null)
         {
             return Status(BAD_FIELDS);
@@ -136,11 +136,22 @@ public partial class CommandTable
         return new JObject { { "eventJo", eventJo } };
     }
 
+    // The player's lucky number state; a player who has drawn nothing yet starts with no scores.
+    private JObject LuckyPlayer(JObject lucky, JObject fields)
+    {
+        string gid = (string)fields["gid"] ?? "";
+        if (lucky["players"][gid] == null && Profile(fields) != null)
+        {
+            lucky["players"][gid] = new JObject { { "scores", 0 }, { "curNumber", "" }, { "maxNumber", 0 } };
+        }
+        return (JObject)lucky["players"][gid];
+    }
+
     [Command(23020)]
     private JObject LuckyNumDraw(JObject fields)
     {
         JObject lucky = (JObject)state_["luckyNum"];
-        JObject mine = (JObject)lucky["players"][(string)fields["gid"] ?? ""];
+        JObject mine = LuckyPlayer(lucky, fields);
         bool restore = (int?)fields["isSetMaxNumber"] == 1;
         int cost = (int)lucky[restore ? "setMaxCostScores" : "perCostScores"];
         if ((int?)fields["eventId"] != (int)lucky["eventId"] || mine == null || (restore && (string)mine["curNumber"] == ""))

@@ -13,6 +13,20 @@ public class LineupTests
         return GameObject.Find(PANEL.TrimEnd('/')).GetComponent<LineupPanelController>();
     }
 
+    // A new role's lineup: the hero stands alone in the first attack team, the five slots free.
+    [Fact]
+    public void ANewRolesLineupHoldsTheHeroAlone()
+    {
+        LoginScreen.Start();
+        LoginTests.Register("abcdef");
+        LoginScreen.Click(LoginScreen.PANELS + "LoginPanel/Account/StartBtn");
+        LoginScreen.Input(LoginScreen.PANELS + "ProfileCreatePanel/NameInput", "Newbie");
+        LoginScreen.Click(LoginScreen.PANELS + "ProfileCreatePanel/CreateBtn");
+        LoginScreen.Click("DragonMainScene/Container/BasePanel/BottomContainer/10005");
+        Assert.True(World.FramesUntil(() => Player.Shown(PANEL + "EidolonGrid/15")));
+        Assert.Equal(5, GameObject.Find(PANEL + "EidolonGrid").transform.childCount);
+    }
+
     // The lineup opens on the hero; tapping the companion of the attack team shows its level and
     // power with the replace button, and tapping the hero brings the hero back.
     [Fact]

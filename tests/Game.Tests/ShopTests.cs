@@ -191,6 +191,21 @@ public class ShopTests
         Assert.Equal(score.ToString(), Player.Text(LUCKY + "my_score_val"));
     }
 
+    // A player who has never drawn starts with no scores: the panel shows 0 and a draw is refused.
+    [Fact]
+    public void ANewPlayersLuckyNumberStartsWithoutScores()
+    {
+        LoginScreen.Start();
+        LoginTests.Register("abcdef");
+        LoginScreen.Click(LoginScreen.PANELS + "LoginPanel/Account/StartBtn");
+        LoginScreen.Input(LoginScreen.PANELS + "ProfileCreatePanel/NameInput", "Newbie");
+        LoginScreen.Click(LoginScreen.PANELS + "ProfileCreatePanel/CreateBtn");
+        LoginScreen.Click("DragonMainScene/Container/BasePanel/TopRightGrid/10172");
+        Assert.Equal(0, LuckyScore());
+        Player.Click(LUCKY + "DrawNumBtn");
+        Assert.True(Tipped("Not enough scores."));
+    }
+
     private static void Press(Transform button)
     {
         UIEventListener.Get(button.gameObject).onClick(button.gameObject);
