@@ -200,12 +200,19 @@ public partial class CommandTable
     {
         string target = (string)fields["targetGpId"];
         JObject zone = Social()["zones"][target] as JObject;
+        JObject profile = Roles().Children<JObject>().Select(r => (JObject)r["gameProfile"]).FirstOrDefault(g => (string)g["gpId"] == target);
+        if (zone == null && profile != null)
+        {
+            // A role's zone starts empty, with no popularity.
+            zone = new JObject { { "targetInfo", new JObject { { "gpId", target }, { "level", profile["hero"]["level"] }, { "heroId", profile["hero"]["heroId"] } } },
+                { "popularity", 0 }, { "showPlayers", new JArray() } };
+            Social()["zones"][target] = zone;
+        }
         if (zone == null)
         {
             return Status(NO_ZONE);
         }
         JObject card = (JObject)zone["targetInfo"].DeepClone();
-        JObject profile = Roles().Children<JObject>().Select(r => (JObject)r["gameProfile"]).FirstOrDefault(g => (string)g["gpId"] == target);
         if (profile != null)
         {
             card["name"] = profile["name"];
