@@ -236,7 +236,7 @@ public partial class CommandTable
         profile["icon"] = fields["icon"];
         profile["hero"]["heroId"] = fields["heroId"];
         // The new hero stands alone in the first attack team.
-        profile["attackTeams"] = new JArray(new JArray((int)fields["heroId"], 0, 0, 0, 0, 0));
+        profile["attackTeams"] = new JArray { new JArray((int)fields["heroId"], 0, 0, 0, 0, 0) };
         JObject role = new JObject
         {
             { "loginId", loginId },

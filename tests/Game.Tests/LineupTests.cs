@@ -25,6 +25,8 @@ public class LineupTests
         LoginScreen.Click("DragonMainScene/Container/BasePanel/BottomContainer/10005");
         Assert.True(World.FramesUntil(() => Player.Shown(PANEL + "EidolonGrid/15")));
         Assert.Equal(5, GameObject.Find(PANEL + "EidolonGrid").transform.childCount);
+        int hero = HeroManager.GetInstance().GetHeroInfo().GetCharactorId();
+        Assert.Equal(new[] { hero, 0, 0, 0, 0, 0 }, EmbattleManager.GetInstance().GetEmbattleInfo().GetAttackTeams()[0]);
     }
 
     // The lineup opens on the hero; tapping the companion of the attack team shows its level and
