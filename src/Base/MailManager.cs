@@ -820,6 +820,9 @@ namespace Base {
             SocketNetCommand cmd = new SocketNetCommand(22103, (JsonValue json) => {
                 BJDebug.Log("已读：" + inMailInfo.title);
                 SetReadMail(inMailInfo);
+                // The list, its unread counts and the badge follow, as after a take or a delete.
+                UpdateMailSort();
+                SaveMailData();
             });
             cmd.AddField("gpId", PlayerInfo.GetInstance().GetGpId());
             cmd.AddField("msgId", inMailInfo.mailId);

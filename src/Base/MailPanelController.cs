@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -78,11 +77,7 @@ namespace Base
         private void Read(MailInfo mail)
         {
             mMail = mail;
-            if (!mail.isRead)
-            {
-                MailManager.GetInstance().SendReadMailRequest(mail);
-                mBehavior.StartCoroutine(SortWhenRead(mail));
-            }
+            MailManager.GetInstance().SendReadMailRequest(mail);
             mReadObj.SetActive(true);
             mTitleLabel.text = mail.title;
             mContentLabel.text = mail.contentDes;
@@ -93,17 +88,6 @@ namespace Base
             }
             mRewardGrid.repositionNow = true;
             mTakeBtn.SetActive(mail.hasAttachment && !mail.isRecv);
-        }
-
-        // The manager marks the mail read on the server's answer; the list and the badge follow.
-        private IEnumerator SortWhenRead(MailInfo mail)
-        {
-            while (!mail.isRead)
-            {
-                yield return null;
-            }
-            MailManager.GetInstance().UpdateMailSort();
-            MailManager.GetInstance().SaveMailData();
         }
 
         private SocketNetCommand MailCommand(short code, SystemDelegate.NetDelegate onSuccess)
