@@ -11,6 +11,7 @@
 //                     or a left click that the scripts read through Input during the next frame
 //   key K             presses the key K (A, E, I, Q, S, W) for the next frame
 //   pos PATH          prints the world position of the object at PATH (where a tap walked the player)
+// In a PATH, NAME#N names the Nth of the active siblings called NAME (Tab(Clone)#2).
 //   quit              stops (so does the end of the input)
 // Usage: Host [DATA_FOLDER]   (the saved session and PlayerPrefs; default: run/ beside assets/)
 using System;
@@ -107,9 +108,34 @@ public static class Program
 		}
 	}
 
+	// A segment NAME#N names the Nth active child of that name (from 1): the part before the first
+	// such segment is found as GameObject.Find finds it, the rest child by child.
 	private static GameObject Find(string path)
 	{
-		GameObject go = GameObject.Find(path);
+		string[] parts = path.Split('/');
+		int first = Array.FindIndex(parts, part => part.Contains("#"));
+		GameObject go = first < 0 ? GameObject.Find(path) : first == 0 ? null : GameObject.Find(string.Join("/", parts, 0, first));
+		for (int i = first; i >= 0 && go != null && i < parts.Length; i++)
+		{
+			int hash = parts[i].LastIndexOf('#');
+			int nth;
+			if (hash < 0 || !int.TryParse(parts[i].Substring(hash + 1), out nth))
+			{
+				nth = 1;
+				hash = parts[i].Length;
+			}
+			string name = parts[i].Substring(0, hash);
+			Transform found = null;
+			foreach (Transform child in go.transform)
+			{
+				if (child.gameObject.activeSelf && child.name == name && --nth == 0)
+				{
+					found = child;
+					break;
+				}
+			}
+			go = found != null ? found.gameObject : null;
+		}
 		if (go == null)
 		{
 			Console.WriteLine("? no active object at " + path);

@@ -12,9 +12,9 @@ public static class Player
 {
     private const string LOGIN = "UIRoot/Camera2D/Anchor/UserLoginPanel/";
 
-    public static void LogIn()
+    public static void LogIn(bool keepServer = false)
     {
-        World.Fresh();
+        World.Fresh(keepServer);
         Server.Connect();
         new GameObject("GameManager").AddComponent<GameManager>();
         Assert.True(World.FramesUntil(() => GameObject.Find(LOGIN + "LoginBtn") != null));

@@ -227,4 +227,30 @@ public class MainScreenTests
         Assert.Null(GameObject.Find("DragonMainScene"));
         Assert.Null(GameObject.Find("ChatRoot"));
     }
+
+    // The host's commands, as README gives them: Tab(Clone)#2 names the second of the offers' tabs.
+    [Fact]
+    public void TheHostsPathsNameTheNthOfSameNamedSiblings()
+    {
+        string data = World.Fresh();
+        Server.Connect();
+        string a = "UIRoot/Camera2D/Anchor/";
+        string tabs = a + "offsersGiftPanel/Tabs";
+        System.IO.StringWriter output = new System.IO.StringWriter();
+        System.IO.TextWriter console = System.Console.Out;
+        System.Console.SetIn(new System.IO.StringReader(string.Join("\n", "frames 80", "input " + a + "UserLoginPanel/AccountInput player",
+            "input " + a + "UserLoginPanel/PswInput 123456", "click " + a + "UserLoginPanel/LoginBtn", "frames 60",
+            "click " + a + "LoginPanel/Account/StartBtn", "frames 100", "click " + BASE + "TopRightGrid/10171", "frames 40",
+            "click " + tabs + "/Tab(Clone)#2", "tree " + tabs + "/Tab(Clone)#2", "quit")));
+        System.Console.SetOut(output);
+        try
+        {
+            Program.Main(new[] { data });
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
+        Assert.Contains("Tab(Clone)\n  Title \"Hero pack\"\n  Selected\n", output.ToString());
+    }
 }

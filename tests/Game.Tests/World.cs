@@ -11,7 +11,8 @@ using Xunit;
 /// </summary>
 public static class World
 {
-    public static string Fresh()
+    // keepServer: the same server goes on, as for a new login after the client restarts.
+    public static string Fresh(bool keepServer = false)
     {
         // The managers are plain singletons that listen for events: the previous test's game is
         // logged out first, as the program does, so they drop their listeners.
@@ -28,7 +29,10 @@ public static class World
             UnityEngine.Object.DestroyImmediate(root);
         }
         EngineHost.Reset();
-        Server.Stop();
+        if (!keepServer)
+        {
+            Server.Stop();
+        }
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         EngineHost.PersistentDataPath = dir;
