@@ -5,6 +5,7 @@ using Newtonsoft.Json.Linq;
 
 public partial class CommandTable
 {
+    private const int IS_FRIEND = 2000;
     private const int NOT_FRIEND = 2002;
     private const int NO_MAIL = 2201;
 
@@ -23,6 +24,25 @@ public partial class CommandTable
     private JObject FriendList(JObject fields)
     {
         return new JObject { { "friends", Social()["friends"] }, { "requestFriends", Social()["requestFriends"] }, { "recePpNum", 0 } };
+    }
+
+    // FriendAddPanelController.OnSend: the player asked becomes a friend, with the card that the
+    // server holds of them; one already a friend is refused.
+    [Command(22002)]
+    private JObject AddFriend(JObject fields)
+    {
+        JArray friends = (JArray)Social()["friends"];
+        JToken card = PlayerCard((string)fields["targetGpId"]);
+        if (card == null)
+        {
+            return Status(NO_ZONE);
+        }
+        if (FindByGpId(friends, (int)card["gpId"]) != null)
+        {
+            return Status(IS_FRIEND);
+        }
+        friends.Add(card.DeepClone());
+        return new JObject();
     }
 
     // FriendChatFriendObjRightController.DeleteFriend

@@ -112,6 +112,33 @@ public class SocialTests
     private const string ANCHOR = "UIRoot/Camera2D/Anchor/";
 
     [Fact]
+    public void AContactNoLongerAFriendIsAddedAgainOnce()
+    {
+        Player.LogIn();
+        Player.ClickMain("RightList/List/RightTable/10006");
+        const string PAGE = ANCHOR + "FriendChatPanel/content_pos/friendChatPanel_friend/";
+        Assert.True(World.FramesUntil(() => Player.Shown(PAGE + "left_part/contact_grid/10003")));
+        Player.Click(PAGE + "left_part/contact_grid/10003");
+        Player.Click(PAGE + "right_part/hasContacts/thirdBtn");
+        Player.Click(ANCHOR + "ConfirmDlg(Clone)/ConfirmBtn");
+        Assert.True(World.FramesUntil(() => Player.Text(PAGE + "right_part/hasContacts/secondBtn/secondBtnLabel") == "Add friend"));
+        Player.Click(PAGE + "right_part/hasContacts/secondBtn");
+        Player.Click(ANCHOR + "FriendAddPanel/OkBtn");
+        Assert.True(World.FramesUntil(() => LoginScreen.Tip() == "Friend request sent."));
+        Assert.False(Player.Shown(ANCHOR + "FriendAddPanel"));
+        Player.Click(PAGE + "right_part/hasContacts/secondBtn");
+        Player.Click(ANCHOR + "FriendAddPanel/OkBtn");
+        Assert.True(World.FramesUntil(() => LoginScreen.Tip() == "This player is already your friend."));
+
+        Player.LogIn(true);
+        Player.ClickMain("RightList/List/RightTable/10006");
+        Assert.True(World.FramesUntil(() => Player.Shown(PAGE + "left_part/contact_grid/10003")));
+        Player.Click(PAGE + "left_part/contact_grid/10003");
+        Assert.Equal("Remove friend", Player.Text(PAGE + "right_part/hasContacts/thirdBtn/thirdBtnLabel"));
+    }
+
+
+    [Fact]
     public void TheHeadPanelBuysAndWearsAnIconAndOpensTheZoneLog()
     {
         Player.LogIn();
