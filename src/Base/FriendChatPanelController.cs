@@ -26,14 +26,15 @@ namespace Base
             UIEventListener.Get(mBehavior.GetCtrl("friend_tab_btn")).onClick = OnFriendTab;
             UIEventListener.Get(mBehavior.GetCtrl("option_tab_btn")).onClick = OnOptionTab;
             UIEventListener.Get(mBehavior.GetCtrl("close_btn")).onClick = OnClose;
+            // The friend page first, also where a navigation path opens the panel (back from a
+            // friend battle).
+            OnFriendTab(null);
         }
 
         public static FriendChatPanelController Create()
         {
             GameObject go = AssetBundleLoad.Instance.CreateGameObject(GUI_PATH);
-            FriendChatPanelController ctrl = BaseBehavior.GetControllerObj<FriendChatPanelController>(go);
-            ctrl.OnFriendTab(null);
-            return ctrl;
+            return BaseBehavior.GetControllerObj<FriendChatPanelController>(go);
         }
 
         private void OnFriendTab(GameObject go)

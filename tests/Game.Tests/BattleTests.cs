@@ -74,7 +74,7 @@ public class BattleTests
 
     // A friend's fight button in the chat pane: the server fights the player's team against the
     // friend's, the battle plays to the win panel, and its confirm goes back to the main screen with
-    // the chat panel open again.
+    // the chat panel open again on its friend page.
     [Fact]
     public void AFriendBattlePlaysTheServersFightAndReopensTheChat()
     {
@@ -94,6 +94,7 @@ public class BattleTests
         Assert.Equal(20, field.GetViewAgent(1).GetAgentInfo().GetHp());
         Player.Click("HeroStoryWinPanel/confirm_btn");
         Assert.True(World.FramesUntil(() => Player.Shown(MAIN) && Player.Shown("FriendChatPanel")));
+        Assert.True(World.FramesUntil(() => Player.Shown(PAGE + "left_part/contact_grid/10002")));
     }
 
     [Fact]
