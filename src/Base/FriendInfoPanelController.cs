@@ -62,6 +62,14 @@ namespace Base
 			}
 			FriendInfoPanelController ctrl = BaseBehavior.GetControllerObj<FriendInfoPanelController>(go);
 			ctrl.Init(info, chatCtr == null);
+			if (chatCtr != null)
+			{
+				// A chat contact holds only its name, icon and level: the rest is the server's card.
+				SocketNetCommand command = new SocketNetCommand(20011, json => ctrl.Init(new FriendInfo(json.Get("targetInfo")) { isFriend = info.isFriend }, false));
+				command.AddField("gpId", PlayerInfo.GetInstance().GetGpId());
+				command.AddField("targetGpId", info.uid.ToString());
+				SocketManager.GetInstance().Send(command);
+			}
 			return ctrl;
 		}
 

@@ -112,6 +112,22 @@ public class SocialTests
     private const string ANCHOR = "UIRoot/Camera2D/Anchor/";
 
     [Fact]
+    public void AFriendsCardIsTheServersRecordAndTheirFightPlays()
+    {
+        Player.LogIn();
+        Player.ClickMain("RightList/List/RightTable/10006");
+        const string PAGE = ANCHOR + "FriendChatPanel/content_pos/friendChatPanel_friend/";
+        Assert.True(World.FramesUntil(() => Player.Shown(PAGE + "left_part/contact_grid/10004")));
+        Player.Click(PAGE + "left_part/contact_grid/10004");
+        Player.Click(PAGE + "right_part/hasContacts/viewDetailBtn");
+        Assert.True(World.FramesUntil(() => Player.Text(ANCHOR + "FriendInfoPanel/vip_label") == "VIP2"));
+        Assert.Equal("1500", Player.Text(ANCHOR + "FriendInfoPanel/power_label"));
+        Player.Click(ANCHOR + "FriendInfoPanel/CloseBtn");
+        Player.Click(PAGE + "right_part/hasContacts/fightBtn");
+        Assert.True(World.FramesUntil(() => TBDPlayerModel.GetInstance() != null && TBDPlayerModel.GetInstance().GetViewAgent(11) != null));
+    }
+
+    [Fact]
     public void AContactNoLongerAFriendIsAddedAgainOnce()
     {
         Player.LogIn();
