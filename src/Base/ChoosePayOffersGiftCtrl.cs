@@ -60,7 +60,12 @@ namespace Base
 			{
 				foreach (string storeId in DEFAULT_STORES)
 				{
-					PayItem.Create(mPayItemPre, mGrid.gameObject, storeId, good, OnClose, null);
+					PayItem item = PayItem.Create(mPayItemPre, mGrid.gameObject, storeId, good, OnClose, null);
+					if (good == null)
+					{
+						// Without a good to price, a store shows its name.
+						item.content.text = LanguageManager.GetInstance().GetText("pay_store_" + storeId);
+					}
 				}
 			}
 			mGrid.repositionNow = true;

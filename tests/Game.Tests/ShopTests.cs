@@ -111,6 +111,7 @@ public class ShopTests
         Assert.Equal("Choose a store", Player.Text(A + "ChoosePayOffersGift/Title"));
         Transform[] stores = Shown(A + "ChoosePayOffersGift/Grid");
         Assert.Equal("p_c_th", stores[0].Find("Icon").GetComponent<UISprite>().spriteName);
+        Assert.Equal(new[] { "Top-up store C", "Top-up store B", "Web store", "Top-up store M" }, stores.Select(s => s.Find("Content").GetComponent<UILabel>().text).ToArray());
         stores[0].SendMessage("OnClick");
         World.Frames(1);
         Assert.False(Player.Shown(A + "ChoosePayOffersGift"));
