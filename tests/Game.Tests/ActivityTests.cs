@@ -268,6 +268,7 @@ public class ActivityTests
         Click(act.Find("Button"));
         Transform ranking = GameObject.Find(PANELS + "ConsumptionRankPanel").transform;
         Assert.Equal("Player", Text(ranking, "playerLab"));
+        Assert.Equal("Rank", Text(ranking, "rankLab"));
         Transform fourth = ranking.Find("List/Grid").GetChild(2);
         Assert.Equal("player", Text(fourth, "nameLab"));
         Assert.Equal("1200", Text(fourth, "costLab"));
