@@ -176,7 +176,7 @@ public partial class CommandTable
         }
         JToken mine = rob["convoys"].FirstOrDefault(c => (string)c["gpId"] == (string)fields["gid"]);
         rob["myRobTime"] = mine == null ? 0 : needTime - (int)mine["timeGo"];
-        foreach (string key in new[] { "needTime", "convoyMaxCount", "pillageMaxCount", "types" })
+        foreach (string key in new[] { "needTime", "convoyMaxCount", "pillageMaxCount", "types", "records" })
         {
             rob.Remove(key);
         }
@@ -215,6 +215,7 @@ public partial class CommandTable
             { "rewardInfo", type["rewardInfo"].DeepClone() },
             { "playerInfo", new JObject { { "name", profile["name"] }, { "icon", profile["icon"] }, { "level", profile["hero"]["level"] } } },
         });
+        RobRecord(rob, ROB_RECORD_START, type["type"], type["rewardInfo"]);
         return new JObject { { "convoyedCount", rob["convoyedCount"] }, { "currentType", type["type"] }, { "rewardInfo", type["rewardInfo"].DeepClone() } };
     }
 
@@ -284,7 +285,25 @@ public partial class CommandTable
         }
         mine.Remove();
         rob["currentType"] = 0;
+        RobRecord(rob, ROB_RECORD_FINISH, mine["rewardType"], mine["rewardInfo"]);
         return new JObject { { "rewardInfo", mine["rewardInfo"] }, { "costInfo", Items(DIAMOND_TYPE, cost) } };
+    }
+
+    private const int ROB_RECORD_START = 1;
+    private const int ROB_RECORD_FINISH = 2;
+
+    // The player's escort records, newest first: each start and finish with its cart and reward,
+    // and the raids on the player's escorts (type 3, by "name", with what they took).
+    private static void RobRecord(JObject rob, int type, JToken rewardType, JToken rewardInfo)
+    {
+        ((JArray)rob["records"]).Insert(0, new JObject { { "type", type }, { "time", Now() }, { "rewardType", rewardType }, { "rewardInfo", rewardInfo.DeepClone() } });
+    }
+
+    // RobRecordController.Create: the player's escort records.
+    [Command(29110)]
+    private JObject RobRecords(JObject fields)
+    {
+        return new JObject { { "records", Pvp()["rob"]["records"].DeepClone() } };
     }
 
     // The player's gold mine of the request's buildingId, null for none.

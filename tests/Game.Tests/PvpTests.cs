@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Base;
 using UnityEngine;
 using Xunit;
@@ -217,7 +218,7 @@ public class PvpTests
     }
 
     // The escort button of the main screen opens the rob map: the finished escort is claimed, a
-    // new one starts with the kind drawn, a raid is bought for diamonds, and the records open.
+    // new one starts with the kind drawn, a raid is bought for diamonds, and the records show them, newest first.
     [Fact]
     public void TheEscortButtonOpensTheRobMapWhereEscortsAreClaimedStartedAndRaidsBought()
     {
@@ -254,8 +255,11 @@ public class PvpTests
         Assert.True(World.FramesUntil(() => Player.Text(P + "rob_down_fight_num_label") == "Raids left: 1/4"));
         Assert.Equal(diamond - 20, KnapsackManager.GetInstance().GetDiamond());
 
+        // The records: the start and the claim just made, over the raid and the start kept before.
         Player.Click(P + "rob_down_record_btn");
-        Assert.True(Player.Shown("RobRecordPanel"));
+        Assert.True(World.FramesUntil(() => Player.Shown("RobRecordPanel/record_grid/record_item")));
+        Assert.Equal(new[] { "Your Golden cart set out with 600 Gold.", "Your Silver cart arrived: 500 Gold.", "Kai raided your Silver cart and took 100 Gold.",
+            "Your Silver cart set out with 500 Gold." }, GameObject.Find("RobRecordPanel/record_grid").transform.Cast<Transform>().Select(t => t.Find("content_label").GetComponent<UILabel>().text).ToArray());
     }
 
     // A click on the gold mine of the base opens its dispatch panel over the main screen: the
