@@ -39,7 +39,7 @@ public class ConsumptionRankCtr : MonoBehaviour
         myRankValue.text = rank;
         titleLab.text = LanguageManager.GetInstance().GetText("consumption_title");
         myRank.text = LanguageManager.GetInstance().GetText("my_rank_label");
-        rankLab.text = LanguageManager.GetInstance().GetText("consumption_rank_lab");
+        rankLab.text = LanguageManager.GetInstance().GetText("DrawNumRankTitleLab");
         vipLab.text = LanguageManager.GetInstance().GetText("VIP");
         playerLab.text = LanguageManager.GetInstance().GetText("world_person_name_lab");
         costLab.text = LanguageManager.GetInstance().GetText("consumption_lab");
