@@ -1,5 +1,7 @@
 // The stand-in server's marriage commands: the couple's intimacy and the ring's levels and points,
-// over "marriage" of the player's state (data/marriage.json).
+// over "marriage" of the player's state (data/marriage.json) and the role's "marryInfo" (the
+// partner "couple", 0 for none, the wedding time, the ring's level and points, the red packets to
+// open), which the login brings.
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -16,11 +18,16 @@ public partial class CommandTable
         return (JObject)state_["marriage"];
     }
 
+    private JObject MarryInfo()
+    {
+        return (JObject)Role()["marryInfo"];
+    }
+
     // MarriageRingPanelCtr, MarriedPanelCtr
     [Command(28116)]
     private JObject CoupleIntimacy(JObject fields)
     {
-        if ((int)Marriage()["couple"] == 0)
+        if ((int)MarryInfo()["couple"] == 0)
         {
             return Status(NO_COUPLE);
         }
@@ -34,9 +41,9 @@ public partial class CommandTable
     {
         JObject m = Marriage();
         JObject profile = Profile(fields);
-        int next = (int)m["ringLevel"] + 1;
+        int next = (int)MarryInfo()["ringLevel"] + 1;
         JArray levels = (JArray)m["ringLevels"];
-        if ((int)m["couple"] == 0 || profile == null)
+        if ((int)MarryInfo()["couple"] == 0 || profile == null)
         {
             return Status(NO_COUPLE);
         }
@@ -45,7 +52,7 @@ public partial class CommandTable
             return Status(RING_CANNOT_LEVEL);
         }
         int cost = (int)levels[next]["cost"];
-        m["ringLevel"] = next;
+        MarryInfo()["ringLevel"] = next;
         AddItem(profile, RING_MATERIAL, -cost);
         return new JObject { { "costInfo", Items(RING_MATERIAL, cost) } };
     }
@@ -55,11 +62,11 @@ public partial class CommandTable
     private JObject RingPointReset(JObject fields)
     {
         JObject profile = Profile(fields);
-        if ((int)Marriage()["couple"] == 0 || profile == null)
+        if ((int)MarryInfo()["couple"] == 0 || profile == null)
         {
             return Status(NO_COUPLE);
         }
-        return Pay(profile, new JObject { { "costInfo", Marriage()["resetCost"] }, { "rewardInfo", new JArray() } }, () => Marriage()["pointMap"] = new JObject());
+        return Pay(profile, new JObject { { "costInfo", Marriage()["resetCost"] }, { "rewardInfo", new JArray() } }, () => MarryInfo()["pointMap"] = new JObject());
     }
 
     // RingPointItemCtr: one remaining point onto the attribute "id"; the points are those of the
@@ -68,9 +75,9 @@ public partial class CommandTable
     private JObject RingPointAdd(JObject fields)
     {
         JObject m = Marriage();
-        JObject points = (JObject)m["pointMap"];
+        JObject points = (JObject)MarryInfo()["pointMap"];
         int total = 0;
-        for (int i = 0; i <= (int)m["ringLevel"]; i++)
+        for (int i = 0; i <= (int)MarryInfo()["ringLevel"]; i++)
         {
             total += (int)m["ringLevels"][i]["points"];
         }
@@ -89,8 +96,8 @@ public partial class CommandTable
 }
 
 // The married panel: the partner's account, the couple tasks' reward (once a day, when every task
-// of "tasks" has reached its target in the role's dailyTaskInfo), the red packet, the divorce and
-// the title.
+// of "tasks" has reached its target in the role's dailyTaskInfo; the role's "coupleTaskRecv" 1 once
+// taken), the red packet, the divorce and the title.
 public partial class CommandTable
 {
     private const int TASKS_UNDONE = 9608;
@@ -113,42 +120,45 @@ public partial class CommandTable
     private JObject CoupleTaskReward(JObject fields)
     {
         JObject m = Marriage();
-        if ((int)m["couple"] == 0)
+        if ((int)MarryInfo()["couple"] == 0)
         {
             return Status(NO_COUPLE);
         }
         foreach (JProperty task in ((JObject)m["tasks"]).Properties())
         {
             JToken info = ((JArray)Role()["dailyTaskInfo"]).FirstOrDefault(t => (string)t["taskId"] == task.Name);
-            if ((bool)m["taskReceived"] || info == null || (int)info["dtv"] < (int)task.Value)
+            if (((int?)Role()["coupleTaskRecv"] ?? 0) == 1 || info == null || (int)info["dtv"] < (int)task.Value)
             {
                 return Status(TASKS_UNDONE);
             }
         }
-        m["taskReceived"] = true;
-        return new JObject { { "rewardInfo", m["taskReward"] } };
+        return Pay(Role(), Deal(m["taskReward"], 0), () => Role()["coupleTaskRecv"] = 1);
     }
 
+    // Opens the red packets received: each gives "redPacket" diamonds.
     [Command(28119)]
     private JObject CollectRedPacket(JObject fields)
     {
-        int num = (int)Marriage()["redPacket"];
-        Marriage()["redPacket"] = 0;
+        JArray packets = (JArray)MarryInfo()["recvGiftList"];
+        int num = packets.Count * (int)Marriage()["redPacket"];
         if (num == 0)
         {
             return Status(BAD_FIELDS);
         }
-        return new JObject { { "num", num }, { "rewardInfo", new JArray(new JObject { { "type", 1002 }, { "num", num } }) } };
+        JObject answer = Pay(Role(), Deal(Items(DIAMOND_TYPE, num), 0), () => packets.RemoveAll());
+        answer["num"] = num;
+        return answer;
     }
 
     [Command(28117)]
     private JObject Divorce(JObject fields)
     {
-        if ((int)Marriage()["couple"] == 0)
+        if ((int)MarryInfo()["couple"] == 0)
         {
             return Status(NO_COUPLE);
         }
-        Marriage()["couple"] = 0;
+        MarryInfo()["couple"] = 0;
+        Role()["coupleName"] = "";
         return new JObject();
     }
 
@@ -173,7 +183,7 @@ public partial class CommandTable
     {
         JObject m = Marriage();
         JObject profile = Profile(fields);
-        if (profile == null || (int)m["couple"] == 0 || ((int?)fields["targetGpId"] ?? 0) != (int)m["couple"])
+        if (profile == null || (int)MarryInfo()["couple"] == 0 || ((int?)fields["targetGpId"] ?? 0) != (int)MarryInfo()["couple"])
         {
             return Status(NO_COUPLE);
         }
@@ -213,7 +223,7 @@ public partial class CommandTable
     {
         JObject profile = Profile(fields);
         JToken friend = FindByGpId((JArray)Social()["friends"], (int?)fields["targetGpId"] ?? 0);
-        if (profile == null || friend == null || (int)Marriage()["couple"] != 0)
+        if (profile == null || friend == null || (int)MarryInfo()["couple"] != 0)
         {
             return Status(PROPOSER_MARRIED);
         }
@@ -225,7 +235,8 @@ public partial class CommandTable
         bool accept = ((int?)friend["couple"] ?? 0) == 0;
         if (accept)
         {
-            Marriage()["couple"] = friend["gpId"];
+            MarryInfo()["couple"] = friend["gpId"];
+            MarryInfo()["marryTime"] = Now();
             Marriage()["intimacy"] = 0;
             friend["couple"] = profile["gpId"];
             profile["coupleName"] = friend["name"];

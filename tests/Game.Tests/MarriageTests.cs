@@ -93,6 +93,12 @@ public class MarriageTests
         Assert.False(Player.Shown(MAIN + "LeftTable/10117"));
         // Grown in 0.3 s, shown 2.5 s, faded in 0.3 s, gone 2 s later.
         Assert.True(World.FramesUntil(() => !Player.Shown(ANCHOR + "Marriage_effect"), 150));
+
+        // The server keeps the new partner for the next login.
+        Player.LogIn(keepServer: true);
+        Player.ClickMain("LeftTable/10125");
+        Assert.Equal("Cora", Player.Text(ANCHOR + "MarriedPanel/mCoupleNameLab"));
+        Assert.Equal(10004, MarriageManager.GetInstance().mCouple);
     }
 
     [Fact]
@@ -121,6 +127,40 @@ public class MarriageTests
         Assert.True(World.FramesUntil(() => panel.transform.Find("mSendMoneyBtn").gameObject.activeSelf));
         Assert.Equal("88", Text(panel, "RedPacketEffect/red_packet_num_label"));
         Assert.Equal(0, MarriageManager.GetInstance().MoneyPacket);
+    }
+
+    // The ring's level and point, the tasks' reward and the red packet are the server's: a new
+    // login shows them as they were left.
+    [Fact]
+    public void TheRingTheTaskRewardAndTheRedPacketAreKeptForTheNextLogin()
+    {
+        Player.LogIn();
+        Player.ClickMain("LeftTable/10125");
+        int coin = KnapsackManager.GetInstance().GetCoin();
+        int diamond = KnapsackManager.GetInstance().GetDiamond();
+        Player.Click(ANCHOR + "MarriedPanel/mGetBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown(ANCHOR + "MarriedPanel/mReceivedObj")));
+        Player.Click(ANCHOR + "MarriedPanel/mGetMoneyBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown(ANCHOR + "MarriedPanel/mSendMoneyBtn")));
+        const string RING = ANCHOR + "MarriageRingPanel/";
+        Player.Click(ANCHOR + "MarriedPanel/mRingBtn");
+        Assert.True(World.FramesUntil(() => Player.Text(RING + "NowIntimacy") != ""));
+        Player.Click(RING + "LeveUpBtn");
+        Assert.True(World.FramesUntil(() => Player.Text(RING + "RingNowLevel") == "1"));
+        Player.Click(RING + "RingPointItemGrid/RingPointItem/point_add_btn");
+        Assert.True(World.FramesUntil(() => Player.Text(RING + "RemainPointValueLab") == "1"));
+
+        Player.LogIn(keepServer: true);
+        Player.ClickMain("LeftTable/10125");
+        Assert.Equal("Gold Ring", Player.Text(ANCHOR + "MarriedPanel/mRingName"));
+        Assert.True(Player.Shown(ANCHOR + "MarriedPanel/mReceivedObj"));
+        Assert.True(Player.Shown(ANCHOR + "MarriedPanel/mSendMoneyBtn"));
+        Assert.Equal(coin + 500, KnapsackManager.GetInstance().GetCoin());
+        Assert.Equal(diamond + 10 + 88, KnapsackManager.GetInstance().GetDiamond());
+        Assert.Equal(1, KnapsackManager.GetInstance().GetItemNum(3104));
+        Player.Click(ANCHOR + "MarriedPanel/mRingBtn");
+        Assert.True(World.FramesUntil(() => Player.Text(RING + "NowIntimacy") != ""));
+        Assert.Equal("Lv.1", Player.Text(RING + "RingPointItemGrid/RingPointItem/point_level_label"));
     }
     [Fact]
     public void BuyFashionFromTheMarriedPanelPaysDiamondsAndTheProfileHoldsFashions()
