@@ -183,6 +183,17 @@ public class MarriageTests
         Assert.True(World.FramesUntil(() => KnapsackManager.GetInstance().GetItemNum(1002) == diamonds - 2));
         GameObject tip = AssetBundleLoad.Instance.GetSpecialObj("RewardTipPanel");
         Assert.Equal("Wedding dress", Text(tip, "reward_list/reward_item/knapsack_item_name_label"));
+
+        // The server owns the bought outfit: after a new login it is recycled as any other.
+        Player.LogIn(keepServer: true);
+        Player.ClickMain("LeftTable/10099");
+        Transform grid = null;
+        Assert.True(World.FramesUntil(() => (grid = GameObject.Find(ANCHOR + "FashionMainPanel/mDetailObj/fashion_grid")?.transform) != null && grid.childCount == 2));
+        Transform dress = grid.Cast<Transform>().Single(row => row.Find("name").GetComponent<UILabel>().text == "Wedding dress");
+        UIEventListener.Get(dress.Find("recycle_btn").gameObject).onClick(null);
+        Player.Click(ANCHOR + "ConfirmDlg(Clone)/ConfirmBtn");
+        Assert.True(World.FramesUntil(() => FashionManager.GetInstance().GetFashionInfo(830001) == null));
+        Assert.Equal(1, KnapsackManager.GetInstance().GetItemNum(830001));
     }
     [Fact]
     public void TheOutfitsHandbookShowsEachGroupWithTheOwnedOutfitsLit()
