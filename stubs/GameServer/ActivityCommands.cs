@@ -174,8 +174,7 @@ public partial class CommandTable
         {
             return Status(NP_TASK_NOT_DONE);
         }
-        received.Add((int)fields["id"]);
-        return new JObject { { "rewardInfo", task["rewardInfo"] } };
+        return Pay(Profile(fields), Deal(task["rewardInfo"], 0), () => received.Add((int)fields["id"]));
     }
 
     // SevenDayAllRewardPanelController.OnReceive: every all-task reward reached and not taken yet.
@@ -196,7 +195,7 @@ public partial class CommandTable
                 }
             }
         }
-        return new JObject { { "rewardInfo", items } };
+        return Pay(Profile(fields), Deal(items, 0), () => { });
     }
 }
 

@@ -367,6 +367,26 @@ public class ActivityTests
         Assert.False(marks.GetChild(0).Find("eidolon_expert_effect").gameObject.activeSelf);
     }
 
+    // The newcomer rewards taken are the server's: a new login still has them.
+    [Fact]
+    public void TheNewcomerTaskAndAttendanceRewardsAreKeptForTheNextLogin()
+    {
+        Transform panel = OpenNP(10062, 0);
+        int gold = Num(1001), diamonds = Num(1002);
+        Transform done = panel.Find("contentObj").GetChild(0).Find("Scroll/activitContentGrid").GetChild(0);
+        Click(done.Find("activityContentItemBtnAble"));
+        Assert.True(World.FramesUntil(() => done.Find("activityContentItemBtnDone").gameObject.activeSelf));
+        Click(panel.Find("tabs_Grid").GetChild(2));
+        Assert.True(World.FramesUntil(() => GameObject.Find(PANELS + "ActivityNPPanel/contentObj/ActiveAllRewardPanel") != null));
+        Transform rewards = GameObject.Find(PANELS + "ActivityNPPanel/contentObj/ActiveAllRewardPanel").transform;
+        Click(rewards.Find("receive_btn"));
+        Assert.True(World.FramesUntil(() => rewards.Find("no_receive_btn").gameObject.activeSelf));
+
+        Player.LogIn(keepServer: true);
+        Assert.True(World.FramesUntil(() => Num(1001) == gold + 50));
+        Assert.Equal(diamonds + 30, Num(1002));
+    }
+
     [Fact]
     public void TheWarriorButtonLightsWhileItsEventIsFreeAndOpensItsRewards()
     {
