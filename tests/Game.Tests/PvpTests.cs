@@ -281,6 +281,9 @@ public class PvpTests
         Player.Click(P + "get_goods_btn");
         Assert.True(World.FramesUntil(() => Player.Text(P + "get_num_value") == "0"));
         Assert.Equal(coin + 800, KnapsackManager.GetInstance().GetCoin());
+        // A second collect finds the mine empty.
+        Player.Click(P + "get_goods_btn");
+        Assert.True(World.FramesUntil(() => Player.Shown("WeakTipPanel") && Player.Text("WeakTipPanel/weaktip_text_label") == "The gold mine has no coins to collect."));
 
         Player.Click(P + "exit_panel_btn");
         World.Frames(5);
