@@ -64,6 +64,7 @@ namespace Base
 		private void OnMatchFail(JsonValue json)
 		{
 			mIsMatching = false;
+			BasicWidgetFactory.GetInstance().CreateWeakTip(LanguageManager.GetInstance().GetText("global_error_" + json.Get("sc").GetString()), true);
 		}
 
 		private void OnInfo(GameObject go)

@@ -357,6 +357,7 @@ namespace Base
 			int loseCostScore = json.Get ("loseCostScore").GetInt ();
 
 			EidolonGrappleManager grappleMagr = EidolonGrappleManager.GetInstance ();
+			grappleMagr.GetGrappleInfo ().SetBattleCount (battleCount);
 			grappleMagr.SetResultJson (json.Get ("isWinJa"));
 			grappleMagr.SetTargetInfo (ToJson ());
 			grappleMagr.SetIsRecordMode (false);

@@ -48,7 +48,7 @@ public partial class CommandTable
     }
 
     // EidolonGrappleController.OnMatch: the opponent whose points are nearest the player's, with
-    // its teams; the key it is challenged by names it.
+    // its teams; the key it is challenged by names it. None without a fight left today.
     [Command(29203)]
     private JObject GrappleMatch(JObject fields)
     {
@@ -56,6 +56,10 @@ public partial class CommandTable
         if (profile == null)
         {
             return Status(BAD_FIELDS);
+        }
+        if ((int)profile["grappleInfo"]["battleTimes"] <= 0)
+        {
+            return Status(NO_GRAPPLE_TIMES);
         }
         int score = (int)profile["grappleInfo"]["score"];
         JToken target = Pvp()["grapple"]["opponents"].OrderBy(o => System.Math.Abs((int)o["fightingInfo"]["score"] - score)).FirstOrDefault();
