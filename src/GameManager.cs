@@ -13,6 +13,7 @@ public class GameManager : MonoBehaviour
 	private const string LSHARP_MANAGERS = "LSharpManagers";
 
 	private static GameManager instance_;
+	private GameObject lsharpManagers_;
 
 	// Server time in seconds when it was last set, and the real time of that moment.
 	private long currentTime_;
@@ -42,11 +43,23 @@ public class GameManager : MonoBehaviour
 		// The unit manager hears the profile's buildings at login.
 		UnitManager.GetInstance();
 		StatManager.GetInstance().OnNetStat(DotNetType.StartUp);
-		// The managers written as LSharp controllers live on their own objects; GameModuleManager
-		// loads them with the others.
-		DontDestroyOnLoad(AssetBundleLoad.Instance.CreateGameObject(LSHARP_MANAGERS));
+		CreateLSharpManagers();
 		// The UI root carries UIManager, its cameras and the anchor the panels hang under.
 		AssetBundleLoad.Instance.CreateGameObject(UI_ROOT);
+	}
+
+	/// <summary>
+	/// The managers written as LSharp controllers live on their own objects; GameModuleManager loads
+	/// them with the others. A logout makes them anew: each new manager replaces the last one.
+	/// </summary>
+	public void CreateLSharpManagers()
+	{
+		if (lsharpManagers_ != null)
+		{
+			Destroy(lsharpManagers_);
+		}
+		lsharpManagers_ = AssetBundleLoad.Instance.CreateGameObject(LSHARP_MANAGERS);
+		DontDestroyOnLoad(lsharpManagers_);
 	}
 
 	void Start()

@@ -61,6 +61,7 @@ public class HTSceneManager
 	{
 		EventNotificationCenter.GetInstance().Broadcast(SceneEvent.LOGOUT);
 		GameModuleManager.GetInstance().Clear();
+		GameManager.GetInstance().CreateLSharpManagers();
 		UIManager.GetInstance().CloseAllUI(true, true);
 		// The home base goes, and with its main screen the world map and the other players.
 		MainSceneRes.DestroyInstance();

@@ -210,9 +210,10 @@ public class MainScreenTests
     }
 
     // The head panel's labels show their texts; logging out leaves the home base, the world map
-    // with its other players and the chat root behind for the login screen.
+    // with its other players and the chat root behind for the login screen, and Start enters again
+    // with the role's guild.
     [Fact]
-    public void LoggingOutFromTheHeadPanelLeavesNoWorldBehind()
+    public void LoggingOutFromTheHeadPanelLeavesNoWorldBehindAndStartEntersAgain()
     {
         Player.LogIn();
         Assert.True(World.FramesUntil(() => Player.Shown("WorldMap/OtherPlayers/other_player_0")));
@@ -226,6 +227,11 @@ public class MainScreenTests
         Assert.Null(GameObject.Find("WorldMap"));
         Assert.Null(GameObject.Find("DragonMainScene"));
         Assert.Null(GameObject.Find("ChatRoot"));
+
+        LoginScreen.Click(PANELS + "LoginPanel/Account/StartBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown(BASE + "Upper/Head")));
+        Player.Click(BASE + "Upper/Head");
+        Assert.Equal("Dawn", Player.Text(PANELS + "HeadPanel/head_guild_name_label"));
     }
 
     // The host's commands, as README gives them: Tab(Clone)#2 names the second of the offers' tabs.
