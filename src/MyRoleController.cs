@@ -12,6 +12,20 @@ namespace Elvevex
     {
         private const float TAP_RAY_LENGTH = 1000f;
 
+        /// <summary>
+        /// The player's own head tip: name, guild or spouse, VIP level and honor, which its listeners
+        /// keep up with the title choice, a rename and a guild change.
+        /// </summary>
+        void Start()
+        {
+            PlayerInfo info = PlayerInfo.GetInstance();
+            PlayerHeadTip tip = PlayerHeadTip.Create(gameObject);
+            tip.Refresh(HeroManager.GetInstance().GetHeroInfo().GetCharactorId(), info.GetName(), SessionManager.GetInstance().GuildName,
+                SessionManager.GetInstance().GuildDuty, info.GetVipLevel(), HeroManager.GetInstance().MUseHonorId, true, info.TitleType_, info.CoupleName_);
+            tip.AddListener();
+            SetHeadTip(tip.gameObject);
+        }
+
         protected override void UpdateOperate()
         {
             WorldMapManager map = WorldMapManager.Instance;

@@ -81,6 +81,26 @@ public class WorldTests
         Assert.True(World.FramesUntil(() => Vector3.Distance(follower.transform.parent.position, mira.position - new Vector3(0, 0, 2)) <= 1.1f));
     }
 
+    // The player's own head tip shows the name and the guild; the head panel's title choice and
+    // rename change it.
+    [Fact]
+    public void ThePlayersHeadTipFollowsTheTitleChoiceAndTheRename()
+    {
+        LogIn();
+        string tip = ME + "/Role/HeadTip/";
+        Assert.Equal("Player", Player.Text(tip + "SelfName"));
+        Assert.True(World.FramesUntil(() => Player.Text(tip + "Society") == "Dawn (President)"));
+        Player.Click(MAIN + "Upper/Head");
+        Player.Click(ANCHOR + "HeadPanel/head_set_title_type_btn");
+        Player.Click(ANCHOR + "SetTitleTypePanel/CoupleBtn");
+        Assert.True(World.FramesUntil(() => Player.Text(tip + "Society") == "Husband of Aria"));
+
+        Player.Click(ANCHOR + "HeadPanel/head_modify_name_btn");
+        GameObject.Find(ANCHOR + "ModifyNamePanel/NameInput").GetComponent<UIInput>().value = "Knight";
+        Player.Click(ANCHOR + "ModifyNamePanel/OkBtn");
+        Assert.True(World.FramesUntil(() => Player.Text(tip + "SelfName") == "Knight"));
+    }
+
     // The settings panel opens the map's setting: the other players' limit, kept between 0 and the
     // configured most (20).
     [Fact]
