@@ -192,7 +192,11 @@ public class WorldMapManager : MonoBehaviour
     public void ClearAllOtherPlayer()
     {
         foreach (OtherPlayerController player in otherPlayers_)
+        {
+            if (player.follower != null)
+                Destroy(player.follower.transform.parent.gameObject);
             Destroy(player.transform.parent.gameObject);
+        }
         otherPlayers_.Clear();
     }
 

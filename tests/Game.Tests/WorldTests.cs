@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -99,6 +100,23 @@ public class WorldTests
         GameObject.Find(ANCHOR + "ModifyNamePanel/NameInput").GetComponent<UIInput>().value = "Knight";
         Player.Click(ANCHOR + "ModifyNamePanel/OkBtn");
         Assert.True(World.FramesUntil(() => Player.Text(tip + "SelfName") == "Knight"));
+    }
+
+    // The main screen's box hides the other players with their followers; shown again, each has
+    // one follower.
+    [Fact]
+    public void HidingTheOtherPlayersTakesTheirFollowersToo()
+    {
+        LogIn();
+        Transform others = GameObject.Find("WorldMap/OtherPlayers").transform;
+        Assert.True(World.FramesUntil(() => Player.Shown("WorldMap/OtherPlayers/follower_70003")));
+        Player.Click(MAIN + "OtherPlayerBox");
+        World.Frames(1);
+        Assert.Equal(0, others.childCount);
+        Player.Click(MAIN + "OtherPlayerBox");
+        Assert.True(World.FramesUntil(() => Player.Shown("WorldMap/OtherPlayers/other_player_0")));
+        Assert.Equal(new[] { "other_player_0", "follower_70003" }, new[] { 0, 1 }.Select(i => others.GetChild(i).name));
+        Assert.Equal(2, others.childCount);
     }
 
     // The settings panel opens the map's setting: the other players' limit, kept between 0 and the
