@@ -50,6 +50,13 @@ public class UnitViewManager : MonoBehaviour
         curAction_.OnSelect(go.GetComponent<UnitController>());
     }
 
+    private void OnDragUnit(GameObject go, Vector2 delta)
+    {
+        DragGesture gesture = new DragGesture();
+        gesture.DeltaMove = delta;
+        curAction_.OnDraging(gesture);
+    }
+
     void OnDestroy()
     {
         EventNotificationCenter.GetInstance().RemoveListener(SceneEvent.SYNC_BUILD_NOTIFY_EVENT, OnEndMove);
@@ -114,13 +121,15 @@ public class UnitViewManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The unit stands under the lands from now on, and a click on it goes to the current action.
+    /// The unit stands under the lands from now on, and a click or a drag on it goes to the current
+    /// action.
     /// </summary>
     public void SetUnitToMap(string unitId, UnitController unit)
     {
         unitMap_[unitId] = unit;
         unit.transform.SetParent(transform, true);
         UIEventListener.Get(unit.gameObject).onClick = OnClickUnit;
+        UIEventListener.Get(unit.gameObject).onDrag = OnDragUnit;
     }
 
     public void DeleteUnit(string unitId)

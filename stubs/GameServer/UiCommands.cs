@@ -1,5 +1,5 @@
 // The stand-in game server's base building commands (client: UnitBuildAction, from the build panel
-// of the main screen): the role's "buildingInfo", the building types of the state's "buildings"
+// of the main screen, and UnitMoveAction, from a building's move): the role's "buildingInfo", the building types of the state's "buildings"
 // (the rows of the client's GameConfigBuilding that it checks: unlockInfo, costInfo) and the node
 // counts of its "lands".
 using System.Linq;
@@ -49,5 +49,27 @@ public partial class CommandTable
         JObject info = new JObject { { "id", "b" + id }, { "buildingId", type }, { "landId", land }, { "nodeId", node } };
         built.Add(info);
         return new JObject { { "buildingInfo", info }, { "costInfo", cost } };
+    }
+
+    // The player's building "id" moved to node "nodeId" of land "landId", a free node.
+    [Command(21004)]
+    private JObject MoveUnit(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        JArray built = (JArray)profile?["buildingInfo"];
+        JObject info = (JObject)built?.FirstOrDefault(b => (string)b["id"] == (string)fields["id"]);
+        string land = (string)fields["landId"] ?? "";
+        int node = (int?)fields["nodeId"] ?? -1;
+        if (info == null || state_["lands"][land] == null)
+        {
+            return Status(BAD_FIELDS);
+        }
+        if (node < 0 || node >= (int)state_["lands"][land] || built.Any(b => (string)b["landId"] == land && (int)b["nodeId"] == node))
+        {
+            return Status(UNIT_NODE_TAKEN);
+        }
+        info["landId"] = land;
+        info["nodeId"] = node;
+        return new JObject { { "buildingInfo", info } };
     }
 }

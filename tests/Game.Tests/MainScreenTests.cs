@@ -123,7 +123,8 @@ public class MainScreenTests
     }
 
     // The default bottom panel holds the main screen's functions; the forge's own shows its
-    // information and moves it, and the end of the move brings the default one back.
+    // information and moves it: a drag takes it to the node it reaches, OK keeps it there (also
+    // after a new login) and brings the default bottom panel back.
     [Fact]
     public void TheForgesBottomPanelShowsItsInfoAndMovesIt()
     {
@@ -143,10 +144,17 @@ public class MainScreenTests
         Player.Click(FORGE + "1");
         Assert.True(Player.Shown(BOTTOM + "BottomMovePanel/OkBtn"));
         Assert.IsType<UnitMoveAction>(UnitViewManager.GetInstance().GetViewAction());
+        GameObject.Find(LANDS + "b2").SendMessage("OnDrag", new Vector2(0, 120));
+        Vector3 node3 = GameObject.Find(LANDS + "Land1/Node3").transform.position;
+        Assert.Equal(node3, GameObject.Find(LANDS + "b2").transform.position);
         Player.Click(BOTTOM + "BottomMovePanel/OkBtn");
-        World.Frames(1);
+        Assert.True(World.FramesUntil(() => UnitManager.GetInstance().GetUnitInfo("b2").GetNodeId() == 3));
         Assert.True(Player.Shown(BOTTOM + "BottomBasePanel"));
         Assert.IsType<UnitNormalAction>(UnitViewManager.GetInstance().GetViewAction());
+
+        Player.LogIn(keepServer: true);
+        Assert.True(World.FramesUntil(() => Player.Shown(LANDS + "b2")));
+        Assert.Equal(node3, GameObject.Find(LANDS + "b2").transform.position);
     }
 
     // The build panel counts each type against the level's allowance; a forge goes on the first
