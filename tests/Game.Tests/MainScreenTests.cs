@@ -237,7 +237,7 @@ public class MainScreenTests
         Assert.Null(GameObject.Find("ChatRoot"));
 
         LoginScreen.Click(PANELS + "LoginPanel/Account/StartBtn");
-        Assert.True(World.FramesUntil(() => Player.Shown(BASE + "Upper/Head")));
+        Assert.True(World.FramesUntil(() => Player.Shown(BASE + "Upper/Head") && Base.GuildManager.GetInstance().HasLoadGuild()));
         Player.Click(BASE + "Upper/Head");
         Assert.Equal("Dawn", Player.Text(PANELS + "HeadPanel/head_guild_name_label"));
     }
