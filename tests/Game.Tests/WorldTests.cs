@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -79,6 +80,43 @@ public class WorldTests
         Assert.Same(mira, follower.followTarget.transform.parent);
         Assert.True(World.FramesUntil(() => follower.isMoving));
         Assert.True(World.FramesUntil(() => Vector3.Distance(follower.transform.parent.position, mira.position - new Vector3(0, 0, 2)) <= 1.1f));
+    }
+
+    // The player's own head tip shows the name and the guild; the head panel's title choice and
+    // rename change it.
+    [Fact]
+    public void ThePlayersHeadTipFollowsTheTitleChoiceAndTheRename()
+    {
+        LogIn();
+        string tip = ME + "/Role/HeadTip/";
+        Assert.Equal("Player", Player.Text(tip + "SelfName"));
+        Assert.True(World.FramesUntil(() => Player.Text(tip + "Society") == "Dawn (President)"));
+        Player.Click(MAIN + "Upper/Head");
+        Player.Click(ANCHOR + "HeadPanel/head_set_title_type_btn");
+        Player.Click(ANCHOR + "SetTitleTypePanel/CoupleBtn");
+        Assert.True(World.FramesUntil(() => Player.Text(tip + "Society") == "Husband of Aria"));
+
+        Player.Click(ANCHOR + "HeadPanel/head_modify_name_btn");
+        GameObject.Find(ANCHOR + "ModifyNamePanel/NameInput").GetComponent<UIInput>().value = "Knight";
+        Player.Click(ANCHOR + "ModifyNamePanel/OkBtn");
+        Assert.True(World.FramesUntil(() => Player.Text(tip + "SelfName") == "Knight"));
+    }
+
+    // The main screen's box hides the other players with their followers; shown again, each has
+    // one follower.
+    [Fact]
+    public void HidingTheOtherPlayersTakesTheirFollowersToo()
+    {
+        LogIn();
+        Transform others = GameObject.Find("WorldMap/OtherPlayers").transform;
+        Assert.True(World.FramesUntil(() => Player.Shown("WorldMap/OtherPlayers/follower_70003")));
+        Player.Click(MAIN + "OtherPlayerBox");
+        World.Frames(1);
+        Assert.Equal(0, others.childCount);
+        Player.Click(MAIN + "OtherPlayerBox");
+        Assert.True(World.FramesUntil(() => Player.Shown("WorldMap/OtherPlayers/other_player_0")));
+        Assert.Equal(new[] { "other_player_0", "follower_70003" }, new[] { 0, 1 }.Select(i => others.GetChild(i).name));
+        Assert.Equal(2, others.childCount);
     }
 
     // The settings panel opens the map's setting: the other players' limit, kept between 0 and the
