@@ -103,9 +103,10 @@ public class HeroDungeonBattleSceneHandler
 
     protected void HandlerWin(JsonValue json)
     {
-        // Rewards are applied, the remaining count is decreased and the clear is recorded before
-        // the win panel is shown.
+        // Rewards and the hero's exp are applied, the remaining count is decreased and the clear is
+        // recorded before the win panel is shown.
         RewardManager.GetInstance().ProcessCurrency(json, false, false);
+        HeroManager.GetInstance().AddHeroExp(json.Get("heroExp").GetInt());
         Base.HeroStoryManager.GetInstance().DecHeroStoryCount(mMenuId);
         Base.HeroStoryManager.GetInstance().AddClearStory(mMenuId, mStoryIndex);
         BattleUI.HeroStoryWinPanelController ctrl = BattleUI.HeroStoryWinPanelController.Create();

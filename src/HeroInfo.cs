@@ -66,6 +66,12 @@ public class HeroInfo
         exp_ += exp;
     }
 
+    public void SetLevel(int level, int exp)
+    {
+        level_ = level;
+        exp_ = exp;
+    }
+
     public int GetStar()
     {
         return star_;

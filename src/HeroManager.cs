@@ -1459,6 +1459,12 @@ public class HeroManager : MonoBehaviour , IBaseManager
             return;
         }
         heroInfo_.AddExp(exp);
+        // The hero's exp is the part within its level; the level rows hold the totals.
+        int total = GetHeroLevelExp(heroInfo_.GetCharactorId(), GetLevel()) + GetExp();
+        int level = GetLevelByExp(total);
+        heroInfo_.SetLevel(level, total - GetHeroLevelExp(heroInfo_.GetCharactorId(), level));
+        if (onHeroInfoChangeDel != null)
+            onHeroInfoChangeDel();
     }
 
     public int GetExp()

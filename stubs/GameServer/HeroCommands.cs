@@ -1,7 +1,8 @@
 // The stand-in game server's soul-stone and artifact shops (client: Base.EStoneController, by its
 // shopType): the stock on sale ("eStoneShop", "artifactShop" of data/hero.json), refreshed free while
 // free refreshes are left, then paid within the role's "esCanBuyCount" refreshes; each refresh draws
-// the next rows of the pool.
+// the next rows of the pool. The hero's exp from a battle (HeroManager.AddHeroExp): its level by
+// "heroLevelExp" (data/herostory.json), the main task of reaching a level following it.
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -84,5 +85,30 @@ public partial class CommandTable
     {
         return new JObject { { "data", shop["stock"] }, { "refreshStoreCount", shop["refreshStoreCount"] },
             { "remainFreeRefreshCount", shop["remainFreeRefreshCount"] }, { "lastFreeRecvTime", shop["lastFreeRecvTime"] } };
+    }
+
+    // The hero's "exp" is the part within its level, "heroLevelExp" the totals at each level. The
+    // answer gives the exp and, for the main task of level 5 (main_task_1), its value as a task mail.
+    private JObject AddHeroExp(JObject profile, int exp, JObject answer)
+    {
+        JToken hero = profile["hero"];
+        JArray totals = (JArray)state_["heroLevelExp"];
+        int level = (int)hero["level"];
+        int total = (int)totals[level - 1] + (int)hero["exp"] + exp;
+        while (level < totals.Count && total >= (int)totals[level])
+        {
+            level++;
+        }
+        hero["level"] = level;
+        hero["exp"] = total - (int)totals[level - 1];
+        answer["heroExp"] = exp;
+        JToken task = profile["mainTask"];
+        if (task != null && (int)task["taskId"] == 1)
+        {
+            task["currentValue"] = level;
+            answer["msgs"] = new JArray(new JObject { { "msgId", System.Guid.NewGuid().ToString("N") }, { "type", 3017 }, { "createTime", Now() },
+                { "vaildEndTime", Now() + 86400 }, { "content", new JObject { { "mainTask", task.DeepClone() } }.ToString(Newtonsoft.Json.Formatting.None) } });
+        }
+        return answer;
     }
 }

@@ -42,7 +42,7 @@ public partial class CommandTable
         return new JObject { { "battleParam", battle } };
     }
 
-    // A won story spends a try, records the clear and gives the story's rewards. A quit or a loss
+    // A won story spends a try, records the clear and gives the story's rewards and hero exp. A quit or a loss
     // changes nothing.
     [Command(21212)]
     private JObject HeroStoryBattleEnd(JObject fields)
@@ -69,7 +69,7 @@ public partial class CommandTable
         {
             AddItem(profile, (int)item["type"], (int)item["num"]);
         }
-        return new JObject { { "rewardInfo", story["rewardInfo"].DeepClone() } };
+        return AddHeroExp(profile, (int?)story["heroExp"] ?? 0, new JObject { { "rewardInfo", story["rewardInfo"].DeepClone() } });
     }
 
     // The hero alone against the enemies of its next star, while the trial is open.

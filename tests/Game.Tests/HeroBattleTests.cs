@@ -55,6 +55,27 @@ public class HeroBattleTests
         Assert.True(Player.Shown(ANCHOR + "TrialsPanel"));
     }
 
+    // The story's hero exp (400) takes the hero from level 1 to 3 with 100 of the next 300: the
+    // main screen's level, exp and main task tip show it, and so does a new login.
+    [Fact]
+    public void AWonHeroStoryGivesTheHeroExpAndLevels()
+    {
+        const string MAIN = "DragonMainScene/Container/BasePanel/";
+        OpenCard("hero_story_item_obj");
+        Fight(STORY + "1/hero_story_fight_btn", "HeroStoryWinPanel");
+        Confirm("HeroStoryWinPanel");
+        void Check()
+        {
+            Assert.True(World.FramesUntil(() => Player.Shown(MAIN + "Offset/MainTaskTip/Label")));
+            Assert.Equal("3", Player.Text(MAIN + "Upper/Level"));
+            Assert.Equal("100/300", Player.Text(MAIN + "Upper/Exp/ExpLabel"));
+            Assert.Equal("Main task: reach level 5 (3/5)", Player.Text(MAIN + "Offset/MainTaskTip/Label"));
+        }
+        Check();
+        Player.LogIn(keepServer: true);
+        Check();
+    }
+
     // The menu's next story is then too strong: the loss shows the lose panel and gives nothing; a
     // quit from the battle goes straight back and gives nothing either; a menu with no tries left
     // is refused with the server's error and no battle.
