@@ -26,6 +26,7 @@ public class EidolonInfoTipHandler
     private int mCurTalentLv;
     private List<int> mBattlePropGiftList = new List<int>();
     protected bool mIsTalentStoryEnough = false;
+    private int mSkillUpId;
 
     public EidolonInfoTipHandler(EidolonInfo info)
     {
@@ -338,6 +339,7 @@ public class EidolonInfoTipHandler
                         enoughItem = KnapsackManager.GetInstance().IsItemEnough(configmaterial[i]);
                         if (enoughItem && CheckSkillNowLvMax(skill))
                         {
+                            mSkillUpId = skill.GetSkillID();
                             return true;
                         }
                     }
@@ -345,6 +347,14 @@ public class EidolonInfoTipHandler
             }
         }
         return false;
+    }
+
+    /// <summary>
+    /// The first skill that can level up now, or 0.
+    /// </summary>
+    public int GetSkillUpId()
+    {
+        return DoCanSkillUp() ? mSkillUpId : 0;
     }
 
     public bool CheckLvMax(BattleSkill skill)

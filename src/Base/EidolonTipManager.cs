@@ -5,7 +5,7 @@ namespace Base
 {
     /// <summary>
     /// Answers the per-eidolon red dots from each eidolon's tip handler, has every handler check its
-    /// tips again when the eidolons change ("eidolon_info_refresh"), and turns a handler's
+    /// tips at login and again when the eidolons change ("eidolon_info_refresh"), and turns a handler's
     /// "eidolon_tip_change" into the "eidolon_is_can_promote" and "equip_tip" events the screens
     /// listen to.
     /// </summary>
@@ -26,6 +26,7 @@ namespace Base
         {
             EventNotificationCenter.GetInstance().AddListener<int>("eidolon_tip_change", OnTipChange);
             EventNotificationCenter.GetInstance().AddListener(SceneEvent.EIDOLON_INFO_REFRESH, CheckAllTips);
+            EventNotificationCenter.GetInstance().AddListener<JsonValue>("fetch_player_info", OnLoadInfo);
             yield return 0;
         }
 
@@ -33,6 +34,13 @@ namespace Base
         {
             EventNotificationCenter.GetInstance().RemoveListener<int>("eidolon_tip_change", OnTipChange);
             EventNotificationCenter.GetInstance().RemoveListener(SceneEvent.EIDOLON_INFO_REFRESH, CheckAllTips);
+            EventNotificationCenter.GetInstance().RemoveListener<JsonValue>("fetch_player_info", OnLoadInfo);
+        }
+
+        // The managers before this one have read the profile: the eidolons, the bag and the hero.
+        private void OnLoadInfo(JsonValue json)
+        {
+            CheckAllTips();
         }
 
         private void CheckAllTips()

@@ -100,10 +100,8 @@ public class EidolonTests
     {
         HeroWorld.Open(10004);
         GameObject dot = GameObject.Find("EidolonHandBookPanel").transform.Find("eidolon_book_item_grid/10001/eidolon_list_item_promote_btn_tip").gameObject;
-        Assert.False(dot.activeSelf);
 
-        // Rune 305 can go to 306: level 5, 100 coins and 2 of item 3001 are there.
-        EventNotificationCenter.GetInstance().Broadcast(SceneEvent.EIDOLON_INFO_REFRESH);
+        // Checked at login: rune 305 can go to 306 (level 5, 100 coins and 2 of item 3001 are there).
         EidolonInfoTipHandler tips = EidolonManager.GetInstance().GetTipHandler(10001);
         Assert.True(tips.IsRuneItemUp(305));
         Assert.False(tips.IsAdvance());
@@ -118,6 +116,34 @@ public class EidolonTests
     }
 
     private const string ANCHOR = "UIRoot/Camera2D/Anchor/";
+
+    // The lineup's promote button (lit: rune 305 can rise) opens the promote panel: the rune rises
+    // for its 100 coins and 2 items and the tip goes out; the star, below its level limit, is
+    // refused; a new login shows the rune kept.
+    [Fact]
+    public void PromoteRaisesARuneForItsCostAndRefusesTheStar()
+    {
+        const string PROMOTE = ANCHOR + "PromotePanel/promote_rows/";
+        HeroWorld.Open(10005);
+        Assert.True(World.FramesUntil(() => Player.Shown(ANCHOR + "LineupPanel/EidolonGrid/10001")));
+        Player.Click(ANCHOR + "LineupPanel/EidolonGrid/10001");
+        Assert.True(Player.Shown(ANCHOR + "LineupPanel/EidolonObj/PromoteBtn/Tip"));
+        Player.Click(ANCHOR + "LineupPanel/EidolonObj/PromoteBtn");
+        int coins = KnapsackManager.GetInstance().GetCoin();
+        Player.Click(PROMOTE + "promote_rune_btn");
+        Assert.True(World.FramesUntil(() => Player.Text(PROMOTE + "promote_info_label").Contains("Runes: 306.")));
+        Assert.Equal(coins - 100, KnapsackManager.GetInstance().GetCoin());
+        Assert.Equal(3, KnapsackManager.GetInstance().GetItemNum(3001));
+        Assert.False(Player.Shown(ANCHOR + "LineupPanel/EidolonObj/PromoteBtn/Tip"));
+
+        Player.Click(PROMOTE + "promote_star_btn");
+        AssertTip("This cannot be raised now.");
+        Assert.Equal(7, EidolonManager.GetInstance().GetEidolonInfoMapByEidolonID(10001).GetStar());
+
+        Player.LogIn(keepServer: true);
+        Assert.True(World.FramesUntil(() => EidolonManager.GetInstance().GetEidolonInfoMapByEidolonID(10001) != null));
+        Assert.NotNull(EidolonManager.GetInstance().GetEidolonInfoMapByEidolonID(10001).GetRuneInfo()[306]);
+    }
 
     // The weak tip shows the text; then it is waited out, so the next tip is the only one.
     private static void AssertTip(string text)
