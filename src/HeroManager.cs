@@ -28,6 +28,7 @@ public class HeroManager : MonoBehaviour , IBaseManager
     private const string HERO_ADVANCE_STRENGTHEN = "GameConfigHeroAdvanceStrengthen";
 
     private const string EQUIP_ENCHANT_PATH = "GameConfigHeroEquipmentEnchantLevel";
+    private const string HERO_EQUIPMENT_UPGRADE_PATH = "GameConfigHeroEquipmentUpgrade";
 
     //偶像等级
     private const string HERO_LEVEL_CONFIG_PATH = "GameConfigHeroLevel";
@@ -229,6 +230,8 @@ public class HeroManager : MonoBehaviour , IBaseManager
         EquipEnchantInit();
         yield return 1;
         EidolonLevelInit();
+        yield return 1;
+        HeroEquipmentUpgradeInit();
         yield return 1;
     }
     /// <summary>
@@ -1251,6 +1254,23 @@ public class HeroManager : MonoBehaviour , IBaseManager
     public Dictionary<int, HeroEquipmentStepConfig[]> GetEquipSetMap()
     {
         return heroEquipmentStepMap_;
+    }
+
+    /// <summary>
+    /// The upgrade rows of each piece type, by its equipment id (the piece's level rows).
+    /// </summary>
+    private void HeroEquipmentUpgradeInit()
+    {
+        JsonValue value = BJUtility.LoadJsonConfig(HERO_EQUIPMENT_UPGRADE_PATH).Get("root");
+        for (int i = 0; i < value.GetLength(); i++)
+        {
+            HeroEquipmentUpgradeConfig config = new HeroEquipmentUpgradeConfig(value.Get(i));
+            if (!equipmentUpgradeMap_.ContainsKey(config.GetKey()))
+            {
+                equipmentUpgradeMap_[config.GetKey()] = new List<HeroEquipmentUpgradeConfig>();
+            }
+            equipmentUpgradeMap_[config.GetKey()].Add(config);
+        }
     }
 
     public HeroEquipmentUpgradeConfig GetUpgradeConfigByLvKey(int equipId, int lv)

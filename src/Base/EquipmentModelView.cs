@@ -7,7 +7,7 @@ namespace Base
 	/// <summary>
 	/// The four equipment slots of one role (hero or eidolon) with a one-key dress button. A slot
 	/// opens the equipment panel on its piece; one-key dress fills each empty slot with the best
-	/// piece of the bag the role may wear, then calls OneKeyDress.
+	/// piece of the bag the hero's level allows, then calls OneKeyDress.
 	/// </summary>
 	public class EquipmentModelView
 	{
@@ -68,24 +68,12 @@ namespace Base
 			EquipTrainController.Create(mRoleId, info != null ? info.GetId() : string.Empty);
 		}
 
-		private int GetRoleLevel()
-		{
-			HeroInfo hero = HeroManager.GetInstance().GetHeroInfo();
-			if (hero.GetCharactorId() == mRoleId)
-			{
-				return hero.GetLevel();
-			}
-			EidolonInfo eidolon = EidolonManager.GetInstance().GetEidolonInfoMapByEidolonID(mRoleId);
-			return eidolon != null ? eidolon.GetLevel() : 0;
-		}
-
 		/// <summary>
-		/// For each empty slot the bag piece of that category with the most stars, among those whose
-		/// level limit the role has reached, is put on.
+		/// For each empty slot the bag piece of that category with the most stars, among those the
+		/// hero's level may wear, is put on through the server.
 		/// </summary>
 		private void OnClickOneKeyDress(GameObject go)
 		{
-			int level = GetRoleLevel();
 			Dictionary<int, HeroEquipmentInfo> equips = HeroManager.GetInstance().GetEquipmentInfoById(mRoleId);
 			for (int category = 1; category <= HeroManager.HERO_EQUIPMENT_COUNT; category++)
 			{
@@ -98,14 +86,14 @@ namespace Base
 				foreach (string uid in HeroManager.GetInstance().GetHeroEqeuipmentByCategroy(category))
 				{
 					HeroEquipmentInfo piece = HeroManager.GetInstance().GetKnapsackEquipById(uid);
-					if (piece.GetLimitLv() <= level && (best == null || piece.GetStar() > best.GetStar()))
+					if (HeroManager.GetInstance().IsCanPutOn(piece) && (best == null || piece.GetStar() > best.GetStar()))
 					{
 						best = piece;
 					}
 				}
 				if (best != null)
 				{
-					HeroManager.GetInstance().PutOnEquipment(best, mRoleId);
+					EquipTrainController.PutOn(best, mRoleId, () => Refresh(mRoleId));
 				}
 			}
 			Refresh(mRoleId);

@@ -2,13 +2,19 @@
 // shopType): the stock on sale ("eStoneShop", "artifactShop" of data/hero.json), refreshed free while
 // free refreshes are left, then paid within the role's "esCanBuyCount" refreshes; each refresh draws
 // the next rows of the pool. The hero's exp from a battle (HeroManager.AddHeroExp): its level by
-// "heroLevelExp" (data/herostory.json), the main task of reaching a level following it.
+// "heroLevelExp" (data/herostory.json), the main task of reaching a level following it. The
+// equipment (client: Game.UI.EquipTrainController): a piece of the bag ("heroEquipments") put on
+// the hero's or an eidolon's "suit" (category -> piece) within its level limit, taken off back to
+// the bag, raised a level for its GameConfigHeroEquipmentUpgrade cost. Codes chosen: 21131-21133.
+using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
 public partial class CommandTable
 {
     private const int E_STONE_NO_REFRESH = 4603;
+    private const int NO_EQUIPMENT = 1333;
+    private const int EQUIP_LEVEL_LIMIT = 1334;
 
     // The shop of the request's shopType (1 soul stones, 2 artifacts), or null.
     private JObject SoulShop(JObject fields)
@@ -108,6 +114,80 @@ public partial class CommandTable
             task["currentValue"] = level;
             answer["msgs"] = new JArray(new JObject { { "msgId", System.Guid.NewGuid().ToString("N") }, { "type", 3017 }, { "createTime", Now() },
                 { "vaildEndTime", Now() + 86400 }, { "content", new JObject { { "mainTask", task.DeepClone() } }.ToString(Newtonsoft.Json.Formatting.None) } });
+        }
+        return answer;
+    }
+
+    // The suits that hold worn pieces: the hero's and the eidolons'.
+    private static IEnumerable<JObject> Suits(JObject profile)
+    {
+        return new[] { profile["hero"] }.Concat(profile["eidolonInfo"]).Select(r => r["suit"] as JObject).Where(s => s != null);
+    }
+
+    private static JToken Piece(JObject profile, string id)
+    {
+        return profile["heroEquipments"].Concat(Suits(profile).SelectMany(s => s.PropertyValues())).FirstOrDefault(p => (string)p["id"] == id);
+    }
+
+    [Command(21131)]
+    private JObject PutOnEquipment(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        int roleId = (int?)fields["roleId"] ?? 0;
+        JToken role = profile == null ? null : (int)profile["hero"]["heroId"] == roleId ? profile["hero"] : profile["eidolonInfo"].FirstOrDefault(e => (int)e["eidolonId"] == roleId);
+        JToken piece = profile?["heroEquipments"].FirstOrDefault(p => (string)p["id"] == (string)fields["equipId"]);
+        if (role == null || piece == null)
+        {
+            return Status(NO_EQUIPMENT);
+        }
+        JToken config = Config("GameConfigHeroEquipment").First(c => (int)c["type"] == (int)piece["equipmentId"]);
+        if ((int)config["levelLimit"] > (int)profile["hero"]["level"])
+        {
+            return Status(EQUIP_LEVEL_LIMIT);
+        }
+        JObject suit = (JObject)(role["suit"] ?? (role["suit"] = new JObject()));
+        string category = (string)config["category"];
+        if (suit[category] != null)
+        {
+            ((JArray)profile["heroEquipments"]).Add(suit[category]);
+        }
+        piece.Remove();
+        suit[category] = piece;
+        return new JObject();
+    }
+
+    [Command(21132)]
+    private JObject TakeOffEquipment(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        JProperty worn = profile == null ? null : Suits(profile).SelectMany(s => s.Properties()).FirstOrDefault(p => (string)p.Value["id"] == (string)fields["equipId"]);
+        if (worn == null)
+        {
+            return Status(NO_EQUIPMENT);
+        }
+        ((JArray)profile["heroEquipments"]).Add(worn.Value);
+        worn.Remove();
+        return new JObject();
+    }
+
+    [Command(21133)]
+    private JObject UpgradeEquipment(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        JToken piece = profile == null ? null : Piece(profile, (string)fields["equipId"]);
+        if (piece == null)
+        {
+            return Status(NO_EQUIPMENT);
+        }
+        JToken next = Config("GameConfigHeroEquipmentUpgrade").FirstOrDefault(r => (int)r["equipmentId"] == (int)piece["equipmentId"] && (int)r["level"] == (int)piece["level"] + 1);
+        if (next == null)
+        {
+            return Status(EIDOLON_CANNOT_RAISE);
+        }
+        JObject answer = Pay(profile, new JObject { { "costInfo", next["costInfo"] }, { "rewardInfo", new JArray() } }, () => piece["level"] = (int)piece["level"] + 1);
+        if (answer["sc"] == null)
+        {
+            answer["heroEquipment"] = piece.DeepClone();
         }
         return answer;
     }

@@ -203,8 +203,33 @@ public class LineupTests
     {
         Open();
         Player.Click(PANEL + "EidolonObj/EquipmentSite/EquipmentModelView/equip_slot_1");
-        Assert.Equal("Iron Sword", Player.Text(ANCHOR + "EquipTrainPanel/equip_name_label"));
-        Assert.Equal("+3", Player.Text(ANCHOR + "EquipTrainPanel/equip_level_label"));
+        Assert.Equal("Iron Sword", Player.Text(ANCHOR + "EquipTrainPanel/equip_piece_obj/equip_name_label"));
+        Assert.Equal("+3", Player.Text(ANCHOR + "EquipTrainPanel/equip_piece_obj/equip_level_label"));
+    }
+
+    // The companion's empty helmet slot: the bag's helmet goes on, then rises a level for its 100
+    // gold; a new login shows it worn at +2 and the bag without it.
+    [Fact]
+    public void TheBagsHelmetGoesOnTheCompanionAndRisesForItsCost()
+    {
+        const string EQUIP = "UIRoot/Camera2D/Anchor/EquipTrainPanel/";
+        Open();
+        Player.Click(PANEL + "EidolonGrid/10001");
+        Player.Click(PANEL + "EidolonObj/EquipmentSite/EquipmentModelView/equip_slot_2");
+        Assert.False(Player.Shown(EQUIP + "equip_piece_obj"));
+        Assert.Equal("Leather Helmet +1", Player.Text(EQUIP + "equip_bag_grid/e2/equip_bag_item_label"));
+        Player.Click(EQUIP + "equip_bag_grid/e2");
+        Assert.True(World.FramesUntil(() => Player.Shown(EQUIP + "equip_piece_obj/equip_off_btn")));
+        Assert.Equal("Next level costs 100 Gold", Player.Text(EQUIP + "equip_piece_obj/equip_cost_label"));
+        int coins = KnapsackManager.GetInstance().GetCoin();
+        Player.Click(EQUIP + "equip_piece_obj/equip_upgrade_btn");
+        Assert.True(World.FramesUntil(() => Player.Text(EQUIP + "equip_piece_obj/equip_level_label") == "+2"));
+        Assert.Equal(coins - 100, KnapsackManager.GetInstance().GetCoin());
+
+        Player.LogIn(keepServer: true);
+        Assert.True(World.FramesUntil(() => HeroManager.GetInstance().GetHeroInfo() != null, 2000));
+        Assert.Equal(2, HeroManager.GetInstance().GetEquipmentInfoById(10001)[2].GetUpgradeLevel());
+        Assert.Empty(HeroManager.GetInstance().GetHeroEquipmentData());
     }
 
     // The hero's details list every battle property under the hero's name, the rate ones too.
