@@ -161,6 +161,7 @@ public class HeroManager : MonoBehaviour , IBaseManager
         EventNotificationCenter.GetInstance().RemoveListener<JsonValue>("fetch_player_info", NetLoadInfo);
         EventNotificationCenter.GetInstance().RemoveListener<JsonValue>("hero_honor_state_change", RefreshHonor);
         EventNotificationCenter.GetInstance().RemoveListener<int, JsonValue>("RESPONSE_EVENT", NetPlayerInfoUpdate);
+        EventNotificationCenter.GetInstance().RemoveListener<JsonValue>(SceneEvent.ADD_NEW_EIDOLON, OnAddNewEidolon);
 
         upStarStateChange = null;
         onHeroInfoChangeDel = null;
@@ -194,6 +195,7 @@ public class HeroManager : MonoBehaviour , IBaseManager
         EventNotificationCenter.GetInstance().AddListener<JsonValue>("fetch_player_info", NetLoadInfo);
         EventNotificationCenter.GetInstance().AddListener<JsonValue>("hero_honor_state_change", RefreshHonor);
         EventNotificationCenter.GetInstance().AddListener<int, JsonValue>("RESPONSE_EVENT", NetPlayerInfoUpdate);
+        EventNotificationCenter.GetInstance().AddListener<JsonValue>(SceneEvent.ADD_NEW_EIDOLON, OnAddNewEidolon);
 
         HeroInit();
         yield return 1;
@@ -541,6 +543,12 @@ public class HeroManager : MonoBehaviour , IBaseManager
         }
 
         this.roleEquipDataMap_[data.Get("eidolonId").GetInt()] = suitData;
+    }
+
+    // A summoned eidolon gets its empty equipment slots.
+    private void OnAddNewEidolon(JsonValue eidolon)
+    {
+        AddNewEidolonEquips(eidolon.Get("eidolonId").GetInt());
     }
 
     public void AddNewEidolonEquips(int eidolonId)
