@@ -28,6 +28,7 @@ public class HeroManager : MonoBehaviour , IBaseManager
     private const string HERO_ADVANCE_STRENGTHEN = "GameConfigHeroAdvanceStrengthen";
 
     private const string EQUIP_ENCHANT_PATH = "GameConfigHeroEquipmentEnchantLevel";
+    private const string HERO_EQUIPMENT_UPGRADE_PATH = "GameConfigHeroEquipmentUpgrade";
 
     //偶像等级
     private const string HERO_LEVEL_CONFIG_PATH = "GameConfigHeroLevel";
@@ -160,6 +161,7 @@ public class HeroManager : MonoBehaviour , IBaseManager
         EventNotificationCenter.GetInstance().RemoveListener<JsonValue>("fetch_player_info", NetLoadInfo);
         EventNotificationCenter.GetInstance().RemoveListener<JsonValue>("hero_honor_state_change", RefreshHonor);
         EventNotificationCenter.GetInstance().RemoveListener<int, JsonValue>("RESPONSE_EVENT", NetPlayerInfoUpdate);
+        EventNotificationCenter.GetInstance().RemoveListener<JsonValue>(SceneEvent.ADD_NEW_EIDOLON, OnAddNewEidolon);
 
         upStarStateChange = null;
         onHeroInfoChangeDel = null;
@@ -193,6 +195,7 @@ public class HeroManager : MonoBehaviour , IBaseManager
         EventNotificationCenter.GetInstance().AddListener<JsonValue>("fetch_player_info", NetLoadInfo);
         EventNotificationCenter.GetInstance().AddListener<JsonValue>("hero_honor_state_change", RefreshHonor);
         EventNotificationCenter.GetInstance().AddListener<int, JsonValue>("RESPONSE_EVENT", NetPlayerInfoUpdate);
+        EventNotificationCenter.GetInstance().AddListener<JsonValue>(SceneEvent.ADD_NEW_EIDOLON, OnAddNewEidolon);
 
         HeroInit();
         yield return 1;
@@ -229,6 +232,8 @@ public class HeroManager : MonoBehaviour , IBaseManager
         EquipEnchantInit();
         yield return 1;
         EidolonLevelInit();
+        yield return 1;
+        HeroEquipmentUpgradeInit();
         yield return 1;
     }
     /// <summary>
@@ -538,6 +543,12 @@ public class HeroManager : MonoBehaviour , IBaseManager
         }
 
         this.roleEquipDataMap_[data.Get("eidolonId").GetInt()] = suitData;
+    }
+
+    // A summoned eidolon gets its empty equipment slots.
+    private void OnAddNewEidolon(JsonValue eidolon)
+    {
+        AddNewEidolonEquips(eidolon.Get("eidolonId").GetInt());
     }
 
     public void AddNewEidolonEquips(int eidolonId)
@@ -1253,6 +1264,23 @@ public class HeroManager : MonoBehaviour , IBaseManager
         return heroEquipmentStepMap_;
     }
 
+    /// <summary>
+    /// The upgrade rows of each piece type, by its equipment id (the piece's level rows).
+    /// </summary>
+    private void HeroEquipmentUpgradeInit()
+    {
+        JsonValue value = BJUtility.LoadJsonConfig(HERO_EQUIPMENT_UPGRADE_PATH).Get("root");
+        for (int i = 0; i < value.GetLength(); i++)
+        {
+            HeroEquipmentUpgradeConfig config = new HeroEquipmentUpgradeConfig(value.Get(i));
+            if (!equipmentUpgradeMap_.ContainsKey(config.GetKey()))
+            {
+                equipmentUpgradeMap_[config.GetKey()] = new List<HeroEquipmentUpgradeConfig>();
+            }
+            equipmentUpgradeMap_[config.GetKey()].Add(config);
+        }
+    }
+
     public HeroEquipmentUpgradeConfig GetUpgradeConfigByLvKey(int equipId, int lv)
     {
         string key = equipId.ToString();
@@ -1459,6 +1487,12 @@ public class HeroManager : MonoBehaviour , IBaseManager
             return;
         }
         heroInfo_.AddExp(exp);
+        // The hero's exp is the part within its level; the level rows hold the totals.
+        int total = GetHeroLevelExp(heroInfo_.GetCharactorId(), GetLevel()) + GetExp();
+        int level = GetLevelByExp(total);
+        heroInfo_.SetLevel(level, total - GetHeroLevelExp(heroInfo_.GetCharactorId(), level));
+        if (onHeroInfoChangeDel != null)
+            onHeroInfoChangeDel();
     }
 
     public int GetExp()
