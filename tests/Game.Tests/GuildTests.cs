@@ -135,6 +135,36 @@ public class GuildTests
         Assert.Null(failed);
     }
 
+    // A new role from the login screen, in the guild list (the guild button of its main screen).
+    internal static void NewRole()
+    {
+        LoginScreen.Start();
+        LoginTests.Register("abcdef");
+        LoginScreen.Click(LoginScreen.PANELS + "LoginPanel/Account/StartBtn");
+        LoginScreen.Input(LoginScreen.PANELS + "ProfileCreatePanel/NameInput", "Newbie");
+        LoginScreen.Click(LoginScreen.PANELS + "ProfileCreatePanel/CreateBtn");
+        LoginScreen.Click("DragonMainScene/Container/BasePanel/BottomContainer/10026");
+        Assert.True(World.FramesUntil(() => Player.Shown("UIRoot/Camera2D/Anchor/GuildJoinPanel/Grid/Dusk")));
+    }
+
+    // A new role that joined Dawn has the day's donations, its activity box and worship.
+    [Fact]
+    public void NewRoleInAGuildDonatesClaimsTheBoxAndWorships()
+    {
+        NewRole();
+        Player.Click("UIRoot/Camera2D/Anchor/GuildJoinPanel/Grid/Dawn");
+        Player.Click("GuildViewPanel/ApplyBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown(MAIN + "Functions/11")));
+        Tile(1);
+        Assert.Equal("3", Text("GuildDonatePanel/CountVal"));
+        int coin = KnapsackManager.GetInstance().GetCoin();
+        Player.Click("GuildDonatePanel/Active/Boxes/Box/Btn");
+        Assert.True(World.FramesUntil(() => KnapsackManager.GetInstance().GetCoin() == coin + 200));
+        Tile(4);
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildWorshipIncentivePanel/List/Grid/Item")));
+        Assert.Equal("Left today: 2", Text("GuildWorshipIncentivePanel/Count"));
+    }
+
     private static string Text(string path)
     {
         return GameObject.Find(path).GetComponent<UILabel>().text;
