@@ -34,7 +34,6 @@ public partial class CommandTable
         detail.Remove("applicants");
         detail.Remove("logs");
         detail.Remove("tasks");
-        detail.Remove("tasksReceived");
         detail["memberCount"] = guild["members"].Count();
         return new JObject { { "societyDetailInfo", detail }, { "members", guild["members"] } };
     }
@@ -54,7 +53,32 @@ public partial class CommandTable
         {
             return Status(NOT_IN_GUILD);
         }
-        return new JObject { { "societyDailyTaskInfo", guild["tasks"] }, { "societyReceivedInfo", guild["tasksReceived"] } };
+        JObject profile = Profile(fields);
+        return new JObject { { "societyDailyTaskInfo", new JArray(guild["tasks"].Select(t => MemberTask(profile, (int)t["taskId"]))) },
+            { "societyReceivedInfo", profile["societyTasksReceived"] } };
+    }
+
+    // The member's own progress on a guild task, made at 0 the first time it is asked for.
+    private JObject MemberTask(JObject profile, int taskId)
+    {
+        JArray tasks = (JArray)profile["societyTasks"];
+        JObject task = tasks.Children<JObject>().FirstOrDefault(t => (int)t["taskId"] == taskId);
+        if (task == null)
+        {
+            task = new JObject { { "taskId", taskId }, { "dtv", 0 } };
+            tasks.Add(task);
+        }
+        return task;
+    }
+
+    // An action that the guild's tasks count ("counts" of their config) moves the member's progress.
+    private void CountGuildTasks(JObject guild, JObject profile, string action)
+    {
+        foreach (JToken config in state_["guildTaskConfigs"].Where(c => (string)c["counts"] == action && guild["tasks"].Any(t => (int)t["taskId"] == (int)c["taskId"])))
+        {
+            JObject task = MemberTask(profile, (int)config["taskId"]);
+            task["dtv"] = (int)task["dtv"] + 1;
+        }
     }
 
     // Leaving: the president may leave only as the last member, which ends the guild.
@@ -108,6 +132,7 @@ public partial class CommandTable
         profile["societyDevoteAvailableCount"] = (int)profile["societyDevoteAvailableCount"] - 1;
         guild["societyWealth"] = (int)guild["societyWealth"] + (int)devote["societyWealth"];
         guild["treasureScore"] = (int)guild["treasureScore"] + (int)devote["treasureScore"];
+        CountGuildTasks(guild, profile, "donate");
         ((JArray)guild["logs"]).Add(new JObject { { "type", 7 }, { "createAt", Now() }, { "name", profile["name"] }, { "devoteId", devote["id"] }, { "args", new JArray(profile["name"]) } });
         return new JObject { { "costInfo", Items(costType, costNum) }, { "treasureScore", guild["treasureScore"] } };
     }
@@ -158,15 +183,16 @@ public partial class CommandTable
             return Status(NOT_IN_GUILD);
         }
         int taskId = (int)fields["taskId"];
-        JToken task = guild["tasks"].FirstOrDefault(t => (int)t["taskId"] == taskId);
+        JObject profile = Profile(fields);
         JToken config = state_["guildTaskConfigs"].FirstOrDefault(c => (int)c["taskId"] == taskId);
-        JArray received = (JArray)guild["tasksReceived"];
-        if (task == null || config == null || (int)task["dtv"] < (int)config["target"] || received.Any(id => (int)id == taskId))
+        JArray received = (JArray)profile["societyTasksReceived"];
+        if (!guild["tasks"].Any(t => (int)t["taskId"] == taskId) || config == null || (int)MemberTask(profile, taskId)["dtv"] < (int)config["target"]
+            || received.Any(id => (int)id == taskId))
         {
             return Status(TASK_NOT_DONE);
         }
         received.Add(taskId);
-        AddItem(Profile(fields), (int)config["reward"]["type"], (int)config["reward"]["num"]);
+        AddItem(profile, (int)config["reward"]["type"], (int)config["reward"]["num"]);
         return new JObject { { "rewardInfo", new JArray(config["reward"].DeepClone()) } };
     }
 

@@ -165,6 +165,33 @@ public class GuildTests
         Assert.Equal("Left today: 2", Text("GuildWorshipIncentivePanel/Count"));
     }
 
+    // A guild task counts each member's own donations: a new role's three donations finish it and
+    // it takes the reward; the president's task stays for the president to take.
+    [Fact]
+    public void GuildTaskCountsEachMembersDonationsAndTake()
+    {
+        NewRole();
+        Player.Click("UIRoot/Camera2D/Anchor/GuildJoinPanel/Grid/Dawn");
+        Player.Click("GuildViewPanel/ApplyBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown(MAIN + "Functions/11")));
+        Tile(1);
+        for (int left = 2; left >= 0; left--)
+        {
+            Player.Click("GuildDonatePanel/Items/Item1/DonateBtn");
+            Assert.True(World.FramesUntil(() => Text("GuildDonatePanel/CountVal") == left.ToString()));
+        }
+        Tile(3);
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildTaskPanel/Grid/Item1/GetBtn")));
+        Assert.Equal("3/3", Text("GuildTaskPanel/Grid/Item1/Progress"));
+        Player.Click("GuildTaskPanel/Grid/Item1/GetBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildTaskPanel/Grid/Item1/Done")));
+
+        Player.LogIn(keepServer: true);
+        OpenGuild();
+        Tile(3);
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildTaskPanel/Grid/Item1/GetBtn")));
+    }
+
     private static string Text(string path)
     {
         return GameObject.Find(path).GetComponent<UILabel>().text;
