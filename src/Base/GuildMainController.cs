@@ -16,6 +16,7 @@ namespace Base
 		private UIComponent mRoot;
 		private UIGrid mMemberGrid;
 		private GameObject mPreMember;
+		private bool mPresident;
 		private UIGrid mFunctionGrid;
 
 		public GuildMainController(LSharpBehavior behavior)
@@ -27,6 +28,10 @@ namespace Base
 			mPreMember.SetActive(false);
 			mFunctionGrid = mBehavior.GetGrid("guild_function_grid");
 			UIEventListener.Get(mBehavior.GetCtrl("guild_main_close_btn")).onClick = OnClose;
+			mPresident = GuildManager.GetInstance().GetPlayerGuildDuty() == GuildDuty.GUILD_DUTY_PRESIDENT;
+			GameObject quit = mBehavior.GetCtrl("guild_quit_btn");
+			quit.transform.Find("Label").GetComponent<UILabel>().text = LanguageManager.GetInstance().GetText(mPresident ? GuildLanguageString.GetInstance().guild_dismiss : GuildLanguageString.GetInstance().guild_quit);
+			UIEventListener.Get(quit).onClick = OnQuit;
 			GuildUIManager.GetInstance().RegistGuildPanel(mRoot);
 
 			CreateMembers();
@@ -124,6 +129,21 @@ namespace Base
 				case 11:
 					GuildAttackLogController.Create(GuildManager.GetInstance().GetGuildId());
 					break;
+			}
+		}
+
+		/// <summary>
+		/// A member leaves the guild; the president dismisses it, refused while others remain.
+		/// </summary>
+		private void OnQuit(GameObject go)
+		{
+			if (mPresident)
+			{
+				GuildManager.GetInstance().SendDismissGuildCommand();
+			}
+			else
+			{
+				GuildManager.GetInstance().SendQuitGuildCommand();
 			}
 		}
 

@@ -192,6 +192,30 @@ public class GuildTests
         Assert.True(World.FramesUntil(() => Player.Shown("GuildTaskPanel/Grid/Item1/GetBtn")));
     }
 
+    // A member leaves from the guild panel and the guild button lists the guilds again; the
+    // president is refused the dismissal while others remain.
+    [Fact]
+    public void AMemberLeavesAndThePresidentWithMembersCantDismiss()
+    {
+        NewRole();
+        Player.Click("UIRoot/Camera2D/Anchor/GuildJoinPanel/Grid/Dawn");
+        Player.Click("GuildViewPanel/ApplyBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown(MAIN + "Functions/11")));
+        Assert.Equal("Leave the guild", Text(MAIN + "QuitBtn/Label"));
+        Player.Click(MAIN + "QuitBtn");
+        Assert.True(World.FramesUntil(() => !Player.Shown(MAIN)));
+        Player.Click("DragonMainScene/Container/BasePanel/BottomContainer/10026");
+        Assert.True(World.FramesUntil(() => Player.Shown("UIRoot/Camera2D/Anchor/GuildJoinPanel/Grid/Dawn")));
+        Assert.Equal("Members 2/30", Text("UIRoot/Camera2D/Anchor/GuildJoinPanel/Grid/Dawn/Members"));
+
+        Player.LogIn(keepServer: true);
+        OpenGuild();
+        Assert.Equal("Dismiss the guild", Text(MAIN + "QuitBtn/Label"));
+        Player.Click(MAIN + "QuitBtn");
+        Assert.True(Tipped("The guild still has other members"));
+        Assert.True(Player.Shown(MAIN));
+    }
+
     private static string Text(string path)
     {
         return GameObject.Find(path).GetComponent<UILabel>().text;
