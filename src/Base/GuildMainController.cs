@@ -17,6 +17,8 @@ namespace Base
 		private UIGrid mMemberGrid;
 		private GameObject mPreMember;
 		private bool mPresident;
+		private UIGrid mApplicantGrid;
+		private GameObject mPreApplicant;
 		private UIGrid mFunctionGrid;
 
 		public GuildMainController(LSharpBehavior behavior)
@@ -32,6 +34,20 @@ namespace Base
 			GameObject quit = mBehavior.GetCtrl("guild_quit_btn");
 			quit.transform.Find("Label").GetComponent<UILabel>().text = LanguageManager.GetInstance().GetText(mPresident ? GuildLanguageString.GetInstance().guild_dismiss : GuildLanguageString.GetInstance().guild_quit);
 			UIEventListener.Get(quit).onClick = OnQuit;
+			mApplicantGrid = mBehavior.GetGrid("guild_applicant_grid");
+			mPreApplicant = mBehavior.GetCtrl("guild_applicant_item");
+			mPreApplicant.SetActive(false);
+			// The president and the vice president answer the applications.
+			bool manager = mPresident || GuildManager.GetInstance().GetPlayerGuildDuty() == GuildDuty.GUILD_DUTY_VICEPRESIDENT;
+			GameObject applicants = mBehavior.GetCtrl("guild_applicant_root");
+			applicants.SetActive(manager);
+			applicants.transform.Find("Title").GetComponent<UILabel>().text = LanguageManager.GetInstance().GetText(GuildLanguageString.GetInstance().guild_apply_list_title);
+			mPreApplicant.transform.Find("AgreeBtn/Label").GetComponent<UILabel>().text = LanguageManager.GetInstance().GetText(GuildLanguageString.GetInstance().guild_application_agree);
+			mPreApplicant.transform.Find("RefuseBtn/Label").GetComponent<UILabel>().text = LanguageManager.GetInstance().GetText(GuildLanguageString.GetInstance().guild_application_refuse);
+			if (manager)
+			{
+				GuildManager.GetInstance().GetGuildApplicantListFromServer(CreateApplicants);
+			}
 			GuildUIManager.GetInstance().RegistGuildPanel(mRoot);
 
 			CreateMembers();
@@ -51,6 +67,32 @@ namespace Base
 				go.transform.Find("Duty").GetComponent<UILabel>().text = LanguageManager.GetInstance().GetText(GetDutyKey(member.GetDuty()));
 			}
 			mMemberGrid.Reposition();
+		}
+
+		private void CreateApplicants()
+		{
+			foreach (Transform old in mApplicantGrid.transform)
+			{
+				old.gameObject.SetActive(false);
+				Object.Destroy(old.gameObject);
+			}
+			foreach (GuildApplicantInfo applicant in GuildManager.GetInstance().GetApplicantList())
+			{
+				GameObject go = NGUITools.AddChild(mApplicantGrid.gameObject, mPreApplicant);
+				go.SetActive(true);
+				go.name = applicant.GetId();
+				go.transform.Find("Name").GetComponent<UILabel>().text = applicant.GetName();
+				go.transform.Find("Level").GetComponent<UILabel>().text = "Lv" + applicant.GetLevel();
+				GuildApplicantInfo info = applicant;
+				UIEventListener.Get(go.transform.Find("AgreeBtn").gameObject).onClick = btn => GuildManager.GetInstance().SendAgreeJoinGuildCommand(info, OnApplicantAnswered, null);
+				UIEventListener.Get(go.transform.Find("RefuseBtn").gameObject).onClick = btn => GuildManager.GetInstance().SendRefuseJoinGuildCommand(info, OnApplicantAnswered, null);
+			}
+			mApplicantGrid.Reposition();
+		}
+
+		private void OnApplicantAnswered(JsonValue json)
+		{
+			GuildManager.GetInstance().GetGuildApplicantListFromServer(CreateApplicants);
 		}
 
 		private static string GetDutyKey(GuildDuty duty)

@@ -47,6 +47,8 @@ namespace Base {
 		private bool isInGuild = false;
 		private bool mGuildTaskTip = false; //红点
 		private bool mGuildApplyTip = false;
+		private List<GuildApplicantInfo> mApplicants = new List<GuildApplicantInfo>();
+		private SystemDelegate.VoidDelegate mApplicantsOk;
 
 		protected const string GUILD_DONATE_CONFIG_FILENAME = "GameConfigSocietyDevote";
 		protected const string GUILD_LEVEL_CONFIG_FILENAME = "GameConfigSocietyLevel";
@@ -1019,7 +1021,11 @@ namespace Base {
 			return mGuildTaskTip;
 		}
 
-		public void GetGuildApplicantListFromServer() {
+		public void GetGuildApplicantListFromServer(SystemDelegate.VoidDelegate fun = null) {
+			// The guild info's own request, with no callback, keeps a panel's waiting one.
+			if (fun != null) {
+				mApplicantsOk = fun;
+			}
 			GuildNetCommand command = new GuildNetCommand(mBehavior, 23314, OnGetListSuccess, null);
 			command.GetCommand().SetIsBlock(false);
 			command.SendCommand();
@@ -1028,6 +1034,10 @@ namespace Base {
 		void OnGetListSuccess(JsonValue json) {
 			JsonValue memberList = json.Get("members");
 			int length = memberList.GetLength();
+			mApplicants.Clear();
+			for (int i = 0; i < length; i++) {
+				mApplicants.Add(new GuildApplicantInfo(memberList.Get(i)));
+			}
 
 			if (length > 0) {
 				this.mGuildApplyTip = true;
@@ -1036,11 +1046,23 @@ namespace Base {
 			}
 			OnSetGuildRequestTip ();
 			EventNotificationCenter.GetInstance ().Broadcast<bool> ("guild_apply_notif", (length > 0));
+			if (mApplicantsOk != null) {
+				mApplicantsOk();
+				mApplicantsOk = null;
+			}
+		}
+
+		public List<GuildApplicantInfo> GetApplicantList() {
+			return mApplicants;
 		}
 
 		public void GetGuildTaskInfo(SystemDelegate.VoidDelegate fun = null)
 		{
-			funOk = fun;
+			// The guild info's own request, with no callback, keeps the task panel's waiting one.
+			if (fun != null)
+			{
+				funOk = fun;
+			}
 			GuildNetCommand command = new GuildNetCommand(mBehavior, 22605, OnGetGuildTaskInfoSuccess, null);
 			command.GetCommand().SetIsBlock(false);
 			command.SendCommand();

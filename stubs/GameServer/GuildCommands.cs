@@ -372,6 +372,54 @@ public partial class CommandTable
             { "createTime", Now() }, { "vaildEndTime", Now() + 86400 } }) } };
     }
 
+    // The president or the vice president takes an applicant in as a member (its guild at its next
+    // guild info) or refuses it (it may apply again).
+    [Command(23306)]
+    private JObject GuildAgreeApply(JObject fields)
+    {
+        JObject guild = GuildOf(fields);
+        JToken applicant = Applicant(guild, fields);
+        if (applicant == null)
+        {
+            return Status(guild == null ? NOT_IN_GUILD : NO_APPLICATION);
+        }
+        JObject member = (JObject)applicant.DeepClone();
+        member["duty"] = 2;
+        applicant.Remove();
+        ((JArray)guild["members"]).Add(member);
+        JObject profile = Profile(new JObject { { "gid", member["gpId"] } });
+        if (profile != null)
+        {
+            profile["societyId"] = guild["id"];
+        }
+        ((JArray)guild["logs"]).Add(new JObject { { "type", 4 }, { "createAt", Now() }, { "name", member["name"] }, { "devoteId", 0 }, { "args", new JArray(member["name"]) } });
+        return new JObject();
+    }
+
+    [Command(23307)]
+    private JObject GuildRefuseApply(JObject fields)
+    {
+        JObject guild = GuildOf(fields);
+        JToken applicant = Applicant(guild, fields);
+        if (applicant == null)
+        {
+            return Status(guild == null ? NOT_IN_GUILD : NO_APPLICATION);
+        }
+        applicant.Remove();
+        return new JObject();
+    }
+
+    // The application of applyGpId to the player's guild, when the player is its president or vice.
+    private JToken Applicant(JObject guild, JObject fields)
+    {
+        JToken me = guild == null ? null : guild["members"].FirstOrDefault(m => (string)m["gpId"] == (string)fields["gid"]);
+        if (me == null || (int)me["duty"] > 1)
+        {
+            return null;
+        }
+        return guild["applicants"].FirstOrDefault(a => (string)a["gpId"] == (string)fields["applyGpId"]);
+    }
+
     [Command(23308)]
     private JObject GuildCancelApply(JObject fields)
     {

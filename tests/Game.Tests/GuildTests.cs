@@ -216,6 +216,28 @@ public class GuildTests
         Assert.True(Player.Shown(MAIN));
     }
 
+    // The president lists the applications: an agreed applicant is a member at the guild's next
+    // info, a refused one leaves the list.
+    [Fact]
+    public void ThePresidentAgreesToOneApplicantAndRefusesTheOther()
+    {
+        LogIn();
+        OpenGuild();
+        const string APPLICANTS = MAIN + "Applicants/Grid/";
+        Assert.True(World.FramesUntil(() => Player.Shown(APPLICANTS + "50005_1")));
+        Assert.Equal(new[] { "Seeker", "Lv12", "Agree" }, new[] { "Name", "Level", "AgreeBtn/Label" }.Select(n => Text(APPLICANTS + "40004_1/" + n)));
+        Player.Click(APPLICANTS + "40004_1/AgreeBtn");
+        Assert.True(World.FramesUntil(() => !Player.Shown(APPLICANTS + "40004_1")));
+        Player.Click(APPLICANTS + "50005_1/RefuseBtn");
+        Assert.True(World.FramesUntil(() => !Player.Shown(APPLICANTS + "50005_1")));
+
+        Player.Click(MAIN + "CloseBtn");
+        OpenGuild();
+        Assert.Equal("Members 3/30", Text(MAIN + "Info/Members"));
+        Assert.Equal("Seeker", Text(MAIN + "Members/Grid/40004_1/Name"));
+        Assert.False(Player.Shown(APPLICANTS + "50005_1"));
+    }
+
     private static string Text(string path)
     {
         return GameObject.Find(path).GetComponent<UILabel>().text;
