@@ -19,6 +19,8 @@ namespace Base
 		private GameObject mCostObj;
 		private GuildStandItemHeadInfoController mHeadInfo;
 		private GuildStandCostController mCost;
+		private GameObject mRaiseBtn;
+		private int mSkillId;
 
 		public GuildSkillController(LSharpBehavior behavior)
 		{
@@ -31,6 +33,12 @@ namespace Base
 			mPreItem.SetActive(false);
 			mCostObj = mBehavior.GetCtrl("guild_skill_cost_go");
 			mCostObj.SetActive(false);
+			mRaiseBtn = mBehavior.GetCtrl("guild_skill_raise_btn");
+			mRaiseBtn.SetActive(false);
+			GameObject learn = mBehavior.GetCtrl("guild_skill_learn_btn");
+			learn.transform.Find("Label").GetComponent<UILabel>().text = LanguageManager.GetInstance().GetText("guild_skill_learn");
+			UIEventListener.Get(learn).onClick = OnLearn;
+			UIEventListener.Get(mRaiseBtn).onClick = OnRaise;
 		}
 
 		public static GuildSkillController Create()
@@ -50,11 +58,16 @@ namespace Base
 				go.SetActive(true);
 				go.name = skillId.ToString();
 				go.transform.Find("Name").GetComponent<UILabel>().text = LanguageManager.GetInstance().GetText("guild_skill_name_" + skillId);
-				go.transform.Find("Level").GetComponent<UILabel>().text = string.Format(LanguageManager.GetInstance().GetText("guild_skill_level"),
-					GetLevel(skillId), GetMaxLevel(skillId));
+				ShowLevel(skillId);
 				UIEventListener.Get(go).onClick = obj => ShowCost(skillId);
 			}
 			mList.Reposition();
+		}
+
+		private void ShowLevel(int skillId)
+		{
+			mList.grid.transform.Find(skillId.ToString()).Find("Level").GetComponent<UILabel>().text = string.Format(
+				LanguageManager.GetInstance().GetText("guild_skill_level"), GetLevel(skillId), GetMaxLevel(skillId));
 		}
 
 		private static int GetLevel(int skillId)
@@ -71,9 +84,17 @@ namespace Base
 
 		/// <summary>
 		/// A skill at the guild's highest level, or with no next level in the table, shows no cost.
+		/// The president raises the guild's highest level for its GuildSkillUpConfig cost.
 		/// </summary>
 		private void ShowCost(int skillId)
 		{
+			mSkillId = skillId;
+			GuildSkillUpConfig up = GuildManager.GetInstance().GetGuildSkillUpConfigByIdAndLevel(skillId, GetMaxLevel(skillId) + 1);
+			mRaiseBtn.SetActive(up != null && GuildManager.GetInstance().GetPlayerGuildDuty() == GuildDuty.GUILD_DUTY_PRESIDENT);
+			if (up != null)
+			{
+				mRaiseBtn.transform.Find("Label").GetComponent<UILabel>().text = string.Format(LanguageManager.GetInstance().GetText("guild_skill_raise"), up.costInfo[0].GetNum());
+			}
 			int next = GetLevel(skillId) + 1;
 			GuildSkillConfig config;
 			bool hasNext = next <= GetMaxLevel(skillId)
@@ -92,6 +113,44 @@ namespace Base
 			}
 			mHeadInfo.Refresh(cost.GetItemType());
 			mCost.Refresh(cost.GetItemType(), cost.GetNum());
+		}
+
+		/// <summary>
+		/// Learning the next level of the picked skill (23350) and raising the guild's highest level
+		/// (23351): the server takes the cost and answers the new level.
+		/// </summary>
+		private void OnLearn(GameObject go)
+		{
+			SocketNetCommand command = new SocketNetCommand(mBehavior, 23350, OnLearned);
+			command.AddField("skillId", mSkillId);
+			SocketManager.GetInstance().Send(command);
+		}
+
+		private void OnLearned(JsonValue json)
+		{
+			RewardManager.GetInstance().ProcessCurrency(json, false);
+			GuildSkillInfo info = new GuildSkillInfo();
+			info.InitMember(json.Get("memberSkillInfo"));
+			GuildManager.GetInstance().AddGuildSkillMemberInfo(info);
+			ShowLevel(info.GetMemberSkillId());
+			ShowCost(info.GetMemberSkillId());
+		}
+
+		private void OnRaise(GameObject go)
+		{
+			SocketNetCommand command = new SocketNetCommand(mBehavior, 23351, OnRaised);
+			command.AddField("skillId", mSkillId);
+			SocketManager.GetInstance().Send(command);
+		}
+
+		private void OnRaised(JsonValue json)
+		{
+			RewardManager.GetInstance().ProcessCurrency(json, false);
+			GuildSkillInfo info = new GuildSkillInfo();
+			info.InitSociety(json.Get("societySkillInfo"));
+			GuildManager.GetInstance().AddGuildSkillSocietyIdInfo(info);
+			ShowLevel(info.GetSocietySkillId());
+			ShowCost(info.GetSocietySkillId());
 		}
 	}
 }

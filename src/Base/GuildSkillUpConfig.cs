@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Base
 {
 	/// <summary>
@@ -7,6 +9,8 @@ namespace Base
 	{
 		public int id { get; set; }
 		public int maxLevel { get; set; }
+		// What raising the guild's highest level to maxLevel costs.
+		public List<KnapsackItem> costInfo { get; set; }
 
 		public int GetId()
 		{

@@ -445,6 +445,70 @@ public partial class CommandTable
         return new JObject { { "memberSkillInfo", Profile(fields)["societySkills"] ?? new JArray() }, { "societySkillInfo", guild["skills"] } };
     }
 
+    private const int SKILL_AT_GUILD_LIMIT = 3069;
+
+    // A member learns a skill's next level, up to the guild's highest, for that level's cost
+    // (guildSkillLearnCosts, by level, as the client's skill level table).
+    [Command(23350)]
+    private JObject GuildSkillLearn(JObject fields)
+    {
+        JObject guild = GuildOf(fields);
+        if (guild == null)
+        {
+            return Status(NOT_IN_GUILD);
+        }
+        JObject profile = Profile(fields);
+        JObject skill = SkillOf((JArray)profile["societySkills"], (int)fields["skillId"], "level");
+        int next = (int)skill["level"] + 1;
+        if (next > (int)SkillOf((JArray)guild["skills"], (int)fields["skillId"], "maxLevel")["maxLevel"])
+        {
+            return Status(SKILL_AT_GUILD_LIMIT);
+        }
+        return PaySkillLevel(profile, state_["guildSkillLearnCosts"][next - 1], skill, "level", "memberSkillInfo");
+    }
+
+    // The president raises a skill's highest level in the guild for its cost (guildSkillRaiseCosts,
+    // by the new highest level, as the client's upper level table).
+    [Command(23351)]
+    private JObject GuildSkillRaise(JObject fields)
+    {
+        JObject guild = GuildOf(fields);
+        if (guild == null)
+        {
+            return Status(NOT_IN_GUILD);
+        }
+        JObject skill = SkillOf((JArray)guild["skills"], (int)fields["skillId"], "maxLevel");
+        JArray costs = (JArray)state_["guildSkillRaiseCosts"];
+        if ((string)guild["lordGpId"] != (string)fields["gid"] || (int)skill["maxLevel"] >= costs.Count)
+        {
+            return Status(BAD_FIELDS);
+        }
+        return PaySkillLevel(Profile(fields), costs[(int)skill["maxLevel"]], skill, "maxLevel", "societySkillInfo");
+    }
+
+    // A skill's entry in a list of levels, at 0 the first time.
+    private static JObject SkillOf(JArray skills, int skillId, string level)
+    {
+        JObject skill = skills.Children<JObject>().FirstOrDefault(s => (int)s["skillId"] == skillId);
+        if (skill == null)
+        {
+            skill = new JObject { { "skillId", skillId }, { level, 0 } };
+            skills.Add(skill);
+        }
+        return skill;
+    }
+
+    private JObject PaySkillLevel(JObject profile, JToken cost, JObject skill, string level, string answerName)
+    {
+        if (ItemNum(profile, (int)cost["type"]) < (int)cost["num"])
+        {
+            return Status(KNAPSACK_SHORT);
+        }
+        AddItem(profile, (int)cost["type"], -(int)cost["num"]);
+        skill[level] = (int)skill[level] + 1;
+        return new JObject { { "costInfo", Items((int)cost["type"], (int)cost["num"]) }, { answerName, skill } };
+    }
+
     // What a change of the player's guild changes: the hero and the guild's skills.
     [Command(23352)]
     private JObject GuildSystemInfo(JObject fields)

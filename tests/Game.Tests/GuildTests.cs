@@ -102,6 +102,35 @@ public class GuildTests
         Assert.False(Player.Shown(SKILLS + "Next"));
     }
 
+    // The president raises a skill's guild limit and learns the next level of another, each for its
+    // cost; a new login shows the levels kept.
+    [Fact]
+    public void ThePresidentRaisesASkillsLimitAndLearnsALevel()
+    {
+        LogIn();
+        OpenGuild();
+        Tile(7);
+        const string SKILLS = "GuildSkillPanel/";
+        Assert.True(World.FramesUntil(() => Player.Shown(SKILLS + "List/Grid/3")));
+        int coin = KnapsackManager.GetInstance().GetCoin();
+        Player.Click(SKILLS + "List/Grid/2");
+        Assert.Equal("Raise the guild's limit (400 gold)", Text(SKILLS + "RaiseBtn/Label"));
+        Player.Click(SKILLS + "RaiseBtn");
+        Assert.True(World.FramesUntil(() => Text(SKILLS + "List/Grid/2/Level") == "Lv 0/3"));
+        Assert.False(Player.Shown(SKILLS + "RaiseBtn"));
+        Player.Click(SKILLS + "List/Grid/1");
+        Player.Click(SKILLS + "Next/LearnBtn");
+        Assert.True(World.FramesUntil(() => Text(SKILLS + "List/Grid/1/Level") == "Lv 2/3"));
+        Assert.Equal("300", Text(SKILLS + "Next/Cost/Num"));
+        Assert.Equal(coin - 600, KnapsackManager.GetInstance().GetCoin());
+
+        Player.LogIn(keepServer: true);
+        OpenGuild();
+        Tile(7);
+        Assert.True(World.FramesUntil(() => Player.Shown(SKILLS + "List/Grid/3")));
+        Assert.Equal(new[] { "Lv 2/3", "Lv 0/3" }, new[] { "1", "2" }.Select(id => Text(SKILLS + "List/Grid/" + id + "/Level")));
+    }
+
     // The attack log tile shows the guild city's log from the server.
     [Fact]
     public void AttackLogTileListsTheCitysLog()
