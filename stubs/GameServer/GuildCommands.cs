@@ -34,6 +34,7 @@ public partial class CommandTable
         detail.Remove("applicants");
         detail.Remove("logs");
         detail.Remove("tasks");
+        detail.Remove("landTeams");
         detail["memberCount"] = guild["members"].Count();
         return new JObject { { "societyDetailInfo", detail }, { "members", guild["members"] } };
     }
@@ -327,6 +328,68 @@ public partial class CommandTable
     private JObject GuildLandOccupyInfo(JObject fields)
     {
         return (JObject)state_["landOccupy"].DeepClone();
+    }
+
+    // A chapter's team of the player's guild, in its order: each member's icon, level, name and power.
+    private const int LAND_TEAM_FULL = 3070;
+
+    private JArray LandTeam(JObject guild, JObject fields)
+    {
+        JObject teams = (JObject)(guild["landTeams"] ?? (guild["landTeams"] = new JObject()));
+        string chapter = (string)fields["chapterId"];
+        return (JArray)(teams[chapter] ?? (teams[chapter] = new JArray()));
+    }
+
+    [Command(23381)]
+    private JObject GuildLandTeam(JObject fields)
+    {
+        JObject guild = GuildOf(fields);
+        return guild == null ? Status(NOT_IN_GUILD) : new JObject { { "members", LandTeam(guild, fields) } };
+    }
+
+    // The player puts himself in the chapter's team, while it has a free place.
+    [Command(23382)]
+    private JObject GuildLandTeamJoin(JObject fields)
+    {
+        JObject guild = GuildOf(fields);
+        if (guild == null)
+        {
+            return Status(NOT_IN_GUILD);
+        }
+        JArray team = LandTeam(guild, fields);
+        if (!team.Any(m => (string)m["gpId"] == (string)fields["gid"]))
+        {
+            if (team.Count >= (int)state_["landTeamSize"])
+            {
+                return Status(LAND_TEAM_FULL);
+            }
+            JObject profile = Profile(fields);
+            team.Add(new JObject { { "gpId", fields["gid"] }, { "icon", profile["icon"] }, { "level", profile["hero"]["level"] },
+                { "name", profile["name"] }, { "battleCombat", profile["battleVal"] } });
+        }
+        return new JObject { { "members", team } };
+    }
+
+    // A drag swaps the members of two places (numbered from 1).
+    [Command(23383)]
+    private JObject GuildLandTeamOrder(JObject fields)
+    {
+        JObject guild = GuildOf(fields);
+        if (guild == null)
+        {
+            return Status(NOT_IN_GUILD);
+        }
+        JArray team = LandTeam(guild, fields);
+        int from = (int)fields["from"] - 1;
+        int to = (int)fields["to"] - 1;
+        if (from < 0 || to < 0 || from >= team.Count || to >= team.Count)
+        {
+            return Status(BAD_FIELDS);
+        }
+        JToken moved = team[from];
+        team[from] = team[to].DeepClone();
+        team[to] = moved.DeepClone();
+        return new JObject { { "members", team } };
     }
 
     // The guild list for a player in no guild, each with whether the player's application waits.

@@ -571,6 +571,39 @@ public class GuildTests
         Assert.Equal("3", one.name);
     }
 
+    // A land's team from the server: the player joins its free place and a drag onto the first
+    // place puts the player first, which a new login still shows.
+    [Fact]
+    public void LandTeamTakesThePlayerAndKeepsTheDraggedOrder()
+    {
+        const string TEAMS = "GuildLandOccupyTeamPanel/Teams/";
+        LogIn();
+        OpenLandTeam();
+        Assert.False(Player.Shown(TEAMS + "2/Normal"));
+        Player.Click("GuildLandOccupyTeamPanel/JoinBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown(TEAMS + "2/Normal")));
+        Assert.Equal(new[] { "Player", "120" }, new[] { "Name", "Power" }.Select(n => Text(TEAMS + "2/Normal/" + n)));
+        GameObject.Find(TEAMS + "2").SendMessage("OnDragStart");
+        UICamera.hoveredObject = GameObject.Find(TEAMS + "1");
+        GameObject.Find(TEAMS + "2").SendMessage("OnDragEnd");
+        UICamera.hoveredObject = null;
+        Assert.True(World.FramesUntil(() => Text(TEAMS + "1/Normal/Name") == "Player"));
+
+        Player.LogIn(keepServer: true);
+        OpenLandTeam();
+        Assert.Equal(new[] { "Player", "Ally" }, new[] { "1", "2" }.Select(n => Text(TEAMS + n + "/Normal/Name")));
+    }
+
+    private static void OpenLandTeam()
+    {
+        OpenGuild();
+        Tile(6);
+        Assert.True(World.FramesUntil(() => GameObject.Find("GuildLandQuickOccupyPanel/Points/Grid").transform.childCount == 2));
+        GameObject.Find("GuildLandQuickOccupyPanel/Points/Grid").transform.Cast<Transform>()
+            .First(r => r.Find("Chapter").GetComponent<UILabel>().text == "Green Vale").Find("GoBtn").gameObject.SendMessage("OnClick");
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildLandOccupyTeamPanel/Teams/1/Normal") && Text("GuildLandOccupyTeamPanel/Teams/1/Normal/Name") != ""));
+    }
+
     // A chapter's occupation fights from the server are kept for the player: a newer batch goes
     // before the older fights, and the chapter read back gives both sides' guilds and members.
     [Fact]
