@@ -131,6 +131,24 @@ public class GuildTests
         Assert.Equal(new[] { "Lv 2/3", "Lv 0/3" }, new[] { "1", "2" }.Select(id => Text(SKILLS + "List/Grid/" + id + "/Level")));
     }
 
+    // The guild war's auto lineup names the natures of the units it puts in the team.
+    [Fact]
+    public void GuildWarAutoLineupNamesTheNatures()
+    {
+        LogIn();
+        OpenGuild();
+        Tile(8);
+        Player.Click("GuildBattleMainPanel/EnterBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildWarPanel") && Player.Text("GuildWarPanel/RestReviveValue") != ""));
+        Player.Click("GuildWarPanel/SmallBattleGround/Grid/Row0/Cell1");
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildWarStationPanel") && Player.Text("GuildWarStationPanel/Tip") != ""));
+        GameObject.Find("GuildWarStationPanel/Grid").transform.GetChild(2).Find("Btn").gameObject.SendMessage("OnClick");
+        Assert.True(World.FramesUntil(() => Player.Shown("EmbattleGuildWarUIPanel/key_embattle")
+            && GameObject.Find("EmbattleGuildWarUIPanel/key_embattle").GetComponent<Collider>().enabled));
+        Player.Click("EmbattleGuildWarUIPanel/key_embattle");
+        Assert.True(World.FramesUntil(() => Text("EmbattleGuildWarUIPanel/prop_promt_obj/prop_promt_label") == "Fire x2"));
+    }
+
     // The attack log tile shows the guild city's log from the server.
     [Fact]
     public void AttackLogTileListsTheCitysLog()
