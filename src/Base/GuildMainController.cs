@@ -16,6 +16,9 @@ namespace Base
 		private UIComponent mRoot;
 		private UIGrid mMemberGrid;
 		private GameObject mPreMember;
+		private bool mPresident;
+		private UIGrid mApplicantGrid;
+		private GameObject mPreApplicant;
 		private UIGrid mFunctionGrid;
 
 		public GuildMainController(LSharpBehavior behavior)
@@ -27,6 +30,24 @@ namespace Base
 			mPreMember.SetActive(false);
 			mFunctionGrid = mBehavior.GetGrid("guild_function_grid");
 			UIEventListener.Get(mBehavior.GetCtrl("guild_main_close_btn")).onClick = OnClose;
+			mPresident = GuildManager.GetInstance().GetPlayerGuildDuty() == GuildDuty.GUILD_DUTY_PRESIDENT;
+			GameObject quit = mBehavior.GetCtrl("guild_quit_btn");
+			quit.transform.Find("Label").GetComponent<UILabel>().text = LanguageManager.GetInstance().GetText(mPresident ? GuildLanguageString.GetInstance().guild_dismiss : GuildLanguageString.GetInstance().guild_quit);
+			UIEventListener.Get(quit).onClick = OnQuit;
+			mApplicantGrid = mBehavior.GetGrid("guild_applicant_grid");
+			mPreApplicant = mBehavior.GetCtrl("guild_applicant_item");
+			mPreApplicant.SetActive(false);
+			// The president and the vice president answer the applications.
+			bool manager = mPresident || GuildManager.GetInstance().GetPlayerGuildDuty() == GuildDuty.GUILD_DUTY_VICEPRESIDENT;
+			GameObject applicants = mBehavior.GetCtrl("guild_applicant_root");
+			applicants.SetActive(manager);
+			applicants.transform.Find("Title").GetComponent<UILabel>().text = LanguageManager.GetInstance().GetText(GuildLanguageString.GetInstance().guild_apply_list_title);
+			mPreApplicant.transform.Find("AgreeBtn/Label").GetComponent<UILabel>().text = LanguageManager.GetInstance().GetText(GuildLanguageString.GetInstance().guild_application_agree);
+			mPreApplicant.transform.Find("RefuseBtn/Label").GetComponent<UILabel>().text = LanguageManager.GetInstance().GetText(GuildLanguageString.GetInstance().guild_application_refuse);
+			if (manager)
+			{
+				GuildManager.GetInstance().GetGuildApplicantListFromServer(CreateApplicants);
+			}
 			GuildUIManager.GetInstance().RegistGuildPanel(mRoot);
 
 			CreateMembers();
@@ -46,6 +67,32 @@ namespace Base
 				go.transform.Find("Duty").GetComponent<UILabel>().text = LanguageManager.GetInstance().GetText(GetDutyKey(member.GetDuty()));
 			}
 			mMemberGrid.Reposition();
+		}
+
+		private void CreateApplicants()
+		{
+			foreach (Transform old in mApplicantGrid.transform)
+			{
+				old.gameObject.SetActive(false);
+				Object.Destroy(old.gameObject);
+			}
+			foreach (GuildApplicantInfo applicant in GuildManager.GetInstance().GetApplicantList())
+			{
+				GameObject go = NGUITools.AddChild(mApplicantGrid.gameObject, mPreApplicant);
+				go.SetActive(true);
+				go.name = applicant.GetId();
+				go.transform.Find("Name").GetComponent<UILabel>().text = applicant.GetName();
+				go.transform.Find("Level").GetComponent<UILabel>().text = "Lv" + applicant.GetLevel();
+				GuildApplicantInfo info = applicant;
+				UIEventListener.Get(go.transform.Find("AgreeBtn").gameObject).onClick = btn => GuildManager.GetInstance().SendAgreeJoinGuildCommand(info, OnApplicantAnswered, null);
+				UIEventListener.Get(go.transform.Find("RefuseBtn").gameObject).onClick = btn => GuildManager.GetInstance().SendRefuseJoinGuildCommand(info, OnApplicantAnswered, null);
+			}
+			mApplicantGrid.Reposition();
+		}
+
+		private void OnApplicantAnswered(JsonValue json)
+		{
+			GuildManager.GetInstance().GetGuildApplicantListFromServer(CreateApplicants);
 		}
 
 		private static string GetDutyKey(GuildDuty duty)
@@ -124,6 +171,21 @@ namespace Base
 				case 11:
 					GuildAttackLogController.Create(GuildManager.GetInstance().GetGuildId());
 					break;
+			}
+		}
+
+		/// <summary>
+		/// A member leaves the guild; the president dismisses it, refused while others remain.
+		/// </summary>
+		private void OnQuit(GameObject go)
+		{
+			if (mPresident)
+			{
+				GuildManager.GetInstance().SendDismissGuildCommand();
+			}
+			else
+			{
+				GuildManager.GetInstance().SendQuitGuildCommand();
 			}
 		}
 

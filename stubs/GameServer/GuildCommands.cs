@@ -34,7 +34,7 @@ public partial class CommandTable
         detail.Remove("applicants");
         detail.Remove("logs");
         detail.Remove("tasks");
-        detail.Remove("tasksReceived");
+        detail.Remove("landTeams");
         detail["memberCount"] = guild["members"].Count();
         return new JObject { { "societyDetailInfo", detail }, { "members", guild["members"] } };
     }
@@ -54,7 +54,32 @@ public partial class CommandTable
         {
             return Status(NOT_IN_GUILD);
         }
-        return new JObject { { "societyDailyTaskInfo", guild["tasks"] }, { "societyReceivedInfo", guild["tasksReceived"] } };
+        JObject profile = Profile(fields);
+        return new JObject { { "societyDailyTaskInfo", new JArray(guild["tasks"].Select(t => MemberTask(profile, (int)t["taskId"]))) },
+            { "societyReceivedInfo", profile["societyTasksReceived"] } };
+    }
+
+    // The member's own progress on a guild task, made at 0 the first time it is asked for.
+    private JObject MemberTask(JObject profile, int taskId)
+    {
+        JArray tasks = (JArray)profile["societyTasks"];
+        JObject task = tasks.Children<JObject>().FirstOrDefault(t => (int)t["taskId"] == taskId);
+        if (task == null)
+        {
+            task = new JObject { { "taskId", taskId }, { "dtv", 0 } };
+            tasks.Add(task);
+        }
+        return task;
+    }
+
+    // An action that the guild's tasks count ("counts" of their config) moves the member's progress.
+    private void CountGuildTasks(JObject guild, JObject profile, string action)
+    {
+        foreach (JToken config in state_["guildTaskConfigs"].Where(c => (string)c["counts"] == action && guild["tasks"].Any(t => (int)t["taskId"] == (int)c["taskId"])))
+        {
+            JObject task = MemberTask(profile, (int)config["taskId"]);
+            task["dtv"] = (int)task["dtv"] + 1;
+        }
     }
 
     // Leaving: the president may leave only as the last member, which ends the guild.
@@ -108,6 +133,7 @@ public partial class CommandTable
         profile["societyDevoteAvailableCount"] = (int)profile["societyDevoteAvailableCount"] - 1;
         guild["societyWealth"] = (int)guild["societyWealth"] + (int)devote["societyWealth"];
         guild["treasureScore"] = (int)guild["treasureScore"] + (int)devote["treasureScore"];
+        CountGuildTasks(guild, profile, "donate");
         ((JArray)guild["logs"]).Add(new JObject { { "type", 7 }, { "createAt", Now() }, { "name", profile["name"] }, { "devoteId", devote["id"] }, { "args", new JArray(profile["name"]) } });
         return new JObject { { "costInfo", Items(costType, costNum) }, { "treasureScore", guild["treasureScore"] } };
     }
@@ -158,15 +184,16 @@ public partial class CommandTable
             return Status(NOT_IN_GUILD);
         }
         int taskId = (int)fields["taskId"];
-        JToken task = guild["tasks"].FirstOrDefault(t => (int)t["taskId"] == taskId);
+        JObject profile = Profile(fields);
         JToken config = state_["guildTaskConfigs"].FirstOrDefault(c => (int)c["taskId"] == taskId);
-        JArray received = (JArray)guild["tasksReceived"];
-        if (task == null || config == null || (int)task["dtv"] < (int)config["target"] || received.Any(id => (int)id == taskId))
+        JArray received = (JArray)profile["societyTasksReceived"];
+        if (!guild["tasks"].Any(t => (int)t["taskId"] == taskId) || config == null || (int)MemberTask(profile, taskId)["dtv"] < (int)config["target"]
+            || received.Any(id => (int)id == taskId))
         {
             return Status(TASK_NOT_DONE);
         }
         received.Add(taskId);
-        AddItem(Profile(fields), (int)config["reward"]["type"], (int)config["reward"]["num"]);
+        AddItem(profile, (int)config["reward"]["type"], (int)config["reward"]["num"]);
         return new JObject { { "rewardInfo", new JArray(config["reward"].DeepClone()) } };
     }
 
@@ -303,6 +330,68 @@ public partial class CommandTable
         return (JObject)state_["landOccupy"].DeepClone();
     }
 
+    // A chapter's team of the player's guild, in its order: each member's icon, level, name and power.
+    private const int LAND_TEAM_FULL = 3070;
+
+    private JArray LandTeam(JObject guild, JObject fields)
+    {
+        JObject teams = (JObject)(guild["landTeams"] ?? (guild["landTeams"] = new JObject()));
+        string chapter = (string)fields["chapterId"];
+        return (JArray)(teams[chapter] ?? (teams[chapter] = new JArray()));
+    }
+
+    [Command(23381)]
+    private JObject GuildLandTeam(JObject fields)
+    {
+        JObject guild = GuildOf(fields);
+        return guild == null ? Status(NOT_IN_GUILD) : new JObject { { "members", LandTeam(guild, fields) } };
+    }
+
+    // The player puts himself in the chapter's team, while it has a free place.
+    [Command(23382)]
+    private JObject GuildLandTeamJoin(JObject fields)
+    {
+        JObject guild = GuildOf(fields);
+        if (guild == null)
+        {
+            return Status(NOT_IN_GUILD);
+        }
+        JArray team = LandTeam(guild, fields);
+        if (!team.Any(m => (string)m["gpId"] == (string)fields["gid"]))
+        {
+            if (team.Count >= (int)state_["landTeamSize"])
+            {
+                return Status(LAND_TEAM_FULL);
+            }
+            JObject profile = Profile(fields);
+            team.Add(new JObject { { "gpId", fields["gid"] }, { "icon", profile["icon"] }, { "level", profile["hero"]["level"] },
+                { "name", profile["name"] }, { "battleCombat", profile["battleVal"] } });
+        }
+        return new JObject { { "members", team } };
+    }
+
+    // A drag swaps the members of two places (numbered from 1).
+    [Command(23383)]
+    private JObject GuildLandTeamOrder(JObject fields)
+    {
+        JObject guild = GuildOf(fields);
+        if (guild == null)
+        {
+            return Status(NOT_IN_GUILD);
+        }
+        JArray team = LandTeam(guild, fields);
+        int from = (int)fields["from"] - 1;
+        int to = (int)fields["to"] - 1;
+        if (from < 0 || to < 0 || from >= team.Count || to >= team.Count)
+        {
+            return Status(BAD_FIELDS);
+        }
+        JToken moved = team[from];
+        team[from] = team[to].DeepClone();
+        team[to] = moved.DeepClone();
+        return new JObject { { "members", team } };
+    }
+
     // The guild list for a player in no guild, each with whether the player's application waits.
     [Command(23301)]
     private JObject GuildList(JObject fields)
@@ -346,6 +435,54 @@ public partial class CommandTable
             { "createTime", Now() }, { "vaildEndTime", Now() + 86400 } }) } };
     }
 
+    // The president or the vice president takes an applicant in as a member (its guild at its next
+    // guild info) or refuses it (it may apply again).
+    [Command(23306)]
+    private JObject GuildAgreeApply(JObject fields)
+    {
+        JObject guild = GuildOf(fields);
+        JToken applicant = Applicant(guild, fields);
+        if (applicant == null)
+        {
+            return Status(guild == null ? NOT_IN_GUILD : NO_APPLICATION);
+        }
+        JObject member = (JObject)applicant.DeepClone();
+        member["duty"] = 2;
+        applicant.Remove();
+        ((JArray)guild["members"]).Add(member);
+        JObject profile = Profile(new JObject { { "gid", member["gpId"] } });
+        if (profile != null)
+        {
+            profile["societyId"] = guild["id"];
+        }
+        ((JArray)guild["logs"]).Add(new JObject { { "type", 4 }, { "createAt", Now() }, { "name", member["name"] }, { "devoteId", 0 }, { "args", new JArray(member["name"]) } });
+        return new JObject();
+    }
+
+    [Command(23307)]
+    private JObject GuildRefuseApply(JObject fields)
+    {
+        JObject guild = GuildOf(fields);
+        JToken applicant = Applicant(guild, fields);
+        if (applicant == null)
+        {
+            return Status(guild == null ? NOT_IN_GUILD : NO_APPLICATION);
+        }
+        applicant.Remove();
+        return new JObject();
+    }
+
+    // The application of applyGpId to the player's guild, when the player is its president or vice.
+    private JToken Applicant(JObject guild, JObject fields)
+    {
+        JToken me = guild == null ? null : guild["members"].FirstOrDefault(m => (string)m["gpId"] == (string)fields["gid"]);
+        if (me == null || (int)me["duty"] > 1)
+        {
+            return null;
+        }
+        return guild["applicants"].FirstOrDefault(a => (string)a["gpId"] == (string)fields["applyGpId"]);
+    }
+
     [Command(23308)]
     private JObject GuildCancelApply(JObject fields)
     {
@@ -369,6 +506,70 @@ public partial class CommandTable
             return Status(NOT_IN_GUILD);
         }
         return new JObject { { "memberSkillInfo", Profile(fields)["societySkills"] ?? new JArray() }, { "societySkillInfo", guild["skills"] } };
+    }
+
+    private const int SKILL_AT_GUILD_LIMIT = 3069;
+
+    // A member learns a skill's next level, up to the guild's highest, for that level's cost
+    // (guildSkillLearnCosts, by level, as the client's skill level table).
+    [Command(23350)]
+    private JObject GuildSkillLearn(JObject fields)
+    {
+        JObject guild = GuildOf(fields);
+        if (guild == null)
+        {
+            return Status(NOT_IN_GUILD);
+        }
+        JObject profile = Profile(fields);
+        JObject skill = SkillOf((JArray)profile["societySkills"], (int)fields["skillId"], "level");
+        int next = (int)skill["level"] + 1;
+        if (next > (int)SkillOf((JArray)guild["skills"], (int)fields["skillId"], "maxLevel")["maxLevel"])
+        {
+            return Status(SKILL_AT_GUILD_LIMIT);
+        }
+        return PaySkillLevel(profile, state_["guildSkillLearnCosts"][next - 1], skill, "level", "memberSkillInfo");
+    }
+
+    // The president raises a skill's highest level in the guild for its cost (guildSkillRaiseCosts,
+    // by the new highest level, as the client's upper level table).
+    [Command(23351)]
+    private JObject GuildSkillRaise(JObject fields)
+    {
+        JObject guild = GuildOf(fields);
+        if (guild == null)
+        {
+            return Status(NOT_IN_GUILD);
+        }
+        JObject skill = SkillOf((JArray)guild["skills"], (int)fields["skillId"], "maxLevel");
+        JArray costs = (JArray)state_["guildSkillRaiseCosts"];
+        if ((string)guild["lordGpId"] != (string)fields["gid"] || (int)skill["maxLevel"] >= costs.Count)
+        {
+            return Status(BAD_FIELDS);
+        }
+        return PaySkillLevel(Profile(fields), costs[(int)skill["maxLevel"]], skill, "maxLevel", "societySkillInfo");
+    }
+
+    // A skill's entry in a list of levels, at 0 the first time.
+    private static JObject SkillOf(JArray skills, int skillId, string level)
+    {
+        JObject skill = skills.Children<JObject>().FirstOrDefault(s => (int)s["skillId"] == skillId);
+        if (skill == null)
+        {
+            skill = new JObject { { "skillId", skillId }, { level, 0 } };
+            skills.Add(skill);
+        }
+        return skill;
+    }
+
+    private JObject PaySkillLevel(JObject profile, JToken cost, JObject skill, string level, string answerName)
+    {
+        if (ItemNum(profile, (int)cost["type"]) < (int)cost["num"])
+        {
+            return Status(KNAPSACK_SHORT);
+        }
+        AddItem(profile, (int)cost["type"], -(int)cost["num"]);
+        skill[level] = (int)skill[level] + 1;
+        return new JObject { { "costInfo", Items((int)cost["type"], (int)cost["num"]) }, { answerName, skill } };
     }
 
     // What a change of the player's guild changes: the hero and the guild's skills.

@@ -102,6 +102,53 @@ public class GuildTests
         Assert.False(Player.Shown(SKILLS + "Next"));
     }
 
+    // The president raises a skill's guild limit and learns the next level of another, each for its
+    // cost; a new login shows the levels kept.
+    [Fact]
+    public void ThePresidentRaisesASkillsLimitAndLearnsALevel()
+    {
+        LogIn();
+        OpenGuild();
+        Tile(7);
+        const string SKILLS = "GuildSkillPanel/";
+        Assert.True(World.FramesUntil(() => Player.Shown(SKILLS + "List/Grid/3")));
+        int coin = KnapsackManager.GetInstance().GetCoin();
+        Player.Click(SKILLS + "List/Grid/2");
+        Assert.Equal("Raise the guild's limit (400 gold)", Text(SKILLS + "RaiseBtn/Label"));
+        Player.Click(SKILLS + "RaiseBtn");
+        Assert.True(World.FramesUntil(() => Text(SKILLS + "List/Grid/2/Level") == "Lv 0/3"));
+        Assert.False(Player.Shown(SKILLS + "RaiseBtn"));
+        Player.Click(SKILLS + "List/Grid/1");
+        Player.Click(SKILLS + "Next/LearnBtn");
+        Assert.True(World.FramesUntil(() => Text(SKILLS + "List/Grid/1/Level") == "Lv 2/3"));
+        Assert.Equal("300", Text(SKILLS + "Next/Cost/Num"));
+        Assert.Equal(coin - 600, KnapsackManager.GetInstance().GetCoin());
+
+        Player.LogIn(keepServer: true);
+        OpenGuild();
+        Tile(7);
+        Assert.True(World.FramesUntil(() => Player.Shown(SKILLS + "List/Grid/3")));
+        Assert.Equal(new[] { "Lv 2/3", "Lv 0/3" }, new[] { "1", "2" }.Select(id => Text(SKILLS + "List/Grid/" + id + "/Level")));
+    }
+
+    // The guild war's auto lineup names the natures of the units it puts in the team.
+    [Fact]
+    public void GuildWarAutoLineupNamesTheNatures()
+    {
+        LogIn();
+        OpenGuild();
+        Tile(8);
+        Player.Click("GuildBattleMainPanel/EnterBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildWarPanel") && Player.Text("GuildWarPanel/RestReviveValue") != ""));
+        Player.Click("GuildWarPanel/SmallBattleGround/Grid/Row0/Cell1");
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildWarStationPanel") && Player.Text("GuildWarStationPanel/Tip") != ""));
+        GameObject.Find("GuildWarStationPanel/Grid").transform.GetChild(2).Find("Btn").gameObject.SendMessage("OnClick");
+        Assert.True(World.FramesUntil(() => Player.Shown("EmbattleGuildWarUIPanel/key_embattle")
+            && GameObject.Find("EmbattleGuildWarUIPanel/key_embattle").GetComponent<Collider>().enabled));
+        Player.Click("EmbattleGuildWarUIPanel/key_embattle");
+        Assert.True(World.FramesUntil(() => Text("EmbattleGuildWarUIPanel/prop_promt_obj/prop_promt_label") == "Fire x2"));
+    }
+
     // The attack log tile shows the guild city's log from the server.
     [Fact]
     public void AttackLogTileListsTheCitysLog()
@@ -133,6 +180,109 @@ public class GuildTests
         new GuildNetCommand(23399, json => done = true, json => failed = json).SendCommand();
         Assert.True(World.FramesUntil(() => !Player.Shown(MAIN), 60));
         Assert.Null(failed);
+    }
+
+    // A new role from the login screen, in the guild list (the guild button of its main screen).
+    internal static void NewRole()
+    {
+        LoginScreen.Start();
+        LoginTests.Register("abcdef");
+        LoginScreen.Click(LoginScreen.PANELS + "LoginPanel/Account/StartBtn");
+        LoginScreen.Input(LoginScreen.PANELS + "ProfileCreatePanel/NameInput", "Newbie");
+        LoginScreen.Click(LoginScreen.PANELS + "ProfileCreatePanel/CreateBtn");
+        LoginScreen.Click("DragonMainScene/Container/BasePanel/BottomContainer/10026");
+        Assert.True(World.FramesUntil(() => Player.Shown("UIRoot/Camera2D/Anchor/GuildJoinPanel/Grid/Dusk")));
+    }
+
+    // A new role that joined Dawn has the day's donations, its activity box and worship.
+    [Fact]
+    public void NewRoleInAGuildDonatesClaimsTheBoxAndWorships()
+    {
+        NewRole();
+        Player.Click("UIRoot/Camera2D/Anchor/GuildJoinPanel/Grid/Dawn");
+        Player.Click("GuildViewPanel/ApplyBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown(MAIN + "Functions/11")));
+        Tile(1);
+        Assert.Equal("3", Text("GuildDonatePanel/CountVal"));
+        int coin = KnapsackManager.GetInstance().GetCoin();
+        Player.Click("GuildDonatePanel/Active/Boxes/Box/Btn");
+        Assert.True(World.FramesUntil(() => KnapsackManager.GetInstance().GetCoin() == coin + 200));
+        Tile(4);
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildWorshipIncentivePanel/List/Grid/Item")));
+        Assert.Equal("Left today: 2", Text("GuildWorshipIncentivePanel/Count"));
+    }
+
+    // A guild task counts each member's own donations: a new role's three donations finish it and
+    // it takes the reward; the president's task stays for the president to take.
+    [Fact]
+    public void GuildTaskCountsEachMembersDonationsAndTake()
+    {
+        NewRole();
+        Player.Click("UIRoot/Camera2D/Anchor/GuildJoinPanel/Grid/Dawn");
+        Player.Click("GuildViewPanel/ApplyBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown(MAIN + "Functions/11")));
+        Tile(1);
+        for (int left = 2; left >= 0; left--)
+        {
+            Player.Click("GuildDonatePanel/Items/Item1/DonateBtn");
+            Assert.True(World.FramesUntil(() => Text("GuildDonatePanel/CountVal") == left.ToString()));
+        }
+        Tile(3);
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildTaskPanel/Grid/Item1/GetBtn")));
+        Assert.Equal("3/3", Text("GuildTaskPanel/Grid/Item1/Progress"));
+        Player.Click("GuildTaskPanel/Grid/Item1/GetBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildTaskPanel/Grid/Item1/Done")));
+
+        Player.LogIn(keepServer: true);
+        OpenGuild();
+        Tile(3);
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildTaskPanel/Grid/Item1/GetBtn")));
+    }
+
+    // A member leaves from the guild panel and the guild button lists the guilds again; the
+    // president is refused the dismissal while others remain.
+    [Fact]
+    public void AMemberLeavesAndThePresidentWithMembersCantDismiss()
+    {
+        NewRole();
+        Player.Click("UIRoot/Camera2D/Anchor/GuildJoinPanel/Grid/Dawn");
+        Player.Click("GuildViewPanel/ApplyBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown(MAIN + "Functions/11")));
+        Assert.Equal("Leave the guild", Text(MAIN + "QuitBtn/Label"));
+        Player.Click(MAIN + "QuitBtn");
+        Assert.True(World.FramesUntil(() => !Player.Shown(MAIN)));
+        Player.Click("DragonMainScene/Container/BasePanel/BottomContainer/10026");
+        Assert.True(World.FramesUntil(() => Player.Shown("UIRoot/Camera2D/Anchor/GuildJoinPanel/Grid/Dawn")));
+        Assert.Equal("Members 2/30", Text("UIRoot/Camera2D/Anchor/GuildJoinPanel/Grid/Dawn/Members"));
+
+        Player.LogIn(keepServer: true);
+        OpenGuild();
+        Assert.Equal("Dismiss the guild", Text(MAIN + "QuitBtn/Label"));
+        Player.Click(MAIN + "QuitBtn");
+        Assert.True(Tipped("The guild still has other members"));
+        Assert.True(Player.Shown(MAIN));
+    }
+
+    // The president lists the applications: an agreed applicant is a member at the guild's next
+    // info, a refused one leaves the list.
+    [Fact]
+    public void ThePresidentAgreesToOneApplicantAndRefusesTheOther()
+    {
+        LogIn();
+        OpenGuild();
+        const string APPLICANTS = MAIN + "Applicants/Grid/";
+        Assert.True(World.FramesUntil(() => Player.Shown(APPLICANTS + "50005_1")));
+        Assert.Equal(new[] { "Seeker", "Lv12", "Agree" }, new[] { "Name", "Level", "AgreeBtn/Label" }.Select(n => Text(APPLICANTS + "40004_1/" + n)));
+        Player.Click(APPLICANTS + "40004_1/AgreeBtn");
+        Assert.True(World.FramesUntil(() => !Player.Shown(APPLICANTS + "40004_1")));
+        Player.Click(APPLICANTS + "50005_1/RefuseBtn");
+        Assert.True(World.FramesUntil(() => !Player.Shown(APPLICANTS + "50005_1")));
+
+        Player.Click(MAIN + "CloseBtn");
+        OpenGuild();
+        Assert.Equal("Members 3/30", Text(MAIN + "Info/Members"));
+        Assert.Equal("Seeker", Text(MAIN + "Members/Grid/40004_1/Name"));
+        Assert.False(Player.Shown(APPLICANTS + "50005_1"));
     }
 
     private static string Text(string path)
@@ -437,6 +587,39 @@ public class GuildTests
         Assert.Equal(new[] { 1, 2 }, drag);
         filled.ResetItemIndex(3);
         Assert.Equal("3", one.name);
+    }
+
+    // A land's team from the server: the player joins its free place and a drag onto the first
+    // place puts the player first, which a new login still shows.
+    [Fact]
+    public void LandTeamTakesThePlayerAndKeepsTheDraggedOrder()
+    {
+        const string TEAMS = "GuildLandOccupyTeamPanel/Teams/";
+        LogIn();
+        OpenLandTeam();
+        Assert.False(Player.Shown(TEAMS + "2/Normal"));
+        Player.Click("GuildLandOccupyTeamPanel/JoinBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown(TEAMS + "2/Normal")));
+        Assert.Equal(new[] { "Player", "120" }, new[] { "Name", "Power" }.Select(n => Text(TEAMS + "2/Normal/" + n)));
+        GameObject.Find(TEAMS + "2").SendMessage("OnDragStart");
+        UICamera.hoveredObject = GameObject.Find(TEAMS + "1");
+        GameObject.Find(TEAMS + "2").SendMessage("OnDragEnd");
+        UICamera.hoveredObject = null;
+        Assert.True(World.FramesUntil(() => Text(TEAMS + "1/Normal/Name") == "Player"));
+
+        Player.LogIn(keepServer: true);
+        OpenLandTeam();
+        Assert.Equal(new[] { "Player", "Ally" }, new[] { "1", "2" }.Select(n => Text(TEAMS + n + "/Normal/Name")));
+    }
+
+    private static void OpenLandTeam()
+    {
+        OpenGuild();
+        Tile(6);
+        Assert.True(World.FramesUntil(() => GameObject.Find("GuildLandQuickOccupyPanel/Points/Grid").transform.childCount == 2));
+        GameObject.Find("GuildLandQuickOccupyPanel/Points/Grid").transform.Cast<Transform>()
+            .First(r => r.Find("Chapter").GetComponent<UILabel>().text == "Green Vale").Find("GoBtn").gameObject.SendMessage("OnClick");
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildLandOccupyTeamPanel/Teams/1/Normal") && Text("GuildLandOccupyTeamPanel/Teams/1/Normal/Name") != ""));
     }
 
     // A chapter's occupation fights from the server are kept for the player: a newer batch goes
