@@ -2,8 +2,9 @@
 // folder, creates the object that carries GameManager, runs frames, and reads typed commands from
 // standard input, one a line:
 //   click PATH        sends OnClick to the object at PATH (NGUI's UIEventListener/UIButton react)
-//   drag PATH DX DY   presses the object at PATH, drags it by DX, DY pixels and lets it go
-//                     (OnPress, OnDrag, OnPress as NGUI's camera sends them)
+//   drag PATH DX DY [ONTO]  presses the object at PATH, drags it by DX, DY pixels and lets it go
+//                     over the object at ONTO, if given (OnPress, OnDragStart, OnDrag, OnDragEnd,
+//                     OnPress as NGUI's camera sends them)
 //   input PATH TEXT   sets the UIInput's value at PATH
 //   tree [PATH]       prints the active objects (from PATH) with the text of their UILabels
 //   frames N          runs N frames
@@ -161,9 +162,14 @@ public static class Program
 		{
 			return;
 		}
+		GameObject onto = parts.Length > 3 ? Find(parts[3]) : null;
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnDrag", new Vector2(x, y), SendMessageOptions.DontRequireReceiver);
+		UICamera.hoveredObject = onto;
+		go.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		UICamera.hoveredObject = null;
 	}
 
 	private static void Tap(string rest)
