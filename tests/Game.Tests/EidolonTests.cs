@@ -109,7 +109,9 @@ public class EidolonTests
         Assert.True(dot.activeSelf);
         Assert.False(EidolonTipManager.GetInstance().GetIsCanPromoteById(10002));
 
+        // Without the rune's items nor the gold for Fire Breath's next level, nothing can rise.
         KnapsackManager.GetInstance().GetPack().SetItemNum(3001, 1);
+        KnapsackManager.GetInstance().GetPack().SetItemNum(1001, 0);
         EventNotificationCenter.GetInstance().Broadcast(SceneEvent.EIDOLON_INFO_REFRESH);
         Assert.False(tips.IsTip());
         Assert.False(dot.activeSelf);
@@ -118,10 +120,10 @@ public class EidolonTests
     private const string ANCHOR = "UIRoot/Camera2D/Anchor/";
 
     // The lineup's promote button (lit: rune 305 can rise) opens the promote panel: the rune rises
-    // for its 100 coins and 2 items and the tip goes out; the star, below its level limit, is
-    // refused; a new login shows the rune kept.
+    // for its 100 coins and 2 items, Fire Breath for its 300 coins, and the tip goes out; the star,
+    // below its level limit, is refused; a new login shows the rune kept.
     [Fact]
-    public void PromoteRaisesARuneForItsCostAndRefusesTheStar()
+    public void PromoteRaisesARuneAndASkillForTheirCostAndRefusesTheStar()
     {
         const string PROMOTE = ANCHOR + "PromotePanel/promote_rows/";
         HeroWorld.Open(10005);
@@ -134,6 +136,10 @@ public class EidolonTests
         Assert.True(World.FramesUntil(() => Player.Text(PROMOTE + "promote_info_label").Contains("Runes: 306.")));
         Assert.Equal(coins - 100, KnapsackManager.GetInstance().GetCoin());
         Assert.Equal(3, KnapsackManager.GetInstance().GetItemNum(3001));
+        // The skill's next level for its cost, as far as the eidolon's level allows.
+        Player.Click(PROMOTE + "promote_skill_btn");
+        Assert.True(World.FramesUntil(() => Player.Text(PROMOTE + "promote_info_label").Contains("Fire Breath 3 ")));
+        Assert.Equal(coins - 400, KnapsackManager.GetInstance().GetCoin());
         Assert.False(Player.Shown(ANCHOR + "LineupPanel/EidolonObj/PromoteBtn/Tip"));
 
         Player.Click(PROMOTE + "promote_star_btn");
