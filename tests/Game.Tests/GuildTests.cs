@@ -48,20 +48,15 @@ public class GuildTests
         Assert.True(World.FramesUntil(() => !Player.Shown(MAIN)));
     }
 
-    // A new player in no guild gets the guild list: a guild that takes members by invitation keeps
-    // the application (the row shows it); one open to all takes the player in at once, and the
-    // guild's main panel opens with the player among its members and the guild's skills known.
+    // A new player in no guild gets the guild list: a guild that takes members by invitation, and
+    // one whose power limit the player is below, keep the application (the row shows it). Dawn's
+    // president sees it and refuses, then agrees to the role's new application: at its next login
+    // the role is a member.
     [Fact]
-    public void NewPlayerAppliesFromTheGuildListAndAnOpenGuildTakesThemIn()
+    public void ANewPlayersApplicationWaitsForThePresidentWhoAgreesOrRefuses()
     {
-        LoginScreen.Start();
-        LoginTests.Register("abcdef");
-        LoginScreen.Click(LoginScreen.PANELS + "LoginPanel/Account/StartBtn");
-        LoginScreen.Input(LoginScreen.PANELS + "ProfileCreatePanel/NameInput", "Newbie");
-        LoginScreen.Click(LoginScreen.PANELS + "ProfileCreatePanel/CreateBtn");
-        const string JOIN = "UIRoot/Camera2D/Anchor/GuildJoinPanel/";
-        LoginScreen.Click("DragonMainScene/Container/BasePanel/BottomContainer/10026");
-        Assert.True(World.FramesUntil(() => Player.Shown(JOIN + "Grid/Dusk")));
+        string account = NewRole();
+        string gpId = PlayerInfo.GetInstance().GetGpId();
         Assert.Equal(new[] { "Dusk", "Lv1", "Members 1/20" }, new[] { "Name", "Level", "Members" }.Select(n => Text(JOIN + "Grid/Dusk/" + n)));
         Player.Click(JOIN + "Grid/Dusk");
         Assert.Equal("Members by invitation", Text("GuildViewPanel/Notice"));
@@ -69,15 +64,64 @@ public class GuildTests
         Player.Click("GuildViewPanel/ApplyBtn");
         Assert.True(World.FramesUntil(() => Player.Shown(JOIN + "Grid/Dusk/Applied")));
         Assert.False(Player.Shown(JOIN + "Grid/Dawn/Applied"));
+        ApplyToDawn();
 
+        AnswerTheApplication(gpId, "RefuseBtn");
+        BackIn(account);
+        Player.Click("DragonMainScene/Container/BasePanel/BottomContainer/10026");
+        Assert.True(World.FramesUntil(() => Player.Shown(JOIN + "Grid/Dawn")));
+        Assert.False(Player.Shown(JOIN + "Grid/Dawn/Applied"));
+        ApplyToDawn();
+
+        AnswerTheApplication(gpId, "AgreeBtn");
+        BackIn(account);
+        OpenGuild();
+        Assert.True(Player.Shown(MAIN + "Members/Grid/" + gpId));
+        Assert.Equal("Members 3/30", Text(MAIN + "Info/Members"));
+    }
+
+    private const string JOIN = "UIRoot/Camera2D/Anchor/GuildJoinPanel/";
+
+    private static void ApplyToDawn()
+    {
         Player.Click(JOIN + "Grid/Dawn");
         Player.Click("GuildViewPanel/ApplyBtn");
-        Assert.True(World.FramesUntil(() => Player.Shown(MAIN + "Members/Grid/" + PlayerInfo.GetInstance().GetGpId())));
-        Assert.Equal("Members 3/30", Text(MAIN + "Info/Members"));
-        Assert.False(Player.Shown(JOIN));
-        Assert.True(World.FramesUntil(() => GuildManager.GetInstance().GetGuildSkillSocietyIdInfo(1) != null));
-        Assert.Equal(3, GuildManager.GetInstance().GetGuildSkillSocietyIdInfo(1).GetMaxLevel());
-        Assert.Null(GuildManager.GetInstance().GetGuildSkillMemberIdInfo(1));
+        Assert.True(World.FramesUntil(() => Player.Shown(JOIN + "Grid/Dawn/Applied")));
+    }
+
+    // The president (the player, logged in to the same server) answers the role's application.
+    private static void AnswerTheApplication(string gpId, string button)
+    {
+        Player.LogIn(keepServer: true);
+        OpenGuild();
+        Assert.True(World.FramesUntil(() => Player.Shown(MAIN + "Applicants/Grid/" + gpId)));
+        Player.Click(MAIN + "Applicants/Grid/" + gpId + "/" + button);
+        Assert.True(World.FramesUntil(() => !Player.Shown(MAIN + "Applicants/Grid/" + gpId)));
+    }
+
+    // The new role's account logs in again to the same server, up to its main screen.
+    private static void BackIn(string account)
+    {
+        World.Fresh(keepServer: true);
+        Server.Connect();
+        new GameObject("GameManager").AddComponent<GameManager>();
+        LoginScreen.Input(LoginScreen.PANELS + "UserLoginPanel/AccountInput", account);
+        LoginScreen.Input(LoginScreen.PANELS + "UserLoginPanel/PswInput", "abcdef");
+        LoginScreen.Click(LoginScreen.PANELS + "UserLoginPanel/LoginBtn");
+        LoginScreen.Click(LoginScreen.PANELS + "LoginPanel/Account/StartBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown("DragonMainScene/Container/BasePanel/BottomContainer/10026")
+            && GuildManager.GetInstance() != null && GuildManager.GetInstance().GetGuildConfig() != null));
+    }
+
+    // A new role in Dawn: its application agreed by the president, it is back in at Dawn's panel.
+    internal static void NewMemberOfDawn()
+    {
+        string account = NewRole();
+        string gpId = PlayerInfo.GetInstance().GetGpId();
+        ApplyToDawn();
+        AnswerTheApplication(gpId, "AgreeBtn");
+        BackIn(account);
+        OpenGuild();
     }
 
     // The skills tile lists the guild's skills with the player's level and the guild's highest; a
@@ -183,25 +227,23 @@ public class GuildTests
     }
 
     // A new role from the login screen, in the guild list (the guild button of its main screen).
-    internal static void NewRole()
+    internal static string NewRole()
     {
         LoginScreen.Start();
-        LoginTests.Register("abcdef");
+        string account = LoginTests.Register("abcdef");
         LoginScreen.Click(LoginScreen.PANELS + "LoginPanel/Account/StartBtn");
         LoginScreen.Input(LoginScreen.PANELS + "ProfileCreatePanel/NameInput", "Newbie");
         LoginScreen.Click(LoginScreen.PANELS + "ProfileCreatePanel/CreateBtn");
         LoginScreen.Click("DragonMainScene/Container/BasePanel/BottomContainer/10026");
         Assert.True(World.FramesUntil(() => Player.Shown("UIRoot/Camera2D/Anchor/GuildJoinPanel/Grid/Dusk")));
+        return account;
     }
 
     // A new role that joined Dawn has the day's donations, its activity box and worship.
     [Fact]
     public void NewRoleInAGuildDonatesClaimsTheBoxAndWorships()
     {
-        NewRole();
-        Player.Click("UIRoot/Camera2D/Anchor/GuildJoinPanel/Grid/Dawn");
-        Player.Click("GuildViewPanel/ApplyBtn");
-        Assert.True(World.FramesUntil(() => Player.Shown(MAIN + "Functions/11")));
+        NewMemberOfDawn();
         Tile(1);
         Assert.Equal("3", Text("GuildDonatePanel/CountVal"));
         int coin = KnapsackManager.GetInstance().GetCoin();
@@ -217,10 +259,7 @@ public class GuildTests
     [Fact]
     public void GuildTaskCountsEachMembersDonationsAndTake()
     {
-        NewRole();
-        Player.Click("UIRoot/Camera2D/Anchor/GuildJoinPanel/Grid/Dawn");
-        Player.Click("GuildViewPanel/ApplyBtn");
-        Assert.True(World.FramesUntil(() => Player.Shown(MAIN + "Functions/11")));
+        NewMemberOfDawn();
         Tile(1);
         for (int left = 2; left >= 0; left--)
         {
@@ -244,10 +283,7 @@ public class GuildTests
     [Fact]
     public void AMemberLeavesAndThePresidentWithMembersCantDismiss()
     {
-        NewRole();
-        Player.Click("UIRoot/Camera2D/Anchor/GuildJoinPanel/Grid/Dawn");
-        Player.Click("GuildViewPanel/ApplyBtn");
-        Assert.True(World.FramesUntil(() => Player.Shown(MAIN + "Functions/11")));
+        NewMemberOfDawn();
         Assert.Equal("Leave the guild", Text(MAIN + "QuitBtn/Label"));
         Player.Click(MAIN + "QuitBtn");
         Assert.True(World.FramesUntil(() => !Player.Shown(MAIN)));
@@ -261,28 +297,6 @@ public class GuildTests
         Player.Click(MAIN + "QuitBtn");
         Assert.True(Tipped("The guild still has other members"));
         Assert.True(Player.Shown(MAIN));
-    }
-
-    // The president lists the applications: an agreed applicant is a member at the guild's next
-    // info, a refused one leaves the list.
-    [Fact]
-    public void ThePresidentAgreesToOneApplicantAndRefusesTheOther()
-    {
-        LogIn();
-        OpenGuild();
-        const string APPLICANTS = MAIN + "Applicants/Grid/";
-        Assert.True(World.FramesUntil(() => Player.Shown(APPLICANTS + "50005_1")));
-        Assert.Equal(new[] { "Seeker", "Lv12", "Agree" }, new[] { "Name", "Level", "AgreeBtn/Label" }.Select(n => Text(APPLICANTS + "40004_1/" + n)));
-        Player.Click(APPLICANTS + "40004_1/AgreeBtn");
-        Assert.True(World.FramesUntil(() => !Player.Shown(APPLICANTS + "40004_1")));
-        Player.Click(APPLICANTS + "50005_1/RefuseBtn");
-        Assert.True(World.FramesUntil(() => !Player.Shown(APPLICANTS + "50005_1")));
-
-        Player.Click(MAIN + "CloseBtn");
-        OpenGuild();
-        Assert.Equal("Members 3/30", Text(MAIN + "Info/Members"));
-        Assert.Equal("Seeker", Text(MAIN + "Members/Grid/40004_1/Name"));
-        Assert.False(Player.Shown(APPLICANTS + "50005_1"));
     }
 
     private static string Text(string path)
