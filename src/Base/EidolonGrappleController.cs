@@ -19,7 +19,19 @@ namespace Base
 			UIEventListener.Get(mBehavior.GetCtrl("info_btn")).onClick = OnInfo;
 			UIEventListener.Get(mBehavior.GetCtrl("close_btn")).onClick = OnClose;
 			mBehavior.GetLabel("title_lab").text = LanguageManager.GetInstance().GetText("eidolon_grapple_title");
+			// Back from a fight (its scene left), the fights left that its answer gave.
+			EventNotificationCenter.GetInstance().AddListener(SceneEvent.START_NEW_SCENE2, ShowCount);
 			Refresh();
+		}
+
+		public void OnDestroy()
+		{
+			EventNotificationCenter.GetInstance().RemoveListener(SceneEvent.START_NEW_SCENE2, ShowCount);
+		}
+
+		private void ShowCount()
+		{
+			mBehavior.GetLabel("count_lab").text = string.Format(LanguageManager.GetInstance().GetText("grapple_count_text"), EidolonGrappleManager.GetInstance().GetGrappleInfo().GetBattleCount());
 		}
 
 		private void Refresh()
@@ -27,7 +39,7 @@ namespace Base
 			GrappleInfo info = EidolonGrappleManager.GetInstance().GetGrappleInfo();
 			mBehavior.GetLabel("rank_lab").text = string.Format(LanguageManager.GetInstance().GetText("grapple_rank_text"), info.GetRank());
 			mBehavior.GetLabel("score_lab").text = string.Format(LanguageManager.GetInstance().GetText("grapple_score_text"), info.GetScore());
-			mBehavior.GetLabel("count_lab").text = string.Format(LanguageManager.GetInstance().GetText("grapple_count_text"), info.GetBattleCount());
+			ShowCount();
 			GameObject grid = mBehavior.GetCtrl("log_grid");
 			GameObject item = mBehavior.GetCtrl("log_item");
 			item.SetActive(false);

@@ -74,7 +74,7 @@ public class PvpTests
         PlayToEnd("HeroStoryWinPanel", G + "match_btn");
         Assert.False(Player.Shown("GrappleFightReady"));
         Assert.Equal(coin + 100, KnapsackManager.GetInstance().GetCoin());
-        Assert.Equal(2, EidolonGrappleManager.GetInstance().GetGrappleInfo().GetBattleCount());
+        Assert.Equal("Fights 2", Player.Text(G + "count_lab"));
     }
 
     // The honour button shows the matches to bet on, the top fighters with their models, the
