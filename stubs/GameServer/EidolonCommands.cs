@@ -255,25 +255,14 @@ public partial class CommandTable
         });
     }
 
-    // The rows of a client config table, from the assets folder above the current or the program's
-    // folder.
+    // The rows of a client config table (assets/Resources/Config).
     private static JArray Config(string name)
     {
         lock (configs_)
         {
             if (!configs_.ContainsKey(name))
             {
-                foreach (string start in new[] { Directory.GetCurrentDirectory(), System.AppContext.BaseDirectory })
-                {
-                    for (DirectoryInfo dir = new DirectoryInfo(start); dir != null && !configs_.ContainsKey(name); dir = dir.Parent)
-                    {
-                        string path = Path.Combine(dir.FullName, "assets", "Resources", "Config", name + ".json");
-                        if (File.Exists(path))
-                        {
-                            configs_[name] = (JArray)JObject.Parse(File.ReadAllText(path))["root"];
-                        }
-                    }
-                }
+                configs_[name] = (JArray)JObject.Parse(File.ReadAllText(Program.FindResource(Path.Combine("Config", name + ".json"))))["root"];
             }
             return configs_[name];
         }

@@ -169,21 +169,29 @@ public static class Program
         return true;
     }
 
-    // The slbPort of the client's settings, found from here or the program's folder upwards.
+    // The slbPort of the client's settings.
     private static int DefaultPort()
+    {
+        string path = FindResource("PlatformMetaData.json");
+        JToken port = path == null ? null : JObject.Parse(File.ReadAllText(path))["slbPort"];
+        return port != null ? (int)port : FALLBACK_PORT;
+    }
+
+    // A file of the client's assets/Resources, found from here or the program's folder upwards, or
+    // null.
+    internal static string FindResource(string name)
     {
         foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
         {
             for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
             {
-                string path = Path.Combine(dir.FullName, "assets", "Resources", "PlatformMetaData.json");
+                string path = Path.Combine(dir.FullName, "assets", "Resources", name);
                 if (File.Exists(path))
                 {
-                    JToken port = JObject.Parse(File.ReadAllText(path))["slbPort"];
-                    return port != null ? (int)port : FALLBACK_PORT;
+                    return path;
                 }
             }
         }
-        return FALLBACK_PORT;
+        return null;
     }
 }
