@@ -2,7 +2,7 @@
 // shopType): the stock on sale ("eStoneShop", "artifactShop" of data/hero.json), refreshed free while
 // free refreshes are left, then paid within the role's "esCanBuyCount" refreshes; each refresh draws
 // the next rows of the pool. The hero's exp from a battle (HeroManager.AddHeroExp): its level by
-// "heroLevelExp" (data/herostory.json), the main task of reaching a level following it. The
+// the client's GameConfigHeroLevelExp, the main task of reaching a level following it. The
 // equipment (client: Game.UI.EquipTrainController): a piece of the bag ("heroEquipments") put on
 // the hero's or an eidolon's "suit" (category -> piece) within its level limit, taken off back to
 // the bag, raised a level for its GameConfigHeroEquipmentUpgrade cost. Codes chosen: 21131-21133.
@@ -93,20 +93,21 @@ public partial class CommandTable
             { "remainFreeRefreshCount", shop["remainFreeRefreshCount"] }, { "lastFreeRecvTime", shop["lastFreeRecvTime"] } };
     }
 
-    // The hero's "exp" is the part within its level, "heroLevelExp" the totals at each level. The
-    // answer gives the exp and, for the main task of level 5 (main_task_1), its value as a task mail.
+    // The hero's "exp" is the part within its level, the client's GameConfigHeroLevelExp the totals
+    // at each level. The answer gives the exp and, for the main task of level 5 (main_task_1), its
+    // value as a task mail.
     private JObject AddHeroExp(JObject profile, int exp, JObject answer)
     {
         JToken hero = profile["hero"];
-        JArray totals = (JArray)state_["heroLevelExp"];
+        int[] totals = Config("GameConfigHeroLevelExp").Where(r => (int)r["heroId"] == (int)hero["heroId"]).OrderBy(r => (int)r["level"]).Select(r => (int)r["exp"]).ToArray();
         int level = (int)hero["level"];
-        int total = (int)totals[level - 1] + (int)hero["exp"] + exp;
-        while (level < totals.Count && total >= (int)totals[level])
+        int total = totals[level - 1] + (int)hero["exp"] + exp;
+        while (level < totals.Length && total >= totals[level])
         {
             level++;
         }
         hero["level"] = level;
-        hero["exp"] = total - (int)totals[level - 1];
+        hero["exp"] = total - totals[level - 1];
         answer["heroExp"] = exp;
         JToken task = profile["mainTask"];
         if (task != null && (int)task["taskId"] == 1)
