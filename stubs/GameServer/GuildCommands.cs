@@ -510,8 +510,8 @@ public partial class CommandTable
 
     private const int SKILL_AT_GUILD_LIMIT = 3069;
 
-    // A member learns a skill's next level, up to the guild's highest, for that level's cost
-    // (guildSkillLearnCosts, by level, as the client's skill level table).
+    // A member learns a skill's next level, up to the guild's highest, for that level's cost (the
+    // client's GameConfigSocietySkillLevel).
     [Command(23350)]
     private JObject GuildSkillLearn(JObject fields)
     {
@@ -521,17 +521,19 @@ public partial class CommandTable
             return Status(NOT_IN_GUILD);
         }
         JObject profile = Profile(fields);
-        JObject skill = SkillOf((JArray)profile["societySkills"], (int)fields["skillId"], "level");
+        int skillId = (int)fields["skillId"];
+        JObject skill = SkillOf((JArray)profile["societySkills"], skillId, "level");
         int next = (int)skill["level"] + 1;
-        if (next > (int)SkillOf((JArray)guild["skills"], (int)fields["skillId"], "maxLevel")["maxLevel"])
+        if (next > (int)SkillOf((JArray)guild["skills"], skillId, "maxLevel")["maxLevel"])
         {
             return Status(SKILL_AT_GUILD_LIMIT);
         }
-        return PaySkillLevel(profile, state_["guildSkillLearnCosts"][next - 1], skill, "level", "memberSkillInfo");
+        JToken row = Config("GameConfigSocietySkillLevel").First(r => (int)r["id"] == skillId && (int)r["level"] == next);
+        return PaySkillLevel(profile, row, skill, "level", "memberSkillInfo");
     }
 
-    // The president raises a skill's highest level in the guild for its cost (guildSkillRaiseCosts,
-    // by the new highest level, as the client's upper level table).
+    // The president raises a skill's highest level in the guild for its cost (the client's
+    // GameConfigSocietySkillUpperLevel, by the new highest level).
     [Command(23351)]
     private JObject GuildSkillRaise(JObject fields)
     {
@@ -540,13 +542,14 @@ public partial class CommandTable
         {
             return Status(NOT_IN_GUILD);
         }
-        JObject skill = SkillOf((JArray)guild["skills"], (int)fields["skillId"], "maxLevel");
-        JArray costs = (JArray)state_["guildSkillRaiseCosts"];
-        if ((string)guild["lordGpId"] != (string)fields["gid"] || (int)skill["maxLevel"] >= costs.Count)
+        int skillId = (int)fields["skillId"];
+        JObject skill = SkillOf((JArray)guild["skills"], skillId, "maxLevel");
+        JToken row = Config("GameConfigSocietySkillUpperLevel").FirstOrDefault(r => (int)r["id"] == skillId && (int)r["maxLevel"] == (int)skill["maxLevel"] + 1);
+        if ((string)guild["lordGpId"] != (string)fields["gid"] || row == null)
         {
             return Status(BAD_FIELDS);
         }
-        return PaySkillLevel(Profile(fields), costs[(int)skill["maxLevel"]], skill, "maxLevel", "societySkillInfo");
+        return PaySkillLevel(Profile(fields), row, skill, "maxLevel", "societySkillInfo");
     }
 
     // A skill's entry in a list of levels, at 0 the first time.
@@ -561,15 +564,15 @@ public partial class CommandTable
         return skill;
     }
 
-    private JObject PaySkillLevel(JObject profile, JToken cost, JObject skill, string level, string answerName)
+    // The row's cost taken, the skill's level (or highest level) one up, answered under answerName.
+    private JObject PaySkillLevel(JObject profile, JToken row, JObject skill, string level, string answerName)
     {
-        if (ItemNum(profile, (int)cost["type"]) < (int)cost["num"])
+        JObject answer = Pay(profile, new JObject { { "costInfo", row["costInfo"] }, { "rewardInfo", new JArray() } }, () => skill[level] = (int)skill[level] + 1);
+        if (answer["sc"] == null)
         {
-            return Status(KNAPSACK_SHORT);
+            answer[answerName] = skill;
         }
-        AddItem(profile, (int)cost["type"], -(int)cost["num"]);
-        skill[level] = (int)skill[level] + 1;
-        return new JObject { { "costInfo", Items((int)cost["type"], (int)cost["num"]) }, { answerName, skill } };
+        return answer;
     }
 
     // What a change of the player's guild changes: the hero and the guild's skills.
