@@ -67,14 +67,14 @@ public class GuildTests
         ApplyToDawn();
 
         AnswerTheApplication(gpId, "RefuseBtn");
-        BackIn(account);
+        BackIn(account, gpId);
         Player.Click("DragonMainScene/Container/BasePanel/BottomContainer/10026");
         Assert.True(World.FramesUntil(() => Player.Shown(JOIN + "Grid/Dawn")));
         Assert.False(Player.Shown(JOIN + "Grid/Dawn/Applied"));
         ApplyToDawn();
 
         AnswerTheApplication(gpId, "AgreeBtn");
-        BackIn(account);
+        BackIn(account, gpId);
         OpenGuild();
         Assert.True(Player.Shown(MAIN + "Members/Grid/" + gpId));
         Assert.Equal("Members 3/30", Text(MAIN + "Info/Members"));
@@ -99,18 +99,11 @@ public class GuildTests
         Assert.True(World.FramesUntil(() => !Player.Shown(MAIN + "Applicants/Grid/" + gpId)));
     }
 
-    // The new role's account logs in again to the same server, up to its main screen.
-    private static void BackIn(string account)
+    // The new role's account logs in again to the same server, its guild loaded.
+    private static void BackIn(string account, string gpId)
     {
-        World.Fresh(keepServer: true);
-        Server.Connect();
-        new GameObject("GameManager").AddComponent<GameManager>();
-        LoginScreen.Input(LoginScreen.PANELS + "UserLoginPanel/AccountInput", account);
-        LoginScreen.Input(LoginScreen.PANELS + "UserLoginPanel/PswInput", "abcdef");
-        LoginScreen.Click(LoginScreen.PANELS + "UserLoginPanel/LoginBtn");
-        LoginScreen.Click(LoginScreen.PANELS + "LoginPanel/Account/StartBtn");
-        Assert.True(World.FramesUntil(() => Player.Shown("DragonMainScene/Container/BasePanel/BottomContainer/10026")
-            && GuildManager.GetInstance() != null && GuildManager.GetInstance().GetGuildConfig() != null));
+        Player.LogIn(true, account, "abcdef", gpId);
+        Assert.True(World.FramesUntil(() => GuildManager.GetInstance().GetGuildConfig() != null));
     }
 
     // A new role in Dawn: its application agreed by the president, it is back in at Dawn's panel.
@@ -120,7 +113,7 @@ public class GuildTests
         string gpId = PlayerInfo.GetInstance().GetGpId();
         ApplyToDawn();
         AnswerTheApplication(gpId, "AgreeBtn");
-        BackIn(account);
+        BackIn(account, gpId);
         OpenGuild();
     }
 

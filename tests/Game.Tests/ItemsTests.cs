@@ -12,18 +12,19 @@ public static class Player
 {
     private const string LOGIN = "UIRoot/Camera2D/Anchor/UserLoginPanel/";
 
-    public static void LogIn(bool keepServer = false)
+    // Another account (its role's gpId) may log in instead of "player".
+    public static void LogIn(bool keepServer = false, string account = "player", string password = "123456", string gpId = "10001_1")
     {
         World.Fresh(keepServer);
         Server.Connect();
         new GameObject("GameManager").AddComponent<GameManager>();
         Assert.True(World.FramesUntil(() => GameObject.Find(LOGIN + "LoginBtn") != null));
-        GameObject.Find(LOGIN + "AccountInput").GetComponent<UIInput>().value = "player";
-        GameObject.Find(LOGIN + "PswInput").GetComponent<UIInput>().value = "123456";
+        GameObject.Find(LOGIN + "AccountInput").GetComponent<UIInput>().value = account;
+        GameObject.Find(LOGIN + "PswInput").GetComponent<UIInput>().value = password;
         Click(LOGIN + "LoginBtn");
         Assert.True(World.FramesUntil(() => GameObject.Find("UIRoot/Camera2D/Anchor/LoginPanel/Account/StartBtn") != null));
         Click("UIRoot/Camera2D/Anchor/LoginPanel/Account/StartBtn");
-        Assert.True(World.FramesUntil(() => PlayerInfo.GetInstance().GetGpId() == "10001_1"));
+        Assert.True(World.FramesUntil(() => PlayerInfo.GetInstance().GetGpId() == gpId));
     }
 
     public static void Click(string path)
