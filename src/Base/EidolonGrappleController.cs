@@ -19,19 +19,25 @@ namespace Base
 			UIEventListener.Get(mBehavior.GetCtrl("info_btn")).onClick = OnInfo;
 			UIEventListener.Get(mBehavior.GetCtrl("close_btn")).onClick = OnClose;
 			mBehavior.GetLabel("title_lab").text = LanguageManager.GetInstance().GetText("eidolon_grapple_title");
-			// Back from a fight (its scene left), the fights left that its answer gave.
-			EventNotificationCenter.GetInstance().AddListener(SceneEvent.START_NEW_SCENE2, ShowCount);
+			// Back from a fight (its scene left), what the server now holds.
+			EventNotificationCenter.GetInstance().AddListener(SceneEvent.START_NEW_SCENE2, OnBack);
 			Refresh();
 		}
 
 		public void OnDestroy()
 		{
-			EventNotificationCenter.GetInstance().RemoveListener(SceneEvent.START_NEW_SCENE2, ShowCount);
+			EventNotificationCenter.GetInstance().RemoveListener(SceneEvent.START_NEW_SCENE2, OnBack);
 		}
 
-		private void ShowCount()
+		private void OnBack()
 		{
-			mBehavior.GetLabel("count_lab").text = string.Format(LanguageManager.GetInstance().GetText("grapple_count_text"), EidolonGrappleManager.GetInstance().GetGrappleInfo().GetBattleCount());
+			SocketManager.GetInstance().Send(new SocketNetCommand((short)SocketCommands.CMD_GRAPPLE_INFO, OnInfoSuccess, null));
+		}
+
+		private void OnInfoSuccess(JsonValue json)
+		{
+			EidolonGrappleManager.GetInstance().SetGrappleInfo(json.Get("grappleInfo"));
+			Refresh();
 		}
 
 		private void Refresh()
@@ -39,10 +45,17 @@ namespace Base
 			GrappleInfo info = EidolonGrappleManager.GetInstance().GetGrappleInfo();
 			mBehavior.GetLabel("rank_lab").text = string.Format(LanguageManager.GetInstance().GetText("grapple_rank_text"), info.GetRank());
 			mBehavior.GetLabel("score_lab").text = string.Format(LanguageManager.GetInstance().GetText("grapple_score_text"), info.GetScore());
-			ShowCount();
+			mBehavior.GetLabel("count_lab").text = string.Format(LanguageManager.GetInstance().GetText("grapple_count_text"), info.GetBattleCount());
 			GameObject grid = mBehavior.GetCtrl("log_grid");
 			GameObject item = mBehavior.GetCtrl("log_item");
 			item.SetActive(false);
+			for (int i = grid.transform.childCount - 1; i >= 0; i--)
+			{
+				if (grid.transform.GetChild(i).gameObject != item)
+				{
+					GameObject.Destroy(grid.transform.GetChild(i).gameObject);
+				}
+			}
 			JsonValue logs = info.GetFightingLogs();
 			for (int i = 0; i < logs.GetLength(); i++)
 			{

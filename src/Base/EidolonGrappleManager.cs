@@ -53,8 +53,13 @@ namespace Base
             JsonValue json = userJson.Get("grappleInfo");
             if (!json.IsNull())
             {
-                mGrappleInfo = new GrappleInfo(json);
+                SetGrappleInfo(json);
             }
+        }
+
+        public void SetGrappleInfo(JsonValue json)
+        {
+            mGrappleInfo = new GrappleInfo(json);
         }
 
         public GrappleInfo GetGrappleInfo()

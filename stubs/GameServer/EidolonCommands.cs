@@ -6,8 +6,8 @@
 // the eidolon's stones ("summons" of eidolonRules) and makes the eidolon from its first record.
 // Promotion (client: Base.PromoteController, by EidolonInfoTipHandler's rules) reads the client's
 // config tables (assets/Resources/Config): levelling with the exp potions, the star advance, a rune
-// step, a talent level and a skill level, each checked as the client checks it, its cost taken and
-// kept in "spent". Codes chosen: 21102-21106.
+// step, a talent level and a skill level, each checked as the client checks it, its cost taken and,
+// but for a skill's (the skills stay after a rebirth), kept in "spent". Codes chosen: 21102-21106.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -129,7 +129,7 @@ public partial class CommandTable
     [Command(21102)]
     private JObject EidolonLevelUp(JObject fields)
     {
-        return RaiseEidolon(fields, (profile, e) =>
+        return RaiseEidolon(fields, true, (profile, e) =>
         {
             int cap = System.Math.Min((int)Global("eidolonMaxLevel"), (int)profile["hero"]["level"]);
             int? next = LevelExp(e, (int)e["level"] + 1);
@@ -162,7 +162,7 @@ public partial class CommandTable
     [Command(21103)]
     private JObject EidolonAdvanceStar(JObject fields)
     {
-        return RaiseEidolon(fields, (profile, e) =>
+        return RaiseEidolon(fields, true, (profile, e) =>
         {
             JToken step = Config("GameConfigEidolonAdvanceStar").FirstOrDefault(r => (int)r["eidolonId"] == (int)e["eidolonId"] && (int)r["star"] == (int)e["star"] + 1);
             if (step == null || (int)e["level"] < (int)step["levelLimit"] || (int)e["star"] >= (int)Global("eidolonMaxStar"))
@@ -180,7 +180,7 @@ public partial class CommandTable
     private JObject EidolonRuneUp(JObject fields)
     {
         int runeId = (int?)fields["runeId"] ?? 0;
-        return RaiseEidolon(fields, (profile, e) =>
+        return RaiseEidolon(fields, true, (profile, e) =>
         {
             JToken rune = e["runes"].FirstOrDefault(r => (int)r == runeId);
             JToken step = Config("GameConfigEidolonRuneStep").FirstOrDefault(r => (int)r["id"] == runeId + 1);
@@ -202,7 +202,7 @@ public partial class CommandTable
     private JObject EidolonGiftUp(JObject fields)
     {
         int type = (int?)fields["giftType"] ?? 0;
-        return RaiseEidolon(fields, (profile, e) =>
+        return RaiseEidolon(fields, true, (profile, e) =>
         {
             int slot = Config("GameConfigEidolon").First(c => (int)c["eidolonId"] == (int)e["eidolonId"])["battlePropGift"].Select(t => (int)t).ToList().IndexOf(type);
             if (slot < 0 || type >= PROP_NAMES.Length)
@@ -230,7 +230,7 @@ public partial class CommandTable
     private JObject EidolonSkillUp(JObject fields)
     {
         int skillId = (int?)fields["skillId"] ?? 0;
-        return RaiseEidolon(fields, (profile, e) =>
+        return RaiseEidolon(fields, false, (profile, e) =>
         {
             JToken config = Config("GameConfigSkill").FirstOrDefault(r => (int)r["id"] == skillId);
             JToken skill = e["skills"].FirstOrDefault(k => (int)k["skillId"] == skillId);
@@ -283,8 +283,8 @@ public partial class CommandTable
     }
 
     // The owned eidolon of the request, raised by grow when the costs are there (grow answers null
-    // when the rules refuse, else the costs, which go and are kept in "spent").
-    private JObject RaiseEidolon(JObject fields, System.Func<JObject, JObject, JArray> grow)
+    // when the rules refuse, else the costs, which go and, if refunded, are kept in "spent").
+    private JObject RaiseEidolon(JObject fields, bool refunded, System.Func<JObject, JObject, JArray> grow)
     {
         JObject profile = Profile(fields);
         JObject eidolon = profile?["eidolonInfo"].Children<JObject>().FirstOrDefault(e => (int)e["eidolonId"] == ((int?)fields["eidolonId"] ?? 0));
@@ -302,7 +302,7 @@ public partial class CommandTable
         if (answer["sc"] == null)
         {
             // Exp potions come back from the exp on a rebirth, the rest from "spent".
-            foreach (JToken item in cost.Where(c => state_["eidolonRules"]["expItems"][(string)c["type"]] == null))
+            foreach (JToken item in cost.Where(c => refunded && state_["eidolonRules"]["expItems"][(string)c["type"]] == null))
             {
                 ((JArray)grown["spent"]).Add(item.DeepClone());
             }

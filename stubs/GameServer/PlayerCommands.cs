@@ -8,7 +8,8 @@ public partial class CommandTable
     private const int NAME_EMPTY = 1105;
     private const int NAME_TAKEN = 1106;
 
-    // A name is kept when it is not empty and no other role, friend or blocked player has it.
+    // A name is kept when it is not empty and no other role, friend, blocked player or player on the
+    // map has it.
     [Command(20031)]
     private JObject ModifyName(JObject fields)
     {
@@ -19,7 +20,7 @@ public partial class CommandTable
             return Status(NAME_EMPTY);
         }
         bool taken = Roles().Any(r => r["gameProfile"] != profile && (string)r["gameProfile"]["name"] == name)
-            || Social()["friends"].Concat(Social()["blacklist"]).Any(p => (string)p["name"] == name);
+            || Social()["friends"].Concat(Social()["blacklist"]).Concat(state_["world"]["otherPlayers"]).Any(p => (string)p["name"] == name);
         if (taken)
         {
             return Status(NAME_TAKEN);

@@ -30,6 +30,14 @@ public partial class CommandTable
         return (JObject)state_["pvp"];
     }
 
+    // EidolonGrappleController, back from a fight: the role's grapple state now.
+    [Command(29200)]
+    private JObject GrappleInfo(JObject fields)
+    {
+        JObject profile = Profile(fields);
+        return profile == null ? Status(BAD_FIELDS) : new JObject { { "grappleInfo", profile["grappleInfo"].DeepClone() } };
+    }
+
     // GrappleFightReadyController.ChangeTeam (SocketCommands.CMD_TEAM_ADJUST): the teams may only be
     // reordered (the same members), and the buffs and dragon are set with them.
     [Command(29201)]

@@ -160,11 +160,11 @@ public class EidolonTests
     }
 
     // The lineup's companion opens its promote panel, and that its rebirth; the promote panel shows
-    // the reborn eidolon when the rebirth panel closes.
+    // the reborn eidolon when the rebirth panel closes. A skill raised before stays, its gold kept.
     [Fact]
     public void RebirthRefundsTheGrowthChargesDiamondsAndResetsTheEidolon()
     {
-        EidolonRebirthController rebirth = HeroWorld.OpenRebirth(10001);
+        EidolonRebirthController rebirth = HeroWorld.OpenRebirth(10001, "promote_skill_btn");
         Assert.Equal(7, EidolonManager.GetInstance().GetEidolonInfoMapByEidolonID(10001).GetStar());
         // 420 exp as one 300 and one 100 item, the star, rune and talent costs: 6 kinds, 5 a row.
         Assert.True(World.FramesUntil(() => rebirth.Rune_material_scroll_view.transform.Find("grid").childCount == 2));

@@ -27,7 +27,7 @@ internal static class HeroWorld
     }
 
     // The lineup's companion, its promote panel, and the rebirth panel from there.
-    public static EidolonRebirthController OpenRebirth(int eidolonId)
+    public static EidolonRebirthController OpenRebirth(int eidolonId, string promoteFirst = null)
     {
         const string ANCHOR = "UIRoot/Camera2D/Anchor/";
         Open(10005);
@@ -35,6 +35,12 @@ internal static class HeroWorld
         Player.Click(ANCHOR + "LineupPanel/EidolonGrid/" + eidolonId);
         Player.Click(ANCHOR + "LineupPanel/EidolonObj/PromoteBtn");
         Assert.Equal("LV.5", Player.Text(ANCHOR + "PromotePanel/promote_level_label"));
+        if (promoteFirst != null)
+        {
+            int coins = KnapsackManager.GetInstance().GetCoin();
+            Player.Click(ANCHOR + "PromotePanel/promote_rows/" + promoteFirst);
+            Assert.True(World.FramesUntil(() => KnapsackManager.GetInstance().GetCoin() != coins));
+        }
         Player.Click(ANCHOR + "PromotePanel/promote_rebirth_btn");
         return GameObject.Find(ANCHOR + "EidolonRebirthPanel").GetComponent<EidolonRebirthController>();
     }

@@ -176,7 +176,7 @@ public class ItemsTests
         Assert.Equal("Power pack", tabs[0].Find("Title").GetComponent<UILabel>().text);
         Assert.True(tabs[0].Find("Selected").gameObject.activeSelf);
         Assert.Equal("Bought 0/2", Player.Text(OFFERS + "BuyLimit"));
-        Assert.Equal("50% off", Player.Text(OFFERS + "LastValue"));
+        Assert.Equal("Was 60", Player.Text(OFFERS + "LastValue"));
         Assert.Equal("Now 30", Player.Text(OFFERS + "NowValue"));
 
         Player.Click(OFFERS + "BuyBtn");

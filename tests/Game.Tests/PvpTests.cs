@@ -42,6 +42,7 @@ public class PvpTests
         const string G = "EidolonGrapplePanel/";
         Assert.Equal("Points 340", Player.Text(G + "score_lab"));
         Assert.Equal("player - Aria", Player.Text(G + "log_grid/log_item/vs_lab"));
+        int logs = GameObject.Find(G + "log_grid").transform.childCount;
         Player.Click(G + "info_btn");
         Assert.Equal("9", Player.Text("GrapplePlayerInfoPanel/top_rank_lab"));
         Player.Click("GrapplePlayerInfoPanel/close_btn");
@@ -74,7 +75,9 @@ public class PvpTests
         PlayToEnd("HeroStoryWinPanel", G + "match_btn");
         Assert.False(Player.Shown("GrappleFightReady"));
         Assert.Equal(coin + 100, KnapsackManager.GetInstance().GetCoin());
+        Assert.True(World.FramesUntil(() => Player.Text(G + "score_lab") == "Points 365"));
         Assert.Equal("Fights 2", Player.Text(G + "count_lab"));
+        Assert.Equal(logs + 1, GameObject.Find(G + "log_grid").transform.childCount);
     }
 
     // The honour button shows the matches to bet on, the top fighters with their models, the

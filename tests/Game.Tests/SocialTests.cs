@@ -217,7 +217,7 @@ public class SocialTests
         Player.LogIn();
         Player.ClickMain("Upper/Head");
         Player.Click(ANCHOR + "HeadPanel/head_modify_name_btn");
-        Input(ANCHOR + "ModifyNamePanel/NameInput", "Aria");
+        Input(ANCHOR + "ModifyNamePanel/NameInput", "Mira");
         Player.Click(ANCHOR + "ModifyNamePanel/OkBtn");
         Assert.True(World.FramesUntil(() => LoginScreen.Tip() == "This name is already taken."));
         Input(ANCHOR + "ModifyNamePanel/NameInput", "Hero");
