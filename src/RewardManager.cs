@@ -47,6 +47,10 @@ public class RewardManager
         {
             EidolonManager.GetInstance().AddEidolonInfo(eidolon);
         }
+        foreach (int id in reward.GetFashionItems())
+        {
+            Base.FashionManager.GetInstance().AddFashion(id);
+        }
 
         bool hasReward = reward.GetItems().Count > 0 || reward.GetOrnamentPieces().Count > 0
             || reward.GetHeroEquipmentItems().Count > 0 || reward.GetEidolonItems().Count > 0

@@ -72,6 +72,7 @@ namespace Base
 					RewardManager.GetInstance().ProcessCurrency(json);
 					FashionManager.GetInstance().GetFashionInfoMap().Remove(id);
 					Refresh(type);
+					mBehavior.GetComponentInParent<FashionMainPanelController>().RefreshCharactor();
 				});
 				cmd.AddField("id", id);
 				SocketManager.GetInstance().Send(cmd);

@@ -62,7 +62,7 @@ namespace com.alderio.NethodUtility
 
 		private void OnSendFail(JsonValue json)
 		{
-			WeakTipController.Create(LanguageManager.GetInstance().GetText("send_money_gift_fail"), true);
+			WeakTipController.Create(LanguageManager.GetInstance().GetText("global_error_" + json.Get("sc").GetString()), true);
 		}
 
 		private void OnClose(GameObject go)

@@ -108,12 +108,13 @@ public partial class CommandTable
         return (JObject)((JArray)state_["roles"])[0]["gameProfile"];
     }
 
-    // The account of the player asked for: only the partner's is known.
+    // The account of the player asked for: only the current partner's ("couple") is answered, from
+    // "coupleAccounts" by gpId.
     [Command(20030)]
     private JObject CoupleAccount(JObject fields)
     {
-        JObject account = (JObject)Marriage()["coupleAccount"];
-        return (string)fields["targetGpId"] == (string)account["targetGpId"] ? account : Status(NO_COUPLE);
+        string gpId = (string)fields["targetGpId"];
+        return gpId == (string)MarryInfo()["couple"] ? (JObject)Marriage()["coupleAccounts"][gpId] : Status(NO_COUPLE);
     }
 
     [Command(22611)]
@@ -203,7 +204,7 @@ public partial class CommandTable
         JToken deal = Marriage()["fashionDeals"][(int)fields["isBuyCouple"]];
         JObject answer = Pay(profile, deal, () =>
         {
-            foreach (JToken id in deal["fashions"])
+            foreach (JToken id in deal["fashions"].Where(i => !profile["fashionInfo"].Any(f => (int)f["id"] == (int)i)))
             {
                 ((JArray)profile["fashionInfo"]).Add(new JObject { { "id", id }, { "type", 1 }, { "level", 1 } });
             }

@@ -99,6 +99,9 @@ public class MarriageTests
         Player.ClickMain("LeftTable/10125");
         Assert.Equal("Cora", Player.Text(ANCHOR + "MarriedPanel/mCoupleNameLab"));
         Assert.Equal(10004, MarriageManager.GetInstance().mCouple);
+        // The partner top-up goes to the current partner's account.
+        System.Reflection.FieldInfo roleName = typeof(MarriedPanelCtr).GetField("targetRoleName", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        Assert.True(World.FramesUntil(() => (string)roleName.GetValue(GameObject.Find(ANCHOR + "MarriedPanel").GetComponent<MarriedPanelCtr>()) == "Cora"));
     }
 
     [Fact]
@@ -183,6 +186,11 @@ public class MarriageTests
         Assert.True(World.FramesUntil(() => KnapsackManager.GetInstance().GetItemNum(1002) == diamonds - 2));
         GameObject tip = AssetBundleLoad.Instance.GetSpecialObj("RewardTipPanel");
         Assert.Equal("Wedding dress", Text(tip, "reward_list/reward_item/knapsack_item_name_label"));
+        Assert.NotNull(FashionManager.GetInstance().GetFashionInfo(830001));
+        // The couple set while the dress is owned keeps the dress once.
+        UIEventListener.Get(panel.transform.Find("button2").gameObject).onClick(null);
+        UIEventListener.Get(AssetBundleLoad.Instance.GetSpecialObj("CostDialog").transform.Find("info_confirm_btn").gameObject).onClick(null);
+        Assert.True(World.FramesUntil(() => FashionManager.GetInstance().GetFashionInfo(830002) != null));
 
         // The server owns the bought outfit: after a new login it is recycled as any other.
         Player.LogIn(keepServer: true);
@@ -194,6 +202,9 @@ public class MarriageTests
         Player.Click(ANCHOR + "ConfirmDlg(Clone)/ConfirmBtn");
         Assert.True(World.FramesUntil(() => FashionManager.GetInstance().GetFashionInfo(830001) == null));
         Assert.Equal(1, KnapsackManager.GetInstance().GetItemNum(830001));
+        Player.LogIn(keepServer: true);
+        Assert.True(World.FramesUntil(() => FashionManager.GetInstance().GetFashionInfo(830002) != null));
+        Assert.Null(FashionManager.GetInstance().GetFashionInfo(830001));
     }
     [Fact]
     public void TheOutfitsHandbookShowsEachGroupWithTheOwnedOutfitsLit()
@@ -227,7 +238,7 @@ public class MarriageTests
         Assert.Equal(diamonds - 100, KnapsackManager.GetInstance().GetItemNum(1002));
         Player.Click(ANCHOR + "MarriedPanel/mSendMoneyBtn");
         Player.Click(ANCHOR + "RedPacketPanel/SendBtn");
-        Assert.True(Tipped("Could not send the red packet."));
+        Assert.True(Tipped("No red packets left to send this week."));
         Assert.Equal(diamonds - 100, KnapsackManager.GetInstance().GetItemNum(1002));
     }
 
@@ -248,6 +259,7 @@ public class MarriageTests
         Assert.Equal(diamond, KnapsackManager.GetInstance().GetDiamond());
         Assert.Null(FashionManager.GetInstance().GetFashionInfo(830101));
         Assert.True(World.FramesUntil(() => Player.Shown(DETAIL + "fashion_empty_label")));
+        Assert.Equal("Outfits owned: 0", Player.Text(ANCHOR + "FashionMainPanel/mFashionDetailTitleLab"));
     }
     [Fact]
     public void FashionPanelShowsTheOwnedOutfitsByTypeAndSwitchesTabs()
