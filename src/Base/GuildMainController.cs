@@ -56,6 +56,11 @@ namespace Base
 
 		private void CreateMembers()
 		{
+			foreach (Transform old in mMemberGrid.transform)
+			{
+				old.gameObject.SetActive(false);
+				Object.Destroy(old.gameObject);
+			}
 			foreach (GuildMemberInfo member in GuildManager.GetInstance().GetGuildMemberList())
 			{
 				GameObject go = NGUITools.AddChild(mMemberGrid.gameObject, mPreMember);
@@ -67,6 +72,8 @@ namespace Base
 				go.transform.Find("Duty").GetComponent<UILabel>().text = LanguageManager.GetInstance().GetText(GetDutyKey(member.GetDuty()));
 			}
 			mMemberGrid.Reposition();
+			GuildInfo info = GuildManager.GetInstance().GetGuildInfo();
+			mBehavior.transform.Find("Info").GetComponent<LSharpBehavior>().GetTextPair("guild_info_member_label").Refresh(info.GetGuildCurMemberCount().ToString(), info.GetGuildMaxMemberCount().ToString());
 		}
 
 		private void CreateApplicants()
@@ -84,7 +91,7 @@ namespace Base
 				go.transform.Find("Name").GetComponent<UILabel>().text = applicant.GetName();
 				go.transform.Find("Level").GetComponent<UILabel>().text = "Lv" + applicant.GetLevel();
 				GuildApplicantInfo info = applicant;
-				UIEventListener.Get(go.transform.Find("AgreeBtn").gameObject).onClick = btn => GuildManager.GetInstance().SendAgreeJoinGuildCommand(info, OnApplicantAnswered, null);
+				UIEventListener.Get(go.transform.Find("AgreeBtn").gameObject).onClick = btn => GuildManager.GetInstance().SendAgreeJoinGuildCommand(info, OnApplicantAnswered, OnAgreeFailed);
 				UIEventListener.Get(go.transform.Find("RefuseBtn").gameObject).onClick = btn => GuildManager.GetInstance().SendRefuseJoinGuildCommand(info, OnApplicantAnswered, null);
 			}
 			mApplicantGrid.Reposition();
@@ -93,6 +100,17 @@ namespace Base
 		private void OnApplicantAnswered(JsonValue json)
 		{
 			GuildManager.GetInstance().GetGuildApplicantListFromServer(CreateApplicants);
+			GuildManager.GetInstance().RefreshGuildInfo(CreateMembers);
+		}
+
+		// An application withdrawn meanwhile (3015) leaves the list.
+		private void OnAgreeFailed(JsonValue json)
+		{
+			BasicWidgetFactory.GetInstance().CreateWeakTip(LanguageManager.GetInstance().GetText("global_error_" + json.Get("sc").GetInt()), true);
+			if (json.Get("sc").GetInt() == 3015)
+			{
+				GuildManager.GetInstance().GetGuildApplicantListFromServer(CreateApplicants);
+			}
 		}
 
 		private static string GetDutyKey(GuildDuty duty)

@@ -82,7 +82,8 @@ public partial class CommandTable
         }
     }
 
-    // Leaving: the president may leave only as the last member, which ends the guild.
+    // Leaving: the president may leave only as the last member, which ends the guild. The member
+    // leaves the land teams too, and the guild's log tells it (type 6, log_quit).
     [Command(23309)]
     private JObject GuildQuit(JObject fields)
     {
@@ -97,7 +98,9 @@ public partial class CommandTable
             return Status(GUILD_HAS_OTHER_MEMBERS);
         }
         members.Children<JObject>().First(m => (string)m["gpId"] == (string)fields["gid"]).Remove();
+        guild.SelectTokens("landTeams.*[*]").Where(m => (string)m["gpId"] == (string)fields["gid"]).ToList().ForEach(m => m.Remove());
         Profile(fields).Remove("societyId");
+        ((JArray)guild["logs"]).Add(new JObject { { "type", 6 }, { "createAt", Now() }, { "name", Profile(fields)["name"] }, { "devoteId", 0 }, { "args", new JArray(Profile(fields)["name"]) } });
         if (members.Count == 0)
         {
             guild.Remove();

@@ -232,8 +232,8 @@ public partial class CommandTable
     // Attacking the team in a slot of another guild's fort next to one the guild holds (on the
     // space's map). The fight is the stand-in's battle (BattleCommands.cs) between the units as
     // fighters (WarFighters), kept in the guild's battle logs for its review. The beaten defending
-    // team leaves the fort, which the attacking guild takes when no team is left; a beaten
-    // attacking team falls (hp 0). An empty slot is taken unfought.
+    // team leaves the fort, which the attacking guild takes when no team is left (a row of its
+    // strongholds log); a beaten attacking team falls (hp 0). An empty slot is taken unfought.
     [Command(30205)]
     private JObject GuildBattleAttack(JObject fields)
     {
@@ -278,6 +278,7 @@ public partial class CommandTable
             ((JObject)fort["ds"]).Remove(index);
             if (!fort["ds"].HasValues)
             {
+                ((JArray)(guild["battle"]["occupyLogs"] ?? (guild["battle"]["occupyLogs"] = new JArray()))).Add(new JObject { { "o", 1 }, { "x", x }, { "y", y }, { "c", Now() }, { "esid", fort["ls"] } });
                 fort["ls"] = guild["id"];
                 fort["ot"] = Now();
                 map[y][x] = oc * 10;

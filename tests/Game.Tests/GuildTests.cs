@@ -73,7 +73,26 @@ public class GuildTests
         Assert.False(Player.Shown(JOIN + "Grid/Dawn/Applied"));
         ApplyToDawn();
 
+        // Withdrawn while the president's panel lists it: agreeing is refused (3015) and the row goes.
+        Player.LogIn(keepServer: true);
+        OpenGuild();
+        Assert.True(World.FramesUntil(() => Player.Shown(MAIN + "Applicants/Grid/" + gpId)));
+        SocketNetCommand withdraw = new SocketNetCommand(23308, null);
+        withdraw.UnAddGID();
+        withdraw.AddField("gid", gpId);
+        withdraw.AddField("societyId", "g1");
+        SocketManager.GetInstance().Send(withdraw);
+        Player.Click(MAIN + "Applicants/Grid/" + gpId + "/AgreeBtn");
+        Assert.True(World.FramesUntil(() => !Player.Shown(MAIN + "Applicants/Grid/" + gpId)));
+        Assert.True(Tipped("No such application."));
+        BackIn(account, gpId);
+        Player.Click("DragonMainScene/Container/BasePanel/BottomContainer/10026");
+        Assert.True(World.FramesUntil(() => Player.Shown(JOIN + "Grid/Dawn")));
+        ApplyToDawn();
+
         AnswerTheApplication(gpId, "AgreeBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown(MAIN + "Members/Grid/" + gpId)));
+        Assert.Equal("Members 3/30", Text(MAIN + "Info/Members"));
         BackIn(account, gpId);
         OpenGuild();
         Assert.True(Player.Shown(MAIN + "Members/Grid/" + gpId));
@@ -278,14 +297,23 @@ public class GuildTests
     {
         NewMemberOfDawn();
         Assert.Equal("Leave the guild", Text(MAIN + "QuitBtn/Label"));
+        Player.Click(MAIN + "CloseBtn");
+        OpenLandTeam();
+        Player.Click("GuildLandOccupyTeamPanel/JoinBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildLandOccupyTeamPanel/Teams/2/Normal")));
         Player.Click(MAIN + "QuitBtn");
         Assert.True(World.FramesUntil(() => !Player.Shown(MAIN)));
         Player.Click("DragonMainScene/Container/BasePanel/BottomContainer/10026");
         Assert.True(World.FramesUntil(() => Player.Shown("UIRoot/Camera2D/Anchor/GuildJoinPanel/Grid/Dawn")));
         Assert.Equal("Members 2/30", Text("UIRoot/Camera2D/Anchor/GuildJoinPanel/Grid/Dawn/Members"));
 
+        // The president's land team and log no longer hold the member / tell its leaving.
         Player.LogIn(keepServer: true);
-        OpenGuild();
+        OpenLandTeam();
+        Assert.False(Player.Shown("GuildLandOccupyTeamPanel/Teams/2/Normal"));
+        Tile(2);
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildLogPanel/List/Grid") && GameObject.Find("GuildLogPanel/List/Grid").transform.childCount == 3));
+        Assert.Equal("Newbie left the guild", GameObject.Find("GuildLogPanel/List/Grid").transform.GetChild(2).Find("Info").GetComponent<UILabel>().text);
         Assert.Equal("Dismiss the guild", Text(MAIN + "QuitBtn/Label"));
         Player.Click(MAIN + "QuitBtn");
         Assert.True(Tipped("The guild still has other members"));

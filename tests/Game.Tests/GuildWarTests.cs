@@ -402,6 +402,11 @@ public class GuildWarTests
         Assert.True(TBDPlayerModel.GetInstance().GetViewAgent(11).GetAgentInfo().IsDead());
         Player.Click("HeroStoryWinPanel/confirm_btn");
         Assert.True(World.FramesUntil(() => Player.Shown("GuildWarStationPanel")));
+        // The taken stronghold adds its row to the records' stronghold log.
+        Player.Click("GuildWarStationPanel/CloseBtn");
+        Player.Click("GuildWarPanel/RecordBtn");
+        Assert.True(World.FramesUntil(() => Player.Shown("GuildWarBattleRecordPanel") && GameObject.Find("GuildWarBattleRecordPanel/View/Records").transform.childCount == 3));
+        Assert.True(Row("GuildWarBattleRecordPanel/View/Records", 2).Find("Win").gameObject.activeSelf);
     }
 
     // An attack with a unit that already defends the guild's stronghold is refused: the tip says
