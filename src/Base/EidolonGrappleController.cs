@@ -49,13 +49,7 @@ namespace Base
 			GameObject grid = mBehavior.GetCtrl("log_grid");
 			GameObject item = mBehavior.GetCtrl("log_item");
 			item.SetActive(false);
-			for (int i = grid.transform.childCount - 1; i >= 0; i--)
-			{
-				if (grid.transform.GetChild(i).gameObject != item)
-				{
-					GameObject.Destroy(grid.transform.GetChild(i).gameObject);
-				}
-			}
+			NGUIUtility.ClearChildren(grid);
 			JsonValue logs = info.GetFightingLogs();
 			for (int i = 0; i < logs.GetLength(); i++)
 			{

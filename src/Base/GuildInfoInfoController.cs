@@ -23,6 +23,12 @@ namespace Base
 			RefreshLogo(info.GetGuildLogoId());
 			UIEventListener.Get(mLogo.gameObject).onClick = go => GuildChangeIconController.Create(GuildManager.GetInstance().GetGuildInfo().GetGuildLogoId(), this);
 			mBehavior.GetLabel("guild_info_notice_label").text = simpleInfo.GetGuildDes();
+			RefreshMemberCount();
+		}
+
+		public void RefreshMemberCount()
+		{
+			GuildInfo info = GuildManager.GetInstance().GetGuildInfo();
 			mBehavior.GetTextPair("guild_info_member_label").Refresh(info.GetGuildCurMemberCount().ToString(), info.GetGuildMaxMemberCount().ToString());
 		}
 

@@ -56,11 +56,7 @@ namespace Base
 
 		private void CreateMembers()
 		{
-			foreach (Transform old in mMemberGrid.transform)
-			{
-				old.gameObject.SetActive(false);
-				Object.Destroy(old.gameObject);
-			}
+			NGUIUtility.ClearChildren(mMemberGrid.gameObject);
 			foreach (GuildMemberInfo member in GuildManager.GetInstance().GetGuildMemberList())
 			{
 				GameObject go = NGUITools.AddChild(mMemberGrid.gameObject, mPreMember);
@@ -72,17 +68,12 @@ namespace Base
 				go.transform.Find("Duty").GetComponent<UILabel>().text = LanguageManager.GetInstance().GetText(GetDutyKey(member.GetDuty()));
 			}
 			mMemberGrid.Reposition();
-			GuildInfo info = GuildManager.GetInstance().GetGuildInfo();
-			mBehavior.transform.Find("Info").GetComponent<LSharpBehavior>().GetTextPair("guild_info_member_label").Refresh(info.GetGuildCurMemberCount().ToString(), info.GetGuildMaxMemberCount().ToString());
+			mBehavior.transform.Find("Info").gameObject.GetControllerObj<GuildInfoInfoController>().RefreshMemberCount();
 		}
 
 		private void CreateApplicants()
 		{
-			foreach (Transform old in mApplicantGrid.transform)
-			{
-				old.gameObject.SetActive(false);
-				Object.Destroy(old.gameObject);
-			}
+			NGUIUtility.ClearChildren(mApplicantGrid.gameObject);
 			foreach (GuildApplicantInfo applicant in GuildManager.GetInstance().GetApplicantList())
 			{
 				GameObject go = NGUITools.AddChild(mApplicantGrid.gameObject, mPreApplicant);

@@ -99,13 +99,21 @@ public partial class CommandTable
         }
         members.Children<JObject>().First(m => (string)m["gpId"] == (string)fields["gid"]).Remove();
         guild.SelectTokens("landTeams.*[*]").Where(m => (string)m["gpId"] == (string)fields["gid"]).ToList().ForEach(m => m.Remove());
-        Profile(fields).Remove("societyId");
-        ((JArray)guild["logs"]).Add(new JObject { { "type", 6 }, { "createAt", Now() }, { "name", Profile(fields)["name"] }, { "devoteId", 0 }, { "args", new JArray(Profile(fields)["name"]) } });
+        JObject profile = Profile(fields);
+        profile.Remove("societyId");
+        AddGuildLog(guild, 6, profile["name"]);
         if (members.Count == 0)
         {
             guild.Remove();
         }
         return new JObject();
+    }
+
+    // A line of the guild's log: its type (the place of its text among GuildLogInfo's keys), by the
+    // member named.
+    private static void AddGuildLog(JObject guild, int type, JToken name, int devoteId = 0)
+    {
+        ((JArray)guild["logs"]).Add(new JObject { { "type", type }, { "createAt", Now() }, { "name", name }, { "devoteId", devoteId }, { "args", new JArray(name) } });
     }
     private const int DONATE_NO_COUNT = 3063;
     private const int BOX_NOT_REACHED = 3064;
@@ -137,7 +145,7 @@ public partial class CommandTable
         guild["societyWealth"] = (int)guild["societyWealth"] + (int)devote["societyWealth"];
         guild["treasureScore"] = (int)guild["treasureScore"] + (int)devote["treasureScore"];
         CountGuildTasks(guild, profile, "donate");
-        ((JArray)guild["logs"]).Add(new JObject { { "type", 7 }, { "createAt", Now() }, { "name", profile["name"] }, { "devoteId", devote["id"] }, { "args", new JArray(profile["name"]) } });
+        AddGuildLog(guild, 7, profile["name"], (int)devote["id"]);
         return new JObject { { "costInfo", Items(costType, costNum) }, { "treasureScore", guild["treasureScore"] } };
     }
 
@@ -433,7 +441,7 @@ public partial class CommandTable
         member["duty"] = 2;
         ((JArray)guild["members"]).Add(member);
         profile["societyId"] = guild["id"];
-        ((JArray)guild["logs"]).Add(new JObject { { "type", 4 }, { "createAt", Now() }, { "name", profile["name"] }, { "devoteId", 0 }, { "args", new JArray(profile["name"]) } });
+        AddGuildLog(guild, 4, profile["name"]);
         return new JObject { { "msgs", new JArray(new JObject { { "msgId", System.Guid.NewGuid().ToString("N") }, { "type", 3015 }, { "content", "" },
             { "createTime", Now() }, { "vaildEndTime", Now() + 86400 } }) } };
     }
@@ -458,7 +466,7 @@ public partial class CommandTable
         {
             profile["societyId"] = guild["id"];
         }
-        ((JArray)guild["logs"]).Add(new JObject { { "type", 4 }, { "createAt", Now() }, { "name", member["name"] }, { "devoteId", 0 }, { "args", new JArray(member["name"]) } });
+        AddGuildLog(guild, 4, member["name"]);
         return new JObject();
     }
 
