@@ -16,6 +16,7 @@
 //   quit              stops (so does the end of the input)
 // Usage: Host [DATA_FOLDER]   (the saved session and PlayerPrefs; default: run/ beside assets/)
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Text;
 using System.Threading;
@@ -24,8 +25,10 @@ using UnityEngine;
 public static class Program
 {
 	private const float FRAME_TIME = 0.05f;
-	// Real time given to each frame, so the answers of the server arrive while frames run.
-	private const int FRAME_SLEEP_MS = 5;
+	// Frames keep pace with the clock, as the engine's do: the game's clock (GameManager's server
+	// time) keeps with the server's, and the answers of the server arrive while frames run.
+	private static readonly Stopwatch clock_ = Stopwatch.StartNew();
+	private static double framesTime_;
 	private const int START_FRAMES = 5;
 	private const int COMMAND_FRAMES = 20;
 
@@ -104,7 +107,8 @@ public static class Program
 	{
 		for (int i = 0; i < count; i++)
 		{
-			Thread.Sleep(FRAME_SLEEP_MS);
+			framesTime_ += FRAME_TIME;
+			Thread.Sleep(Math.Max(0, (int)((framesTime_ - clock_.Elapsed.TotalSeconds) * 1000)));
 			EngineHost.RunFrame(FRAME_TIME);
 		}
 	}

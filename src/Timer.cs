@@ -16,6 +16,7 @@ public class Timer : MonoBehaviour
     // Each start gets its own run number; a run ends at its next step once the number moves on,
     // so stopping or restarting from inside the handler is safe.
     private int run_;
+    private bool running_;
 
     public static Timer Create(GameObject go, TimeTickDel onTick, float delay = 0f, float interval = 1f)
     {
@@ -32,12 +33,24 @@ public class Timer : MonoBehaviour
     public void StartTimer()
     {
         StopTimer();
+        running_ = true;
         StartCoroutine(Tick(run_));
     }
 
     public void StopTimer()
     {
         run_++;
+        running_ = false;
+    }
+
+    // Hiding the object ends its coroutines, as in the engine: a timer still running goes on once
+    // the object is shown again (a panel kept under a storeContent scene).
+    private void OnEnable()
+    {
+        if (running_)
+        {
+            StartTimer();
+        }
     }
 
     private IEnumerator Tick(int run)

@@ -149,7 +149,7 @@ public partial class CommandTable
         return new JObject { { "costInfo", Items(costType, costNum) }, { "treasureScore", guild["treasureScore"] } };
     }
 
-    // The guild's log entries newer than lastLogTime, at most "count" of the newest.
+    // The guild's log entries newer than lastLogTime, at most "count" of the newest, newest first.
     [Command(23313)]
     private JObject GuildLog(JObject fields)
     {
@@ -159,7 +159,7 @@ public partial class CommandTable
             return Status(NOT_IN_GUILD);
         }
         JToken[] logs = guild["logs"].Where(l => (long)l["createAt"] > (long)fields["lastLogTime"]).ToArray();
-        return new JObject { { "logs", new JArray(logs.Skip(System.Math.Max(0, logs.Length - (int)fields["count"]))) } };
+        return new JObject { { "logs", new JArray(logs.Reverse().Take((int)fields["count"])) } };
     }
 
     // An activity box: once the guild's activity reaches its score, each member claims it once.

@@ -313,7 +313,7 @@ public class GuildTests
         Assert.False(Player.Shown("GuildLandOccupyTeamPanel/Teams/2/Normal"));
         Tile(2);
         Assert.True(World.FramesUntil(() => Player.Shown("GuildLogPanel/List/Grid") && GameObject.Find("GuildLogPanel/List/Grid").transform.childCount == 3));
-        Assert.Equal("Newbie left the guild", GameObject.Find("GuildLogPanel/List/Grid").transform.GetChild(2).Find("Info").GetComponent<UILabel>().text);
+        Assert.Equal("Newbie left the guild", GameObject.Find("GuildLogPanel/List/Grid").transform.GetChild(0).Find("Info").GetComponent<UILabel>().text);
         Assert.Equal("Dismiss the guild", Text(MAIN + "QuitBtn/Label"));
         Player.Click(MAIN + "QuitBtn");
         Assert.True(Tipped("The guild still has other members"));
@@ -355,8 +355,8 @@ public class GuildTests
         Assert.Equal("box_opened", GameObject.Find("GuildDonatePanel/Active/Boxes/Box/Btn").GetComponent<UISprite>().spriteName);
     }
 
-    // The guild log lists the server's entries, the first of a day with its date; a donation names
-    // its donor.
+    // The guild log lists the server's entries newest first, the first of a day with its date; a
+    // donation names its donor.
     [Fact]
     public void GuildLogListsTheEntriesWithTheDonorsName()
     {
@@ -368,7 +368,7 @@ public class GuildTests
         Tile(2);
         Assert.True(World.FramesUntil(() => GameObject.Find("GuildLogPanel/List/Grid").transform.childCount == 2));
         Transform rows = GameObject.Find("GuildLogPanel/List/Grid").transform;
-        Assert.Equal(new[] { "Ally joined the guild", "Player donated to the guild" }, rows.Cast<Transform>().Select(r => r.Find("Info").GetComponent<UILabel>().text));
+        Assert.Equal(new[] { "Player donated to the guild", "Ally joined the guild" }, rows.Cast<Transform>().Select(r => r.Find("Info").GetComponent<UILabel>().text));
         Assert.True(rows.GetChild(0).Find("Date").gameObject.activeSelf);
         Assert.False(Player.Shown("GuildLogPanel/NoLog"));
     }

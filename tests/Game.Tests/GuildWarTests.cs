@@ -402,8 +402,10 @@ public class GuildWarTests
         Assert.True(TBDPlayerModel.GetInstance().GetViewAgent(11).GetAgentInfo().IsDead());
         Player.Click("HeroStoryWinPanel/confirm_btn");
         Assert.True(World.FramesUntil(() => Player.Shown("GuildWarStationPanel")));
-        // The taken stronghold adds its row to the records' stronghold log.
+        // The map, kept under the fight, polls its state again: the guild holds one more stronghold.
         Player.Click("GuildWarStationPanel/CloseBtn");
+        Assert.True(World.FramesUntil(() => Row("GuildWarPanel/GuildInfos", 0).Find("StrongHoldNum").GetComponent<UILabel>().text == "3"));
+        // The taken stronghold adds its row to the records' stronghold log.
         Player.Click("GuildWarPanel/RecordBtn");
         Assert.True(World.FramesUntil(() => Player.Shown("GuildWarBattleRecordPanel") && GameObject.Find("GuildWarBattleRecordPanel/View/Records").transform.childCount == 3));
         Assert.True(Row("GuildWarBattleRecordPanel/View/Records", 2).Find("Win").gameObject.activeSelf);
