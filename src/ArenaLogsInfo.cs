@@ -104,16 +104,15 @@ public class ArenaLogsInfo : IComparable<ArenaLogsInfo>
     }
 
     /// <summary>
-    /// Sorts newest first: a later createdAt gives -1. This never returns 0; equal times compare as
-    /// 1 in both directions, so ties keep no fixed order.
+    /// Sorts newest first: a later createdAt gives -1. Equal times compare as 0.
     /// </summary>
     public int CompareTo(ArenaLogsInfo other)
     {
-        if (createdAt <= other.createdAt)
+        if (createdAt < other.createdAt)
         {
             return 1;
         }
 
-        return -1;
+        return createdAt == other.createdAt ? 0 : -1;
     }
 }
