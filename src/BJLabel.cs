@@ -13,10 +13,12 @@ public class BJLabel : MonoBehaviour
 	//能预先创建出label，之前没有得到label所占的长度：这块希望是如果忽略剩余部分还要加上的话，那么挂载点的长度就得达到总是长
 	public static UILabel TEMP_LB;
 	/// <summary>
-	/// These are static, so every BJLabel shares them and each Init replaces both. All instances
-	/// then split lines with the clamp label of whichever instance initialised last.
+	/// These are static, so every BJLabel shares them and each Init replaces both. Each instance
+	/// still measures and splits lines with the labels it created itself.
 	/// </summary>
 	public static UILabel CLAMP_LB;
+	private UILabel clampLb_;
+	private UILabel tempLb_;
 	private List<LabelType> list_ = new List<LabelType>();
 
 	private string text_;
@@ -108,6 +110,7 @@ public class BJLabel : MonoBehaviour
 	{
 		GameObject lbObj = NGUITools.AddChild(staticObj, preLb);
 		TEMP_LB = lbObj.GetComponent<UILabel>();
+		tempLb_ = TEMP_LB;
 		TEMP_LB.gameObject.gameObject.SetActive(true);
 	}
 
@@ -115,6 +118,7 @@ public class BJLabel : MonoBehaviour
 	{
 		GameObject lbObj = NGUITools.AddChild(staticObj, preLb);
 		CLAMP_LB = lbObj.GetComponent<UILabel>();
+		clampLb_ = CLAMP_LB;
 		CLAMP_LB.gameObject.gameObject.SetActive(true);
 		CLAMP_LB.gameObject.name = "clampLB";
 		CLAMP_LB.overflowMethod = UILabel.Overflow.ClampContent;
@@ -130,6 +134,7 @@ public class BJLabel : MonoBehaviour
 			Reset();
 			content = value;
 			text_ = value;
+			TEMP_LB = tempLb_;
 			ParseSymbol(value);
 			ShowSymbol(list_);
 		}
@@ -193,6 +198,7 @@ public class BJLabel : MonoBehaviour
 			}
 			else
 			{
+				lb.transform.parent = null;
 				Destroy(lb.gameObject);
 			}
 		}
@@ -289,7 +295,7 @@ public class BJLabel : MonoBehaviour
 		preFc.SetActive(false);
 		lineSize_ = haveFace ? lineSize_ : lbSize;
 		if (TEMP_LB != null) TEMP_LB.gameObject.SetActive(false);
-		if (CLAMP_LB != null) CLAMP_LB.gameObject.SetActive(false);
+		if (clampLb_ != null) clampLb_.gameObject.SetActive(false);
 		//理论上加上这块对目前中间部分的标签操作的影响是一样的
 		if (IsCenter)
 		{
@@ -340,10 +346,10 @@ public class BJLabel : MonoBehaviour
 				// Text is cut to the room left on the line, and the rest is added again on the
 				// next line, repeating until every piece fits. With MaxLineLength 50 and 30 used,
 				// a 45-wide piece keeps what fits in 20, and the remainder starts the next line.
-				CLAMP_LB.width = MaxLineLength - curUsedLineLength_;
-				CLAMP_LB.text = str;
+				clampLb_.width = MaxLineLength - curUsedLineLength_;
+				clampLb_.text = str;
 
-				string clamp = CLAMP_LB.processedText;
+				string clamp = clampLb_.processedText;
 				lb.info = clamp;
 				lb.lineCount = curLineCount_;
 				list_.Add(lb);
@@ -360,6 +366,7 @@ public class BJLabel : MonoBehaviour
 				curLineCount_ ++;
 				lb.lineCount = curLineCount_;
 				curLineLength_ += lb.length;
+				curUsedLineLength_ = lb.length;
 				list_.Add(lb);
 			}
 		}
