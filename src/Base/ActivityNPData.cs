@@ -214,7 +214,7 @@ namespace Base
 
                     if (allData[i].Day == 8 && allData[i].Tab == 2)//专属也不要
                     {
-                        isLock = true;
+                        continue;
                     }
 
                     //7 只能7内
