@@ -241,8 +241,8 @@ namespace Base
                     mShopItemCtrlList[i].Init(shopList[i]);
                 }
                 BJUtility.ResetScrollViewPos(mItemScrollView, new Vector3(-216, 302, 0), Vector2.zero);
-                mItemGrid.repositionNow = true;
-                mItemGrid.Reposition();
+                shopGrid.repositionNow = true;
+                shopGrid.Reposition();
 
                 if (mTween != null)
                 {
