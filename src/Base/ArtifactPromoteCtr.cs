@@ -68,6 +68,7 @@ namespace Base
             ctr.currentState = 1;
             ctr.curId = artifactUid;
             ctr.InitStart();
+            isOnCreate = false;
             return ctr;
         }
 
