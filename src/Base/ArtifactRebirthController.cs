@@ -159,12 +159,12 @@ namespace Base
                         ArtifactInfo temp = mAllCanRebirthInfos[j];
                         mAllCanRebirthInfos[j] = mAllCanRebirthInfos[j + 1];
                         mAllCanRebirthInfos[j + 1] = temp;
-                    }else if(mAllCanRebirthInfos[j].star < mAllCanRebirthInfos[j + 1].star)
+                    }else if(mAllCanRebirthInfos[j].exp == mAllCanRebirthInfos[j + 1].exp && mAllCanRebirthInfos[j].star < mAllCanRebirthInfos[j + 1].star)
                     {
                         ArtifactInfo temp = mAllCanRebirthInfos[j];
                         mAllCanRebirthInfos[j] = mAllCanRebirthInfos[j + 1];
                         mAllCanRebirthInfos[j + 1] = temp;
-                    }else if(mAllCanRebirthInfos[j].stepExp < mAllCanRebirthInfos[j + 1].stepExp)
+                    }else if(mAllCanRebirthInfos[j].exp == mAllCanRebirthInfos[j + 1].exp && mAllCanRebirthInfos[j].star == mAllCanRebirthInfos[j + 1].star && mAllCanRebirthInfos[j].stepExp < mAllCanRebirthInfos[j + 1].stepExp)
                     {
                         ArtifactInfo temp = mAllCanRebirthInfos[j];
                         mAllCanRebirthInfos[j] = mAllCanRebirthInfos[j + 1];
