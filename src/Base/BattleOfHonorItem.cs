@@ -346,16 +346,15 @@ namespace Base
                 }
                 else
                 {
-                    // This branch turns the bet buttons on again, even after the IsLastSession
-                    // block above hid them. A last-session match with no result therefore still
-                    // shows the buttons unless SetBetBtnClose is called.
+                    // This branch turns the bet buttons on, except in the last session, where the
+                    // IsLastSession block above keeps them hidden.
                     attackBetBtnLab.text = LanguageManager.GetInstance().GetText("bet_btn");
                     defendBetBtnLab.text = LanguageManager.GetInstance().GetText("bet_btn");
 
-                    attackBetBtn.SetActive(true);
+                    attackBetBtn.SetActive(!IsLastSession);
                     attackHasBet.SetActive(false);
 
-                    defendBetBtn.SetActive(true);
+                    defendBetBtn.SetActive(!IsLastSession);
                     defendHasBet.SetActive(false);
 
                     ReplayBtn.SetActive(false);
