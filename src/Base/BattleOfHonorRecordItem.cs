@@ -137,9 +137,8 @@ namespace Base
             JsonValue battleParam = json.Get("battleParam");
             battleParam.Add("isVideo", 1);
 
-            // The result is 1 only when this record is both a win and an attack. A win while
-            // defending is passed on as 0.
-            int robberSceneResult = json_.Get("isWin").GetInt() > 0 && isAttack ? 1 : 0;       //直接用这个来记录胜负好了
+            // The result is 1 whenever this record is a win, whether attacking or defending.
+            int robberSceneResult = json_.Get("isWin").GetInt() > 0 ? 1 : 0;       //直接用这个来记录胜负好了
             PlayerBattlePlaySceneHandler.Wrap(battleParam, robberSceneResult);//1代表赢了，0代表输了
             string sceneName = BattleSceneFactory.GetSceneName(TBBattleType.battleOfHonor, battleParam);
             
