@@ -85,8 +85,7 @@ namespace Base
 
                 // Costs fill the slots first, up to 3, and rewards fill whatever slots are left.
                 // For example, 1 cost leaves slots 1–2 for rewardInfo[0] and rewardInfo[1]. The
-                // slots after the costs are filled whether or not rewardInfo has that many
-                // entries.
+                // slots after the costs are filled only while rewardInfo has entries left.
                 int len = costInfo.GetLength() <= 3 ? costInfo.GetLength() : 3;
 
                 for (int i = 0; i < len; i++)
@@ -94,7 +93,7 @@ namespace Base
                     items[i].AnalyseAwardInfo(costInfo.Get(i));
                     items[i].gameObject.SetActive(true);
                 }
-                for(int i = len; i < 3; i++)
+                for(int i = len; i < 3 && i - len < rewardInfo.GetLength(); i++)
                 {
                     items[i].AnalyseAwardInfo(rewardInfo.Get(i - len));
                     items[i].gameObject.SetActive(true);
