@@ -274,7 +274,7 @@ namespace Base
 			mStoreItemGrid.GetComponent<UIGrid>().repositionNow = true;
 
 
-            for (int i = 0; i < itemCs.Length; i++)
+            for (int i = 0; i < itemCs.Length && i < mConfigData.Length; i++)
             {
                 if(itemCs[i] == null)
                 {
@@ -371,6 +371,7 @@ namespace Base
 				// restarts it on the next server reply.
 				if(mRemainFreeCount>=mFreeCountMax){
 					mRemainFreeCount = mFreeCountMax;
+					mFreeCountValue.text = mRemainFreeCount.ToString();
 					mTimer.StopTimer();
 				}
 
@@ -448,6 +449,9 @@ namespace Base
 		/// eidolon is in the main slots of the default attack team and which is not yet bought.
 		/// </summary>
 		private bool IsNeedTip(){
+			if (mConfigData == null) {
+				return false;
+			}
 
 			int embattleId = EmbattleManager.GetInstance().GetEmbattleInfo().GetDefauleAttackTeam();
 
