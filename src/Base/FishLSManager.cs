@@ -97,6 +97,7 @@ namespace Base{ public class FishLSManager:IBaseManager
     {
         MonitorManager.GetInstance().Remove(this);
         buyCountDic.Clear();
+        catchFishRewardList.Clear();
         maxBuyCount = 0;
         totalFreeCount = 0;
         boughtFishGameCount = 0;
