@@ -63,6 +63,7 @@ private ChatInfo tempChatInfo;
 /// Holds the contact a pending send was made to, because the reply comes back asynchronously.
 /// </summary>
 private string gpIdCache = string.Empty;
+private FriendData dataCache;
 public FriendChatFriendObjRightController(LSharpBehavior behavior)
 {
 }
@@ -494,6 +495,7 @@ tempChatInfo.SetContent(inputField.value);
 tempChatInfo.SetToName(mData.name);
 tempChatInfo.SetToGpId(mData.gpId);
 gpIdCache = mData.gpId;
+dataCache = mData;
 // Only one pending message is kept. A second send before the reply overwrites it.
 this.tempChatInfo = tempChatInfo;
 SocketNetCommand jsonMsg = new SocketNetCommand(23201, SendSuccess, SendFailed);
@@ -511,17 +513,20 @@ json.Add("time", tempChatInfo.GetTime());
 json.Add("txt", tempChatInfo.GetContent());
 bool isNewContact = false;
 // Records the chat's contact as current before the contact list may be rebuilt, so the rebuilt
-// list can use it.
-parent.leftPart.currentGpid = gpIdCache;
+// list can use it, unless another contact was chosen meanwhile.
+if (mData != null && mData.gpId == gpIdCache) parent.leftPart.currentGpid = gpIdCache;
 // The stored entry uses the same isSend/time/txt shape that RefreshChatInfo reads back.
-FriendChatDataManager.GetInstance().SendOrReceiveMessage(mData.gpId, json, mData, out isNewContact);
+FriendChatDataManager.GetInstance().SendOrReceiveMessage(gpIdCache, json, dataCache, out isNewContact);
 BJDebug.LogCG("================================== " + isNewContact);
 if (isNewContact)
 {
 //找不到这个联系人对象,需要刷新一次联系人列表
 parent.leftPart.InitDynamicPart(TAG.Friend_Contacts);
 }
+if (mData != null && mData.gpId == gpIdCache)
+{
 AddNewMessage(json);
+}
 }
 private void SendFailed(JsonValue jsonData)
 {
