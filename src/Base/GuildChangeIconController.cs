@@ -31,12 +31,15 @@ namespace Base
             mBehaviour = behaviour;
 
             guildChangeIconTitle = mBehaviour.GetTextPair("guild_change_icon_title_label");
+            cancerText = mBehaviour.GetTextPair("guild_change_cancel_label");
             confirmText = mBehaviour.GetTextPair("guild_change_confirm_label");
+            cancerBtn = mBehaviour.GetCtrl("guild_change_cancel_btn");
             comfirmBtn = mBehaviour.GetCtrl("guild_change_confirm_btn");
             parentObj = mBehaviour.GetCtrl("guild_change_icon_grid");
             preItem = mBehaviour.GetCtrl("guild_change_icon_item");
 
             UIEventListener.Get(comfirmBtn).onClick = OnConfirm;
+            UIEventListener.Get(cancerBtn).onClick = OnExit;
         }
 
         public static GuildChangeIconController Create(int currentId, GuildInfoInfoController parentC)

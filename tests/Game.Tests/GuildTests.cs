@@ -491,7 +491,8 @@ public class GuildTests
     }
 
     // The badge picker in the guild info panel: one item per logo of the atlas, the current one
-    // ticked; a picked logo is sent on confirm, and only then shown and stored.
+    // ticked; cancel closes it with the logo kept; a picked logo is sent on confirm, and only then shown
+    // and stored.
     [Fact]
     public void ChangingTheGuildIconSendsThePickedLogoOnConfirm()
     {
@@ -506,6 +507,12 @@ public class GuildTests
         int picked = logo % 5 + 1;
         grid.GetChild(picked - 1).gameObject.SendMessage("OnClick");
         Assert.Equal(logo, GuildManager.GetInstance().GetGuildInfo().GetGuildLogoId());
+        Player.Click(MAIN + "Info/GuildChangeIconPanel/CancelBtn");
+        Assert.True(World.FramesUntil(() => !Player.Shown(MAIN + "Info/GuildChangeIconPanel")));
+        Assert.Equal(logo.ToString(), GameObject.Find(MAIN + "Info/Logo").GetComponent<UISprite>().spriteName);
+
+        Player.Click(MAIN + "Info/Logo");
+        GameObject.Find(MAIN + "Info/GuildChangeIconPanel/Grid").transform.GetChild(picked - 1).gameObject.SendMessage("OnClick");
 
         Player.Click(MAIN + "Info/GuildChangeIconPanel/ConfirmBtn");
         Assert.True(World.FramesUntil(() => !Player.Shown(MAIN + "Info/GuildChangeIconPanel")));
