@@ -336,6 +336,10 @@ namespace Base
             // Reposition runs after all rows exist, so new rows take their grid slots.
             mPointItem.SetActive(false);
             mPointParent.GetComponent<UIGrid>().Reposition();
+            if (mTimer != null)
+            {
+                mTimer.StopTimer();
+            }
             // canOccupy 0 means the window is closed. In that case the daily hours are shown
             // instead of a countdown.
             if (json.Get("canOccupy").GetInt() == 0)
