@@ -170,6 +170,12 @@ namespace Base
 			for(int i=0; i<memberInfo.GetLength(); ++i) {
 				CreateRole(memberInfo.Get(i).Get("gpId").GetString(), i);
 			}
+			for(int i=memberInfo.GetLength(); i<mRoleObj.Length; ++i) {
+				if(mRoleObj[i] != null) {
+					GameObject.Destroy(mRoleObj[i]);
+					mRoleObj[i] = null;
+				}
+			}
 		}
 		
 		private void SendGetLickDemonInfo() {
