@@ -809,19 +809,19 @@ namespace Base {
 			if (mAllGuildTaskConfig != null)
 			{
 				mAllGuildTaskConfig.Clear();
-				mAllGuildTaskConfig = null;
+				mAllGuildTaskConfig = new Dictionary<int, GuildTaskConfig>();
 			}
 
 			if (mAllGuildSkillLevelConfig != null)
 			{
 				mAllGuildSkillLevelConfig.Clear();
-				mAllGuildSkillLevelConfig = null;
+				mAllGuildSkillLevelConfig = new Dictionary<int, GuildSkillConfig>();
 			}
 
 			if (mAllGuildSkillUpConfig != null)
 			{
 				mAllGuildSkillUpConfig.Clear();
-				mAllGuildSkillUpConfig = null;
+				mAllGuildSkillUpConfig = new Dictionary<int, GuildSkillUpConfig>();
 			}
 
 			
