@@ -87,8 +87,11 @@ namespace Base
                     mStep.gameObject.SetActive(true);
                     WarehouseManager.GetInstance().RefreshItemNameLabColor(mStep, itemId);
                     mStep.text = "+" + mEquipmentInfo.GetStep();
-                    // mStar is not null-checked on this path.
-                    mStar.text = GuildCommonFunc.GetStarString(mEquipmentInfo.GetStar());
+                    // mStar is optional in some layouts.
+                    if (null != mStar)
+                    {
+                        mStar.text = GuildCommonFunc.GetStarString(mEquipmentInfo.GetStar());
+                    }
                 }
                 else
                 {
