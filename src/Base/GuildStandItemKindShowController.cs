@@ -72,11 +72,11 @@ namespace Base
 		
 		public void SetCheck(bool isCheck = true)
 		{
-			// While disabled the sprites stay hidden and the state is not stored, but any SetCheck
-			// call, even SetCheck(false), still fires the checked callback.
+			// While disabled the sprites stay hidden and the state is not stored, but a
+			// SetCheck(true) call still fires the checked callback.
 			if(mIsDisable)
 			{//屏蔽状态时，一旦检测到自身被开启检查状态，则立即触发
-				if(null != actChecked)
+				if(isCheck && null != actChecked)
 				{
 					actChecked(mTitleKey);
 				}
