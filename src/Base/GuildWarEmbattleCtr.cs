@@ -845,10 +845,17 @@ namespace Base
                 }
             }
             // Only the first temp.Count slots are overwritten. Later slots keep their previous
-            // unit.
+            // unit unless that unit now sits in an earlier slot.
             for (int i = 0; i < temp.Count; i++)
             {
                 mRetEmbattles[i] = temp[i];
+            }
+            for (int i = temp.Count; i < mRetEmbattles.Length; i++)
+            {
+                if (temp.Contains(mRetEmbattles[i]))
+                {
+                    mRetEmbattles[i] = 0;
+                }
             }
             canKeyEmbattle = true;
             RefreshFihgtCapacityInfo();
