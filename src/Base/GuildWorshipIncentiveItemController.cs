@@ -71,6 +71,7 @@ namespace Base
 				return;
 			}
 			
+			confirmController.btnObj.SetActive(true);
 			// 根据自己等级判断是膜拜还是奖励
 			int myLv = HeroManager.GetInstance().GetHeroInfo().GetLevel();
 			if(guildMemberInfo.GetLevel() > myLv){
