@@ -138,8 +138,8 @@ namespace Base
 
             WeakTipController.Create(LanguageManager.GetInstance().GetText("buy_head_success"), true);
 
-            modifyIconC.GetHasHeadIcon().Add(modifyIconC.GetIconId());
-            ShowIcon(modifyIconC.GetIconId(), 0);
+            modifyIconC.GetHasHeadIcon().Add(iconId_);
+            ShowIcon(iconId_, 0);
         }
 
         void unlockFail(JsonValue jsonData)
