@@ -145,6 +145,7 @@ namespace Base {
 			{
 				taskItems_[i].Refresh();
 			}
+			RefreshBtn();
 			RequestIntimacy();
 		}
 
