@@ -195,6 +195,8 @@ namespace Base
                 NGUIUtility.SetParent(ogi.mBehavior.gameObject, giftItemGrid.gameObject);
             }
             giftItemGrid.Reposition();
+            if (currentItem_ == null)
+                return;
             OnSelect(currentItem_.GetPromotionIap(), currentItem_.GetGoodType().ToString());
         }
 
@@ -471,8 +473,13 @@ namespace Base
 
         void OnClose(GameObject go)
         {
-            EventNotificationCenter.GetInstance().AddListener<GameObject>("PayRefresh", OnClose);
+            EventNotificationCenter.GetInstance().RemoveListener<GameObject>("PayRefresh", OnClose);
             mRoot.End();
+        }
+
+        public void OnDestroy()
+        {
+            EventNotificationCenter.GetInstance().RemoveListener<GameObject>("PayRefresh", OnClose);
         }
     }
 }
