@@ -390,7 +390,10 @@ namespace Base
                 this.mRobDownRefreshTimeLabel.text = string.Empty;
                 return;
             }
-            this.mTimer = Timer.Create(this.mBehaviour.gameObject, new Timer.TimeTickDel(this.RefreshFullTime));
+            if (this.mTimer == null)
+            {
+                this.mTimer = Timer.Create(this.mBehaviour.gameObject, new Timer.TimeTickDel(this.RefreshFullTime));
+            }
             // Stopping before starting makes sure a restarted timer begins cleanly from the new
             // mMytime.
             this.mTimer.StopTimer();
@@ -519,9 +522,9 @@ namespace Base
 
         private void LoadRobGoSuccess(JsonValue jsonData)
         {
-            // The start window opens only if the server's new used count is still below the total
+            // The start window opens only if the server's new used count does not exceed the total
             // allowed. Otherwise the success reply is dropped without any tip.
-            if (jsonData.Get("convoyedCount").GetInt() < RobManager.GetInstance().GetPlayerConvoyMaxCount() + RobManager.GetInstance().GetBuyConvoyCount())
+            if (jsonData.Get("convoyedCount").GetInt() <= RobManager.GetInstance().GetPlayerConvoyMaxCount() + RobManager.GetInstance().GetBuyConvoyCount())
             {
                 RobManager.GetInstance().SetConvoyedCount(jsonData.Get("convoyedCount").GetInt());
                 RobManager.GetInstance().SetCurrentType(jsonData.Get("currentType").GetInt());
