@@ -39,7 +39,7 @@ namespace Base
         {
             GameObject ctrlObj = NGUITools.AddChild(parent, preItem);
             ctrlObj.SetActive(true);
-            RoleChangeItemController item = ctrlObj.GetComponent<RoleChangeItemController>();
+            RoleChangeItemController item = BaseBehavior.GetControllerObj<RoleChangeItemController>(ctrlObj);
             item.Init(iconId);
             return item;
         }
@@ -125,7 +125,7 @@ namespace Base
 
             Vector3 targetPos = pos;
             targetPos.x += 30;
-            HOTween.To(normalIconTrans, 0.5f, "localPosition", targetPos);
+            HOTween.To(normalIconTrans.transform, 0.5f, "localPosition", targetPos);
         }
 
 
