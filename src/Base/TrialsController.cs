@@ -57,13 +57,14 @@ namespace Base
         UIPanel mScrollView;
         public bool isInit;
         public int currentInitProcess = -1;
+        public int lastItemId = mCreateItemCount - 1;
         public MultiPanelOperate multiPanel = new MultiPanelOperate();
 
         private List<TrialsItemController> itemList = new List<TrialsItemController>();
         public const int mCreateItemCount = 6;
         /// <summary>
         /// The card order follows this array. An item's index is passed as its load order, and
-        /// InitIcon counts the fifth index as the final one.
+        /// InitIcon counts lastItemId as the final one.
         /// </summary>
         private int[] mIdList = new int[mCreateItemCount] { 10002, 10095, 10093, 10055,10018, 10047 };
         public TrialsController(LSharpBehavior behavior)
@@ -117,6 +118,16 @@ namespace Base
 
         IEnumerator CreateItem()
         {
+            for (int i = mCreateItemCount - 1; i >= 0; i--)
+            {
+                NavigationStepData stepData = NavigationDataManager.instance.GetNavPathConfig(mIdList[i]);
+                if (null == stepData || GuideCondition.IsLevel(stepData.conditionConfig.level, false) ||
+                    stepData.conditionConfig.level < 30)
+                {
+                    lastItemId = i;
+                    break;
+                }
+            }
             for (int i = 0; i < mCreateItemCount; i++)
             {
                 // Modes still locked behind a level of 30 or more are skipped and get no card. The
@@ -565,9 +576,8 @@ namespace Base
             }
             // Lets the card with the next load index start building its icons.
             mParentCtrl.currentInitProcess = mItemId;
-            // Load index 5 is the last entry in the id list, so this is where the icon panels fade
-            // in.
-            if (mItemId == 5)
+            // The last card that gets created is where the icon panels fade in.
+            if (mItemId == mParentCtrl.lastItemId)
             {
                 mParentCtrl.DoAlphaTrans();
             }
