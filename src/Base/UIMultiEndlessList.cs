@@ -54,6 +54,8 @@ namespace Base
             if (mSubItemCount < 2)
             {
                 mEndlessList.Init(onInitItem, totalCount, preBuildObj);
+                mTotalCount = totalCount;
+                mTotalBuildinCount = totalCount;
                 // When everything fits within the built objects, the list is fixed and Refresh
                 // redraws items directly rather than by scrolling.
                 if (totalCount <= mEndlessList.buildCount)
@@ -105,7 +107,7 @@ namespace Base
         public void RefreshTotalCount(int newValue)
         {
             mTotalCount = newValue;
-            mTotalBuildinCount = GetNeedRowCount(mSubItemCount, mTotalCount);
+            mTotalBuildinCount = mSubItemCount < 2 ? mTotalCount : GetNeedRowCount(mSubItemCount, mTotalCount);
             mEndlessList.Reposition(mTotalBuildinCount);
         }
 
