@@ -211,8 +211,10 @@ namespace Base
 				SetGiftIcon(itemObj);
 				this.giftItems_.Add(itemObj);
 			}
-			// Each price grid hides when its list is empty. Nothing here turns a grid back on, so
-			// once hidden it stays hidden for later levels.
+			// Each price grid hides when its list is empty. Both grids are shown first, so a later
+			// level with prices shows them again.
+			newGiftPriceGrid.gameObject.SetActive(true);
+			oldGiftPriceGrid.gameObject.SetActive(true);
 			if (VipManager.GetInstance().GetVipConfigByLv(vipLv).GetCostInfo().GetVipGiftCostItems().Count == 0)
 			{
 				newGiftPriceGrid.gameObject.SetActive(false);
