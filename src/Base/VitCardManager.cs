@@ -377,6 +377,7 @@ namespace Base{
 		public void Awake() 
 		{
 			InitStart();
+			StartCoroutine(EnterPanel(true));
 		}
 
 		/// <summary>
