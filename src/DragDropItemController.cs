@@ -39,10 +39,13 @@ public class DragDropItemController : UIDragDropItem
             int to = -1;
 
             // list_container means dropped back into the list, so to stays -1. A name that does
-            // not parse also gives 0 from TryParse.
+            // not parse is ignored and sends no refresh.
             if (!surface.name.Equals("list_container"))
             {
-                int.TryParse(surface.name, out to);
+                if (!int.TryParse(surface.name, out to))
+                {
+                    return;
+                }
             }
 
             EventNotificationCenter.GetInstance().Broadcast<int, int,int>("grapple_embattle_refresh", DragId, to,dragIndex);
