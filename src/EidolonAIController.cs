@@ -42,6 +42,8 @@ public class EidolonAIController : MonoBehaviour
     void OnDisable()
     {
         CancelInvoke();
+        // Deactivation stops any running action coroutine, so allow a new action on re-enable.
+        refreshState = true;
     }
 
     private void InitModel()
