@@ -245,6 +245,7 @@ public class FriendManager : MonoBehaviour,IBaseManager
     public void LoadFriendBackList(JsonValue jsonValue)
     {
         friendBackList_ = ParseFriendList(jsonValue.Get("blacklistInfo"));
+        friendBlackListDic.Clear();
         for (int i = 0; i < friendBackList_.Count; i++)
         {
             friendBlackListDic[friendBackList_[i].uid] = friendBackList_[i].uid;
