@@ -64,9 +64,8 @@ public class GiftInfo
 
     public int GetRemainDay()
     {
-        // Converts the duration, not a date, and returns its day of month, so this relies on how
-        // ConvertUnixTimeToDateTime maps a span.
-        return GlobalConfig.GetInstance().ConvertUnixTimeToDateTime(endtime_ - begintime_).Day;
+        // Whole days from the game's clock until the end time.
+        return TimeSpan.FromSeconds(endtime_ - GameManager.GetInstance().GetCurrentTime()).Days;
     }
 
 }
@@ -126,9 +125,8 @@ public class GiftManager : MonoBehaviour,IBaseManager
 
     public void SetGifts(JsonValue jsonData)
     {
-        // Clear also removes the monitor entry and the fetch_player_info listener, so after the
-        // first SetGifts those info events no longer start DelayPull.
-        Clear();
+        // Only the bag is emptied; the monitor entry and the fetch_player_info listener stay.
+        Reset();
         // A null payload leaves the bag empty and broadcasts nothing.
         if (jsonData.IsNull())
         {
