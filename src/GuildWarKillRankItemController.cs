@@ -58,13 +58,14 @@ public class GuildWarKillRankItemController : MonoBehaviour
         }
         else
         {
-            // From rank 4 on the medal is hidden and the number labels are shown, although this
-            // method never writes the rank into them.
+            // From rank 4 on the medal is hidden and the number labels are shown with the rank.
             rankSprite.gameObject.SetActive(false);
             rankSprite.spriteName = "j_jaingli_top01";
          
             RankNum.gameObject.SetActive(true);
             rankNum1.gameObject.SetActive(true);
+            RankNum.text = rank.ToString();
+            rankNum1.text = rank.ToString();
             
         }
 
