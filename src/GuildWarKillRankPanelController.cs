@@ -103,6 +103,8 @@ public class GuildWarKillRankPanelController : MonoBehaviour
 				rankSprite.spriteName = "j_jaingli_top01";
 				RankNum.gameObject.SetActive (true);
 				rankNum1.gameObject.SetActive (true);
+				RankNum.text = rank.ToString ();
+				rankNum1.text = rank.ToString ();
 				noneRank.text = string.Empty;
 			}
 		}
