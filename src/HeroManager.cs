@@ -176,6 +176,7 @@ public class HeroManager : MonoBehaviour , IBaseManager
         equipmentData_.Clear();
         totalEquipData_.Clear();
         mEquipSuitMap.Clear();
+        mTempEquipmentData.Clear();
         heroInfo_ = null;
     }
 
