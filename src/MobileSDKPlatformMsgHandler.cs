@@ -282,7 +282,7 @@ public class MobileSDKPlatformMsgHandler : MonoBehaviour
         SessionManager.GetInstance().SetDayTimeNull();
 
         HTScene curScene = HTSceneManager.GetInstance().GetCurrentScene();
-        if (curScene.GetName() == "TestLoadScene")
+        if (curScene != null && curScene.GetName() == "TestLoadScene")
         {
             PrintMsgLog("HTSceneManager.sceneLoadScene");
             UIManager.GetInstance().CloseAllUI(true,true);
