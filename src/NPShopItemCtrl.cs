@@ -109,7 +109,7 @@ public class NPShopItemCtrl : MonoBehaviour
             costItemGrid.transform.GetChild(i).gameObject.SetActive(true);
             costItems[i].Refresh(data.costInfo[i] ,false, false);
         }
-        for (int i = costItems.Count; i < costItemGrid.transform.childCount; i++)
+        for (int i = data.costInfo.Count; i < costItemGrid.transform.childCount; i++)
         {
             costItemGrid.transform.GetChild(i).gameObject.SetActive(false);
         }
@@ -137,7 +137,7 @@ public class NPShopItemCtrl : MonoBehaviour
                 rewardItems[i].GetIconView().icon_.height = 120;
             }
         }
-        for (int i = rewardItems.Count; i < rewardItemGrid.transform.childCount; i++)
+        for (int i = data.rewardInfo.Count; i < rewardItemGrid.transform.childCount; i++)
         {
             rewardItemGrid.transform.GetChild(i).gameObject.SetActive(false);
         }
