@@ -70,9 +70,8 @@ public class OtherPlayerController : PlayerLocalCtrl
             }
             else if (!isCreateModel && !WorldMapManager.dontInitOtherPlayer)
             {
-                // Only marks the model as created without loading it, so leaving fake-hide will
-                // not build it.
-                isCreateModel = true;
+                // Leaves the model unbuilt and unflagged, so it is built once fake-hide ends.
+                isCreateModel = false;
             }
 
         }
