@@ -74,10 +74,10 @@ public class PlayerLocalCtrl : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        if (nextMovingStat == 2)
+        if (nextMovingStat == 2 && !player.pathPending)
         {
-            // remainingDistance can be 0 before a path is computed, so a fresh state 2 may be read
-            // as arrived at once.
+            // remainingDistance can be 0 before a path is computed, so the check waits until the
+            // path is ready.
             distance = player.remainingDistance > 0 ? player.remainingDistance : -player.remainingDistance;
             if (distance < 0.1f)
             {

@@ -84,6 +84,8 @@ namespace UnityEngine.AI
         }
 
         public float remainingDistance { get { return Vector3.Distance(transform.position, destination_); } }
+        // a straight line needs no computing, so no path is ever pending
+        public bool pathPending { get { return false; } }
 
         // with no baked mesh the closest edge is where the agent stands
         public bool FindClosestEdge(out NavMeshHit hit)
