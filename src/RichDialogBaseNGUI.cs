@@ -247,6 +247,7 @@ public class RichDialogBaseNGUI : MonoBehaviour
 					{
 						label.bitmapFont = _nguiFont;
 					}
+					RefreshText();
 				}
 			}
 		}
