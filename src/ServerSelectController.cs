@@ -419,6 +419,6 @@ public class ServerSelectController : MonoBehaviour
 
     void GetServerFail(JsonValue jsonData)
     {
-
+        UIEventListener.Get(closeBtn).onClick = OnClose;
     }
 }
