@@ -91,7 +91,7 @@ public class SpecialModelAlphaAnim : MonoBehaviour
 				}
 			}
 		}
-		else if (this.transColor.a < 1f)
+		else if (this.transColor.a < 1f && !this.IsBeginResetColor && !base.IsInvoking("ResetColor"))
 		{
 			if (this.IsDelayForSkill)
 			{
