@@ -23,7 +23,7 @@ public class StateAction
         }
     }
 
-	public void OnUpdate()
+	public virtual void OnUpdate()
 	{
 		
 	}
