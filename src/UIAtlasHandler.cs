@@ -95,7 +95,7 @@ public class UIAtlasHandler : MonoBehaviour
                     var obj = AssetBundleLoad.Instance == null
                         ? null
                         : AssetBundleLoad.Instance.LoadObject<GameObject>(v.atlasName, ".prefab");
-                    map[v.atlasName] = obj.GetComponent<UIAtlas>();
+                    map[v.atlasName] = obj == null ? null : obj.GetComponent<UIAtlas>();
                 }
 
                 atlas = map[v.atlasName];
