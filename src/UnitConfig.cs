@@ -141,9 +141,9 @@ public class UnitConfig  {
 	}
 
 	public int GetNodeId(int rowIndex, int colIndex) {
-		// row_ is the stride. For example, with row_ 4, rowIndex 2 and colIndex 1, the node is
+		// col_ is the stride. For example, with col_ 4, rowIndex 2 and colIndex 1, the node is
 		// 4*2+1 = 9.
-		int nodeId = row_*rowIndex + colIndex;
+		int nodeId = col_*rowIndex + colIndex;
 		return nodeId;
 	}
 	/// <summary>

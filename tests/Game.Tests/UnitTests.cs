@@ -130,7 +130,7 @@ public class UnitTests
     }
 
     // A building's map rows are read bottom-up: the free cells of the last row come first, numbered
-    // row by row with the config's row count as the stride; without a level limit the first unlock
+    // row by row with the config's column count as the stride; without a level limit the first unlock
     // level opens it.
     [Fact]
     public void ABuildingConfigReadsItsMapBottomUpAndItsUnlockLevels()
@@ -138,7 +138,7 @@ public class UnitTests
         Player.LogIn();
         UnitConfig hall = UnitManager.GetInstance().GetUnitConfig("building_hall");
         Assert.Equal(new[] { 0, 1, 1 }, hall.GetMap()[0]);
-        Assert.Equal(new[] { 1, 2, 3, 4 }, hall.GetCanPutList());
+        Assert.Equal(new[] { 1, 2, 4, 5 }, hall.GetCanPutList());
         Assert.Equal(1, hall.GetInitUnLockLevel());
         Assert.Equal(1, hall.GetNumByLv(1));
         Assert.Equal(0, hall.GetNumByLv(2));
