@@ -865,7 +865,7 @@ namespace Base {
 
         /// <summary>
         /// The order is unread first, then mail with an attachment, then unreceived attachments,
-        /// then newer mailTime. Ties return 1, not 0.
+        /// then newer mailTime. Ties return 0.
         /// </summary>
         public int SystemMailSortCompare(MailInfo x, MailInfo y) {
             if (x.isRead == false && y.isRead == true) {
@@ -882,9 +882,7 @@ namespace Base {
                         }
                     }
                     if (x.isRead == y.isRead) {
-                        if (x.mailTime.CompareTo(y.mailTime) > 0) {
-                            return -1;
-                        }
+                        return y.mailTime.CompareTo(x.mailTime);
                     }
                 }
             }
@@ -892,15 +890,13 @@ namespace Base {
         }
 
         /// <summary>
-        /// Unread mail comes first, then newer mailTime. Equal items return 1.
+        /// Unread mail comes first, then newer mailTime. Equal items return 0.
         /// </summary>
         public int PersonMailSortCompare(MailInfo x, MailInfo y) {
             if (x.isRead == false && y.isRead == true) {
                 return -1;
             } else if (x.isRead == y.isRead) {
-                if (x.mailTime.CompareTo(y.mailTime) > 0) {
-                    return -1;
-                }
+                return y.mailTime.CompareTo(x.mailTime);
             }
             return 1;
         }
@@ -952,10 +948,7 @@ namespace Base {
         }
 
         private int MailTimeSort(MailInfo x, MailInfo y) {
-            if (x.mailTime.CompareTo(y.mailTime) > 0) {
-                return -1;
-            }
-            return 1;
+            return y.mailTime.CompareTo(x.mailTime);
         }
 
         public long GetLastSendTime() {
