@@ -205,6 +205,12 @@ public class HeroEStoneTests
         World.Frames(70);
         Player.Click(SHOP + "RefreshBtn");
         Assert.Equal("No refreshes left today", Player.Text("WeakTipPanel/weaktip_text_label"));
+
+        // When the free refresh's cooldown is over, the free count shows it again.
+        Assert.StartsWith("0(", Player.Text(SHOP + "FreeCountValue"));
+        int cooldown = GlobalConfig.GetInstance().GetGameIntByKey("shopSoulCrystalFreeRefreshCdTime", 0);
+        GameManager.GetInstance().SetCurrentTime(GameManager.GetInstance().GetCurrentTime() + cooldown);
+        Assert.True(World.FramesUntil(() => Player.Text(SHOP + "FreeCountValue") == "1"));
     }
 
     // The artifact tab shows the artifact shop's own stock (shopType 2) in place of the soul

@@ -107,6 +107,12 @@ public class PvpTests
         Assert.Equal("100", rewards.GetChild(0).Find("RewardGrid/Award0/Num").GetComponent<UILabel>().text);
         Assert.Equal("Champion", rewards.GetChild(1).Find("WorldPvpType").GetComponent<UILabel>().text);
 
+        // In the last session betting is closed: the open match shows no bet buttons.
+        BattleOfHonorItem open = BaseBehavior.GetControllerObj<BattleOfHonorItem>(row.gameObject);
+        open.Init(open.betInfo_, 0, null, true, 100);
+        Assert.False(row.Find("AttackBetBtn").gameObject.activeSelf || row.Find("DefendBetBtn").gameObject.activeSelf);
+        open.Init(open.betInfo_, 0, null, false, 100);
+
         int coin = KnapsackManager.GetInstance().GetCoin();
         Player.Click(P + "bet_grid/BattleOfHonorItem(Clone)/AttackBetBtn");
         Assert.True(World.FramesUntil(() => row.Find("AttackHasBet").gameObject.activeSelf));
@@ -114,8 +120,10 @@ public class PvpTests
         Assert.Equal("Bet placed", row.Find("AttackHasBet/AttackHasBetLab").GetComponent<UILabel>().text);
         Assert.False(row.Find("DefendBetBtn").gameObject.activeSelf);
 
-        // The player's won qualifier is played again.
+        // The player's won qualifier is played again, and so is a quarter-final won defending.
         Player.Click(P + "record_grid/BattleOfHonorRecordItem(Clone)/PlayRecordBtn");
+        PlayToEnd("HeroStoryWinPanel", P + "close_btn");
+        GameObject.Find(P + "record_grid").transform.GetChild(2).Find("PlayRecordBtn").SendMessage("OnClick");
         PlayToEnd("HeroStoryWinPanel", P + "close_btn");
     }
 
@@ -264,6 +272,15 @@ public class PvpTests
         Assert.True(World.FramesUntil(() => Player.Shown("RobRecordPanel/record_grid/record_item")));
         Assert.Equal(new[] { "Your Golden cart set out with 600 Gold.", "Your Silver cart arrived: 500 Gold.", "Kai raided your Silver cart and took 100 Gold.",
             "Your Silver cart set out with 500 Gold." }, GameObject.Find("RobRecordPanel/record_grid").transform.Cast<Transform>().Select(t => t.Find("content_label").GetComponent<UILabel>().text).ToArray());
+
+        // The day's last escort, once the running one is finished for diamonds, still sets out.
+        Player.Click(P + "rob_down_go_get_reward_btn");
+        Player.Click("CostDialog/info_confirm_btn");
+        Assert.True(World.FramesUntil(() => Player.Shown(P + "rob_down_go_btn")));
+        Player.Click(P + "rob_down_go_btn");
+        Assert.True(World.FramesUntil(() => Player.Shown("RobStartPanel")));
+        Player.Click("RobStartPanel/confirm_btn");
+        Assert.True(World.FramesUntil(() => Player.Text(P + "rob_down_go_num_label") == "Escorts left: 0/3"));
     }
 
     // A click on the gold mine of the base opens its dispatch panel over the main screen: the

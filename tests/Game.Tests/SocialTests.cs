@@ -107,6 +107,13 @@ public class SocialTests
         Assert.Equal("Player", sent.Find("dialog_name_label").GetComponent<UILabel>().text);
         Assert.Equal(string.Empty, Find(PAGE + "right_part/inputArea").GetComponent<UIInput>().value);
         Assert.Equal(said + 1, FriendChatDataManager.GetInstance().GetDialog("10002").Count);
+
+        // Another contact chosen before the server's answer: the line stays Aria's.
+        Find(PAGE + "right_part/inputArea").GetComponent<UIInput>().value = "Bye Aria";
+        Click(PAGE + "right_part/sendBtn");
+        Click(PAGE + "left_part/contact_grid/10003");
+        Assert.True(World.FramesUntil(() => FriendChatDataManager.GetInstance().GetDialog("10002").Count == said + 2));
+        Assert.Null(FriendChatDataManager.GetInstance().GetDialog("10003"));
     }
 
     private const string ANCHOR = "UIRoot/Camera2D/Anchor/";
