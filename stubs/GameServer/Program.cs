@@ -2,7 +2,7 @@
 // each command from CommandTable. Usage: GameServer [port] [player.json]
 //   port defaults to the slbPort of assets/Resources/PlatformMetaData.json (2234 without it);
 //   the player's state is read from player.json and then kept in memory only.
-// Protocol (see src/SocketManager.2.cs): frames of a 4-byte big-endian length and UTF-8 JSON;
+// Protocol (see src/SocketManager.cs): frames of a 4-byte big-endian length and UTF-8 JSON;
 // request {"code":N,"seq":M,"fields":{...}}, answer {"code":N,"seq":M,"sc":S,"tc":T, ...}.
 // Stops on SIGTERM, SIGINT or, when its standard input is a pipe or file (the tests, CI), when that
 // input ends. A terminal or /dev/null is no input: started in the background (README), it runs on.
