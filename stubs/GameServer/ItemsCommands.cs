@@ -81,7 +81,7 @@ public partial class CommandTable
     [Command(21806)]
     private JObject BuyCoin(JObject fields)
     {
-        JObject answer = BuyCurrency(fields, 1001, "buyCoinInfo");
+        JObject answer = BuyCurrency(fields, COIN_ITEM, "buyCoinInfo");
         if (answer["rewardInfo"] != null)
         {
             answer["coin"] = answer["rewardInfo"][0]["num"];

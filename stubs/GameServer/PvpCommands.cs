@@ -144,13 +144,13 @@ public partial class CommandTable
         {
             return Status(HAS_BET);
         }
-        if (ItemNum(profile, 1001) < cost)
+        if (ItemNum(profile, COIN_ITEM) < cost)
         {
             return Status(KNAPSACK_SHORT);
         }
-        AddItem(profile, 1001, -cost);
+        AddItem(profile, COIN_ITEM, -cost);
         honor["bets"][key] = target;
-        return new JObject { { "costInfo", Items(1001, cost) } };
+        return new JObject { { "costInfo", Items(COIN_ITEM, cost) } };
     }
 
     // "8Into4" is the bracket of 4; the qualifier 16, as BetInfo.GetWorldPvpType reads it.
@@ -356,10 +356,10 @@ public partial class CommandTable
             return Status(mine == null ? BAD_FIELDS : MINE_EMPTY);
         }
         int num = MineNum(mine);
-        AddItem(Profile(fields), 1001, num);
+        AddItem(Profile(fields), COIN_ITEM, num);
         mine["num"] = 0;
         mine["lastTime"] = Now();
-        return new JObject { { "rewardInfo", Items(1001, num) } };
+        return new JObject { { "rewardInfo", Items(COIN_ITEM, num) } };
     }
 
     // MedalChooseEnemyController.Create: the enemies to win medals from.
@@ -481,7 +481,7 @@ public partial class CommandTable
     // counter on and gives the coins.
     private static JObject StageBattle(JObject profile, JObject state, string key, JArray team, JObject guard, int coins)
     {
-        JObject answer = BattleAnswer(profile, Fight(team, new JArray { guard }), Items(1001, coins));
+        JObject answer = BattleAnswer(profile, Fight(team, new JArray { guard }), Items(COIN_ITEM, coins));
         state[key] = (int)state[key] + (int)answer["isWin"];
         answer.Merge(state.DeepClone());
         return answer;
