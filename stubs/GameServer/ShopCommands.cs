@@ -116,11 +116,11 @@ public partial class CommandTable
         {
             return Status(BAD_FIELDS);
         }
-        JObject name = Profile(fields);
+        JObject profile = Profile(fields);
         var ranks = lucky["ranks"].Select(r => new { name = (string)r["name"], num = (int)r["number"], me = false }).ToList();
         if ((string)mine["curNumber"] != "")
         {
-            ranks.Add(new { name = name == null ? "" : (string)name["name"], num = (int)mine["curNumber"], me = true });
+            ranks.Add(new { name = profile == null ? "" : (string)profile["name"], num = (int)mine["curNumber"], me = true });
         }
         ranks = ranks.OrderByDescending(r => r.num).ToList();
         JObject eventJo = new JObject();
