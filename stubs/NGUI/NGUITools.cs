@@ -7,7 +7,7 @@ public static class NGUITools
     // the prefab, at the parent's origin and layer.
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
-        GameObject go = parent != null ? Object.Instantiate(prefab, parent.transform) : (GameObject)Object.Instantiate(prefab);
+        GameObject go = parent != null ? Object.Instantiate(prefab, parent.transform) : Object.Instantiate(prefab);
         go.name = prefab.name;
         if (parent != null)
         {
