@@ -301,7 +301,7 @@ namespace Base
         }
         void SendOccupyCommond()
         {
-            SocketNetCommand cmd = new SocketNetCommand((short)NetCommand.COMMAND_GUILD_LAND_OCCUPY_INFO, SendOccupySuccess);
+            SocketNetCommand cmd = new SocketNetCommand(NetCommand.COMMAND_GUILD_LAND_OCCUPY_INFO, SendOccupySuccess);
             SocketManager.GetInstance().Send(cmd);
         }
         void SendOccupySuccess(JsonValue json)

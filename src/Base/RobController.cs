@@ -414,7 +414,7 @@ namespace Base
             // gives "01:02:05". Spans of 24 hours or more wrap, because HH shows only the hour of
             // the day.
             DateTime dateTime = new DateTime(0L);
-            dateTime = dateTime.AddSeconds((double)this.mMytime);
+            dateTime = dateTime.AddSeconds(this.mMytime);
             this.mRobDownRefreshTimeLabel.text = LanguageManager.GetInstance().GetText("guild_point_resource_full_time_lab") + string.Format(dateTime.ToString("HH:mm:ss"), new object[0]);
         }
 

@@ -107,7 +107,7 @@ namespace Base
                 // Markers are laid out over the bar width less 30; with 1120 and a max of 7, each
                 // unit is about 155.7.
                 float mUnitDis = (mActiveBarPreSpr.width - 30) / (float)mAllTaskCount;
-                mAllRewardItems = new SevenDayAllRewardItemController[(int)mTaskRewardAllCount];
+                mAllRewardItems = new SevenDayAllRewardItemController[mTaskRewardAllCount];
                 for (int i = 0; i < mTaskRewardAllCount; i++)
                 {
                     mAllRewardItems[i]=(SevenDayAllRewardItemController.Create(mActiveBoxParent, mActiveBoxItem, mAllTaskList[i],mUnitDis, mAllTaskCount));

@@ -413,7 +413,7 @@ namespace Base
 				mSummerActTabDic[eventId].SetNotif(isNotif);
 				if (!isNotif)
 				{
-					ActivityDataManager.instance.SetOtherActReceive((int)mOActType, (int)eventId);
+					ActivityDataManager.instance.SetOtherActReceive((int)mOActType, eventId);
 				}
 			}
 		}
