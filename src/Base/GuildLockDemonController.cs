@@ -65,8 +65,7 @@ namespace Base
 		
 		public static GuildLockDemonController Create() {
 			GameObject source = AssetBundleLoad.Instance.CreateGameObject(GUI_PATH);
-			GuildLockDemonController controller = BaseBehavior.GetControllerObj<GuildLockDemonController>(source);
-			return controller;
+			return BaseBehavior.GetControllerObj<GuildLockDemonController>(source);
 		}
 		
 		private void Init() {

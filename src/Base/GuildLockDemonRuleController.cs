@@ -33,8 +33,7 @@ namespace Base
 		
 		public static GuildLockDemonRuleController Create() {
 			GameObject source = AssetBundleLoad.Instance.CreateGameObject(GUI_PATH);
-			GuildLockDemonRuleController controller = BaseBehavior.GetControllerObj<GuildLockDemonRuleController>(source);
-			return controller;
+			return BaseBehavior.GetControllerObj<GuildLockDemonRuleController>(source);
 		}
 		
 		public void Start() {

@@ -36,8 +36,7 @@ namespace Base
 		
 		public static GuildLogInfoController Create() {
 			GameObject source = AssetBundleLoad.Instance.CreateGameObject(GUI_PATH);
-			GuildLogInfoController controller = BaseBehavior.GetControllerObj<GuildLogInfoController>(source);
-			return controller;
+			return BaseBehavior.GetControllerObj<GuildLogInfoController>(source);
 		}
 		
 		public void Init() {

@@ -889,8 +889,7 @@ namespace Base {
 		/// startLevel upward.
 		/// </summary>
 		public int GetLevelByExp(int guildExp, int startLevel = 1) {
-			startLevel = GetGuildLevelConfigByExp(guildExp, startLevel).GetLevel();
-			return startLevel;
+			return GetGuildLevelConfigByExp(guildExp, startLevel).GetLevel();
 		}
 
 		public GuildLevelConfig GetGuildLevelByLevel(int level) {

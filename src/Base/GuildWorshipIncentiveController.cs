@@ -61,8 +61,7 @@ namespace Base
 	 	// 创建入口
 	 	public static GuildWorshipIncentiveController Create(){
 	 		GameObject go = AssetBundleLoad.Instance.CreateGameObject(GUI_PATH);
-			GuildWorshipIncentiveController controller = BaseBehavior.GetControllerObj<GuildWorshipIncentiveController>(go);
-			return controller;
+			return BaseBehavior.GetControllerObj<GuildWorshipIncentiveController>(go);
 	 	}
 	 	
 	 	public void Start(){

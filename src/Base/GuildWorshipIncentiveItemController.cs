@@ -41,8 +41,7 @@ namespace Base
 	 	public static GuildWorshipIncentiveItemController Create(GameObject parent, GameObject preItem){
 	 		GameObject go = NGUITools.AddChild(parent, preItem);
 			go.SetActive(true);
-			GuildWorshipIncentiveItemController controller = BaseBehavior.GetControllerObj<GuildWorshipIncentiveItemController>(go);
-			return controller;
+			return BaseBehavior.GetControllerObj<GuildWorshipIncentiveItemController>(go);
 	 	}
 	 	
 	 	public void Start(){

@@ -137,8 +137,7 @@ namespace Base
         public static LineupPanelController Create()
         {
             GameObject go = AssetBundleLoad.Instance.CreateGameObject("LineupPanel");
-            LineupPanelController lInfo = go.GetComponent<LineupPanelController>();
-            return lInfo;
+            return go.GetComponent<LineupPanelController>();
         }
 
         private void OnChangeArtifact(GameObject go)

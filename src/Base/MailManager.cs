@@ -191,18 +191,15 @@ namespace Base {
         }
 
         public int GetSystemMaxMailCount() {
-            int systemMaxMailCount = int.Parse(GlobalConfig.GetInstance().GetGameValueByKey("systemMsgMaxCount"));
-            return systemMaxMailCount;
+            return int.Parse(GlobalConfig.GetInstance().GetGameValueByKey("systemMsgMaxCount"));
         }
 
         public int GetPersonalMaxMailCount() {
-            int personalMaxMailCount = int.Parse(GlobalConfig.GetInstance().GetGameValueByKey("playerMsgMaxCount"));
-            return personalMaxMailCount;
+            return int.Parse(GlobalConfig.GetInstance().GetGameValueByKey("playerMsgMaxCount"));
         }
 
         public int GetMaxMailReserve() {
-            int maxMailReserveDay = int.Parse(GlobalConfig.GetInstance().GetGameValueByKey("msgMaxReserveDay"));
-            return maxMailReserveDay;
+            return int.Parse(GlobalConfig.GetInstance().GetGameValueByKey("msgMaxReserveDay"));
         }
 
         public int GetNoReadSystemMailCount() {

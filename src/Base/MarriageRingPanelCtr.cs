@@ -139,8 +139,7 @@ namespace Base
                 return null;
             }
             var go = AssetBundleLoad.Instance.CreateGameObject(PATH);
-            MarriageRingPanelCtr ctr = go.GetControllerObj<MarriageRingPanelCtr>();
-            return ctr;
+            return go.GetControllerObj<MarriageRingPanelCtr>();
         }
 
         public GameObject gameObject

@@ -91,8 +91,7 @@ namespace Base
         public static OffersGiftPanelController Create()
         {
             GameObject go = AssetBundleLoad.Instance.CreateGameObject(GUI_PATH);
-            var controller = BaseBehavior.GetControllerObj<OffersGiftPanelController>(go);
-            return controller;
+            return BaseBehavior.GetControllerObj<OffersGiftPanelController>(go);
         }
 
         void Init()

@@ -68,8 +68,7 @@ namespace Base
             if (SessionManager.GetInstance().IsCopyAndQa())
                 path = GUI_PATH_COPY;
             GameObject creRoleObject = AssetBundleLoad.Instance.CreateGameObject(path);
-            ProfileCreateController ct = BaseBehavior.GetControllerObj<ProfileCreateController>(creRoleObject);
-            return ct;
+            return BaseBehavior.GetControllerObj<ProfileCreateController>(creRoleObject);
         }
 
         public void Init()

@@ -253,8 +253,7 @@ namespace Base
         public static RobController Create()
         {
             GameObject gameObject = AssetBundleLoad.Instance.CreateGameObject("RobPanel");
-            RobController result = BaseBehavior.GetControllerObj<RobController>(gameObject);
-            return result;
+            return BaseBehavior.GetControllerObj<RobController>(gameObject);
         }
 
         private void ShowRewardTip(bool isShow)
