@@ -487,12 +487,12 @@ namespace Base
         private void LoadRobRewardFail(JsonValue jsonData)
         {
             // Only codes 8623 and 8624 have tips. Other failure codes are ignored.
-            int num = jsonData.Get("sc").GetInt();
-            if (num == 8623)
+            int errorCode = jsonData.Get("sc").GetInt();
+            if (errorCode == 8623)
             {
                 WeakTipController.Create(LanguageManager.GetInstance().GetText("rob_reward_is_null"), true);
             }
-            if (num == 8624)
+            if (errorCode == 8624)
             {
                 WeakTipController.Create(LanguageManager.GetInstance().GetText("rob_reward_time_is_go"), true);
             }
@@ -536,12 +536,12 @@ namespace Base
         /// </summary>
         private void LoadRobGoFail(JsonValue jsonData)
         {
-            int num = jsonData.Get("sc").GetInt();
-            if (num == 8620)
+            int errorCode = jsonData.Get("sc").GetInt();
+            if (errorCode == 8620)
             {
                 WeakTipController.Create(LanguageManager.GetInstance().GetText("rob_convoyed_count_is_null"), true);
             }
-            if (num == 8621)
+            if (errorCode == 8621)
             {
                 WeakTipController.Create(LanguageManager.GetInstance().GetText("rob_last_not_compelete"), true);
             }
