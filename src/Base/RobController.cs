@@ -253,8 +253,7 @@ namespace Base
         public static RobController Create()
         {
             GameObject gameObject = AssetBundleLoad.Instance.CreateGameObject("RobPanel");
-            RobController result = BaseBehavior.GetControllerObj<RobController>(gameObject);
-            return result;
+            return BaseBehavior.GetControllerObj<RobController>(gameObject);
         }
 
         private void ShowRewardTip(bool isShow)
@@ -414,7 +413,7 @@ namespace Base
             // gives "01:02:05". Spans of 24 hours or more wrap, because HH shows only the hour of
             // the day.
             DateTime dateTime = new DateTime(0L);
-            dateTime = dateTime.AddSeconds((double)this.mMytime);
+            dateTime = dateTime.AddSeconds(this.mMytime);
             this.mRobDownRefreshTimeLabel.text = LanguageManager.GetInstance().GetText("guild_point_resource_full_time_lab") + string.Format(dateTime.ToString("HH:mm:ss"), new object[0]);
         }
 
@@ -488,12 +487,12 @@ namespace Base
         private void LoadRobRewardFail(JsonValue jsonData)
         {
             // Only codes 8623 and 8624 have tips. Other failure codes are ignored.
-            int num = jsonData.Get("sc").GetInt();
-            if (num == 8623)
+            int errorCode = jsonData.Get("sc").GetInt();
+            if (errorCode == 8623)
             {
                 WeakTipController.Create(LanguageManager.GetInstance().GetText("rob_reward_is_null"), true);
             }
-            if (num == 8624)
+            if (errorCode == 8624)
             {
                 WeakTipController.Create(LanguageManager.GetInstance().GetText("rob_reward_time_is_go"), true);
             }
@@ -537,12 +536,12 @@ namespace Base
         /// </summary>
         private void LoadRobGoFail(JsonValue jsonData)
         {
-            int num = jsonData.Get("sc").GetInt();
-            if (num == 8620)
+            int errorCode = jsonData.Get("sc").GetInt();
+            if (errorCode == 8620)
             {
                 WeakTipController.Create(LanguageManager.GetInstance().GetText("rob_convoyed_count_is_null"), true);
             }
-            if (num == 8621)
+            if (errorCode == 8621)
             {
                 WeakTipController.Create(LanguageManager.GetInstance().GetText("rob_last_not_compelete"), true);
             }
