@@ -167,7 +167,7 @@ public class SessionManager : MonoBehaviour, IBaseManager
         luckyAssistDays_ = json.Get("luckyAssistDays").GetInt();
 
         // 幻境其他玩家设置
-        if (SystemInfo.systemMemorySize < 1024)
+        if (SystemInfo.systemMemorySize < memoryLimit)
         {
             WorldMapManager.dontInitOtherPlayer = true;
         }
@@ -204,7 +204,7 @@ public class SessionManager : MonoBehaviour, IBaseManager
         data_ = new JsonValue();
         loginAccounts_.Clear();
         // This later assignment decides the value: low-memory devices hide other players.
-        WorldMapManager.dontInitOtherPlayer = SystemInfo.systemMemorySize < 1024;
+        WorldMapManager.dontInitOtherPlayer = SystemInfo.systemMemorySize < memoryLimit;
         WorldMapManager.otherPlayerLimit = GlobalConfig.GetInstance().mainPageOtherPlayerDefaultCount;
     }
 
