@@ -206,7 +206,7 @@ public class UserLoginController : MonoBehaviour
         command.SetPort(PlatformMetaData.Instance.slbPort);
         command.AddField("account", account);
         command.AddField("password", password);
-        command.AddField("accountType", 1000);
+        command.AddField("accountType", (int)velnevia_account_type.AccountType_Normal);
         SocketManager.GetInstance().Send(command);
     }
 
@@ -214,7 +214,7 @@ public class UserLoginController : MonoBehaviour
     {
         SessionManager.GetInstance().AddData("galrotraUser", accountInput.value);
         SessionManager.GetInstance().AddData("galrotraPassword", pswInput.value);
-        SessionManager.GetInstance().SetAccountType(1000);
+        SessionManager.GetInstance().SetAccountType((int)velnevia_account_type.AccountType_Normal);
         SessionManager.GetInstance().SetLoginId(jsonData.Get("uin").GetString());
 		SessionManager.GetInstance().SetLoginName(accountInput.value);
         SessionManager.GetInstance().SetUserAccount(jsonData);
@@ -236,14 +236,14 @@ public class UserLoginController : MonoBehaviour
         command.SetHost(PlatformMetaData.Instance.slbHost);
         command.SetPort(PlatformMetaData.Instance.slbPort);
         command.AddField("account", builder.GetID());
-        command.AddField("accountType", 105);
+        command.AddField("accountType", (int)velnevia_account_type.AccountType_Visitor);
 		command.AddField("channelVersion", "");
         SocketManager.GetInstance().Send(command);
     }
 
     private void QuickLoginSeccuss(JsonValue jsonData)
     {
-        SessionManager.GetInstance().SetAccountType(105);
+        SessionManager.GetInstance().SetAccountType((int)velnevia_account_type.AccountType_Visitor);
         SessionManager.GetInstance().SetLoginId(jsonData.Get("uid").GetString());
         SessionManager.GetInstance().SetLoginName(jsonData.Get("uid").GetString());
         SessionManager.GetInstance().SetUserAccount(jsonData);
