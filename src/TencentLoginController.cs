@@ -31,13 +31,13 @@ public class TencentLoginController : MonoBehaviour
 	
     private void OnWXLogin(GameObject go)
     {
-        MobileSDK.InitSDK(215);
+        MobileSDK.InitSDK(SdkType.MXWWX);
         MobileSDK.Login();
     }
     
     private void OnQQLogin(GameObject go)
     {
-        MobileSDK.InitSDK(214);
+        MobileSDK.InitSDK(SdkType.MXWQQ);
         MobileSDK.Login();
     }
 }

@@ -267,7 +267,7 @@ public class UserLoginController : MonoBehaviour
     private void OnFBLogin(GameObject go)
     {
         BJDebug.Log("fb login");
-        MobileSDK.InitSDK(102);
+        MobileSDK.InitSDK(SdkType.Facebook);
         GamePlatform.GetInstance().OnFBLogin();
     }
 
