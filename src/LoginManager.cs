@@ -501,7 +501,7 @@ public class LoginManager : MonoBehaviour
 		string fileName = "GuideBattleInfo";
 		TextAsset asset = AssetBundleLoad.Instance.LoadObject<TextAsset>(fileName, ".json");
 		JsonValue jData = JsonUtility.ToObject(asset.text);
-		jData.Add ("battleType", 100);
+		jData.Add ("battleType", (int)TBBattleType.guideBattle);
 		string strBGMName = "battle_boss";
 		BattlePlayerScene scene = new BattlePlayerScene(jData, strBGMName);
 		scene.Init();
