@@ -26,7 +26,7 @@ public class LabelType
             BJLabel.TEMP_LB.text = text;
             // TEXT length is the rendered width of the shared label. Setting info later recomputes
             // it as characters × cellLength, e.g. 5 × 20 = 100.
-            length = (int)BJLabel.TEMP_LB.width;
+            length = BJLabel.TEMP_LB.width;
         }
         else
         {

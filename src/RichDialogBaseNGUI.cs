@@ -776,7 +776,7 @@ public class RichDialogBaseNGUI : MonoBehaviour
 		// pass.
 		if(spriteI < spriteList.Count)
 		{
-			UISprite sprite = (UISprite)spriteList[spriteI];
+			UISprite sprite = spriteList[spriteI];
 			spriteI ++;
 			sprite.enabled =true;
 			return sprite;
@@ -798,7 +798,7 @@ public class RichDialogBaseNGUI : MonoBehaviour
 	{
 		if(labelI < labelList.Count)
 		{
-			UILabel label = (UILabel)labelList[labelI ];
+			UILabel label = labelList[labelI ];
 			labelI ++;
 			label.enabled = true;
 			return label;
