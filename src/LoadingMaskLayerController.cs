@@ -24,9 +24,7 @@ public class LoadingMaskLayerController : MonoBehaviour
 
         var newPrefab = Instantiate(prefabRes);
 
-        var controller = newPrefab.GetComponent<LoadingMaskLayerController>();
-
-        return controller;
+        return newPrefab.GetComponent<LoadingMaskLayerController>();
     }
 
     void Start()

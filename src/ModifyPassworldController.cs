@@ -56,8 +56,7 @@ public class ModifyPassworldController: MonoBehaviour
     public static ModifyPassworldController Create()
     {
         GameObject wrapper = AssetBundleLoad.Instance.CreateGameObject("ModifyPassworldPanel");
-        ModifyPassworldController controller = wrapper.GetComponent<ModifyPassworldController>();
-        return controller;
+        return wrapper.GetComponent<ModifyPassworldController>();
     }
     #endregion
 

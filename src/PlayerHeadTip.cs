@@ -24,8 +24,7 @@ public class PlayerHeadTip : MonoBehaviour {
     public static PlayerHeadTip Create(GameObject parent) {
         GameObject gui = AssetBundleLoad.Instance.CreateGameObject(GUI_PATH);
         NGUIUtility.SetParent(gui, parent);
-        PlayerHeadTip gui_con = gui.GetComponent<PlayerHeadTip>();
-        return gui_con;
+        return gui.GetComponent<PlayerHeadTip>();
     }
 
     public void RefreshHonor(int honorId) {

@@ -37,8 +37,7 @@ public class PlotDialogController {
 	public static PlotDialogController Create() {
 		GameObject go = AssetBundleLoad.Instance.CreateGameObject(GUI_PATH);
 		NGUIUtility.SetParent(go, UIManager.GetInstance().GetUIAnchor());
-		PlotDialogController c = BaseBehavior.GetControllerObj<PlotDialogController>(go);
-		return c;
+		return BaseBehavior.GetControllerObj<PlotDialogController>(go);
 	}
 
 	protected void BindUI() {

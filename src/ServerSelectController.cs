@@ -50,9 +50,7 @@ public class ServerSelectController : MonoBehaviour
     public static ServerSelectController Create()
     {
         GameObject dlg = AssetBundleLoad.Instance.CreateGameObject("SeverSelectPanel");
-        ServerSelectController controller = dlg.GetComponent<ServerSelectController>();
-
-        return controller;    
+        return dlg.GetComponent<ServerSelectController>();
     }
     
     private void Awake()

@@ -16,8 +16,7 @@ public class SplashController : MonoBehaviour
 		}else{
 			gui = GameObject.Instantiate(Resources.Load(GUI_PATH)) as GameObject;
 		}
-		SplashController ctr = gui.GetComponent<SplashController>();
-		return ctr;
+		return gui.GetComponent<SplashController>();
 	}
 
 	// Use this for initialization

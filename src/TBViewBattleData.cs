@@ -180,8 +180,7 @@ public class TBViewBattleData : MonoBehaviour
     public GameObject GetTeamAnchor(bool isAttack)
     {
         bool isRealAttack = isAttack ^ TBBattleContext.GetInstance().IsRevert();
-        GameObject anchorObj = isRealAttack ? this.attackAnchor : this.defendAnchor;
-        return anchorObj;
+        return isRealAttack ? this.attackAnchor : this.defendAnchor;
     }
 
     /// <summary>
@@ -248,8 +247,7 @@ public class TBViewBattleData : MonoBehaviour
     {
         string key = isIsUILayer ? uiObjectStr : modelObjectStr;
         GameObject prefab = AssetBundleLoad.Instance.LoadObject<GameObject>(key, ".prefab");
-        BattleUIObject uiObj = BattleUIObject.Create(prefab, viewAgent, isIsUILayer);
-        return uiObj;
+        return BattleUIObject.Create(prefab, viewAgent, isIsUILayer);
     }
 
     /// <summary>

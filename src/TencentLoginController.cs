@@ -12,9 +12,7 @@ public class TencentLoginController : MonoBehaviour
 	public static TencentLoginController Create()
 	{
 		GameObject dlg = AssetBundleLoad.Instance.CreateGameObject("TencentLoginPanel");
-		TencentLoginController controller = dlg.GetComponent<TencentLoginController>();
-		
-		return controller;    
+		return dlg.GetComponent<TencentLoginController>();
 	}
 	
 	void Awake()

@@ -8,8 +8,7 @@ public class UnitCameraFade : MonoBehaviour {
 
 	public static UnitCameraFade Create() {
 		GameObject mGameObj = AssetBundleLoad.Instance.CreateGameObject(CAMERA_FADE_PATH);
-		UnitCameraFade mCamFade= mGameObj.GetComponent<UnitCameraFade>();
-		return mCamFade;
+		return mGameObj.GetComponent<UnitCameraFade>();
 	}
 
 	Texture mFadeTex;

@@ -143,8 +143,7 @@ public class UnitConfig  {
 	public int GetNodeId(int rowIndex, int colIndex) {
 		// col_ is the stride. For example, with col_ 4, rowIndex 2 and colIndex 1, the node is
 		// 4*2+1 = 9.
-		int nodeId = col_*rowIndex + colIndex;
-		return nodeId;
+		return col_*rowIndex + colIndex;
 	}
 	/// <summary>
 	/// level and num

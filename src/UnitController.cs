@@ -238,8 +238,7 @@ public class UnitController : MonoBehaviour {
 	}
 
 	public UnitUIModel CreateBottomController()  {
-		UnitUIModel controller = UnitUIModel.Create(unitId_);
-		return controller;
+		return UnitUIModel.Create(unitId_);
 	}
 
 	// 判断是否满足快速进入的条件： 只有一种功能 
@@ -269,8 +268,7 @@ public class UnitController : MonoBehaviour {
 		unitAnim.AddClip(unitClip, "click");
 
 		unitAnim.Play("click");
-		float length = unitClip.length;
-		return length;
+		return unitClip.length;
 	}
 	
 	public void UnSelected() {

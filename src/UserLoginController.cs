@@ -30,9 +30,7 @@ public class UserLoginController : MonoBehaviour
 	public static UserLoginController Create()
 	{
 		GameObject dlg = AssetBundleLoad.Instance.CreateGameObject("UserLoginPanel");
-		UserLoginController controller = dlg.GetComponent<UserLoginController>();
-		
-		return controller;    
+		return dlg.GetComponent<UserLoginController>();
 	}
 
 	void Awake()
