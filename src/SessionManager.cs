@@ -209,7 +209,7 @@ public class SessionManager : MonoBehaviour, IBaseManager
     }
 
     /// <summary>
-    /// Writes every session field, together with the interlude settings held by InterludeManager,
+    /// Writes every session field, together with the interlude settings held by WorldMapManager,
     /// into one file, replacing what was stored before. Setters do not save by themselves, so call
     /// this after changing them.
     /// </summary>
