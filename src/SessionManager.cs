@@ -167,7 +167,7 @@ public class SessionManager : MonoBehaviour, IBaseManager
         luckyAssistDays_ = json.Get("luckyAssistDays").GetInt();
 
         // 幻境其他玩家设置
-        if (SystemInfo.systemMemorySize < 1024)
+        if (SystemInfo.systemMemorySize < memoryLimit)
         {
             WorldMapManager.dontInitOtherPlayer = true;
         }
@@ -204,12 +204,12 @@ public class SessionManager : MonoBehaviour, IBaseManager
         data_ = new JsonValue();
         loginAccounts_.Clear();
         // This later assignment decides the value: low-memory devices hide other players.
-        WorldMapManager.dontInitOtherPlayer = SystemInfo.systemMemorySize < 1024;
+        WorldMapManager.dontInitOtherPlayer = SystemInfo.systemMemorySize < memoryLimit;
         WorldMapManager.otherPlayerLimit = GlobalConfig.GetInstance().mainPageOtherPlayerDefaultCount;
     }
 
     /// <summary>
-    /// Writes every session field, together with the interlude settings held by InterludeManager,
+    /// Writes every session field, together with the interlude settings held by WorldMapManager,
     /// into one file, replacing what was stored before. Setters do not save by themselves, so call
     /// this after changing them.
     /// </summary>

@@ -12,9 +12,7 @@ public class TencentLoginController : MonoBehaviour
 	public static TencentLoginController Create()
 	{
 		GameObject dlg = AssetBundleLoad.Instance.CreateGameObject("TencentLoginPanel");
-		TencentLoginController controller = dlg.GetComponent<TencentLoginController>();
-		
-		return controller;    
+		return dlg.GetComponent<TencentLoginController>();
 	}
 	
 	void Awake()
@@ -31,13 +29,13 @@ public class TencentLoginController : MonoBehaviour
 	
     private void OnWXLogin(GameObject go)
     {
-        MobileSDK.InitSDK(215);
+        MobileSDK.InitSDK(SdkType.MXWWX);
         MobileSDK.Login();
     }
     
     private void OnQQLogin(GameObject go)
     {
-        MobileSDK.InitSDK(214);
+        MobileSDK.InitSDK(SdkType.MXWQQ);
         MobileSDK.Login();
     }
 }

@@ -30,9 +30,7 @@ public class UserLoginController : MonoBehaviour
 	public static UserLoginController Create()
 	{
 		GameObject dlg = AssetBundleLoad.Instance.CreateGameObject("UserLoginPanel");
-		UserLoginController controller = dlg.GetComponent<UserLoginController>();
-		
-		return controller;    
+		return dlg.GetComponent<UserLoginController>();
 	}
 
 	void Awake()
@@ -206,7 +204,7 @@ public class UserLoginController : MonoBehaviour
         command.SetPort(PlatformMetaData.Instance.slbPort);
         command.AddField("account", account);
         command.AddField("password", password);
-        command.AddField("accountType", 1000);
+        command.AddField("accountType", (int)velnevia_account_type.AccountType_Normal);
         SocketManager.GetInstance().Send(command);
     }
 
@@ -214,7 +212,7 @@ public class UserLoginController : MonoBehaviour
     {
         SessionManager.GetInstance().AddData("galrotraUser", accountInput.value);
         SessionManager.GetInstance().AddData("galrotraPassword", pswInput.value);
-        SessionManager.GetInstance().SetAccountType(1000);
+        SessionManager.GetInstance().SetAccountType((int)velnevia_account_type.AccountType_Normal);
         SessionManager.GetInstance().SetLoginId(jsonData.Get("uin").GetString());
 		SessionManager.GetInstance().SetLoginName(accountInput.value);
         SessionManager.GetInstance().SetUserAccount(jsonData);
@@ -236,14 +234,14 @@ public class UserLoginController : MonoBehaviour
         command.SetHost(PlatformMetaData.Instance.slbHost);
         command.SetPort(PlatformMetaData.Instance.slbPort);
         command.AddField("account", builder.GetID());
-        command.AddField("accountType", 105);
+        command.AddField("accountType", (int)velnevia_account_type.AccountType_Visitor);
 		command.AddField("channelVersion", "");
         SocketManager.GetInstance().Send(command);
     }
 
     private void QuickLoginSeccuss(JsonValue jsonData)
     {
-        SessionManager.GetInstance().SetAccountType(105);
+        SessionManager.GetInstance().SetAccountType((int)velnevia_account_type.AccountType_Visitor);
         SessionManager.GetInstance().SetLoginId(jsonData.Get("uid").GetString());
         SessionManager.GetInstance().SetLoginName(jsonData.Get("uid").GetString());
         SessionManager.GetInstance().SetUserAccount(jsonData);
@@ -267,7 +265,7 @@ public class UserLoginController : MonoBehaviour
     private void OnFBLogin(GameObject go)
     {
         BJDebug.Log("fb login");
-        MobileSDK.InitSDK(102);
+        MobileSDK.InitSDK(SdkType.Facebook);
         GamePlatform.GetInstance().OnFBLogin();
     }
 
