@@ -81,37 +81,37 @@ public class ArtifactInfo
 		ArtifactConfig artifactConfigById = EidolonManager.GetInstance().GetArtifactConfigById(this.id);
 		// Level 1 gives the base value. For example, attack 100, growth 10, level 5 gives 100 + 4
 		// × 10 = 140.
-		int num = artifactConfigById.attack + (this.level - 1) * artifactConfigById.attackGrowth;
-		int num2 = artifactConfigById.armor + (this.level - 1) * artifactConfigById.armorGrowth;
-		int num3 = artifactConfigById.hp + (this.level - 1) * artifactConfigById.hpGrowth;
-		int num4 = artifactConfigById.magicArmor + (this.level - 1) * artifactConfigById.magicArmorGrowth;
+		int attack = artifactConfigById.attack + (this.level - 1) * artifactConfigById.attackGrowth;
+		int armor = artifactConfigById.armor + (this.level - 1) * artifactConfigById.armorGrowth;
+		int hp = artifactConfigById.hp + (this.level - 1) * artifactConfigById.hpGrowth;
+		int magicArmor = artifactConfigById.magicArmor + (this.level - 1) * artifactConfigById.magicArmorGrowth;
 		ArtifactStarConfig artifactStarConfig = EidolonManager.GetInstance().GetArtifactStarConfig(this.id, this.star);
 		// Star bonuses are flat and are skipped when no config exists for this star.
 		if (artifactStarConfig != null)
 		{
-			num += artifactStarConfig.attack;
-			num2 += artifactStarConfig.armor;
-			num3 += artifactStarConfig.hp;
-			num4 += artifactStarConfig.magicArmor;
+			attack += artifactStarConfig.attack;
+			armor += artifactStarConfig.armor;
+			hp += artifactStarConfig.hp;
+			magicArmor += artifactStarConfig.magicArmor;
 		}
 		ArtifactStepConfig artifactStepConfig = EidolonManager.GetInstance().GetArtifactStepConfig(this.id, this.step);
 		if (artifactStepConfig != null)
 		{
 			// The step rate is per mille and applies after the star bonus. 140 at rate 200 becomes
 			// 140 + 28 = 168; fractions are truncated.
-			num += (int)((float)artifactStepConfig.allPropRate / 1000f * (float)num);
-			num2 += (int)((float)artifactStepConfig.allPropRate / 1000f * (float)num2);
-			num3 += (int)((float)artifactStepConfig.allPropRate / 1000f * (float)num3);
-			num4 += (int)((float)artifactStepConfig.allPropRate / 1000f * (float)num4);
+			attack += (int)((float)artifactStepConfig.allPropRate / 1000f * (float)attack);
+			armor += (int)((float)artifactStepConfig.allPropRate / 1000f * (float)armor);
+			hp += (int)((float)artifactStepConfig.allPropRate / 1000f * (float)hp);
+			magicArmor += (int)((float)artifactStepConfig.allPropRate / 1000f * (float)magicArmor);
 		}
-		this.propStringMap.Add("attack", num.ToString());
-		this.propStringMap.Add("armor", num2.ToString());
-		this.propStringMap.Add("hp", num3.ToString());
-		this.propStringMap.Add("magicArmor", num4.ToString());
-		this.propIntMap.Add("attack", num);
-		this.propIntMap.Add("armor", num2);
-		this.propIntMap.Add("hp", num3);
-		this.propIntMap.Add("magicArmor", num4);
+		this.propStringMap.Add("attack", attack.ToString());
+		this.propStringMap.Add("armor", armor.ToString());
+		this.propStringMap.Add("hp", hp.ToString());
+		this.propStringMap.Add("magicArmor", magicArmor.ToString());
+		this.propIntMap.Add("attack", attack);
+		this.propIntMap.Add("armor", armor);
+		this.propIntMap.Add("hp", hp);
+		this.propIntMap.Add("magicArmor", magicArmor);
 		// Combat power needs propIntMap filled, so this call must stay last.
 		this.CountBattleCombat();
 	}
@@ -128,14 +128,14 @@ public class ArtifactInfo
 
 	public void CountBattleCombat()
 	{
-		float num = 0f;
-		num += (float)this.propIntMap["attack"] * GlobalConfig.GetInstance().battleCombatAttackCoef;
-		num += (float)this.propIntMap["hp"] * GlobalConfig.GetInstance().battleCombatHpCoef;
-		num += (float)this.propIntMap["armor"] * GlobalConfig.GetInstance().battleCombatArmorCoef;
-		num += (float)this.propIntMap["magicArmor"] * GlobalConfig.GetInstance().battleCombatMagicArmorCoef;
+		float battleCombat = 0f;
+		battleCombat += (float)this.propIntMap["attack"] * GlobalConfig.GetInstance().battleCombatAttackCoef;
+		battleCombat += (float)this.propIntMap["hp"] * GlobalConfig.GetInstance().battleCombatHpCoef;
+		battleCombat += (float)this.propIntMap["armor"] * GlobalConfig.GetInstance().battleCombatArmorCoef;
+		battleCombat += (float)this.propIntMap["magicArmor"] * GlobalConfig.GetInstance().battleCombatMagicArmorCoef;
 		// The weighted sum is scaled by a global artifact rate and then truncated to int.
-		num *= GlobalConfig.GetInstance().artifactBattleCombatRate;
-		this.battleCombat_ = (int)num;
+		battleCombat *= GlobalConfig.GetInstance().artifactBattleCombatRate;
+		this.battleCombat_ = (int)battleCombat;
 	}
 
 	public int GetBattleCombate()

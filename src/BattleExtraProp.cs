@@ -62,8 +62,8 @@ public class BattleExtraProp
 		{
 			if (Enum.IsDefined(typeof(BattlePropEnum), this.mDataJson.GetKeys()[i]))
 			{
-				int @int = this.mDataJson.Get(this.mDataJson.GetKeys()[i]).GetInt();
-				this.mPropMap[this.mDataJson.GetKeys()[i]] = @int.ToString();
+				int value = this.mDataJson.Get(this.mDataJson.GetKeys()[i]).GetInt();
+				this.mPropMap[this.mDataJson.GetKeys()[i]] = value.ToString();
 			}
 		}
 	}

@@ -187,20 +187,20 @@ public class ChatInfo : IComparable<ChatInfo>, IEquatable<ChatInfo>
 
 	public string GetTimeStr()
 	{
-		DateTime expr_06 = BJUtility.ToDataTimeSec(this.time_).ToLocalTime();
-		DateTime expr_2F = BJUtility.ToDataTimeSec(GameManager.GetInstance().GetCurrentTime()).ToLocalTime();
+		DateTime messageTime = BJUtility.ToDataTimeSec(this.time_).ToLocalTime();
+		DateTime now = BJUtility.ToDataTimeSec(GameManager.GetInstance().GetCurrentTime()).ToLocalTime();
 		// Subtracting the seconds since local midnight gives the message's day start; the same is
 		// done for the current time.
-		long num = this.time_ - (long)(expr_06.Hour * 3600 + expr_06.Minute * 60 + expr_06.Second);
+		long messageDayStart = this.time_ - (long)(messageTime.Hour * 3600 + messageTime.Minute * 60 + messageTime.Second);
 		// Compares calendar days rather than elapsed time. A message at 23:50 viewed at 00:10
 		// counts as one day ago.
-		long seconds = GameManager.GetInstance().GetCurrentTime() - (long)(expr_2F.Hour * 3600 + expr_2F.Minute * 60 + expr_2F.Second) - num;
+		long seconds = GameManager.GetInstance().GetCurrentTime() - (long)(now.Hour * 3600 + now.Minute * 60 + now.Second) - messageDayStart;
 		TimeSpan timeSpan = TimeSpan.FromSeconds((double)seconds);
 		if (timeSpan.Days > 0)
 		{
 			return string.Format(LanguageManager.GetInstance().GetText("guild_day_ago"), timeSpan.Days);
 		}
-		return expr_06.ToString("HH:mm");
+		return messageTime.ToString("HH:mm");
 	}
 
 	public bool IsRead()
