@@ -159,12 +159,12 @@ public class BattleAnimAgent : MonoBehaviour
 
     protected void SetAnimationEvent()
     {
-        AnimationClip[] beis = mAnimator.runtimeAnimatorController.animationClips;
-        foreach (AnimationClip bei in beis)
+        AnimationClip[] clips = mAnimator.runtimeAnimatorController.animationClips;
+        foreach (AnimationClip clip in clips)
         {
-            if (bei.name.Contains("die"))
+            if (clip.name.Contains("die"))
             {
-                AddAnimationEvent(bei);
+                AddAnimationEvent(clip);
                 break;
             }
         }
