@@ -208,7 +208,7 @@ public static class BJUtility
     /// </summary>
     public static GameObject BuildPrefab(GameObject prefab, Transform parent)
     {
-        GameObject go = (GameObject)UnityEngine.Object.Instantiate(prefab);
+        GameObject go = UnityEngine.Object.Instantiate(prefab);
         go.name = prefab.name;
         Transform t = go.transform;
         t.parent = parent;

@@ -480,7 +480,7 @@ public class BasePanelController : MonoBehaviour
         rightNotify.SetActive(false);
         for (int i = 0; i < rightBaseBtnData.GetLength(); i++)
         {
-            int navId = (int)rightBaseBtnData.Get(i).GetInt();
+            int navId = rightBaseBtnData.Get(i).GetInt();
             bool isOpen = NotifyContext.GetInstance().GetNotifyIsOpen(navId);
             mRightNotifyMap[navId] = NotifyContext.GetInstance().GetNotifyIsOpen(navId);
             if (isOpen)
@@ -585,7 +585,7 @@ public class BasePanelController : MonoBehaviour
     {
         for (int i = 0; i < json.GetLength(); i++)
         {
-            int navId = (int)json.Get(i).GetInt();
+            int navId = json.Get(i).GetInt();
             if (navId == 0)
             {
                 continue;

@@ -18,7 +18,7 @@ public class GuildWarMyTeamItem : MonoBehaviour
 
 	public static GuildWarMyTeamItem Create (GameObject prefab, GameObject parent, GuildBattleFortTeamInfo info, int index)
 	{
-		GameObject go = GameObject.Instantiate (prefab) as GameObject;
+		GameObject go = GameObject.Instantiate (prefab);
 		go.SetActive (true);
 		NGUIUtility.SetParent (go, parent);
 		GuildWarMyTeamItem ctrl = go.GetComponent<GuildWarMyTeamItem> ();

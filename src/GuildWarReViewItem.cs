@@ -63,7 +63,7 @@ public class GuildWarReViewItem : MonoBehaviour {
 	}
 	
 	private void GetBattleData(){
-		SocketNetCommand command = new SocketNetCommand(this, (short)30216, new SystemDelegate.NetDelegate(this.OnBattle), new SystemDelegate.NetDelegate(this.Fail));
+		SocketNetCommand command = new SocketNetCommand(this, 30216, new SystemDelegate.NetDelegate(this.OnBattle), new SystemDelegate.NetDelegate(this.Fail));
 		command.AddField("id", id);
 		SocketManager.GetInstance().Send(command);
 	}

@@ -91,7 +91,7 @@ public class HeroDungeonBattleSceneHandler
     private void OpenHeroStoryPanel()
     {
         JsonValue results = JsonValue.Array();
-        int currentChooseIndex = (int)Base.HeroStoryManager.GetInstance().curChooseIndex;
+        int currentChooseIndex = Base.HeroStoryManager.GetInstance().curChooseIndex;
         int menuId = Base.HeroStoryManager.GetInstance().curChoseMenuId;
         // The page path passes the menu id and choice index so the panel reopens on the same
         // selection.

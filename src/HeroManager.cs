@@ -2196,7 +2196,7 @@ public class HeroManager : MonoBehaviour , IBaseManager
 
     public void OnAppShare()
     {
-        SocketNetCommand cmd = new SocketNetCommand((short)20025, CallOver);
+        SocketNetCommand cmd = new SocketNetCommand(20025, CallOver);
         SocketManager.GetInstance().Send(cmd);
     }
 
