@@ -144,7 +144,7 @@ public class BattleExtraProp
 	/// </summary>
 	public static string JudgeRate(string val, string name)
 	{
-		return BattleExtraProp.JudgeRate(val, name, 1000f);
+		return BattleExtraProp.JudgeRate(val, name, BattlePermillage);
 	}
 
 	public static string JudgeRate(string val, string name, float parm)
@@ -168,7 +168,7 @@ public class BattleExtraProp
 		string result = string.Empty;
 		if (BattleProp.IsShowRate((BattlePropEnum)Enum.Parse(typeof(BattlePropEnum), name)))
 		{
-			result = BattleExtraProp.ConverseRate(val, 1000f);
+			result = BattleExtraProp.ConverseRate(val, BattlePermillage);
 		}
 		else
 		{
@@ -185,7 +185,7 @@ public class BattleExtraProp
 		string result = string.Empty;
 		if (BattleProp.IsShowRate((BattlePropEnum)index))
 		{
-			result = BattleExtraProp.ConverseRate(float.Parse(val), 1000f);
+			result = BattleExtraProp.ConverseRate(float.Parse(val), BattlePermillage);
 		}
 		else
 		{
