@@ -611,13 +611,11 @@ public class BasePanelController : MonoBehaviour
     public int GetAutoRecoverPpTime()
     {
         // int.Parse throws if the config value is missing or not numeric, which would abort Init.
-        int recoverTime = int.Parse(GlobalConfig.GetInstance().GetGameValueByKey("recoverPhysicalPowerTime"));
-        return recoverTime;
+        return int.Parse(GlobalConfig.GetInstance().GetGameValueByKey("recoverPhysicalPowerTime"));
     }
     public int GetAutoRecoverPpNum()
     {
-        int recoverNum = int.Parse(GlobalConfig.GetInstance().GetGameValueByKey("recoverPhysicalPowerNum"));
-        return recoverNum;
+        return int.Parse(GlobalConfig.GetInstance().GetGameValueByKey("recoverPhysicalPowerNum"));
     }
     public void OnDestroy()
     {

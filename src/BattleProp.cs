@@ -118,8 +118,7 @@ public class BattleProp
     /// </summary>
     public static string PropValToRate(string val)
     {
-        string val2Rate = "+" + BattleExtraProp.ConverseRate(float.Parse(val), 1000f);
-        return val2Rate;
+        return "+" + BattleExtraProp.ConverseRate(float.Parse(val), 1000f);
     }
 
 	/// <summary>

@@ -79,9 +79,7 @@ public class BattleSkill
 
 	public string GetKeyFormat ()
 	{
-		string key = string.Empty;
-		key = skillId_ + "_" + star_;
-		return key;
+		return skillId_ + "_" + star_;
 	}
 
 	public int GetStar ()

@@ -232,8 +232,7 @@ public class ChatInfo : IComparable<ChatInfo>, IEquatable<ChatInfo>
 		jsonValue.Add("toGpId", this.toGpId_);
 		jsonValue.Add("toName", this.toName_);
 		jsonValue.Add("content", JsonUtility.EscapeJavascriptString(this.content_));
-		int obj = (int)this.chatType_;
-		jsonValue.Add("type", obj);
+		jsonValue.Add("type", (int)this.chatType_);
 		jsonValue.Add("fromLevel", this.fromLevel_);
 		jsonValue.Add("fromIcon", this.fromIcon_);
 		jsonValue.Add("time", this.time_);
@@ -255,8 +254,7 @@ public class ChatInfo : IComparable<ChatInfo>, IEquatable<ChatInfo>
 		jsonValue.Add("name", this.fromName_);
 		// fromGpId must hold an integer; int.Parse throws otherwise.
 		jsonValue.Add("isFriend", FriendManager.GetInstance().IsFrienByGpid(int.Parse(this.fromGpId_)));
-		FriendInfo result = new FriendInfo(jsonValue);
-		return result;
+		return new FriendInfo(jsonValue);
 	}
 
 	public bool GetIsTranslated()

@@ -141,8 +141,7 @@ public class ConsumptionRankActCtr : MonoBehaviour
     public long GetLeftTime()
     {
         long currentTime = GameManager.GetInstance().GetCurrentTime();
-        long leftTime = endTime - currentTime;
-        return leftTime;
+        return endTime - currentTime;
     }
 
     /// <summary>

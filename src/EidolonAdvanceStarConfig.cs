@@ -48,8 +48,7 @@ public class EidolonAdvanceStarConfig
 
 	public string GetKeyFormat ()
 	{
-		string key = eidolonId + "_" + star;
-		return key;
+		return eidolonId + "_" + star;
 	}
 	public int GetLevelLimit ()
 	{

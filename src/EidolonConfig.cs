@@ -185,17 +185,14 @@ public class EidolonConfig
 	/// Keeps the last three digits and divides the rest by ten, e.g. 12345 gives 1000+345 = 1345.
 	/// </summary>
 	public int GetEidolonStoneId(int id){
-		int stoneId;
         int remainder = id % 1000;
         id -= remainder;
         id /= 10;
-        stoneId = id + remainder;
-		return stoneId;
+		return id + remainder;
 	}
 	public string GetNextKeyFormat ()
 	{
 		// Key of the next quality step, in the same "id_star" form as EidolonAdvanceStarConfig.
-		string key = eidolonId + "_" + (this.quality+1);
-		return key;
+		return eidolonId + "_" + (this.quality+1);
 	}
 }

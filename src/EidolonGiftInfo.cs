@@ -137,8 +137,7 @@ public class EidolonGiftInfo
 	public bool IsCanEnoughCoin ()
 	{
         // Reads item 1001 from the knapsack as the coin stock; a null item would throw.
-        bool isEnough = KnapsackManager.GetInstance().GetItem(1001).GetNum() >= GetNeedCostCoinNum() ? true : false;
-	    return isEnough;
+	    return KnapsackManager.GetInstance().GetItem(1001).GetNum() >= GetNeedCostCoinNum() ? true : false;
 	}
 
 	public bool IsCanGiftUp ()

@@ -181,8 +181,7 @@ public class EidolonInfo
     public int GetQuality()
     {
         EidolonConfig config = EidolonManager.GetInstance().GetEidolonConfig(eidolonId_);
-        int quality = config.GetQuality();
-        return quality;
+        return config.GetQuality();
     }
 
     public int GetRuneLv()

@@ -427,13 +427,12 @@ public class EidolonInfoTipHandler
     /// </summary>
     private string ToStateString()
     {
-        string result =
+        return
             mRuneStateStr +
             mGiftStateStr +
             (mIsAdvance ? 1 : 0) +
             (mIsRuneUp ? 1 : 0) +
             (mIsGiftUp ? 1 : 0) +
             (mIsExpUp ? 1 : 0);
-        return result;
     }
 }

@@ -68,8 +68,7 @@ public class FishMaterialConfigManager : MonoBehaviour {
         string id = materialId + string.Empty;
         // An id missing from the file is read through GetInt as this library returns it for an
         // absent key.
-        int materialCount = json.Get(id).GetInt();
-        return materialCount;
+        return json.Get(id).GetInt();
     }
 
     public Dictionary<RewardInfo, int> GetRewardInfo() {

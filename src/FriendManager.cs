@@ -113,14 +113,12 @@ public class FriendManager : MonoBehaviour,IBaseManager
     public int GetFriendMaxCount()
     {
         // int.Parse throws if the config value is missing or not a number.
-        int maxFriendSum = int.Parse(GlobalConfig.GetInstance().GetGameValueByKey("maxFriendCount"));
-        return maxFriendSum;
+        return int.Parse(GlobalConfig.GetInstance().GetGameValueByKey("maxFriendCount"));
     }
 
     public int GetFriendRecePpMaxCount()
     {
-        int friendRecePpMaxCount = int.Parse(GlobalConfig.GetInstance().GetGameValueByKey("friendRecePpMaxCount"));
-        return friendRecePpMaxCount;
+        return int.Parse(GlobalConfig.GetInstance().GetGameValueByKey("friendRecePpMaxCount"));
     }
 
     public bool CanAddFriend()
@@ -371,15 +369,13 @@ public class FriendManager : MonoBehaviour,IBaseManager
     {
         searchUid = uid;
         // Returns null when no uid matches; only the first match is returned.
-        FriendInfo friendInfo = friendList_.Find(equalWithUid);
-        return friendInfo;
+        return friendList_.Find(equalWithUid);
     }
 
     public FriendInfo GetFriendByName(string nickName)
     {
         searchName = nickName;
-        FriendInfo friendInfo = friendList_.Find(equalWithName);
-        return friendInfo;
+        return friendList_.Find(equalWithName);
     }
 
     public void DeleteFriendByIndex(int index)

@@ -34,8 +34,7 @@ public class HeroEquipmentAdvanceConfig {
 
     public static Dictionary<string, string> GetInitPropMap()
     {
-        Dictionary<string, string> mDict = new Dictionary<string, string>();
-        return mDict;
+        return new Dictionary<string, string>();
     }
 
     /// <summary>

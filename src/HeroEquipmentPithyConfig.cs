@@ -29,8 +29,7 @@ public class HeroEquipmentPithyConfig {
 
     public static Dictionary<string, int> GetInitPropMap()
     {
-        Dictionary<string, int> mDict = new Dictionary<string, int>();
-        return mDict;
+        return new Dictionary<string, int>();
     }
 
     /// <summary>

@@ -1049,8 +1049,7 @@ public class HeroManager : MonoBehaviour , IBaseManager
         {
             return null;
         }
-        HeroAdvanceStarConfig temp = heroAdvanceStarMap_[HeroAdvanceStarConfig.FormatKey(id, star)];
-        return temp;
+        return heroAdvanceStarMap_[HeroAdvanceStarConfig.FormatKey(id, star)];
     }
 
     public HeroAdvanceStarConfig GetAdvanceStarConfigByKey(string id_star)
@@ -1547,8 +1546,7 @@ public class HeroManager : MonoBehaviour , IBaseManager
             return 1.0f;
         }
         int tempTotalExp = GetInstance().GetHeroLevelExp(heroInfo_.GetCharactorId(), level + 1) - GetInstance().GetHeroLevelExp(heroInfo_.GetCharactorId(), level);
-        float tempValue = (exp * 1.0f) / (tempTotalExp * 1.0f);
-        return tempValue;
+        return (exp * 1.0f) / (tempTotalExp * 1.0f);
     }
 
     /// <summary>
@@ -1794,8 +1792,7 @@ public class HeroManager : MonoBehaviour , IBaseManager
                 leaveLevel = temp.Key;
         }
 
-        var levelConfig = mDicEidolonLevelConfigByIDAndStar[eidolonID][leaveLevel];
-        return levelConfig;
+        return mDicEidolonLevelConfigByIDAndStar[eidolonID][leaveLevel];
     }
     //获取某个星级的配置
     public EidolonLevelConfig GetLevel_StarConfig(int eidolonID, int level, int star)
@@ -1805,8 +1802,7 @@ public class HeroManager : MonoBehaviour , IBaseManager
         {
             return null;
         }
-        var config = allStarConfig[star];
-        return config;
+        return allStarConfig[star];
     }
 
     //星级生长-攻击力
@@ -1822,9 +1818,7 @@ public class HeroManager : MonoBehaviour , IBaseManager
         // becomes base + (int)(5 * growth).
         var outLLevel = level - config2.GetLevel();
 
-        var value = GrowthFormula(config2.GetATK(), outLLevel, config2.GetATKGrowth()) - GrowthFormula(config1.GetATK(), outLLevel, config1.GetATKGrowth());
-
-        return value;
+        return GrowthFormula(config2.GetATK(), outLLevel, config2.GetATKGrowth()) - GrowthFormula(config1.GetATK(), outLLevel, config1.GetATKGrowth());
     }
     //星级生长-防御力
     public int GetStarDEFGrowth(int eidolonID, int level, int star)
@@ -1836,8 +1830,7 @@ public class HeroManager : MonoBehaviour , IBaseManager
             return 0;
         }
         var outLLevel = level - config2.GetLevel();
-        var value = GrowthFormula(config2.GetDEF(), outLLevel, config2.GetDEFGrowth()) - GrowthFormula(config1.GetDEF(), outLLevel, config1.GetDEFGrowth());
-        return value;
+        return GrowthFormula(config2.GetDEF(), outLLevel, config2.GetDEFGrowth()) - GrowthFormula(config1.GetDEF(), outLLevel, config1.GetDEFGrowth());
     }
     //星级生长-魔防
     public int GetStarMagDEFGrowth(int eidolonID, int level, int star)
@@ -1849,8 +1842,7 @@ public class HeroManager : MonoBehaviour , IBaseManager
             return 0;
         }
         var outLLevel = level - config2.GetLevel();
-        var value = GrowthFormula(config2.GetMagicDEF(), outLLevel, config2.GetMagicDEFGrowth()) - GrowthFormula(config1.GetMagicDEF(), outLLevel, config1.GetMagicDEFGrowth());
-        return value;
+        return GrowthFormula(config2.GetMagicDEF(), outLLevel, config2.GetMagicDEFGrowth()) - GrowthFormula(config1.GetMagicDEF(), outLLevel, config1.GetMagicDEFGrowth());
     }
     //星级生长-HP
     public int GetStarHPGrowth(int eidolonID, int level, int star)
@@ -1862,8 +1854,7 @@ public class HeroManager : MonoBehaviour , IBaseManager
             return 0;
         }
         var outLLevel = level - config2.GetLevel();
-        var value = GrowthFormula(config2.GetHP(), outLLevel, config2.GetHPGrowth()) - GrowthFormula(config1.GetHP(), outLLevel, config1.GetHPGrowth());
-        return value;
+        return GrowthFormula(config2.GetHP(), outLLevel, config2.GetHPGrowth()) - GrowthFormula(config1.GetHP(), outLLevel, config1.GetHPGrowth());
     }
     //星级生长-敏捷
     public int GetStarSpeedGrowth(int eidolonID, int level, int star)
@@ -1875,8 +1866,7 @@ public class HeroManager : MonoBehaviour , IBaseManager
             return 0;
         }
         var outLLevel = level - config2.GetLevel();
-        var value = (config2.GetSpeed()) - (config1.GetSpeed());
-        return value;
+        return (config2.GetSpeed()) - (config1.GetSpeed());
     }
     /// <summary>
     /// Adds growth per level beyond the row's base level, truncating the fractional part toward
