@@ -86,14 +86,14 @@ namespace Base
                 // Costs fill the slots first, up to 3, and rewards fill whatever slots are left.
                 // For example, 1 cost leaves slots 1–2 for rewardInfo[0] and rewardInfo[1]. The
                 // slots after the costs are filled only while rewardInfo has entries left.
-                int len = costInfo.GetLength() <= 3 ? costInfo.GetLength() : 3;
+                int len = costInfo.GetLength() <= REWARD_COUNT ? costInfo.GetLength() : REWARD_COUNT;
 
                 for (int i = 0; i < len; i++)
                 {
                     items[i].AnalyseAwardInfo(costInfo.Get(i));
                     items[i].gameObject.SetActive(true);
                 }
-                for(int i = len; i < 3 && i - len < rewardInfo.GetLength(); i++)
+                for(int i = len; i < REWARD_COUNT && i - len < rewardInfo.GetLength(); i++)
                 {
                     items[i].AnalyseAwardInfo(rewardInfo.Get(i - len));
                     items[i].gameObject.SetActive(true);
@@ -105,7 +105,7 @@ namespace Base
             {
                 // Outside bet mode, json itself is the reward array. At most 3 entries are shown
                 // and any unused slots stay hidden.
-                int len = json.GetLength() <= 3 ? json.GetLength() : 3;
+                int len = json.GetLength() <= REWARD_COUNT ? json.GetLength() : REWARD_COUNT;
                 for (int i = 0; i < len; i++)
                 {
                     items[i].AnalyseAwardInfo(json.Get(i));
