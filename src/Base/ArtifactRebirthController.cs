@@ -63,7 +63,7 @@ namespace Base
             }
             // This check must come after InitModel, because descLab and mConfirmRecycleLab are
             // assigned there.
-            if (EidolonRebirthController.mTabState == 5)
+            if (EidolonRebirthController.mTabState == EquipmentRecycleController.TAB_STATE_ARTIFACT)
             {
                 descLab.text = LanguageManager.GetInstance().GetText("artifact_recycle_desc");
                 mConfirmRecycleLab.text = LanguageManager.GetInstance().GetText("rebirth_btn_label");
@@ -206,7 +206,7 @@ namespace Base
             KnapsackItem item = KnapsackManager.GetInstance().GetPack().GetItem(1002);
             int haveNum = item.GetNum();
             string tip = LanguageManager.GetInstance().GetText("artifact_confirm_reborn_tip");
-            if(EidolonRebirthController.mTabState == 7) // sellTab
+            if(EidolonRebirthController.mTabState == EquipmentRecycleController.TAB_STATE_ARTIFACT_RECYCLE) // sellTab
             {
                 tip =  LanguageManager.GetInstance().GetText("artifact_confirm_recycle_tip");
                 ConfirmDlg.CreateConfirm(OnConfirmReborn,null,tip,LanguageManager.GetInstance().GetText("p_r_title_bar_label"),LanguageManager.GetInstance().GetText("yn_yes_btn_label"),LanguageManager.GetInstance().GetText("yn_no_btn_label"));
@@ -234,7 +234,7 @@ namespace Base
             // 30107 is the dismantle request and 30108 is the sell request; the server receives
             // the uids of the selected artifacts.
             short type = 30107;
-            if(EidolonRebirthController.mTabState == 7) // sellTab
+            if(EidolonRebirthController.mTabState == EquipmentRecycleController.TAB_STATE_ARTIFACT_RECYCLE) // sellTab
             {
                 type = 30108;
             }
@@ -310,20 +310,20 @@ namespace Base
             BJUtility.PurgeChildren(mBaseMatGrid, false, false);
             List<KnapsackItem> list = new List<KnapsackItem>();
             
-            if(EidolonRebirthController.mTabState == 5)
+            if(EidolonRebirthController.mTabState == EquipmentRecycleController.TAB_STATE_ARTIFACT)
             {
                 mCostObj.SetActive(true);
             }
-            if(EidolonRebirthController.mTabState == 7) // sellTab
+            if(EidolonRebirthController.mTabState == EquipmentRecycleController.TAB_STATE_ARTIFACT_RECYCLE) // sellTab
             {
                 mCostObj.SetActive(false);
             }
             for (int i = 0; i < mSelectEquips.Count; i++)
             {
-                if(EidolonRebirthController.mTabState == 5) // rebirthTab
+                if(EidolonRebirthController.mTabState == EquipmentRecycleController.TAB_STATE_ARTIFACT) // rebirthTab
                 {
                     EquipmentRecycleRewardInfo.AddReward(list, dataProcess.GetRecycleReward(mSelectEquips[i]));
-                }else if(EidolonRebirthController.mTabState == 7) // sellTab
+                }else if(EidolonRebirthController.mTabState == EquipmentRecycleController.TAB_STATE_ARTIFACT_RECYCLE) // sellTab
                 {
                     EquipmentRecycleRewardInfo.AddReward(list, dataProcess.GetSellReward(mSelectEquips[i]));
                 }
