@@ -341,17 +341,17 @@ currentInputPosY = 0;
 /// </summary>
 private void RefreshFriendData(int state)
 {
-if ((state & 2) != 0)
+if ((state & FriendData.CHANGE_NAME) != 0)
 {
 rightTopName.text = mData.name;
 RefreshAllLeftItemName(mData.name);
 }
-if ((state & 8) != 0)
+if ((state & FriendData.CHANGE_ICON) != 0)
 {
 rightTopIcon.Refresh(mData.icon);
 RefreshAllLeftItemIcon(mData.icon);
 }
-if ((state & 16) != 0)
+if ((state & FriendData.CHANGE_LEVEL) != 0)
 {
 rightTopLevelLabel.text = mData.level.ToString();
 }
