@@ -92,7 +92,7 @@ namespace Base
 
             // The array is rebuilt on every reply. itemCs keeps the length of the first reply, so
             // a later reply with a different count would not line up with it.
-            mConfigData = new StoreItemInfo[(int)json.Get("data").GetLength()];
+            mConfigData = new StoreItemInfo[json.Get("data").GetLength()];
 
 
 
@@ -101,12 +101,12 @@ namespace Base
             {
                 mConfigData[i] = new StoreItemInfo(json.Get("data")[i]);
             }
-			mRefreshStoreCount = (int)json.Get ("refreshStoreCount").GetInt ();
+			mRefreshStoreCount = json.Get ("refreshStoreCount").GetInt ();
 			// Shows the paid refreshes left: the player's allowance minus the refreshes already
 			// used.
 			mBuyCountValue.text = (PlayerInfo.GetInstance().ESCanBuyCount-mRefreshStoreCount).ToString();
 
-			mRemainFreeCount =  (int)json.Get ("remainFreeRefreshCount").GetInt ();
+			mRemainFreeCount =  json.Get ("remainFreeRefreshCount").GetInt ();
 
 			mLastFreeRecTime = json.Get ("lastFreeRecvTime").GetLong ();
 	
@@ -285,7 +285,7 @@ namespace Base
                     itemCs[i].Refresh(mConfigData[i]);
                 }
 				itemCs [i].isEStone = true;
-				itemCs [i].shopType =(int) shopType;
+				itemCs [i].shopType = shopType;
 				itemCs [i].actBuySuccess = OnBuySuccess;
             }
 
@@ -438,7 +438,7 @@ namespace Base
 		public void OnReFreshFaill(JsonValue json){
 			isClickRefresh = false;
 			// Server code 4603 means the refresh allowance is used up.
-			if ((int)json.Get ("sc").GetInt () == 4603) {
+			if (json.Get ("sc").GetInt () == 4603) {
 				WeakTipController.Create(LanguageManager.GetInstance().GetText("E_S_not_count"), true);
 				
 			}
