@@ -364,7 +364,7 @@ namespace Base
                 return;
 
             // Re-parses the value from its string form before reading taskId and currentValue.
-            JsonValue json = JsonUtility.ToObjectFromJS(((object)js).ToString());
+            JsonValue json = JsonUtility.ToObjectFromJS(js.ToString());
             ChangeTaskCurValue(json.Get("taskId").GetInt(), json.Get("currentValue").GetInt());
             RefreshCanRecList();
         }
