@@ -178,8 +178,7 @@ namespace Base
             // 50,000,000.
             long lTime = long.Parse(time + "0000000");
             TimeSpan toNow = new TimeSpan(lTime);
-            DateTime targetDt = dateTime.Add(toNow);
-            return targetDt;
+            return dateTime.Add(toNow);
         }
 
         //根据任务id获得天数
