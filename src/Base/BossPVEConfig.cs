@@ -52,10 +52,9 @@ namespace Base
         /// </summary>
         public string GetOpenWeekDay()
         {
-            string days = open_week_day.Replace("1", LanguageManager.GetInstance().GetText("WeekDayLab1")).Replace("2", LanguageManager.GetInstance().GetText("WeekDayLab2")).
+            return open_week_day.Replace("1", LanguageManager.GetInstance().GetText("WeekDayLab1")).Replace("2", LanguageManager.GetInstance().GetText("WeekDayLab2")).
                 Replace("3", LanguageManager.GetInstance().GetText("WeekDayLab3")).Replace("4", LanguageManager.GetInstance().GetText("WeekDayLab4")).Replace("5", LanguageManager.GetInstance().GetText("WeekDayLab5")).
                             Replace("6", LanguageManager.GetInstance().GetText("WeekDayLab6")).Replace("7", LanguageManager.GetInstance().GetText("WeekDayLab7"));
-            return days;
         }
 
         #endregion
