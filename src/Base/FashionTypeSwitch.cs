@@ -31,8 +31,7 @@ namespace Base{ public class FashionTypeSwitch : MonoBehaviour
     public static FashionTypeSwitch Create(GameObject obj,GameObject parent){
         GameObject prefab = NGUITools.AddChild(parent,obj);
         prefab.SetActive(true);
-        FashionTypeSwitch controller = prefab.GetComponent<FashionTypeSwitch>();
-        return controller;
+        return prefab.GetComponent<FashionTypeSwitch>();
     }
 
     public void Refresh(int type,IntDelegate clickDel){
