@@ -53,8 +53,7 @@ namespace Base
 		public static GuildBadgeRankController Create()
 		{
 			GameObject gui = AssetBundleLoad.Instance.CreateGameObject(GUI_PATH);
-			GuildBadgeRankController ctrl = BaseBehavior.GetControllerObj<GuildBadgeRankController>(gui);
-			return ctrl;
+			return BaseBehavior.GetControllerObj<GuildBadgeRankController>(gui);
 		}
 
 		//============== 内部方法 ==============
