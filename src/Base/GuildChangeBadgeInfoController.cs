@@ -37,9 +37,7 @@ namespace Base
         public static GuildChangeBadgeInfoController Create()
         {
             GameObject go = AssetBundleLoad.Instance.CreateGameObject(GUI_PATH);
-            GuildChangeBadgeInfoController controller =
-                BaseBehavior.GetControllerObj<GuildChangeBadgeInfoController>(go);
-            return controller;
+            return BaseBehavior.GetControllerObj<GuildChangeBadgeInfoController>(go);
         }
 
         private void NextFrame(GameObject go)
