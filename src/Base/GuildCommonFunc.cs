@@ -147,8 +147,7 @@ namespace Base
         public static DateTime UnixTimeToDateTime(long unixtime)
         {
             // 使用C#自带的时间类计算时间，DateTime(1970,1,1)代表UTC时间，添加的值是秒数
-            DateTime time = new DateTime(1970, 1, 1).AddSeconds(unixtime).ToLocalTime();
-            return time;
+            return new DateTime(1970, 1, 1).AddSeconds(unixtime).ToLocalTime();
         }
 
 
@@ -678,8 +677,7 @@ namespace Base
         public static EmbattleItemsSortComparer SortEdiolonList(EmbattleSortType type,JsonValue json =null)
         {
             // Returns a new comparer each call; nothing is sorted here.
-            EmbattleItemsSortComparer embattleItemsSortComparer = new EmbattleItemsSortComparer(type,json);
-            return embattleItemsSortComparer;
+            return new EmbattleItemsSortComparer(type,json);
         }
 
         /// <summary>
