@@ -59,8 +59,7 @@ namespace Base
         public static GuildDonateController Create()
         {
             GameObject go = AssetBundleLoad.Instance.CreateGameObject(GUI_PATH);
-            GuildDonateController controller = go.GetComponent<GuildDonateController>();
-            return controller;
+            return go.GetComponent<GuildDonateController>();
         }
 
         public void Awake()
