@@ -362,11 +362,11 @@ namespace Base
             // scene.
             BaseBattleSceneHandler.Wrap(battleParam);
             string sceneName = BattleSceneFactory.GetSceneName(battleType, battleParam);
-            BattlePlayerScene visionExp1Scene = new BattlePlayerScene(battleParam, sceneName);
-            visionExp1Scene.Init();
+            BattlePlayerScene scene = new BattlePlayerScene(battleParam, sceneName);
+            scene.Init();
             // The current scene is recorded as the last scene before LoadScene replaces it.
-            visionExp1Scene.SetLastScene(HTSceneManager.GetInstance().GetCurrentScene());
-            HTSceneManager.GetInstance().LoadScene(visionExp1Scene);
+            scene.SetLastScene(HTSceneManager.GetInstance().GetCurrentScene());
+            HTSceneManager.GetInstance().LoadScene(scene);
         }
 
 
