@@ -328,10 +328,10 @@ namespace Base
                     EquipmentRecycleRewardInfo.AddReward(list, dataProcess.GetSellReward(mSelectEquips[i]));
                 }
             }
-            NewMethod(list);
+            ShowRewardItems(list);
         }
 
-        private void NewMethod(List<KnapsackItem> list)
+        private void ShowRewardItems(List<KnapsackItem> list)
         {
             
             mPreItem.SetActive(true);
