@@ -72,9 +72,9 @@ namespace Base
                 
 				// The dates are compared as formatted short-date strings, so only the day matters
 				// and the time of day is ignored.
-				string temp = string.Format("{0:d}",BJUtility.ToDataTimeSec(mMyGuildLogInfo[i].createAt));
-				string temp1 = string.Format("{0:d}",BJUtility.ToDataTimeSec(mLastGetGuildLogUnixTime));
-				if(temp1 != temp)
+				string createTime = string.Format("{0:d}",BJUtility.ToDataTimeSec(mMyGuildLogInfo[i].createAt));
+				string lastGetTime = string.Format("{0:d}",BJUtility.ToDataTimeSec(mLastGetGuildLogUnixTime));
+				if(lastGetTime != createTime)
 					break;
 
 				GameObject obj = NGUITools.AddChild(mRecordParent, mRecordItem);
