@@ -63,12 +63,12 @@ namespace Base{ public class FishLSManager:IBaseManager
         // countCostMoney is a JSON array in a string; its entries are the prices of the 1st, 2nd,
         // ... bought play.
         JsonValue costDicJson = JsonUtility.ToObjectFromJS(json.Get("countCostMoney").GetString());
-        List<int> assistList = new List<int>();
+        List<int> costList = new List<int>();
         for (int i = 0; i < costDicJson.GetLength(); i++)
         {
-            assistList.Add(costDicJson.Get(i).GetInt());
+            costList.Add(costDicJson.Get(i).GetInt());
         }
-        buyCountDic[json.Get("sceneId").GetInt()] = assistList;
+        buyCountDic[json.Get("sceneId").GetInt()] = costList;
         maxBuyCount = json.Get("maxBuyCount").GetInt();
         totalFreeCount = json.Get("freeCount").GetInt();
 
