@@ -120,9 +120,7 @@ namespace Base
         {
             for (int i = mCreateItemCount - 1; i >= 0; i--)
             {
-                NavigationStepData stepData = NavigationDataManager.instance.GetNavPathConfig(mIdList[i]);
-                if (null == stepData || GuideCondition.IsLevel(stepData.conditionConfig.level, false) ||
-                    stepData.conditionConfig.level < 30)
+                if (!IsSkipped(i))
                 {
                     lastItemId = i;
                     break;
@@ -130,12 +128,8 @@ namespace Base
             }
             for (int i = 0; i < mCreateItemCount; i++)
             {
-                // Modes still locked behind a level of 30 or more are skipped and get no card. The
-                // indices of the cards that remain keep their gaps.
-                NavigationStepData navStepData = NavigationDataManager.instance.GetNavPathConfig(mIdList[i]);
-                // 在gen_trials_config表中强行将等级加了30级
-                if (null != navStepData && false == GuideCondition.IsLevel(navStepData.conditionConfig.level, false) && 
-                    navStepData.conditionConfig.level >= 30)
+                // The indices of the cards that remain keep their gaps.
+                if (IsSkipped(i))
                 {
                     continue;
                 }
@@ -162,6 +156,17 @@ namespace Base
             yield return 1;
             yield return 1;
             GuidePause.SetReady(mBehavior.gameObject, true);
+        }
+
+        /// <summary>
+        /// Modes still locked behind a level of 30 or more are skipped and get no card.
+        /// </summary>
+        private bool IsSkipped(int i)
+        {
+            NavigationStepData navStepData = NavigationDataManager.instance.GetNavPathConfig(mIdList[i]);
+            // 在gen_trials_config表中强行将等级加了30级
+            return null != navStepData && false == GuideCondition.IsLevel(navStepData.conditionConfig.level, false) && 
+                navStepData.conditionConfig.level >= 30;
         }
 
         public void OnExit(GameObject go)
