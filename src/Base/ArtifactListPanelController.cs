@@ -211,11 +211,11 @@ namespace Base
             {
                 if (mAssistId != HeroManager.GetInstance().GetHeroInfo().GetCharactorId())
                 {
-                    uIMultiEndlessList.Init(OnInitItem, list.Count, mArtifactItem);
+                    uIMultiEndlessList.Init(OnInitItem, list.Count + 1, mArtifactItem);
                 }
                 else 
                 {
-                    uIMultiEndlessList.Init(OnInitItem, list.Count + 1, mArtifactItem); 
+                    uIMultiEndlessList.Init(OnInitItem, list.Count, mArtifactItem); 
                 }
             }
             else

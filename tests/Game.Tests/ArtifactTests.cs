@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Base;
 using UnityEngine;
 using Xunit;
@@ -122,6 +124,27 @@ public class ArtifactTabTests
         Assert.Equal(items, KnapsackManager.GetInstance().GetPack().GetItemNum(3002));
     }
 
+    private const string LIST = "UIRoot/Camera2D/Anchor/ArtifactListPanel/artifact_multiendlesslist/grid";
+
+    // The assist tab's change button opens the hero list; the names of its entries, sorted.
+    private static IEnumerable<string> ListNames(GameObject tab)
+    {
+        Assert.True(World.FramesUntil(() => !Player.Shown("UIRoot/Camera2D/Anchor/ArtifactListPanel")));
+        tab.transform.Find("assist_change_btn").gameObject.SendMessage("OnClick");
+        List<string> names = new List<string>();
+        foreach (Transform row in GameObject.Find(LIST).transform)
+        {
+            foreach (Transform entry in row)
+            {
+                if (entry.gameObject.activeSelf)
+                {
+                    names.Add(entry.Find("name_lab").GetComponent<UILabel>().text);
+                }
+            }
+        }
+        return names.OrderBy(n => n);
+    }
+
     [Fact]
     public void AssistTabPicksTheHeroFromTheListAndTakesTheArtifactOff()
     {
@@ -130,7 +153,7 @@ public class ArtifactTabTests
         tab.transform.Find("assist_change_btn").gameObject.SendMessage("OnClick");
 
         // The hero list's first entry is the player's own character.
-        GameObject list = GameObject.Find("UIRoot/Camera2D/Anchor/ArtifactListPanel/artifact_multiendlesslist/grid");
+        GameObject list = GameObject.Find(LIST);
         Transform hero = list.transform.GetChild(0).GetChild(0);
         Assert.Equal(PlayerInfo.GetInstance().GetName(), hero.Find("name_lab").GetComponent<UILabel>().text);
         hero.gameObject.SendMessage("OnClick");
@@ -138,6 +161,19 @@ public class ArtifactTabTests
         Assert.True(World.FramesUntil(() => EidolonManager.GetInstance().GetArtifactInfo("a5").assistId == heroId));
         Assert.Equal(PlayerInfo.GetInstance().GetName(), Text(tab, "assist_target_lab"));
         Assert.Equal("a5", EidolonManager.GetInstance().GetAssistArtifactUid(heroId));
+
+        // Opened again, the list leaves out the target: the eidolons alone; then, an eidolon the
+        // target, the player's character and the other eidolons.
+        List<string> eidolons = EidolonManager.GetInstance().GetEidolonInfoMap().Keys.Select(id => EidolonManager.GetInstance().GetEidolonConfig(id).GetName()).ToList();
+        Assert.Equal(eidolons.OrderBy(n => n), ListNames(tab));
+        Transform eidolon = GameObject.Find(LIST).transform.GetChild(0).GetChild(0);
+        string target = eidolon.Find("name_lab").GetComponent<UILabel>().text;
+        eidolon.gameObject.SendMessage("OnClick");
+        Assert.True(World.FramesUntil(() => Text(tab, "assist_target_lab") == target));
+        eidolons[eidolons.IndexOf(target)] = PlayerInfo.GetInstance().GetName();
+        Assert.Equal(eidolons.OrderBy(n => n), ListNames(tab));
+        Assert.Equal(PlayerInfo.GetInstance().GetName(), GameObject.Find(LIST).transform.GetChild(0).GetChild(0).Find("name_lab").GetComponent<UILabel>().text);
+        Player.Click("UIRoot/Camera2D/Anchor/ArtifactListPanel/exit_bg");
 
         tab.transform.Find("assist_down_btn").gameObject.SendMessage("OnClick");
         Assert.True(World.FramesUntil(() => EidolonManager.GetInstance().GetArtifactInfo("a5").assistId == 0));
