@@ -688,7 +688,7 @@ namespace Base
 						// The artifact link is cleared on both sides before the hero is removed,
 						// so no artifact keeps pointing at a deleted hero.
 						EidolonManager.GetInstance().SetAssistId(eidolonId, string.Empty);//把英雄身上的穿戴id置为空
-						EidolonManager.GetInstance().SetAssistId(tmpArtifactUid, eidolonId);
+						EidolonManager.GetInstance().SetAssistId(tmpArtifactUid, 0);
 					}
 
 					EidolonManager.GetInstance().RemoveEidolon(eidolonId);
