@@ -72,8 +72,7 @@ namespace Base{ public class FriendBlackListTabController
 
         container.repositionNow = true;
 
-        // The empty tip is created once and shown again on later passes; it is not hidden when the
-        // list fills.
+        // The empty tip is created once, shown again on later passes and hidden when the list fills.
         if (friendObjList_.Count <= 0)
         {
             if (mTipControl != null)
@@ -85,6 +84,10 @@ namespace Base{ public class FriendBlackListTabController
                 string haveNoBlackTip = LanguageManager.GetInstance().GetText("no_blacklist_tip");
                 mTipControl = ListIsNullTipControl.Create(haveNoBlackTip, behavior_.gameObject, true);
             }
+        }
+        else if (mTipControl != null)
+        {
+            mTipControl.HintTip();
         }
     }
 }} 
