@@ -250,6 +250,7 @@ public class EidolonInfoTipHandler
         bool canuplv = false;
         bool isLvUp;
         mRuneStateStr = string.Empty;
+        isMatGet = false;
         foreach (EidolonRuneInfo info in mInfo.GetRuneInfo().Values)
         {
             mRuneCanAdvanceMap[info.GetId()] = info.ISItemCanUpRune() && info.RuneLvEnoughCanUp();
@@ -261,8 +262,7 @@ public class EidolonInfoTipHandler
             // listener answering synchronously through SetMatCanGet; if nothing answers, the
             // previous value carries over.
             GetRuneMatCanGet(info.GetId() + 1);
-            // isMatGet is only ever OR-ed in and is never reset, so once it is true it stays true
-            // for the life of this handler.
+            // isMatGet is set again on each check: true while any rune's materials can be had.
             isMatGet |= mIsMatCanGet;
             mRuneMatCanGetMap[info.GetId()] = mIsMatCanGet;
         }
@@ -332,16 +332,16 @@ public class EidolonInfoTipHandler
                 if (!CheckLvMax(skill))
                 {
                     List<KnapsackItem> configmaterial = nextSkillMapByLevel.GetCostReward();
-                    // A single affordable cost item is enough to return true. Items are checked
-                    // one at a time, not all together.
+                    // Every cost item must be affordable.
+                    enoughItem = true;
                     for (int i = 0; i < configmaterial.Count; i++)
                     {
-                        enoughItem = KnapsackManager.GetInstance().IsItemEnough(configmaterial[i]);
-                        if (enoughItem && CheckSkillNowLvMax(skill))
-                        {
-                            mSkillUpId = skill.GetSkillID();
-                            return true;
-                        }
+                        enoughItem &= KnapsackManager.GetInstance().IsItemEnough(configmaterial[i]);
+                    }
+                    if (enoughItem && CheckSkillNowLvMax(skill))
+                    {
+                        mSkillUpId = skill.GetSkillID();
+                        return true;
                     }
                 }
             }
