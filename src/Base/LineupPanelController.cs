@@ -1043,11 +1043,9 @@ namespace Base
                 if (null != mEidolonInfo)
                 {
                     mBattlePropView.Init(mEidolonInfo.GetBattleProp(), mEidolonInfoItemPre);
+                    eiLevelText_.text = "LV." + mEidolonInfo.GetLevel().ToString();
+                    fightingLabel.text = mEidolonInfo.GetBattleCombat().ToString();
                 }
-                // mEidolonInfo is used after the null check that guards Init, so a companion with
-                // no info here throws.
-                eiLevelText_.text = "LV." + mEidolonInfo.GetLevel().ToString();
-                fightingLabel.text = mEidolonInfo.GetBattleCombat().ToString();
                 mBattlePropView.SetRowLimit(0);
                 mBattlePropView.ResetGrid(new Vector2(315, 42));
                 mNatureTypeText.Refresh();
