@@ -325,7 +325,7 @@ public class PlayerLocalCtrl : MonoBehaviour {
         if (this is MyRoleController) {
             
             Vector3 pos = this.transform.parent.localPosition;
-            string playerPos = pos.x + "," + pos.z;
+            string playerPos = pos.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + pos.z.ToString(System.Globalization.CultureInfo.InvariantCulture);
             JsonValue param = new JsonValue();
             
             param.Add("playerPos", playerPos);
